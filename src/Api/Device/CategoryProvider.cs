@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using App.BookDetail;
+using App.Publishing2;
+using Elsaria.Core.Domain.Catalog;
+
+namespace Api.Device
+{
+    internal sealed class CategoryProvider : ICategoryProvider
+    {
+        private readonly IApiClient _api;
+        public CategoryProvider(IApiClient api)
+        {
+            _api = api;
+        }
+
+        public IEnumerable<Category> GetCategories()
+        {
+            return _api.GetCategories<IEnumerable<Category>>().Result;
+        }
+       
+    }
+
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Api.Device
+{
+    [
+      AttributeUsage(AttributeTargets.Property)
+    ]
+    internal sealed class PropertyTagAttribute : Attribute
+    {
+    }
+}

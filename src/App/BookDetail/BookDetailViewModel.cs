@@ -1,0 +1,828 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using App.Publishing.Talvotia;
+using AppServices;
+using App.Configuration;
+using Commanding;
+using Api.RequestKeys;
+using Paths;
+using Stores;
+using ns26;
+using App.Publishing2;
+using Elsaria.Core;
+using Elsaria.Core.Domain.Catalog;
+using Elsaria.Services;
+using Elsaria.Wpf.Infrastructure;
+using Elsaria.Wpf.Retry;
+using Elsaria.Wpf.UserControls;
+using App.Security.Keys;
+using System.Diagnostics;
+using System.Web;
+using System.Windows.Input;
+using System.Windows.Threading;
+
+namespace App.BookDetail
+{
+	internal sealed partial class BookDetailViewModel : BaseRetriableViewModel
+	{
+		private readonly IAccountService _accountService;
+
+		internal readonly IBookService BookService;
+
+		private readonly IWorkContext _workContext;
+
+		private readonly ICartService _cartService;
+
+		internal readonly IContentProvider ContentProvider;
+
+		private bool _showOnWhiteVersion = StoreProvider.CurrentStore.StoreName != "elsaria";
+
+		private bool _inProcess = true;
+
+		private bool _showDownloadButton;
+
+		private bool _showDownloadSampleButton;
+
+		private bool _showBuyBookButton;
+
+		private bool _showBookBoughtButton;
+
+		private bool _showReadBookButton;
+
+		private bool _showReadSampleBookButton;
+
+		private bool _showDownloading;
+
+		private bool _isTranslated;
+
+		private bool _noComments;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private ICommand _buyBookClickCommand;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private ICommand _downloadSampleBookClickCommand;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private ICommand _downloadBookClickCommand;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private ICommand _readBookClickCommand;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private ICommand _readSampleBookClickCommand;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private ICommand _resetRateCommand;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private ICommand _rateSubmitCommand;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private ICommand _likeCommand;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private ICommand _shareCommand;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private ICommand _giftCommand;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private ICommand _yourCommentCommand;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private ICommand _openAllCommentsCommand;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private ICommand _textClickCommand;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private ICommand _stopDownloadCommand;
+
+		private IRetriable _bookCover;
+
+		private BookDetail2 _book;
+
+		private IEnumerable<CommentUserControl> _comments;
+
+		private BookDownloadItem _downloadItem;
+
+		private int _rate;
+
+		private IRetriable _alsoBoughtBooks;
+
+		private IRetriable _authorBooks;
+
+		private IRetriable _publisherBooks;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private bool _needsRefresh = false;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private bool _loginSensitive = true;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private bool _syncSensitive = true;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private bool _downloadSensitive = false;
+
+		public bool ShowOnWhiteVersion
+		{
+			get
+			{
+				return _showOnWhiteVersion;
+			}
+			set
+			{
+				_showOnWhiteVersion = value;
+				vmethod_1("ShowOnWhiteVersion");
+			}
+		}
+
+		public bool InProcess
+		{
+			get
+			{
+				return _inProcess;
+			}
+			set
+			{
+				_inProcess = value;
+				vmethod_1("InProcess");
+			}
+		}
+
+		public bool ShowDownloadButton
+		{
+			get
+			{
+				return _showDownloadButton;
+			}
+			set
+			{
+				_showDownloadButton = value;
+				vmethod_1("ShowDownloadButton");
+			}
+		}
+
+		public bool ShowDownloadSampleButton
+		{
+			get
+			{
+				return _showDownloadSampleButton;
+			}
+			set
+			{
+				_showDownloadSampleButton = value;
+				vmethod_1("ShowDownloadSampleButton");
+			}
+		}
+
+		public bool ShowBuyBookButton
+		{
+			get
+			{
+				return _showBuyBookButton;
+			}
+			set
+			{
+				_showBuyBookButton = value;
+				vmethod_1("ShowBuyBookButton");
+			}
+		}
+
+		public bool ShowBookBoughtButton
+		{
+			get
+			{
+				return _showBookBoughtButton;
+			}
+			set
+			{
+				_showBookBoughtButton = value;
+				vmethod_1("ShowBookBoughtButton");
+			}
+		}
+
+		public bool ShowReadBookButton
+		{
+			get
+			{
+				return _showReadBookButton;
+			}
+			set
+			{
+				_showReadBookButton = value;
+				vmethod_1("ShowReadBookButton");
+			}
+		}
+
+		public bool ShowReadSampleBookButton
+		{
+			get
+			{
+				return _showReadSampleBookButton;
+			}
+			set
+			{
+				_showReadSampleBookButton = value;
+				vmethod_1("ShowReadSampleBookButton");
+			}
+		}
+
+		public bool ShowDownloading
+		{
+			get
+			{
+				return _showDownloading;
+			}
+			set
+			{
+				_showDownloading = value;
+				vmethod_1("ShowDownloading");
+			}
+		}
+
+		public bool IsTranslated
+		{
+			get
+			{
+				return _isTranslated;
+			}
+			set
+			{
+				_isTranslated = value;
+				vmethod_1("IsTranslated");
+			}
+		}
+
+		public bool NoComments
+		{
+			get
+			{
+				return _noComments;
+			}
+			set
+			{
+				_noComments = value;
+				vmethod_1("NoComments");
+			}
+		}
+
+		public int Rate
+		{
+			get
+			{
+				return _rate;
+			}
+			set
+			{
+				_rate = value;
+				vmethod_1("Rate");
+			}
+		}
+
+		public IRetriable BookCover
+		{
+			get
+			{
+				return _bookCover;
+			}
+			set
+			{
+				_bookCover = value;
+				vmethod_1("BookCover");
+			}
+		}
+
+		public IRetriable AlsoBoughtBooks
+		{
+			get
+			{
+				return _alsoBoughtBooks;
+			}
+			set
+			{
+				_alsoBoughtBooks = value;
+				vmethod_1("AlsoBoughtBooks");
+			}
+		}
+
+		public IRetriable AuthorBooks
+		{
+			get
+			{
+				return _authorBooks;
+			}
+			set
+			{
+				_authorBooks = value;
+				vmethod_1("AuthorBooks");
+			}
+		}
+
+		public IRetriable PublisherBooks
+		{
+			get
+			{
+				return _publisherBooks;
+			}
+			set
+			{
+				_publisherBooks = value;
+				vmethod_1("PublisherBooks");
+			}
+		}
+
+		public BookDetail2 Book
+		{
+			get
+			{
+				return _book;
+			}
+			set
+			{
+				_book = value;
+				vmethod_1("Book");
+			}
+		}
+
+		public IEnumerable<CommentUserControl> Comments
+		{
+			get
+			{
+				return _comments;
+			}
+			set
+			{
+				_comments = value;
+				vmethod_1("Comments");
+				AppActions.smethod_269(CheckNoComments, false, DispatcherPriority.Background);
+			}
+		}
+
+		public BookDownloadItem DownloadItem
+		{
+			get
+			{
+				return _downloadItem;
+			}
+			private set
+			{
+				_downloadItem = value;
+			}
+		}
+
+		public override bool NeedsRefresh
+		{
+			get
+			{
+				return _needsRefresh;
+			}
+			set
+			{
+				_needsRefresh = value;
+			}
+		}
+
+		public override bool LoginSensitive
+		{
+			get
+			{
+				return _loginSensitive;
+			}
+			set
+			{
+				_loginSensitive = value;
+			}
+		}
+
+		public override bool SyncSensitive
+		{
+			get
+			{
+				return _syncSensitive;
+			}
+			set
+			{
+				_syncSensitive = value;
+			}
+		}
+
+		public override bool DownloadSensitive
+		{
+			get
+			{
+				return _downloadSensitive;
+			}
+			set
+			{
+				_downloadSensitive = value;
+			}
+		}
+
+		public ICommand BuyBookClickCommand
+		{
+			get
+			{
+				return _buyBookClickCommand;
+			}
+			set
+			{
+				_buyBookClickCommand = value;
+			}
+		}
+
+		public ICommand DownloadSampleBookClickCommand
+		{
+			get
+			{
+				return _downloadSampleBookClickCommand;
+			}
+			set
+			{
+				_downloadSampleBookClickCommand = value;
+			}
+		}
+
+		public ICommand DownloadBookClickCommand
+		{
+			get
+			{
+				return _downloadBookClickCommand;
+			}
+			set
+			{
+				_downloadBookClickCommand = value;
+			}
+		}
+
+		public ICommand ReadBookClickCommand
+		{
+			get
+			{
+				return _readBookClickCommand;
+			}
+			set
+			{
+				_readBookClickCommand = value;
+			}
+		}
+
+		public ICommand ReadSampleBookClickCommand
+		{
+			get
+			{
+				return _readSampleBookClickCommand;
+			}
+			set
+			{
+				_readSampleBookClickCommand = value;
+			}
+		}
+
+		public ICommand ResetRateCommand
+		{
+			get
+			{
+				return _resetRateCommand;
+			}
+			set
+			{
+				_resetRateCommand = value;
+			}
+		}
+
+		public ICommand RateSubmitCommand
+		{
+			get
+			{
+				return _rateSubmitCommand;
+			}
+			set
+			{
+				_rateSubmitCommand = value;
+			}
+		}
+
+		public ICommand LikeCommand
+		{
+			get
+			{
+				return _likeCommand;
+			}
+			set
+			{
+				_likeCommand = value;
+			}
+		}
+
+		public ICommand ShareCommand
+		{
+			get
+			{
+				return _shareCommand;
+			}
+			set
+			{
+				_shareCommand = value;
+			}
+		}
+
+		public ICommand GiftCommand
+		{
+			get
+			{
+				return _giftCommand;
+			}
+			set
+			{
+				_giftCommand = value;
+			}
+		}
+
+		public ICommand YourCommentCommand
+		{
+			get
+			{
+				return _yourCommentCommand;
+			}
+			set
+			{
+				_yourCommentCommand = value;
+			}
+		}
+
+		public ICommand OpenAllCommentsCommand
+		{
+			get
+			{
+				return _openAllCommentsCommand;
+			}
+			set
+			{
+				_openAllCommentsCommand = value;
+			}
+		}
+
+		public ICommand TextClickCommand
+		{
+			get
+			{
+				return _textClickCommand;
+			}
+			set
+			{
+				_textClickCommand = value;
+			}
+		}
+
+		public ICommand StopDownloadCommand
+		{
+			get
+			{
+				return _stopDownloadCommand;
+			}
+			set
+			{
+				_stopDownloadCommand = value;
+			}
+		}
+
+		public BookDetailViewModel()
+		{
+			_accountService = ServiceLocator.Current.imethod_1<IAccountService>();
+			BookService = ServiceLocator.Current.imethod_1<IBookService>();
+			_cartService = ServiceLocator.Current.imethod_1<ICartService>();
+			ContentProvider = ServiceLocator.Current.imethod_1<IContentProvider>();
+			_workContext = ServiceLocator.Current.imethod_1<IWorkContext>();
+			BuyBookClickCommand = new RelayCommand(BuyBook, null);
+			DownloadSampleBookClickCommand = new RelayCommand(method_8, null);
+			DownloadBookClickCommand = new RelayCommand(method_9, null);
+			ReadBookClickCommand = new RelayCommand(method_13, null);
+			ReadSampleBookClickCommand = new RelayCommand(method_12, null);
+			ResetRateCommand = new RelayCommand(ResetRate, null);
+			RateSubmitCommand = new RelayCommand(SubmitRate, null);
+			LikeCommand = new RelayCommand(ToggleLike, null);
+			ShareCommand = new RelayCommand(ShareBook, null);
+			GiftCommand = new RelayCommand(SendGift, null);
+			YourCommentCommand = new RelayCommand(WriteComment, null);
+			OpenAllCommentsCommand = new RelayCommand(OpenAllComments, null);
+			TextClickCommand = new RelayCommand(OnTextClick, null);
+			StopDownloadCommand = new RelayCommand(StopDownload, null);
+			ShowOnWhiteVersion = StoreProvider.CurrentStore.StoreName == "elsaria";
+		}
+
+		private void OnTextClick(object parameter)
+		{
+			if (parameter != null)
+			{
+				string a = parameter.ToString();
+				if (!(a == "author"))
+				{
+					if (a == "publisher")
+					{
+						AppActions.smethod_179(PageTypes.PublisherBooks, Book.PublisherId, Book.Publisher);
+						AppActions.smethod_21(TrackingEvents.string_8, TrackingEvents.BookTrackingEvents.string_15, Book.Publisher, 0);
+					}
+				}
+				else
+				{
+					AppActions.smethod_179(PageTypes.AuthorBooks, Book.AuthorId, Book.Author);
+					AppActions.smethod_21(TrackingEvents.string_8, TrackingEvents.BookTrackingEvents.string_14, Book.Author, 0);
+				}
+			}
+		}
+
+		private void OpenAllComments(object parameter)
+		{
+			AppActions.smethod_179(PageTypes.Comments, Book, "");
+			AppActions.smethod_21(TrackingEvents.string_8, TrackingEvents.BookTrackingEvents.string_16, Book.Title, 0);
+		}
+
+		private void WriteComment(object parameter)
+		{
+			if (!_workContext.UserLoggedIn)
+			{
+				AppActions.smethod_246("", this);
+				AppActions.smethod_21(TrackingEvents.string_0, TrackingEvents.UserTrackingEvents.string_4, "TriedToCommentButNotLoggedIn", 0);
+			}
+			else
+			{
+				interface4_0.imethod_22(new CommentRating
+				{
+					Comment = new Comment
+					{
+						BookId = Book.Id
+					},
+					Rate = Book.CurrentUserRate
+				});
+				AppActions.smethod_21(TrackingEvents.string_0, TrackingEvents.UserTrackingEvents.string_5, "ShowNewComment", 0);
+			}
+		}
+
+		private void SendGift(object parameter)
+		{
+			if (!_workContext.UserLoggedIn)
+			{
+				AppActions.smethod_246("", this);
+				AppActions.smethod_21(TrackingEvents.string_0, TrackingEvents.UserTrackingEvents.string_6, "TriedToSendGiftButNotLoggedIn", 0);
+			}
+			else
+			{
+				AppActions.smethod_179(PageTypes.Url, $"https://elsaria.com/addgift/{Book.Id}?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp&d={HttpUtility.UrlEncode(_accountService.imethod_11())}&token={_accountService.imethod_12()}", "ارسال هدیه");
+				AppActions.smethod_21(TrackingEvents.string_0, TrackingEvents.UserTrackingEvents.string_7, "SendGift", 0);
+			}
+		}
+
+		private void ShareBook(object parameter)
+		{
+			string shareWithUrl = $"http://{StoreProvider.CurrentStore.ShareUrl}/book/{Book.Id}";
+			string shareWithinText = HttpUtility.UrlEncode(string.Format("پیشنهاد می کنم کتاب {0} را در {1} ببینید.", StringExtensions.Truncate(Book.Title, 35), StoreProvider.CurrentStore.StoreFarsiName));
+			string str = "اشتراک گذاری از طریق";
+			AppActions.smethod_59(str, shareWithUrl, shareWithinText);
+			AppActions.smethod_21(TrackingEvents.string_8, TrackingEvents.BookTrackingEvents.string_13, Book.Title, Book.Id);
+		}
+
+		private void ToggleLike(object parameter)
+		{
+			Task.Factory.StartNew(method_14);
+		}
+
+		private void StopDownload(object parameter)
+		{
+			BookDownloadItem downloadItem = DownloadItem;
+			if (downloadItem != null)
+			{
+				AppActions.smethod_328(downloadItem);
+			}
+			AppActions.smethod_21(TrackingEvents.string_8, TrackingEvents.BookTrackingEvents.string_19, Book.Title, Book.Id);
+		}
+
+		public void BuyBook(object parameter)
+		{
+			Task.Factory.StartNew(AddToCart);
+		}
+
+		private void SubmitRate(object parameter)
+		{
+			RateSubmitContext context = new RateSubmitContext();
+			context.Owner = this;
+			context.RateValue = Convert.ToInt32(parameter);
+			Task.Factory.StartNew(context.method_0);
+		}
+
+		private void ResetRate(object parameter)
+		{
+			if (AppActions.smethod_206(Book, null))
+			{
+				Rate = Book.CurrentUserRate;
+			}
+		}
+
+		public override void ReloadData()
+		{
+			LoadData();
+		}
+
+		private void ToggleFavorite()
+		{
+			Book.Favorite = !Book.Favorite;
+			BookService.imethod_19(Book.Id, Book.Favorite);
+		}
+
+		private void CheckNoComments()
+		{
+			if (!Enumerable.Any(Comments))
+			{
+				NoComments = true;
+			}
+		}
+
+		private void OnDownloadFinished(BookDownloadItem downloadItem, DownloadStatus status)
+		{
+			DownloadItem = null;
+			AppActions.smethod_79(this);
+		}
+
+		private void CancelDownloadItem()
+		{
+			_downloadItem.method_0();
+		}
+
+		private void AddToCart()
+		{
+			AppActions.smethod_173(AddToCartRequest, true, $"{StringExtensions.Truncate(Book.Title, 35)} به سبد خرید اضافه نشد.");
+			AppActions.smethod_21(TrackingEvents.string_8, TrackingEvents.BookTrackingEvents.string_20, Book.Title, Book.Id);
+		}
+
+		private void AddToCartRequest()
+		{
+			_cartService.imethod_0(Book.Id);
+		}
+
+		internal CommentUserControl CreateCommentControl(Comment comment)
+		{
+			return new CommentUserControl(new CommentRating
+			{
+				Comment = comment,
+				Rate = Book.CurrentUserRate
+			});
+		}
+
+		private sealed partial class RateSubmitContext
+		{
+			public int RateValue;
+
+			public BookDetailViewModel Owner;
+
+			public Action Callback;
+
+			internal void SubmitRateToService()
+			{
+				Owner.BookService.imethod_20(Owner.Book.Id, RateValue);
+			}
+		}
+
+		private sealed class BookSectionsLoader
+		{
+			public BookDetail2 Book2;
+
+			public BookDetailViewModel Owner;
+
+			internal void LoadBookCover()
+			{
+				Owner.BookCover = new RetriablePictureUserControl(new string[]
+				{
+					StoragePaths.BookImagePath,
+					Book2.ImagePath
+				});
+			}
+
+			internal void LoadBookLists()
+			{
+				Owner.AlsoBoughtBooks = new RetriableListUserControl(new RetriableListUserControl.RetriableListValueObject
+				{
+					Title = Book2.Title,
+					Parameter = Owner.Book.Id,
+					PageType = RetriableBookListTypes.AlsoBoughtBooks
+				});
+				Owner.AuthorBooks = new RetriableListUserControl(new RetriableListUserControl.RetriableListValueObject
+				{
+					Title = Book2.Author,
+					Parameter = Owner.Book.AuthorId,
+					PageType = RetriableBookListTypes.AuthorBooks
+				});
+				Owner.PublisherBooks = new RetriableListUserControl(new RetriableListUserControl.RetriableListValueObject
+				{
+					Title = Book2.Publisher,
+					Parameter = Owner.Book.PublisherId,
+					PageType = RetriableBookListTypes.PublisherBooks
+				});
+			}
+		}
+	}
+}

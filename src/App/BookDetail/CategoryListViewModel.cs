@@ -1,0 +1,125 @@
+using System.Collections.Generic;
+using System.Linq;
+using App.Publishing2;
+using Commanding;
+using Elsaria.Core;
+using Elsaria.Core.Domain.Catalog;
+using Elsaria.Core.Domain.Local;
+using Elsaria.Services;
+using Elsaria.Wpf;
+using Elsaria.Wpf.Infrastructure;
+using Elsaria.Wpf.Infrastructure.Logging;
+using Elsaria.Wpf.Infrastructure.Services.Store;
+using Elsaria.Wpf.Retry;
+using System;
+using System.Windows.Input;
+
+namespace App.BookDetail
+{
+    internal sealed class CategoryListViewModel : BaseRetriableViewModel
+    {
+        #region Fields
+
+        private ICommand clickedCommand;
+
+        private readonly ICategoryProvider categoryService;
+        private readonly ISettingService settingService;
+
+        #endregion
+
+        #region Props
+
+        public IWorkContext WorkContext { get; set; }
+
+        public ICommand ClickedCommand
+        {
+            get { return clickedCommand; }
+            set { clickedCommand = value; }
+        }
+
+        #endregion
+        #region Ctors
+
+        public CategoryListViewModel()
+        {
+            categoryService = ServiceLocator.Current.Resolve<ICategoryProvider>();
+            settingService = ServiceLocator.Current.Resolve<ISettingService>();
+            WorkContext = ServiceLocator.Current.Resolve<IWorkContext>();
+            ClickedCommand = new RelayCommand(SortSubCategory, null);
+        }
+        #endregion
+
+        #region Methods
+
+        private void SortSubCategory(object param)
+        {
+            Category category = param as Category;
+
+            if (category != null && !category.SubCategories.Any())
+            {
+                string intentPath = GetIntentPath(category);
+                Navigator.Navigate(PageTypes.Category, category.Id, intentPath);
+                Tracker.TrackEvent(Tracker.EventTrackingCategoryVitrin, Tracker.EventTrackingActionCategoryPath, category.Title);
+            }
+        }
+
+        #region Browsable
+
+        public override void LoadData()
+        {
+            LoadCategories();
+        }
+
+        public override void ReloadData()
+        {
+            LoadCategories();
+        }
+
+        public override bool NeedsRefresh
+        {
+            get;
+            set;
+        }
+
+        public override bool LoginSensitive
+        {
+            get;
+            set;
+        }
+
+        public override bool SyncSensitive
+        {
+            get;
+            set;
+        }
+
+        public override bool DownloadSensitive
+        {
+            get;
+            set;
+        }
+
+        #endregion
+
+        #region Browse
+
+        internal void LoadCategories()
+        {
+            try
+            {
+                IEnumerable<Category> categories = categoryService.GetCategories();
+
+                if (categories != null)
+                {
+                    WorkContext.LocalData.Categories = categories.ToList();
+                    settingService.SetSetting(SettingType.Categories, WorkContext.LocalData.Categories);
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+        #endregion
+        #endregion
+    }
+}

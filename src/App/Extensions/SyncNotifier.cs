@@ -1,0 +1,139 @@
+/*
+ * Raises five parameterless sync events without invoking them inline. Each Raise method wraps the
+ * matching private On method as an Action and passes it to AppActions.smethod_269 with false and
+ * DispatcherPriority.Background. When that Action runs, it invokes whatever handlers are attached
+ * at that moment. The Raise methods are protected in a sealed partial class, so only this class's
+ * own code can call them. The account service from the constructor is used only by
+ * CleanupAndRefreshAccount.
+ */
+using System;
+using System.Windows.Threading;
+
+using BannerPresentation;
+using App.Messaging;
+using Factories;
+using App.Publishing.Garrebex;
+using App.Remote;
+using AppServices;
+
+using Elsaria.Wpf.Infrastructure;
+
+namespace App.Extensions
+{
+    internal sealed partial class SyncNotifier : IBookSyncService
+    {
+        private static bool isSyncing = false;
+
+        private readonly IAccountService userService;
+
+        /// <summary>
+        /// The service is stored unchecked, so a null passed here fails only when
+        /// CleanupAndRefreshAccount runs.
+        /// </summary>
+        public SyncNotifier(IAccountService userService)
+        {
+            this.userService = userService;
+        }
+
+        public event SessionSyncedHandler AllSynced;
+
+        public event BooksSyncedEventArgs BooksSynced;
+
+        public event CreditSyncedHandler CreditSynced;
+
+        public event SyncFailedHandler SyncFailed;
+
+        public event ReaderClosedHandler SyncStarted;
+
+        /// <summary>
+        /// All five Raise methods share this shape and differ only in the wrapped On method, so a
+        /// new event needs a Raise and an On method wired the same way.
+        /// </summary>
+        protected void RaiseBooksSynced()
+        {
+            AppActions.smethod_269(new Action(OnBooksSynced), false, DispatcherPriority.Background);
+        }
+
+        protected void RaiseCreditSynced()
+        {
+            AppActions.smethod_269(new Action(OnCreditSynced), false, DispatcherPriority.Background);
+        }
+
+        protected void RaiseAllSynced()
+        {
+            AppActions.smethod_269(new Action(OnAllSynced), false, DispatcherPriority.Background);
+        }
+
+        protected void RaiseSyncFailed()
+        {
+            AppActions.smethod_269(new Action(OnSyncFailed), false, DispatcherPriority.Background);
+        }
+
+        protected void RaiseSyncStarted()
+        {
+            AppActions.smethod_269(new Action(OnSyncStarted), false, DispatcherPriority.Background);
+        }
+
+        private void OnBooksSynced()
+        {
+            // The delegate is copied to a local first, so a handler removed between the null check
+            // and the call cannot leave a null to invoke; with no subscribers nothing happens.
+            BooksSyncedEventArgs handler = BooksSynced;
+
+            if (handler != null)
+            {
+                handler();
+            }
+        }
+
+        private void OnCreditSynced()
+        {
+            CreditSyncedHandler handler = CreditSynced;
+
+            if (handler != null)
+            {
+                handler();
+            }
+        }
+
+        private void OnAllSynced()
+        {
+            SessionSyncedHandler handler = AllSynced;
+
+            if (handler != null)
+            {
+                handler();
+            }
+        }
+
+        private void OnSyncFailed()
+        {
+            SyncFailedHandler handler = SyncFailed;
+
+            if (handler != null)
+            {
+                handler();
+            }
+        }
+
+        private void OnSyncStarted()
+        {
+            ReaderClosedHandler handler = SyncStarted;
+
+            if (handler != null)
+            {
+                handler();
+            }
+        }
+
+        /// <summary>
+        /// Order is fixed: Cleanup first, then Refresh. Nothing is caught here, so an exception
+        /// from Cleanup means Refresh never runs.
+        /// </summary>
+        private void CleanupAndRefreshAccount()
+        {
+            userService.Cleanup();
+            userService.Refresh();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using App.BookDetail;
+using App.Configuration;
+
+namespace App.Providers
+{
+    internal sealed class CachedItemProvider : ICachedItemProvider
+    {
+        private IApiClient _api;
+        private static IEnumerable<CategoryShelf> _cachedItems;
+        public CachedItemProvider(IApiClient api)
+        {
+            _api = api;
+        }
+
+        public IEnumerable<CategoryShelf> GetCachedItems(int count)
+        {
+            if (_cachedItems == null) _cachedItems = _api.GetShelves<IEnumerable<CategoryShelf>>(1, count).Result;
+            return _cachedItems;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+namespace App.Providers
+{
+	using System.Collections.Generic;
+
+	using Paths;
+
+	/// <summary>
+	/// Shared dictionary instance per key and value type.
+	/// </summary>
+	internal sealed class DictionaryCache<T, U> : Singleton<IDictionary<T, U>>
+	{
+		static DictionaryCache()
+		{
+			Singleton<Dictionary<T, U>>.Instance = new Dictionary<T, U>();
+		}
+
+		public static new IDictionary<T, U> Instance
+		{
+			get { return Singleton<Dictionary<T, U>>.Instance; }
+		}
+
+		public DictionaryCache()
+		{
+		}
+	}
+}

@@ -1,0 +1,508 @@
+using Api.Methods;
+using Api.RequestKeys;
+using App.Extensions;
+using App.Publishing2;
+using App.Security.Keys;
+using App.Subscriptions;
+using AppServices;
+using Commanding;
+using Elsaria.Core;
+using Elsaria.Core.Domain.Catalog;
+using Elsaria.Core.Domain.Local;
+using Elsaria.Services;
+using Elsaria.Wpf.Infrastructure;
+using Elsaria.Wpf.Retry;
+using Paths;
+using System;
+using System.Windows.Input;
+using System.Threading.Tasks;
+
+namespace App.Publishing.Evdavel
+{
+    internal sealed partial class BookBriefViewModel : ViewModelBase
+    {
+        private readonly IContentProvider _contentProvider = ServiceLocator.Current.Resolve<IContentProvider>();
+        private readonly IBookService _bookService = ServiceLocator.Current.Resolve<IBookService>();
+        private readonly ICartService _cartService = ServiceLocator.Current.Resolve<ICartService>();
+        private readonly ISettingService _settingService = ServiceLocator.Current.Resolve<ISettingService>();
+        private readonly IWorkContext _workContext = ServiceLocator.Current.Resolve<IWorkContext>();
+        private readonly IPageManager _pageManager = ServiceLocator.Current.Resolve<IPageManager>();
+
+        private bool _showAddToMainPage;
+        private bool _showAddToReaden;
+        private bool _showRemoveFromList;
+        private bool _showAboutBook;
+        private bool _showDownloadBook;
+        private bool _showRemoveFromLibrary;
+        private bool _inReadingPanel;
+        private bool _showDownloading;
+        private BookBrief _book;
+        private BookDownloadItem _downloadItem;
+        private BookListKind _viewIn;
+        private IRetriable _bookCover;
+        private IRetriable _bookCoverDownloading;
+
+        private bool _showDownloadIcon = false;
+        private bool _showContextMenuIcon = false;
+        private bool _showCartIcon = false;
+        private bool _showDownloadedIcon = false;
+        private bool _showReadIcon = false;
+        private bool _showRate = false;
+        private bool _showSimpleViewPanel = true;
+        private bool _showDownloadingViewPanel = false;
+
+        public BookBriefViewModel()
+        {
+            ParametersAssigned += OnParametersAssigned;
+            ClickedCommand = new RelayCommand(Clicked, null);
+            AddToMainPageCommand = new RelayCommand(AddToMainPage, null);
+            DownloadCommand = new RelayCommand(Download, null);
+            AddToReadenCommand = new RelayCommand(MarkAsRead, null);
+            AddToCardCommand = new RelayCommand(param => Task.Factory.StartNew(AddToCart), null);
+            RemoveFromLibraryCommand = new RelayCommand(ConfirmRemoveFromLibrary, null);
+            DeleteCommand = new RelayCommand(TrackDelete, null);
+            RemoveFromListCommand = new RelayCommand(RemoveFromList, null);
+            PauseCommand = new RelayCommand(CancelDownload, null);
+            ReadCommand = new RelayCommand(Read, null);
+            AboutBookCommand = new RelayCommand(OpenBookOverview, null);
+        }
+
+        #region ICommands
+
+        public ICommand AddToMainPageCommand { get; set; }
+
+        public void AddToMainPage(object parameter)
+        {
+            AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.Add, Book.Title, Book.Id);
+        }
+
+        public ICommand AddToReadenCommand { get; set; }
+
+        public void MarkAsRead(object parameter)
+        {
+            if (AppActions.IsValidBook(this.Book, null))
+            {
+                this.Book.Reading = false;
+                this.Book.Read = true;
+                LocalBook localBook = StringExtensions.ToLocalBook(_workContext.LocalData.Books, this.Book);
+                this._bookService.Modify(localBook, true);
+                AppActions.ShowStatusMessage(this, String.Format("کتاب {0} به خوانده شده ها اضافه شد.", StringExtensions.Truncate(this.Book.Title, 35)));
+            }
+        }
+
+        public ICommand AboutBookCommand { get; set; }
+
+        public void OpenBookOverview(object parameter)
+        {
+            AppActions.GoToViewModel(PageTypes.BookOverview, Book.Id, Book.Title);
+            AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.AboutBook, Book.Title, Book.Id);
+        }
+
+        public ICommand DownloadCommand { get; set; }
+
+        public ICommand RemoveFromLibraryCommand { get; set; }
+
+        public void ConfirmRemoveFromLibrary(object parameter)
+        {
+            if (ViewIn == BookListKind.MyLibrary)
+            {
+                if (!BookBriefExtensions.HasAnyLocalFile(this.Book, false))
+                {
+                    AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemoveFromLibrary, this.Book.Title, this.Book.Id);
+                    if (_notificationService.ShowYesNoMessage("آیا می خواهید این کتاب را حذف کنید؟\r\nبرای بازگرداندن کتاب حذف شده می توانید از طریق سایت اقدام نمایید."))
+                        Task.Factory.StartNew(HideBookFromLibrary);
+                }
+            }
+        }
+
+        public ICommand ClickedCommand { get; set; }
+        
+        private void Clicked(object parameter)
+        {
+            if (AppActions.IsValidBook(Book, null))
+            {
+                if ((this.ShowDownloaded && (ViewIn == BookListKind.MyLibrary || ViewIn == BookListKind.DownloadedBooks || ViewIn == BookListKind.FavoriteBooks || ViewIn == BookListKind.ReadenBooks || ViewIn == BookListKind.ReadingBooks || ViewIn == BookListKind.BookShelf)) || ViewIn == BookListKind.ReaderPanel)
+                {
+                    AppActions.GoToViewModel(PageTypes.Reader, Book.Id, Book.Title);
+                    AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.OpenReader, Book.Title, Book.Id);
+                }
+                else
+                {
+                    AppActions.GoToViewModel(PageTypes.BookOverview, Book.Id, Book.Title);
+                    AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.GoToAboutBookPage, Book.Title, Book.Id);
+                }
+            }
+        }
+
+        public ICommand DeleteCommand { get; set; }
+
+        public void TrackDelete(object parameter)
+        {
+            AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemoveFromLibrary, this.Book.Title, this.Book.Id);
+        }
+
+        public ICommand AddToCardCommand { get; set; }
+
+        private void AddToCart()
+        {
+            AppActions.ShowWithTryCatch(() =>
+            {
+                this._cartService.AddBookToCard(this.Book.Id);
+            }, true, String.Format("{0} به سبد خرید اضافه نشد.", StringExtensions.Truncate(this.Book.Title, 35)));
+        }
+
+        public ICommand RemoveFromListCommand { get; set; }
+
+        public void RemoveFromList(object parameter)
+        {
+            switch (this.ViewIn)
+            {
+                case BookListKind.MyLibrary:
+                case BookListKind.DownloadedBooks:
+                    {
+                        this._bookService.DeleteDownloadedBook(this.Book);
+                        AppActions.ShowStatusMessage(this, String.Format("فایل کتاب {0} حذف شد.", StringExtensions.Truncate(this.Book.Title, 35)));
+                        this._pageManager.RefreshCurrentPage();
+                        AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemoveDownloadedFile, this.Book.Title, this.Book.Id);
+                        break;
+                    }
+                case BookListKind.ReadenBooks:
+                    {
+                        this.Book.Read = false;
+                        LocalBook localBook = StringExtensions.ToLocalBook(_workContext.LocalData.Books, this.Book);
+                        this._bookService.Modify(localBook, true);
+                        this._pageManager.RefreshCurrentPage();
+                        AppActions.ShowStatusMessage(this, String.Format("کتاب {0} از خوانده شده ها حذف شد.", StringExtensions.Truncate(this.Book.Title, 35)));
+                        AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemoveFromReaden, this.Book.Title, this.Book.Id);
+                        break;
+                    }
+                case BookListKind.ReadingBooks:
+                    {
+                        this.Book.Reading = false;
+                        LocalBook localBook = StringExtensions.ToLocalBook(_workContext.LocalData.Books, this.Book);
+                        this._bookService.Modify(localBook, true);
+                        AppActions.ShowStatusMessage(this, String.Format("کتاب {0} از در حال مطالعه ها حذف شد.", StringExtensions.Truncate(this.Book.Title, 35)));
+                        this._pageManager.RefreshCurrentPage();
+                        AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemoveFromReading, this.Book.Title, this.Book.Id);
+                        break;
+                    }
+                case BookListKind.FavoriteBooks:
+                    {
+                        Task.Factory.StartNew(RemoveFromFavorites);
+                        break;
+                    }
+                default: break;
+
+            }
+        }
+
+        public ICommand PauseCommand { get; set; }
+
+        public void CancelDownload(object parameter)
+        {
+            var res = DownloadItem;
+            if (res != null)
+                AppActions.CancelDownloadItem(res);
+            AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.Pause, this.Book.Title, this.Book.Id);
+        }
+
+        #endregion ICommands
+
+        #region Properties
+        public bool ShowDownloading
+        {
+            get
+            {
+                return _showDownloading;
+            }
+            set
+            {
+                _showDownloading = value;
+                this.OnPropertyChanged("ShowDownloading");
+            }
+        }
+
+        public bool InReadingPanel
+        {
+            get
+            {
+                return _inReadingPanel;
+            }
+            set
+            {
+                this._inReadingPanel = value;
+                this.OnPropertyChanged("InReadingPanel");
+            }
+        }
+
+        public bool ShowAddToMainPage
+        {
+            get { return _showAddToMainPage; }
+            set
+            {
+                this._showAddToMainPage = value;
+                this.OnPropertyChanged("ShowAddToMainPage");
+            }
+        }
+
+        public bool ShowAddToReaden
+        {
+            get { return _showAddToReaden; }
+            set
+            {
+                this._showAddToReaden = value;
+                this.OnPropertyChanged("ShowAddToReaden");
+            }
+        }
+
+        public bool ShowRemoveFromList
+        {
+            get { return _showRemoveFromList; }
+            set
+            {
+                this._showRemoveFromList = value;
+                this.OnPropertyChanged("ShowRemoveFromList");
+            }
+        }
+
+        public bool ShowAboutBook
+        {
+            get { return _showAboutBook; }
+            set
+            {
+                this._showAboutBook = value;
+                this.OnPropertyChanged("ShowAboutBook");
+            }
+        }
+
+        public bool ShowDownloadBook
+        {
+            get { return _showDownloadBook; }
+            set
+            {
+                this._showDownloadBook = value;
+                this.OnPropertyChanged("ShowDownloadBook");
+            }
+        }
+
+        public bool ShowRemoveFromLibrary
+        {
+            get { return _showRemoveFromLibrary; }
+            set
+            {
+                this._showRemoveFromLibrary = value;
+                this.OnPropertyChanged("ShowRemoveFromLibrary");
+            }
+        }
+
+
+        public bool ShowDownloadIcon
+        {
+            get
+            {
+                return _showDownloadIcon;
+            }
+            set
+            {
+                this._showDownloadIcon = value;
+                this.OnPropertyChanged("ShowDownloadIcon");
+            }
+        }
+
+        public bool ShowContextMenuIcon
+        {
+            get
+            {
+                return _showContextMenuIcon;
+            }
+            set
+            {
+                this._showContextMenuIcon = value;
+                this.OnPropertyChanged("ShowContextMenuIcon");
+            }
+        }
+
+        public bool ShowCartIcon
+        {
+            get
+            {
+                return _showCartIcon;
+            }
+            set
+            {
+                this._showCartIcon = value;
+                this.OnPropertyChanged("ShowCartIcon");
+            }
+        }
+
+        public bool ShowDownloadedIcon
+        {
+            get
+            {
+                return this._showDownloadedIcon;
+            }
+            set
+            {
+                this._showDownloadedIcon = value;
+                this.OnPropertyChanged("ShowDownloadedIcon");
+            }
+        }
+
+        public bool ShowReadIcon
+        {
+            get
+            {
+                return _showReadIcon;
+            }
+            set
+            {
+                this._showReadIcon = value;
+                this.OnPropertyChanged("ShowReadIcon");
+            }
+        }
+
+        public bool ShowRate
+        {
+            get { return _showRate; }
+            set
+            {
+                _showRate = value;
+                this.OnPropertyChanged("ShowRate");
+            }
+        }
+
+        public bool ShowSimpleViewPanel
+        {
+            get { return _showSimpleViewPanel; }
+            set
+            {
+                if (this._showSimpleViewPanel != value)
+                {
+                    this._showSimpleViewPanel = value;
+                    this.OnPropertyChanged("ShowSimpleViewPanel");
+                    this.ShowDownloadingViewPanel = !this.ShowSimpleViewPanel;
+                }
+            }
+        }
+
+        public bool ShowDownloadingViewPanel
+        {
+            get { return _showDownloadingViewPanel; }
+            set
+            {
+                if (this._showDownloadingViewPanel != value)
+                {
+                    this._showDownloadingViewPanel = value;
+                    this.OnPropertyChanged("ShowDownloadingViewPanel");
+                    this.ShowSimpleViewPanel = !this.ShowDownloadingViewPanel;
+                }
+            }
+        }
+
+        public bool ShowSampleDownloaded { get; set; }
+        public bool ShowFullDownloaded { get; set; }
+        public bool ShowDownloaded { get; set; }
+
+        public double BookRate
+        {
+            get
+            {
+                return Book.Rate;
+            }
+        }
+
+        public BookBrief Book
+        {
+            get { return this._book; }
+            set
+            {
+                this._book = value;
+                this.OnPropertyChanged("Book");
+                this.OnPropertyChanged("BookRate");
+            }
+        }
+
+        public BookListKind ViewIn
+        {
+            get
+            {
+                return _viewIn;
+            }
+            set
+            {
+                this._viewIn = value;
+                this.OnPropertyChanged("ViewIn");
+                AppActions.UpdateTileState(this);
+            }
+        }
+
+        public BookDownloadItem DownloadItem
+        {
+            get
+            {
+                return _downloadItem;
+            }
+            private set
+            {
+                this._downloadItem = value;
+            }
+        }
+
+        public IRetriable BookCover
+        {
+            get { return _bookCover; }
+            set
+            {
+                this._bookCover = value;
+                this.OnPropertyChanged("BookCover");
+            }
+        }
+
+        public IRetriable BookCoverDownloading
+        {
+            get { return _bookCoverDownloading; }
+            set
+            {
+                this._bookCoverDownloading = value;
+                OnPropertyChanged("BookCoverDownloading");
+            }
+        }
+        #endregion Properties
+
+        #region Private Methods
+
+        private void HideBookFromLibrary()
+        {
+            AppActions.ShowWithTryCatch(
+                HideBook,
+                true, String.Format("کتاب {0} از کتابخانه حذف نشد.",
+                                    StringExtensions.Truncate(this.Book.Title, 35)));
+        }
+
+        private void RemoveFromFavorites()
+        {
+            var pleaseWaitNotification =
+                AppActions.ShowWithTryCatch(() => this._bookService.AddToBookShelf(this.Book.Id, false),
+                    true, String.Format("کتاب {0} از علاقه مندی ها حذف نشد.", StringExtensions.Truncate(this.Book.Title, 35)));
+            if (pleaseWaitNotification.Result)
+            {
+                this._pageManager.RefreshCurrentPage();
+            }
+        }
+
+        private void DownloadItem_OnDownloadStatusChanged(BookDownloadItem arg1, DownloadStatus arg2)
+        {
+            this.DownloadItem = null;
+            AppActions.UpdateTileState(this);
+        }
+
+        private void startDownloadDownload()
+        {
+            this.DownloadItem.StartDownload();
+        }
+
+        #endregion Private Methods
+
+        public ICommand ReadCommand { get; set; }
+    }
+}

@@ -1,0 +1,165 @@
+using Elsaria.Core.Domain.Local;
+using Elsaria.Services;
+using Elsaria.Wpf.Retry;
+using System;
+using System.Windows.Input;
+using Elsaria.Core;
+using AppServices;
+using Commanding;
+using ns26;
+
+namespace App.Publishing.Garrebex
+{
+    sealed partial class EditProfileViewModel : BaseRetriableViewModel
+    {
+        public string FirstName
+        {
+            get { return _firstName; }
+            set { _firstName = value; VMBase_PropertyChanged("FirstName"); }
+        }
+        private string _firstName;
+
+        public string LastName
+        {
+            get { return _lastName; }
+            set { _lastName = value; VMBase_PropertyChanged("LastName"); }
+        }
+        private string _lastName;
+
+        public DateTime BornDate
+        {
+            get { return _bornDate; }
+            set { _bornDate = value; VMBase_PropertyChanged("BornDate"); }
+        }
+        private DateTime _bornDate;
+
+
+        public string Phone
+        {
+            get { return _phone; }
+            set { _phone = value; VMBase_PropertyChanged("Phone"); }
+        }
+        private string _phone;
+
+        public string Email
+        {
+            get { return _email; }
+            set { _email = value; VMBase_PropertyChanged("Email"); }
+        }
+        private string _email;
+
+        public bool IsMale
+        {
+            get { return _isMale; }
+            set
+            {
+                _isMale = value;
+                VMBase_PropertyChanged("IsMale");
+                if (IsFemale == value) IsFemale = !value;
+            }
+        }
+        private bool _isMale;
+
+        public bool IsFemale
+        {
+            get { return _isFemale; }
+            set { _isFemale = value; VMBase_PropertyChanged("IsFemale"); if (IsMale == value) IsMale = !value; }
+        }
+        private bool _isFemale;
+
+        public int Day
+        {
+            get { return _day; }
+            set { _day = value; VMBase_PropertyChanged("Day"); }
+        }
+        private int _day = 1;
+
+        public int Month
+        {
+            get { return _month; }
+            set { _month = value; VMBase_PropertyChanged("Month"); }
+        }
+        private int _month = 1;
+
+        public int Year
+        {
+            get { return _year; }
+            set { _year = value; VMBase_PropertyChanged("Year"); }
+        }
+        private int _year = 1;
+
+        public bool InProcess
+        {
+            get { return _inProcess; }
+            set { _inProcess = value; VMBase_PropertyChanged("InProcess"); }
+        }
+        private bool _inProcess;
+
+        //Commands
+        public ICommand SaveChangesCommand { get; set; }
+        public ICommand LogOutCommand { get; set; }
+
+        private readonly ISettingService _settingService;
+        internal readonly IWorkContext workContext;
+        internal readonly IAccountService _authService;
+
+        public EditProfileViewModel()
+        {
+            _authService = ServiceLocator.Current.Resolve<IAccountService>();
+            workContext = ServiceLocator.Current.Resolve<IWorkContext>();
+            _settingService = ServiceLocator.Current.Resolve<ISettingService>();
+
+            SaveChangesCommand = new RelayCommand(ExecuteSaveChangesCommand);
+            LogOutCommand = new RelayCommand(LogOut);
+
+            PageSettings.Id = "EditProfile";
+            PageSettings.Title = "ویرایش پروفایل";
+        }
+
+        public void LogOut(object p)
+        {
+            MainPage.CloseAccountPopover();
+        }
+
+        public override void LoadData()
+        {
+            AppActions.LoadProfile(this);
+        }
+
+        public override void ReloadData()
+        {
+            AppActions.LoadProfile(this);
+        }
+
+        public override bool NeedsRefresh { get; set; } = true;
+        public override bool LoginSensitive { get; set; } = true;
+        public override bool SyncSensitive { get; set; } = false;
+        public override bool DownloadSensitive { get; set; } = false;
+
+        private sealed class SaveProfileContext
+        {
+            public UserProfile userInfo;
+            public EditProfileViewModel owner;
+            public Action saveAction;
+
+            internal void Save()
+            {
+                owner.InProcess = true;
+                AppActions.RunPreventingException(saveAction ?? (saveAction = PersistProfile), true, "اطلاعات پروفایل ثبت نشد");
+                owner.InProcess = false;
+            }
+
+            internal void PersistProfile()
+            {
+                userInfo = owner._authService.CallUpdateProfileApi(userInfo);
+
+                owner.workContext.LocalData.User.FirstName = userInfo.FirstName;
+                owner.workContext.LocalData.User.LastName = userInfo.LastName;
+                owner.workContext.LocalData.User.Phone = userInfo.Phone;
+                owner.workContext.LocalData.User.Gender = userInfo.Gender;
+                owner.workContext.LocalData.User.Borndate = userInfo.Borndate;
+                owner._settingService.UpdateSetting(SettingType.User, owner.workContext.LocalData.User);
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace App.Publishing
+{
+    [AttributeUsage(AttributeTargets.All)]
+    internal sealed class GeneralTagAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,109 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Api.Methods;
+using AppServices;
+using Commanding;
+using Elsaria.Core;
+using Elsaria.Wpf.Infrastructure;
+using ns26;
+using Stores;
+
+namespace App.Publishing
+{
+    sealed class IncreaseCreditViewModel : ViewModelBase
+    {
+        public IncreaseCreditViewModel()
+        {
+            _workContext = ServiceLocator.Current.imethod_1<IWorkContext>();
+
+            PayCommand = new RelayCommand(Pay);
+            CancelCommand = new RelayCommand(Cancel);
+
+            UserCredit = _workContext.LocalData.User.Credit;
+            Task.Factory.StartNew(LoadPackages);
+        }
+
+        public ICommand PayCommand { get; set; }
+        public ICommand CancelCommand { get; set; }
+
+        public bool InProcess
+        {
+            get => _inProcess;
+            set
+            {
+                _inProcess = value;
+                vmethod_1("InProcess");
+            }
+        }
+
+        public int UserCredit
+        {
+            get => _userCredit;
+            set
+            {
+                _userCredit = value;
+                vmethod_1("UserCredit");
+            }
+        }
+
+        public Announcement SelectedPackage
+        {
+            get => _selectedPackage;
+            set
+            {
+                _selectedPackage = value;
+                vmethod_1("SelectedPackage");
+            }
+        }
+
+        public ObservableCollection<Announcement> CreditPackages
+        {
+            get => _creditPackages;
+            set
+            {
+                _creditPackages = value;
+                vmethod_1("CreditPackages");
+            }
+        }
+
+        private IWorkContext _workContext;
+        private bool _inProcess;
+        private ObservableCollection<Announcement> _creditPackages;
+        private Announcement _selectedPackage;
+        private int _userCredit;
+
+        private void Pay(object parameter)
+        {
+            if (SelectedPackage != null)
+            {
+                AppActions.smethod_179(PageTypes.Url,
+                    $"https://store.example/user/increase_credit.php?storeId={StoreProvider.CurrentStore.StoreId}&user={_workContext.LocalData.User.Id}&package={SelectedPackage.Id}&token={_workContext.LocalData.User.UserDeviceToken}",
+                    "");
+                interface4_0.imethod_21();
+            }
+        }
+
+        private void Cancel(object parameter)
+        {
+            interface4_0.imethod_21();
+        }
+
+        private void LoadPackages()
+        {
+            InProcess = true;
+            OperationResult result = AppActions.smethod_173(FetchPackages, true, "بسته\u200Cهای افزایش اعتبار بارگذاری نشد.");
+            if (!result.Result) interface4_0.imethod_21();
+            InProcess = false;
+        }
+
+        private void FetchPackages()
+        {
+            IAccountService accountService = ServiceLocator.Current.imethod_1<IAccountService>();
+            var packages = accountService.imethod_10();
+            CreditPackages = new ObservableCollection<Announcement>(packages);
+            SelectedPackage = CreditPackages.First();
+        }
+    }
+}

@@ -1,0 +1,85 @@
+using Api.Methods;
+using App.Configuration;
+using Commanding;
+using Elsaria.Core;
+using Elsaria.Core.Domain.Catalog;
+using Elsaria.Wpf.Infrastructure;
+using Elsaria.Wpf.Infrastructure.Collections.Generic;
+using Elsaria.Wpf.Infrastructure.Logging;
+using System.Windows.Input;
+
+namespace App.Publishing.Talvotia
+{
+    internal sealed partial class CommentViewModel : ViewModelBase 
+    {
+
+        #region Fields
+
+        private IWorkContext WorkContext;
+
+        #endregion
+
+        #region Ctors
+
+        public CommentViewModel()
+        {
+            WorkContext = ServiceLocator.Current.Resolve<IWorkContext>();
+            EditCommentCommand = new RelayCommand(EditComment, null);
+            ParametersAssigned += Initial;
+        }
+
+
+
+        #endregion
+
+        private void Initial(object parameter)
+        {
+            CommentRating comment = parameter as CommentRating;
+            if (comment != null)
+            {
+                Comment = comment.Comment;
+                Rate = comment.Rate;
+                CommentBelongsToUser = WorkContext.LocalData.User?.UserName.ToLower() == Comment.SenderEmail.ToLower();
+            }
+        }
+
+        #region Props
+
+        public ICommand EditCommentCommand { get; set; }
+        public int Rate { get; set; }
+        public Comment Comment
+        {
+            get
+            {
+                return comment;
+            }
+            set
+            {
+                comment = value;
+
+                OnPropertyChanged("Comment");
+
+            }
+        }
+
+        public bool CommentBelongsToUser
+        {
+            get
+            {
+                return commentBelongsToUser;
+            }
+            set
+            {
+                commentBelongsToUser = value;
+
+                OnPropertyChanged("CommentBelongsToUser");
+
+            }
+        } 
+        #endregion
+        #region Fields
+        private Comment comment;
+        private bool commentBelongsToUser = true;
+        #endregion
+    }
+}

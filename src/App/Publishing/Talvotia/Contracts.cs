@@ -1,0 +1,1290 @@
+/*
+ * Declares the contracts the client's parts talk through: a dependency-injection container,
+ * catalog and cart queries, downloads, library and credit sync, the book reader, settings and
+ * encryption. Registration goes through IBootstrapper, which takes type pairs, ready instances,
+ * expression-tree factories over IInvoker, assembly scans, and IModule classes whose Load receives
+ * the bootstrapper. Resolution goes through IInvoker, IResolver and IContainerBuilder, and
+ * IActivationHandler decides how each factory call becomes an object. Download and sync services
+ * report progress and completion through events, while catalog and cart queries return ApiResponse
+ * envelopes. DelegateCommand is the only type here with behavior.
+ */
+using App.Publishing.Talvotia;
+using AppServices;
+using App.Publishing.Evdavel;
+using App.Publishing;
+using Api.RequestKeys;
+using App.Remote;
+using Elsaria.Wpf.ListInfos;
+using AssemblyMetadata;
+using Navigation;
+using App.Publishing2;
+using Api.Methods;
+using BannerPresentation;
+using App.BookDetail;
+using System;
+using System.Collections.Generic;
+
+namespace App.Publishing.Talvotia
+{
+    /// <summary>
+    /// Puts an integer Order next to Execute, so a set of these can be run in a chosen sequence.
+    /// </summary>
+    internal interface IOrdered
+	{
+		void Execute();
+
+		int Order
+		{
+			get;
+		}
+	}
+
+	/// <summary>
+	/// Container exposes the builder behind this resolver, while Inject accepts a ContainerBinding
+	/// directly instead of going through the builder's Bind methods.
+	/// </summary>
+	internal interface IResolver
+	{
+		IContainerBuilder Container
+		{
+			get;
+		}
+
+		void Inject(ContainerBinding binding);
+
+		T ResolveRequired<T>() where T: class;
+
+		/// <summary>
+		/// Untyped counterpart of ResolveRequired, for when the type is known only at runtime;
+		/// callers must cast the returned object.
+		/// </summary>
+		object ResolveByType(Type type);
+
+		/// <summary>
+		/// Returns an array of every match for T rather than a single instance.
+		/// </summary>
+		T[] ResolveAll<T>();
+	}
+
+	/// <summary>
+	/// Takes the factory rather than a built object, so an implementation decides whether and when
+	/// to invoke it, and can use the ActivationContext to vary the result per request.
+	/// </summary>
+	internal interface IActivationHandler
+	{
+		object Activate(Func<object> factory, ActivationContext context);
+	}
+
+	/// <summary>
+	/// Values run 0 to 3 in declaration order, so an uninitialized field of this type reads as
+	/// Initial.
+	/// </summary>
+	public enum LibraryType
+	{
+		Initial,
+		Resolving,
+		Resolved,
+		Disposed
+	}
+}
+
+namespace AppServices
+{
+    /// <summary>
+    /// RegisterModule&lt;T&gt; requires new(), so the bootstrapper can create the module itself and
+    /// then hand itself to Load for the module's registrations.
+    /// </summary>
+    internal interface IModule
+    {
+        void Load(Elsaria.Wpf.Vitrin.IBootstrapper services);
+    }
+
+    internal interface IAssemblyTypeProvider
+    {
+        Type[] GetAssemblyTypes(System.Reflection.Assembly assembly);
+    }
+
+    /// <summary>
+    /// WhenInjected is set to 4, the same value implicit numbering would give after
+    /// InSingletonScope (3).
+    /// </summary>
+    internal enum RegistrationStep
+	{
+		None,
+		Bind,
+		ToSelf,
+		InSingletonScope,
+		WhenInjected = 4
+	}
+
+	/// <summary>
+	/// Most binding forms come as a Type-based method and a generic twin, such as
+	/// BindType/BindGeneric or BindNamed/BindGenericNamed; the generic constraint U : T moves the
+	/// assignability check to compile time.
+	/// </summary>
+	public interface IContainerBuilder
+	{
+		void BindType(Type from, Type to);
+
+		void BindGeneric<T, U>() where U: T;
+
+		void BindInstance(Type from, Type to, object key);
+
+		void BindGenericInstance<T, U>(object key) where U: T;
+
+		void BindNamed(Type from, Type to, string name);
+
+		void BindGenericNamed<T, U>(string name) where U: T;
+
+		void BindNamedInstance(Type from, Type to, string name, object key);
+
+		void BindGenericNamedInstance<T, U>(string name, object key) where U: T;
+
+		void BindTypeInstance(Type type, object key);
+
+		/// <summary>
+		/// Takes a ready instance instead of a type to construct; the Named variant below adds a
+		/// name.
+		/// </summary>
+		void BindValue<T>(T instance);
+
+		void BindTypeInstanceNamed(Type type, object key, string anotherType);
+
+		void BindValueNamed<T>(T instance, string anotherType);
+
+		void UnbindType(Type type);
+
+		void UnbindGeneric<T>();
+
+		void RebindType(Type type, object key);
+
+		void RebindGeneric<T>(object key);
+
+		/// <summary>
+		/// The factory receives one object argument and returns T; the Instance and Named variants
+		/// add a key, a name or both, as the Bind methods above do.
+		/// </summary>
+		void BindFactory<T>(Func<object, T> constructor);
+
+		void BindFactoryInstance<T>(Func<object, T> constructor, object key);
+
+		void BindFactoryNamed<T>(Func<object, T> constructor, string named);
+
+		void BindFactoryNamedInstance<T>(Func<object, T> constructor, string named, object key);
+
+		T GetNamed<T>(string name = "") where T: class;
+
+		object GetByType(Type type);
+
+		T[] GetAllNamed<T>(string key = "");
+
+		T GetRequired<T>() where T: class;
+
+		object TryGetByType(Type type);
+
+		/// <summary>
+		/// Follows the Try pattern: the bool reports success and the instance comes back in the out
+		/// parameter.
+		/// </summary>
+		bool TryGetInstance(Type type, out object instance);
+
+		bool HasBinding(Type type);
+
+		object CreateInstance(Type type);
+	}
+
+	/// <summary>
+	/// All is 7, the OR of Read (1), Write (2) and Execute (4); Admin (8) lies outside it, so a
+	/// check against All does not include Admin.
+	/// </summary>
+	[Flags]
+	internal enum RegistrationAccess
+	{
+		All = 7,
+		Read = 1,
+		Write = 2,
+		Execute = 4,
+		Admin = 8
+	}
+}
+
+namespace App.Publishing.Evdavel
+{
+    [Flags]
+    internal enum HandlerFlags
+    {
+        None = 1,
+        Default = 1,
+        Async = 2,
+        /// <summary>
+        /// Combined is 3, the bitwise OR of Default (1) and Async (2).
+        /// </summary>
+        Combined = 3
+    }
+
+    /// <summary>
+    /// One Handle per message type, so a class can implement this interface several times for
+    /// different T; ISubscriptionRegistry.GetTypedList&lt;T&gt; returns lists of this shape.
+    /// </summary>
+    internal interface IEventSubscriber<T>
+    {
+        void Handle(T message);
+    }
+}
+
+namespace App.Publishing
+{
+    internal interface IAssemblyLoader
+    {
+        IEnumerable<System.Reflection.Assembly> LoadAssemblies(string includeExpr);
+    }
+}
+
+namespace App.Configuration
+{
+    /// <summary>
+    /// Every member is read-write, so any holder of this interface can change the store identity,
+    /// file path, theme and share link at runtime.
+    /// </summary>
+    internal interface IStoreSettings
+    {
+        bool IsElsaria
+        {
+            get;
+            set;
+        }
+
+        string StoreId
+        {
+            get;
+            set;
+        }
+
+        string StoreName
+        {
+            get;
+            set;
+        }
+
+        string StoreFarsiName
+        {
+            get;
+            set;
+        }
+
+        string FilesPath
+        {
+            get;
+            set;
+        }
+
+        string GoogleAnalyticsTrackId
+        {
+            get;
+            set;
+        }
+
+        string GoogleAnalyticsAppName
+        {
+            get;
+            set;
+        }
+
+        string Theme
+        {
+            get;
+            set;
+        }
+
+        string ShareUrl
+        {
+            get;
+            set;
+        }
+    }
+
+    /// <summary>
+    /// Both methods take the key on each call rather than holding it; ITwoKeyEncryptor extends this
+    /// with Encrypt, Decrypt and a get-only SecondKey.
+    /// </summary>
+    public interface ITextCipher
+    {
+        string Transform(string text, string key);
+
+        string TransformBack(string text, string key);
+    }
+
+    /// <summary>
+    /// Works on one constructor at a time; IConstructorFactory.GetConstructor yields the
+    /// ConstructorInfo a caller would pass in here.
+    /// </summary>
+    internal interface IConstructorTypeProvider
+    {
+        IEnumerable<App.Publishing.Evdavel.ConstructorDescriptor> GetConstructorTypes(System.Reflection.ConstructorInfo constructor);
+    }
+
+    /// <summary>
+    /// Yields the same CategoryShelf element type that IApiClient.GetBookPages&lt;T&gt; is
+    /// constrained to.
+    /// </summary>
+    internal interface ICachedItemProvider
+    {
+        IEnumerable<CategoryShelf> GetItemsByIndex(int count);
+    }
+}
+
+namespace Commanding
+{
+    /// <summary>
+    /// Unknown is 0, so a default-initialized StatusCode reads as Unknown.
+    /// </summary>
+    internal enum StatusCode
+	{
+		Unknown,
+		Pending,
+		Active,
+		Closed
+	}
+
+	/// <summary>
+	/// Success is 0, so a default-initialized ResultCode reads as Success, not as a failure.
+	/// </summary>
+	internal enum ResultCode
+	{
+		Success,
+		Warning,
+		Failure,
+		Cancelled
+	}
+}
+
+namespace Api.RequestKeys
+{
+    /// <summary>
+    /// DownloadingListChanged delivers the full download list through DownloadsChangedHandler, and
+    /// DownloadItemCompleted reports a single item.
+    /// </summary>
+    internal interface IContentProvider
+    {
+        event Paths.DownloadsChangedHandler DownloadingListChanged;
+        event Elsaria.Wpf.Infrastructure.DownloadItemCompletedEvent DownloadItemCompleted;
+
+        Elsaria.Wpf.Infrastructure.BookDownloadItem GetDownloadItem(int productId);
+        /// <summary>
+        /// Returns the queued BookDownloadItem, so a caller can track that book at once;
+        /// GetDownloadItem fetches it later by product id.
+        /// </summary>
+        Elsaria.Wpf.Infrastructure.BookDownloadItem QueueDownload(Elsaria.Core.Domain.Catalog.BookBrief product, bool subFolder);
+
+        IList<Elsaria.Wpf.Infrastructure.BookDownloadItem> Downloads
+        {
+            get;
+        }
+    }
+
+    /// <summary>
+    /// RegisterDownloadPlugin has the same argument set as IBootstrapper.RegisterAssembly with a
+    /// handler factory and filter, but takes the bootstrapper explicitly.
+    /// </summary>
+    internal interface IDownloadPluginRegistrar
+    {
+        /// <summary>
+        /// The factory is a Func, so a fresh activation handler can be requested for each
+        /// registered type instead of one shared instance.
+        /// </summary>
+        void RegisterDownloadPlugin(System.Reflection.Assembly assembly, Elsaria.Wpf.Vitrin.IBootstrapper services,
+            Func<App.Publishing.Talvotia.IActivationHandler> injectionObjectFactory,
+            Func<Type, Type, bool> predicate);
+
+        void RegisterDownloadAssembly(System.Reflection.Assembly assembly, Elsaria.Wpf.Vitrin.IBootstrapper services);
+    }
+}
+
+namespace App.Remote
+{
+    [Flags]
+    internal enum ReaderAccess
+    {
+        None = 7,
+        Read = 1,
+        Write = 2,
+        Annotate = 4,
+        Share = 8
+    }
+
+    /// <summary>
+    /// OpenBook returns the WPF Window that shows the book, keyed by productId; CloseBook takes the
+    /// same id, and CloseAll needs none.
+    /// </summary>
+    internal interface IBookReader
+    {
+        event Api.Methods.BookOpenedHandler BookOpened;
+
+        bool HasReader
+        {
+            get;
+        }
+
+        System.Windows.Window OpenBook(int productId);
+        void CloseBook(int productId);
+        void CloseAll();
+    }
+
+    /// <summary>
+    /// Accepts an untyped LambdaExpression, so one builder serves lambdas of any delegate type.
+    /// </summary>
+    internal interface IExpressionQueryBuilder
+    {
+        QueryResult BuildQuery(System.Linq.Expressions.LambdaExpression expression);
+    }
+    /// <summary>
+    /// Find and Exists take keys typed object, so the compiler does not check the key type against
+    /// T.
+    /// </summary>
+    public interface IRepository<T>
+    {
+        T Find(object key);
+        bool Exists(object key);
+        void Add(T item);
+        void Update(T item);
+        void Remove(T item);
+        void Clear();
+        IEnumerable<T> Table
+        {
+            get;
+        }
+    }
+    /// <summary>
+    /// Parameterless; IBookSyncService also uses this delegate for its SyncStarted event.
+    /// </summary>
+    internal delegate void ReaderClosedHandler();
+
+    /// <summary>
+    /// Adapts a pair of delegates to CommandBase; the name and input gesture go to the base
+    /// constructor.
+    /// </summary>
+    public sealed class DelegateCommand : App.BookDetail.CommandBase
+    {
+        /// <summary>
+        /// Must not be null: Execute calls it directly.
+        /// </summary>
+        private readonly Action<object> executeAction;
+        /// <summary>
+        /// May be null, in which case CanExecute always returns true.
+        /// </summary>
+        private readonly Predicate<object> canExecuteFunc;
+
+        public DelegateCommand(string name, Action<object> executeAction, Predicate<object> canExecuteFunc,
+            System.Windows.Input.InputGesture inputGesture) : base(name, inputGesture)
+        {
+            this.executeAction = executeAction;
+            this.canExecuteFunc = canExecuteFunc;
+        }
+
+        public override bool CanExecute(object parameter)
+        {
+            // A null predicate gives true; otherwise the parameter is passed through, so with p =>
+            // p != null a null parameter disables the command.
+            return canExecuteFunc == null || canExecuteFunc(parameter);
+        }
+
+        public override void Execute(object parameter)
+        {
+            // Runs without consulting CanExecute; WPF command sources check CanExecute first, but
+            // direct callers must check it themselves.
+            executeAction(parameter);
+        }
+    }
+}
+
+namespace App.Subscriptions
+{
+    /// <summary>
+    /// First is 1, so Second to Sixth are 2 to 6 and default(ItemKind) is 0, which no member names;
+    /// Alias shares 3 with Third, so the two compare equal.
+    /// </summary>
+    public enum ItemKind
+	{
+		First = 1,
+		Second,
+		Third,
+		Fourth,
+		Fifth,
+		Sixth,
+		Alias = 3
+	}
+
+	internal static class ServiceHolder
+	{
+		private static Api.Device.IMessenger messenger;
+	}
+
+	internal enum BookListKind
+	{
+		Level0,
+		Level1,
+		Level2,
+		Level3,
+		Level4,
+		Level5,
+		Level6,
+		Level7,
+		Level8,
+		Level9,
+		Level10
+	}
+}
+
+namespace App.Publishing.Tellelor
+{
+    /// <summary>
+    /// IScopedBootstrapper exposes a settable property of this type, so scope management can be
+    /// swapped on a live container.
+    /// </summary>
+    internal interface IScopeManagerProvider
+    {
+        ScopeManager GetScopeManager();
+    }
+}
+
+namespace Elsaria.Wpf.ListInfos
+{
+    public delegate void CurrencyChangedHandler(string currency);
+}
+
+namespace Paths
+{
+    /// <summary>
+    /// Handlers receive the whole download list, not just the item that changed.
+    /// </summary>
+    public delegate void DownloadsChangedHandler(IList<Elsaria.Wpf.Infrastructure.BookDownloadItem> downloads);
+
+    [Flags]
+    internal enum DownloadFlags
+    {
+        None = 0,
+        Queued = 1,
+        Running = 2,
+        Paused = 6
+    }
+
+    /// <summary>
+    /// Each lookup returns the same ApiResponse&lt;BasketSummary&gt; envelope, so callers unwrap
+    /// results one way whatever the filter; only IsQueued answers with a plain bool.
+    /// </summary>
+    internal interface ICartService
+    {
+        bool IsQueued(int bookId);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetAll();
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetByBook(int bookId);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetByState(bool state);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetByCompletion(bool completed);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetByName(string name);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetPending();
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> Search(string query);
+    }
+}
+
+namespace App.Providers
+{
+    /// <summary>
+    /// Flush is separate from SetValue, so an implementation can hold writes until it is called.
+    /// </summary>
+    public interface IKeyValueStore
+    {
+        object GetValue(string key);
+        void SetValue(string key, object value, Navigation.InvocationOptions options);
+        void Flush();
+        void DeleteValue(string key);
+    }
+}
+
+namespace App.Messaging
+{
+    /// <summary>
+    /// Books, LibraryIds and DownloadedIds are get-only, so callers change their contents rather
+    /// than replace them, while User and Categories can be reassigned whole.
+    /// </summary>
+    public interface ILocalDataStore
+    {
+        event Elsaria.Core.Domain.Local.LoginChangedEvent LoginChanged;
+        Commanding.UserProfile User
+        {
+            get;
+            set;
+        }
+        IList<Elsaria.Core.Domain.Catalog.Category> Categories
+        {
+            get;
+            set;
+        }
+        IList<Elsaria.Core.Domain.Local.LocalBook> Books
+        {
+            get;
+        }
+        IList<int> LibraryIds
+        {
+            get;
+        }
+        IList<int> DownloadedIds
+        {
+            get;
+        }
+        /// <summary>
+        /// Reader settings are kept as strings, one for EPUB and one for PDF, leaving their format
+        /// to the readers.
+        /// </summary>
+        string EpubReaderSettings
+        {
+            get;
+            set;
+        }
+        string PdfReaderSettings
+        {
+            get;
+            set;
+        }
+    }
+    internal delegate void SessionSyncedHandler();
+    /// <summary>
+    /// LoggedOut is 0, so a default value means logged out.
+    /// </summary>
+    internal enum SessionState
+	{
+		LoggedOut,
+		LoggedIn
+	}
+}
+
+namespace Stores
+{
+    internal interface IPluginTypeProvider
+    {
+        IEnumerable<App.Remote.TypeDescriptor> GetPluginTypes(Type type);
+    }
+}
+
+namespace AssemblyMetadata
+{
+    internal interface IToastService
+    {
+        void Open(System.Windows.Window window);
+    }
+}
+
+namespace Api.Device
+{
+    internal interface IPropertyProvider
+    {
+        IEnumerable<System.Reflection.PropertyInfo> GetProperties(Type type);
+    }
+    /// <summary>
+    /// Each search comes in a Type-argument form and a generic form, each with an optional assembly
+    /// list; onlyConcrete defaults to true throughout.
+    /// </summary>
+    public interface ITypeFinder
+    {
+        IList<System.Reflection.Assembly> GetLoadedAssemblies();
+        IEnumerable<Type> FindTypes(Type type, bool onlyConcrete = true);
+        IEnumerable<Type> FindTypesIn(Type type, IEnumerable<System.Reflection.Assembly> assemblies,
+            bool onlyConcrete = true);
+
+        IEnumerable<Type> FindTypesOf<T>(bool onlyConcrete = true);
+
+        IEnumerable<Type> FindTypesOfIn<T>(IEnumerable<System.Reflection.Assembly> assemblies,
+            bool onlyConcrete = true);
+    }
+    /// <summary>
+    /// The async variants take an optional Action&lt;Task&gt; continuation, defaulting to null,
+    /// which receives the Task so the caller can inspect its outcome.
+    /// </summary>
+    public interface IMessenger
+    {
+        void StartSync(string name);
+        void StopSync(string name);
+        void RefreshSync(string name);
+        bool IsSynced(string name);
+        void MarkSynced(string name);
+        void SyncWithKey(string name, string key = "");
+        void SyncByName(string name);
+        void SyncAll();
+        void SyncAllAsync(System.Action<System.Threading.Tasks.Task> continuation = null);
+        void Reset();
+        void ResetAsync(System.Action<System.Threading.Tasks.Task> continuation = null);
+        void ClearCache();
+        void SaveState();
+        void LoadState();
+        void Login();
+        void Logout();
+        void RefreshToken(System.Action<System.Threading.Tasks.Task> continuation = null);
+        void CheckUpdates();
+        void ShowPopups();
+        void ShowPopup(Elsaria.Core.Domain.Startup.Popup popup);
+        void DismissPopups();
+        void PurchaseSync();
+        void ApplyConfiguration(App.Configuration.CommentRating rating);
+        void Shutdown();
+    }
+    /// <summary>
+    /// There is no zero member, so default(ServiceMode) is 0 and matches neither Single (1) nor
+    /// Multiple (2).
+    /// </summary>
+    internal enum ServiceMode
+	{
+		Single = 1,
+		Multiple
+	}
+}
+
+namespace BannerModels
+{
+    /// <summary>
+    /// Navigate has the same SyncRequest-to-QueryResult shape as IDataSelector.SelectData and
+    /// IBootstrapperFactory.CreateBootstrapper.
+    /// </summary>
+    internal interface INavigator
+    {
+        QueryResult Navigate(SyncRequest request);
+
+        void GoBack();
+    }
+}
+
+namespace Factories
+{
+    internal interface IConstructorFactory
+    {
+        System.Reflection.ConstructorInfo GetConstructor(Type type);
+    }
+
+    /// <summary>
+    /// CreateDelegate builds a Delegate for a Type, and GetDelegateProvider hands out the
+    /// IIlEmitter used to emit IL.
+    /// </summary>
+    internal interface IDelegateFactory
+    {
+        App.Security.Keys.IIlEmitter GetDelegateProvider();
+
+        Delegate CreateDelegate(Type type);
+    }
+
+    internal interface IAccountService
+    {
+        string GetPath(string text);
+        Commanding.UserProfile CombinePath(string first, string second);
+        Commanding.UserProfile GetFolder(string name);
+        Commanding.UserProfile GetFolderIn(string first, string second);
+        void CreateFolders();
+        Commanding.UserProfile MovePath(string first, string second);
+        Commanding.UserProfile GetRoot();
+        Commanding.UserProfile SetRoot(Commanding.UserProfile profile);
+        void Cleanup();
+        void Refresh();
+        IEnumerable<App.Publishing.Announcement> GetFiles();
+        string GetTempPath();
+        string GetCachePath();
+    }
+}
+
+namespace Navigation
+{
+    /// <summary>
+    /// Most members have a Named twin that adds a name argument; the generic forms return typed
+    /// results, and Invoke, InvokeTyped and InvokeObject return object.
+    /// </summary>
+    internal interface IInvoker
+    {
+        App.Publishing.Talvotia.ActivationContext GetTarget();
+
+        void Reset();
+
+        object Invoke(Type type);
+
+        object InvokeWithArgs(Type type, object[] args);
+
+        object InvokeNamed(Type type, string name, object[] args);
+
+        object InvokeNamedNoArgs(Type type, string name);
+
+        T InvokeGeneric<T>();
+
+        T InvokeGenericNamed<T>(string name);
+
+        U InvokeMap<T, U>(T first);
+
+        U InvokeMapNamed<T, U>(T first, string name);
+
+        /// <summary>
+        /// The Map methods take arguments typed by the leading type parameters and return the last
+        /// one, so InvokeMap2&lt;T, U, V&gt;(t, u) yields a V.
+        /// </summary>
+        V InvokeMap2<T, U, V>(T first, U second);
+
+        V InvokeMap2Named<T, U, V>(T first, U second, string name);
+
+        W InvokeMap3<T, U, V, W>(T first, U second, V third);
+
+        W InvokeMap3Named<T, U, V, W>(T first, U second, V third, string name);
+
+        X InvokeMap4<T, U, V, W, X>(T first, U second, V third, W fourth);
+
+        X InvokeMap4Named<T, U, V, W, X>(T first, U second, V third, W fourth, string name);
+
+        object InvokeTyped(Type type);
+
+        object InvokeTypedNamed(Type type, string name);
+
+        T InvokeResult<T>();
+
+        T InvokeResultNamed<T>(string name);
+
+        IEnumerable<object> InvokeEnumerable(Type type);
+
+        IEnumerable<T> InvokeEnumerableOf<T>();
+
+        T InvokeClass<T>() where T : class;
+
+        object InvokeObject(Type type);
+    }
+}
+
+namespace App.Publishing2
+{
+    public delegate void BooksCountHandler(int booksCount);
+    public enum DownloadStatus
+    {
+        Default,
+        Title,
+        Author,
+        Date,
+        Popularity
+    }
+
+    internal interface IWorkContextHolder
+    {
+        App.Publishing.SessionState Current
+        {
+            get;
+            set;
+        }
+    }
+
+    internal interface ICategoryProvider
+    {
+        IEnumerable<Elsaria.Core.Domain.Catalog.Category> GetCategories();
+    }
+}
+
+namespace Api.Methods
+{
+    public delegate void BookOpenedHandler(Elsaria.Core.Domain.Local.LocalBook user);
+
+    internal interface IOpenBookListener
+    {
+        void OnOpened(Type type);
+    }
+}
+
+namespace BannerPresentation
+{
+    public interface ITwoKeyEncryptor : App.Configuration.ITextCipher
+    {
+
+        string SecondKey
+        {
+            get;
+        }
+        string Encrypt(string text, string key);
+        string Decrypt(string text, string key);
+    }
+
+    /// <summary>
+    /// Passes parameters as a string-to-object dictionary and returns the response body as a string
+    /// inside ApiResponse, so the caller does any parsing.
+    /// </summary>
+    public interface INetworkService
+    {
+        Api.RequestKeys.ApiResponse<string> QueryDictionary(
+            IDictionary<string, object> parameters);
+    }
+
+    /// <summary>
+    /// The Start methods return void, so results reach callers only through the events; a handler
+    /// subscribed after an event fires misses it. force defaults to false.
+    /// </summary>
+    internal interface IBookSyncService
+    {
+        event App.Messaging.SessionSyncedHandler AllSynced;
+        event Elsaria.Wpf.Infrastructure.BooksSyncedEventArgs BooksSynced;
+
+        event App.Publishing.Garrebex.CreditSyncedHandler CreditSynced;
+        event App.Publishing.Garrebex.SyncFailedHandler SyncFailed;
+        event App.Remote.ReaderClosedHandler SyncStarted;
+
+        void StartSyncAll(bool force = false);
+        void StartSyncBooks(bool force = false);
+        void StartSyncCredit(bool force = false);
+    }
+
+    internal interface IDataSelector
+    {
+        QueryResult SelectData(SyncRequest request);
+    }
+
+    /// <summary>
+    /// Returns an IList, so callers can add or remove subscribers for T in place.
+    /// </summary>
+    internal interface ISubscriptionRegistry
+    {
+        IList<App.Publishing.Evdavel.IEventSubscriber<T>> GetTypedList<T>();
+    }
+}
+
+namespace App.BookDetail
+{
+    internal delegate object ArgsHandler(object[] args);
+
+    /// <summary>
+    /// Combines GetName from INamed with a typed GetResult wrapped in ResultWrapper&lt;T&gt;.
+    /// </summary>
+    public interface IQueryResult<T> : INamed
+    {
+        App.Publishing.Evdavel.ResultWrapper<T> GetResult();
+    }
+    public interface INamed
+    {
+        string GetName();
+    }
+    public interface IApiClient
+    {
+        /// <summary>
+        /// T is unconstrained here, so the caller picks the type the response is read into.
+        /// </summary>
+        Api.RequestKeys.ApiResponse<T> GetAllBooks<T>();
+
+        Api.RequestKeys.ApiResponse<T> GetBooksByFilter<T>(string englishName, string mobile, string token);
+        Api.RequestKeys.ApiResponse<T> GetBookList<T>()
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+
+        /// <summary>
+        /// The paged list queries share page, pageSize and an optional order defaulting to
+        /// ListOrderTypes.const_0; T must be a class implementing IEnumerable&lt;BookBrief&gt;,
+        /// which List&lt;BookBrief&gt; satisfies.
+        /// </summary>
+        Api.RequestKeys.ApiResponse<T> GetBooksPaged<T>(string key, int page, int pageSize,
+            Elsaria.Core.Domain.Catalog.ListOrderTypes order =
+                Elsaria.Core.Domain.Catalog.ListOrderTypes.const_0)
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+
+        Api.RequestKeys.ApiResponse<T> GetBooksByCategory<T>(int categoryId, int page, int pageSize,
+            Elsaria.Core.Domain.Catalog.ListOrderTypes order =
+                Elsaria.Core.Domain.Catalog.ListOrderTypes.const_0)
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+
+        Api.RequestKeys.ApiResponse<T> GetBooksByAuthor<T>(int authorId, int page, int pageSize,
+            Elsaria.Core.Domain.Catalog.ListOrderTypes order =
+                Elsaria.Core.Domain.Catalog.ListOrderTypes.const_0)
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+
+        Api.RequestKeys.ApiResponse<T> GetBooksBySearch<T>(string query, int page, int pageSize,
+            Elsaria.Core.Domain.Catalog.ListOrderTypes order =
+                Elsaria.Core.Domain.Catalog.ListOrderTypes.const_0)
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+
+        Api.RequestKeys.ApiResponse<T> GetBooksByPublisher<T>(int publisherId, int page, int pageSize,
+            Elsaria.Core.Domain.Catalog.ListOrderTypes order =
+                Elsaria.Core.Domain.Catalog.ListOrderTypes.const_0)
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+
+        Api.RequestKeys.ApiResponse<T> GetBooksBySeries<T>(int seriesId, int page, int pageSize,
+            Elsaria.Core.Domain.Catalog.ListOrderTypes order =
+                Elsaria.Core.Domain.Catalog.ListOrderTypes.const_0)
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+
+        Api.RequestKeys.ApiResponse<T> GetBooksByTag<T>(int page, int pageSize,
+            Elsaria.Core.Domain.Catalog.ListOrderTypes order =
+                Elsaria.Core.Domain.Catalog.ListOrderTypes.const_0)
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+
+        Api.RequestKeys.ApiResponse<T> GetBooksByFlag<T>(int id, bool flag);
+        Api.RequestKeys.ApiResponse<T> GetBooksByUser<T>(int userId) where T : class, IEnumerable<App.Configuration.ChapterEntry>;
+        Api.RequestKeys.ApiResponse<T> GetBookDetails<T>(int bookId);
+
+        Api.RequestKeys.ApiResponse<T> GetCategories<T>()
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.Category>;
+
+        /// <summary>
+        /// Comments are paged like book lists, but T must enumerate Comment instead of BookBrief.
+        /// </summary>
+        Api.RequestKeys.ApiResponse<T> GetComments<T>(int bookId, int page, int pageSize) where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.Comment>;
+        Api.RequestKeys.ApiResponse<T> GetBookTitle<T>(int bookId, string value);
+        Api.RequestKeys.ApiResponse<T> GetBookAuthor<T>(int bookId, string value);
+        Api.RequestKeys.ApiResponse<T> GetBookCover<T>(int bookId);
+        Api.RequestKeys.ApiResponse<T> GetBookRating<T>(int bookId, int rate);
+
+        Api.RequestKeys.ApiResponse<T> GetBookFiltered<T>(int bookId, bool firstFlag, bool secondFlag, string value);
+        Api.RequestKeys.ApiResponse<T> GetBookFormats<T>(int bookId);
+        Api.RequestKeys.ApiResponse<T> GetBookLists<T>() where T : class, IEnumerable<App.Publishing.Announcement>;
+        Api.RequestKeys.ApiResponse<T> GetBookIndex<T>();
+        Api.RequestKeys.ApiResponse<T> GetBookByKey<T>(string key);
+        Api.RequestKeys.ApiResponse<T> GetBookPages<T>(int id, int count) where T : class, IEnumerable<App.Configuration.CategoryShelf>;
+        Api.RequestKeys.ApiResponse<T> GetBookChapters<T>(int bookId);
+    }
+}
+
+namespace App.Security.Keys
+{
+    /// <summary>
+    /// The Emit methods follow ILGenerator, with one overload per operand kind; the operand must
+    /// suit the opcode, so Ldc_I4_S takes an sbyte and Newobj a ConstructorInfo.
+    /// </summary>
+    internal interface IIlEmitter
+    {
+        Type StackType
+        {
+            get;
+        }
+
+        List<App.Publishing.Instruction> Instructions
+        {
+            get;
+        }
+
+        void EmitOp(System.Reflection.Emit.OpCode opCode);
+
+        void EmitInt(System.Reflection.Emit.OpCode opCode, int value);
+
+        void EmitSByte(System.Reflection.Emit.OpCode opCode, sbyte value);
+
+        void EmitByte(System.Reflection.Emit.OpCode opCode, byte value);
+
+        void EmitType(System.Reflection.Emit.OpCode opCode, Type type);
+
+        void EmitConstructor(System.Reflection.Emit.OpCode opCode, System.Reflection.ConstructorInfo constructor);
+
+        void EmitLocal(System.Reflection.Emit.OpCode opCode, System.Reflection.Emit.LocalBuilder local);
+
+        void EmitMethod(System.Reflection.Emit.OpCode opCode, System.Reflection.MethodInfo method);
+
+        /// <summary>
+        /// The returned LocalBuilder is what EmitLocal expects, so locals must be declared before
+        /// they are loaded or stored.
+        /// </summary>
+        System.Reflection.Emit.LocalBuilder DeclareLocal(Type type);
+    }
+
+    internal interface INotifier
+    {
+        void WriteInfo(string message);
+
+        void WriteError(string message);
+    }
+}
+
+namespace App.Publishing.Garrebex
+{
+    internal delegate void CreditSyncedHandler();
+
+    /// <summary>
+    /// Parameterless, like CreditSyncedHandler: handlers get no details and must read any state
+    /// they need elsewhere.
+    /// </summary>
+    internal delegate void SyncFailedHandler();
+
+    /// <summary>
+    /// Generic per call, so one publisher handles any message type, matching
+    /// IEventSubscriber&lt;T&gt;.Handle.
+    /// </summary>
+    internal interface IEventPublisher
+    {
+        void Handle<T>(T message);
+    }
+}
+
+namespace App.Extensions
+{
+    [Flags]
+    internal enum PermissionFlags
+    {
+        None = 0,
+        Read = 1,
+        Write = 2,
+        ReadWrite = 6
+    }
+}
+
+namespace Elsaria.Wpf.Vitrin
+{
+    /// <summary>
+    /// Default and Enabled share the value 1; Full is 3, the OR of Enabled and Verbose.
+    /// </summary>
+    [Flags]
+    internal enum BootstrapFlags
+    {
+        Default = 1,
+        Enabled = 1,
+        Verbose = 2,
+        Full = 3
+    }
+
+    /// <summary>
+    /// Registration API of the container; factories come as expression trees, so the bootstrapper
+    /// receives the lambda's structure rather than only a compiled delegate.
+    /// </summary>
+    internal interface IBootstrapper
+    {
+        IEnumerable<global::Factories.ServiceDescriptor> AvailableServices
+        {
+            get;
+        }
+
+        void BindTypes(Type serviceType, Type implementationType);
+
+        void Register(Type serviceType, Type implementationType, global::App.Publishing.Talvotia.IActivationHandler activationHandler);
+
+        void Register(Type serviceType, Type implementationType, string name);
+
+        void Register(Type serviceType, Type implementationType, string name, global::App.Publishing.Talvotia.IActivationHandler activationHandler);
+
+        void BindGenericTypes<T, U>() where U: T;
+
+        void BindGenericTypes<T, U>(global::App.Publishing.Talvotia.IActivationHandler activationHandler) where U: T;
+
+        void BindGenericTypes<T, U>(string name) where U: T;
+
+        void BindGenericTypes<T, U>(string name, global::App.Publishing.Talvotia.IActivationHandler activationHandler) where U: T;
+
+        void Register<T>(T instance);
+
+        void RegisterNamedInstance<T>(T instance, string name);
+
+        void Register(Type type, object instance);
+
+        void Register(Type type, object instance, string name);
+
+        void RegisterGeneric<T>();
+
+        void Register<T>(global::App.Publishing.Talvotia.IActivationHandler activationHandler);
+
+        void RegisterType(Type type);
+
+        void Register(Type type, global::App.Publishing.Talvotia.IActivationHandler activationHandler);
+
+        /// <summary>
+        /// The factory receives the IInvoker, so it can resolve its own dependencies while building
+        /// T.
+        /// </summary>
+        void Register<T>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T>> factory);
+
+        void Register<T, U>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T, U>> factory);
+
+        void Register<T, U>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T, U>> factory, string name);
+
+        void Register<T, U, V>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T, U, V>> factory);
+
+        void Register<T, U, V>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T, U, V>> factory, string name);
+
+        void Register<T, U, V, W>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T, U, V, W>> factory);
+
+        void Register<T, U, V, W>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T, U, V, W>> factory, string name);
+
+        void Register<T, U, V, W, X>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T, U, V, W, X>> factory);
+
+        void Register<T, U, V, W, X>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T, U, V, W, X>> factory, string name);
+
+        void Register<T>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T>> factory, global::App.Publishing.Talvotia.IActivationHandler activationHandler);
+
+        void Register<T>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T>> factory, string name);
+
+        void Register<T>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T>> factory, string name, global::App.Publishing.Talvotia.IActivationHandler activationHandler);
+
+        /// <summary>
+        /// Matches requests by a predicate over type and name instead of one fixed service type;
+        /// the factory gets a ValueContext.
+        /// </summary>
+        void Register(Func<Type, string, bool> predicate, Func<global::App.Providers.ValueContext, object> factory);
+
+        void Register(Func<Type, string, bool> predicate, Func<global::App.Providers.ValueContext, object> factory, global::App.Publishing.Talvotia.IActivationHandler activationHandler);
+
+        void RegisterService(global::Factories.ServiceDescriptor descriptor);
+
+        void RegisterAssembly(System.Reflection.Assembly assembly);
+
+        /// <summary>
+        /// The Func&lt;Type, Type, bool&gt; filter has the same shape as the one
+        /// IDownloadPluginRegistrar.RegisterDownloadPlugin accepts.
+        /// </summary>
+        void RegisterAssembly(System.Reflection.Assembly assembly, Func<Type, Type, bool> predicate);
+
+        void RegisterAssembly(System.Reflection.Assembly assembly, Func<global::App.Publishing.Talvotia.IActivationHandler> activationHandlerFactory);
+
+        void RegisterAssembly(System.Reflection.Assembly assembly, Func<global::App.Publishing.Talvotia.IActivationHandler> activationHandlerFactory,
+            Func<Type, Type, bool> predicate);
+
+        void RegisterModule<T>() where T : global::AppServices.IModule, new();
+
+        /// <summary>
+        /// The factory also receives a ParameterInfo, or a PropertyInfo in the next overload, so
+        /// the value it builds can depend on that member.
+        /// </summary>
+        void Register<T>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, System.Reflection.ParameterInfo, T>>
+            factory);
+
+        void Register<T>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, System.Reflection.PropertyInfo, T>>
+            factory);
+
+        void RegisterName(string name);
+
+        void Register(Type serviceType, Type implementationType, Func<global::Factories.ServiceDescriptor, bool> predicate);
+
+        void Register(Type serviceType, Type implementationType);
+        void Register<T, U>() where U : T;
+
+        /// <summary>
+        /// Takes an existing T and returns a T, so the registered lambda can wrap or replace the
+        /// instance.
+        /// </summary>
+        void Register<T>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T, T>> decorator);
+
+        void RegisterHandler(global::App.Publishing.Evdavel.HandlerDescriptor handler);
+
+        /// <summary>
+        /// The factory maps each ServiceDescriptor that passes the predicate to another descriptor,
+        /// with the IInvoker at hand.
+        /// </summary>
+        void RegisterFilteredService(Func<global::Factories.ServiceDescriptor, bool> predicate,
+            Func<global::Navigation.IInvoker, global::Factories.ServiceDescriptor, global::Factories.ServiceDescriptor> factory);
+
+        /// <summary>
+        /// Runs an action on the object resolved for each descriptor that passes the predicate.
+        /// </summary>
+        void RegisterAction(Func<global::Factories.ServiceDescriptor, bool> predicate, Action<global::Navigation.IInvoker, object> action);
+    }
+
+    /// <summary>
+    /// One object both registers and resolves, and disposing it ends the scope; Dispose(object)
+    /// takes an instance and returns an object, which is a different member from the parameterless
+    /// IDisposable.Dispose.
+    /// </summary>
+    internal interface IScopedBootstrapper : IDisposable, IBootstrapper, global::Navigation.IInvoker
+    {
+        global::App.Publishing.Tellelor.IScopeManagerProvider ScopeManagerProvider
+        {
+            get;
+            set;
+        }
+
+        bool HasNamedService(Type type, string name);
+
+        object Dispose(object instance);
+    }
+
+    /// <summary>
+    /// Has the same SyncRequest-to-QueryResult shape as INavigator.Navigate and
+    /// IDataSelector.SelectData.
+    /// </summary>
+    internal interface IBootstrapperFactory
+    {
+        global::App.BookDetail.QueryResult CreateBootstrapper(global::BannerPresentation.SyncRequest request);
+    }
+}

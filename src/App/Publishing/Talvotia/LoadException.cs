@@ -1,0 +1,15 @@
+using System;
+
+namespace App.Publishing.Talvotia
+{
+    internal sealed class LoadException : Exception
+    {
+        public LoadException(string message) : base(message)
+        {
+        }
+
+        public LoadException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System.Diagnostics;
+
+namespace App.Publishing2
+{
+    internal sealed class ItemInfo
+    {
+        [DebuggerBrowsable (DebuggerBrowsableState.Never)]
+        private int id;
+
+        [DebuggerBrowsable (DebuggerBrowsableState.Never)]
+        private string title;
+
+        public int Id
+        {
+            get
+            {
+                return this.id;
+            }
+            set
+            {
+                this.id = value;
+            }
+        }
+
+        public string Title
+        {
+            get
+            {
+                return this.title;
+            }
+            set
+            {
+                this.title = value;
+            }
+        }
+    }
+}

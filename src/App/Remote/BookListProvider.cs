@@ -1,0 +1,59 @@
+using Api.RequestKeys;
+using App.BookDetail;
+using Elsaria.Core;
+using Elsaria.Wpf.ListInfos;
+using Paths;
+
+namespace App.Remote
+{
+    internal sealed class BookListProvider : ICartService
+    {
+        private readonly IApiClient _api;
+        private readonly IWorkContext _workContext;
+        public BookListProvider(IApiClient api, IWorkContext workContext)
+        {
+            _api = api;
+            _workContext = workContext;
+        }
+
+        public bool HasPurchased(int bookId)
+        {
+            return _api.HasPurchased<bool>(bookId).Result;
+        }
+
+        public ApiResponse<BasketSummary> GetAllBooks()
+        {
+            return _api.GetAllBooks<BasketSummary>();
+        }
+
+        public ApiResponse<BasketSummary> GetBooksByCategory(int categoryId)
+        {
+            return _api.GetBooksByCategory<BasketSummary>(categoryId);
+        }
+
+        public ApiResponse<BasketSummary> GetBooksByOrder(bool ascending)
+        {
+            return _api.GetBooksByOrder<BasketSummary>(ascending);
+        }
+
+        public ApiResponse<BasketSummary> GetBooksByCurrency(bool inDollars)
+        {
+            return _api.GetBooksByType<BasketSummary>(inDollars ? "DOLLAR" : "TOMAN");
+        }
+
+        public ApiResponse<BasketSummary> SearchBooks(string query)
+        {
+            return _api.FindBooks<BasketSummary>(query);
+        }
+
+        public ApiResponse<BasketSummary> GetFeaturedBooks()
+        {
+            return _api.GetFeaturedBooks<BasketSummary>();
+        }
+
+        public ApiResponse<BasketSummary> GetBooksByType(string type)
+        {
+            return _api.GetBooksByType<BasketSummary>(type);
+        }
+    }
+}

@@ -1,0 +1,472 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Threading;
+using Elsaria.Core.Domain.Startup;
+using Elsaria.Wpf.Services.Interface;
+using Elsaria.Wpf.UserControls;
+using MahApps.Metro.Controls.Dialogs;
+using AssemblyMetadata;
+using Commanding;
+using App.Configuration;
+using AppServices;
+using Api.Device;
+using static Elsaria.Wpf.App;
+
+namespace App.Remote
+{
+    using System.Windows;
+    using mah = MahApps.Metro.Controls.Dialogs;
+
+    internal sealed partial class DialogService: IMessenger
+    {
+        private IToastService toastService;
+
+        private readonly mah.CustomDialog loginDialog = new mah.CustomDialog();
+
+        private readonly mah.CustomDialog mobileLoginDialog = new mah.CustomDialog();
+
+        private readonly mah.CustomDialog orderBooksDialog = new mah.CustomDialog();
+
+        private readonly mah.CustomDialog logoutDialog = new mah.CustomDialog();
+
+        private readonly mah.CustomDialog registerDialog = new mah.CustomDialog();
+
+        private readonly mah.CustomDialog discountDialog = new mah.CustomDialog();
+
+        private readonly mah.CustomDialog increaseCreditDialog = new mah.CustomDialog();
+
+        private readonly mah.CustomDialog newCommentDialog = new mah.CustomDialog();
+
+        public DialogService()
+        {
+            this.toastService = ServiceLocator.Current.imethod_1<IToastService>();
+        }
+
+        public void ShowError(string message)
+        {
+            DialogService.ShowErrorClosure closure = new DialogService.ShowErrorClosure();
+            closure.message = message;
+            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+        }
+
+        public void ShowMessage(string message)
+        {
+            DialogService.ShowMessageClosure closure = new DialogService.ShowMessageClosure();
+            closure.message = message;
+            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+        }
+
+        public void ShowWarning(string message)
+        {
+            DialogService.ShowWarningClosure closure = new DialogService.ShowWarningClosure();
+            closure.message = message;
+            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+        }
+
+        public bool Confirm(string message)
+        {
+            ConfirmWindow new_message_arrived_dialog = new ConfirmWindow(message);
+            return new_message_arrived_dialog.ShowDialog() == true;
+        }
+
+        public void ShowToastMessage(string message)
+        {
+            DialogService.ShowToastMessageClosure closure = new DialogService.ShowToastMessageClosure();
+            closure.owner = this;
+            closure.message = message;
+            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+        }
+
+        public void ShowToastError(string message, string title = "")
+        {
+            DialogService.ShowToastErrorClosure closure = new DialogService.ShowToastErrorClosure();
+            closure.owner = this;
+            closure.message = message;
+            closure.title = title;
+            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+        }
+
+        public void ShowToastSuccess(string message)
+        {
+            DialogService.ShowToastSuccessClosure closure = new DialogService.ShowToastSuccessClosure();
+            closure.owner = this;
+            closure.message = message;
+            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+        }
+
+        public void ShowLogin()
+        {
+            AppActions.smethod_269(new System.Action(ShowLoginDialog), false, DispatcherPriority.Background);
+        }
+
+        public void HideLogin(Action<Task> callback = null)
+        {
+            DialogService.HideLoginClosure closure = new DialogService.HideLoginClosure();
+            closure.owner = this;
+            closure.callback = callback;
+            AppActions.smethod_269(new System.Action(closure.method_0), false, DispatcherPriority.Background);
+        }
+
+        public void ShowMobileLogin()
+        {
+            AppActions.smethod_269(new System.Action(ShowMobileLoginDialog), false, DispatcherPriority.Background);
+        }
+
+        public void HideMobileLogin(Action<Task> callback = null)
+        {
+            DialogService.HideMobileLoginClosure closure = new DialogService.HideMobileLoginClosure();
+            closure.owner = this;
+            closure.callback = callback;
+            AppActions.smethod_269(new System.Action(closure.method_0), false, DispatcherPriority.Background);
+        }
+
+        public void ShowOrderBooks()
+        {
+            AppActions.smethod_269(new System.Action(ShowOrderBooksDialog), false, DispatcherPriority.Background);
+        }
+
+        public void HideOrderBooks()
+        {
+            AppActions.smethod_269(new System.Action(HideOrderBooksIfVisible), false, DispatcherPriority.Background);
+        }
+
+        public void ShowLogout()
+        {
+            AppActions.smethod_269(new System.Action(ShowLogoutDialog), false, DispatcherPriority.Background);
+        }
+
+        public void HideLogout()
+        {
+            AppActions.smethod_269(new System.Action(HideLogoutIfVisible), false, DispatcherPriority.Background);
+        }
+
+        public void ShowRegister()
+        {
+            AppActions.smethod_269(new System.Action(ShowRegisterDialog), false, DispatcherPriority.Background);
+        }
+
+        public void HideRegister(Action<Task> callback = null)
+        {
+            DialogService.HideRegisterClosure closure = new DialogService.HideRegisterClosure();
+            closure.owner = this;
+            closure.callback = callback;
+            AppActions.smethod_269(new System.Action(closure.method_0), false, DispatcherPriority.Background);
+        }
+
+        public void ShowDiscount()
+        {
+            AppActions.smethod_269(new System.Action(ShowDiscountDialog), false, DispatcherPriority.Background);
+        }
+
+        public void HideDiscount()
+        {
+            AppActions.smethod_269(new System.Action(HideDiscountDialog), false, DispatcherPriority.Background);
+        }
+
+        public void ShowDismissablePopup(Popup popup)
+        {
+            DialogService.ShowPopupClosure closure = new DialogService.ShowPopupClosure();
+            closure.owner = this;
+            closure.popup = popup;
+            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+        }
+
+        public void ShowIncreaseCredit()
+        {
+            AppActions.smethod_269(new System.Action(ShowIncreaseCreditDialog), false, DispatcherPriority.Background);
+        }
+
+        public void HideIncreaseCredit()
+        {
+            AppActions.smethod_269(new System.Action(HideIncreaseCreditDialog), false, DispatcherPriority.Background);
+        }
+
+        public void ShowNewComment(CommentRating rating)
+        {
+            DialogService.ShowNewCommentClosure closure = new DialogService.ShowNewCommentClosure();
+            closure.owner = this;
+            closure.rating = rating;
+            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+        }
+
+        public void HideNewComment()
+        {
+            AppActions.smethod_269(new System.Action(HideNewCommentDialog), false, DispatcherPriority.Background);
+        }
+
+        private void ShowLoginDialog()
+        {
+            MainWindow.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Accented;
+            LoginUserControl child = new LoginUserControl();
+            this.loginDialog.Content = child;
+            this.loginDialog.Style = ((Style)Application.Current.Resources["OverwrittenMahAppsMetroDialog"]);
+            if (!this.loginDialog.IsVisible)
+            {
+                CustomDialog child2 = loginDialog;
+                DialogManager.ShowMetroDialogAsync(MainWindow, child2, null);
+            }
+        }
+
+        private void HideLoginDialog()
+        {
+            CustomDialog child2 = loginDialog;
+            DialogManager.HideMetroDialogAsync(MainWindow, child2, null);
+        }
+
+        private void ShowMobileLoginDialog()
+        {
+            MainWindow.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Accented;
+            MobileLoginUserControl child = new MobileLoginUserControl();
+            mobileLoginDialog.Content = child;
+            this.mobileLoginDialog.Style = ((Style)Application.Current.Resources["OverwrittenMahAppsMetroDialog"]);
+            if (!this.mobileLoginDialog.IsVisible)
+            {
+                CustomDialog child7 = mobileLoginDialog;
+                DialogManager.ShowMetroDialogAsync(MainWindow, child7, null);
+            }
+        }
+
+        private void HideMobileLoginDialog()
+        {
+            CustomDialog child7 = mobileLoginDialog;
+            DialogManager.HideMetroDialogAsync(MainWindow, child7, null);
+        }
+
+        private void ShowOrderBooksDialog()
+        {
+            MainWindow.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Accented;
+            OrderBooksUserControl child = new OrderBooksUserControl();
+            this.orderBooksDialog.Content = child;
+            this.orderBooksDialog.Style = ((Style)Application.Current.Resources["OverwrittenMahAppsMetroDialog"]);
+            DialogManager.ShowMetroDialogAsync(MainWindow, orderBooksDialog, null);
+        }
+
+        private void HideOrderBooksIfVisible()
+        {
+            if (this.orderBooksDialog.IsVisible)
+                AppActions.smethod_269(new System.Action(HideOrderBooksDialog), false, DispatcherPriority.Background);
+        }
+
+        private void HideOrderBooksDialog()
+        {
+            CustomDialog child8 = orderBooksDialog;
+            DialogManager.HideMetroDialogAsync(MainWindow, child8, null);
+        }
+
+        private void ShowLogoutDialog()
+        {
+            MainWindow.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Accented;
+            LogOutUserControl child = new LogOutUserControl();
+            this.logoutDialog.Content = child;
+            this.logoutDialog.Style = ((Style)Application.Current.Resources["OverwrittenMahAppsMetroDialog"]);
+            DialogManager.ShowMetroDialogAsync(MainWindow, logoutDialog, null);
+        }
+
+        private void HideLogoutIfVisible()
+        {
+            if (this.logoutDialog.IsVisible)
+                AppActions.smethod_269(new System.Action(HideLogoutDialog), false, DispatcherPriority.Background);
+        }
+
+        private void HideLogoutDialog()
+        {
+            CustomDialog child9 = logoutDialog;
+            DialogManager.HideMetroDialogAsync(MainWindow, child9, null);
+        }
+
+        private void ShowRegisterDialog()
+        {
+            MainWindow.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Accented;
+            RegisterUserControl child = new RegisterUserControl();
+            this.registerDialog.Content = child;
+            this.registerDialog.Style = ((Style)Application.Current.Resources["OverwrittenMahAppsMetroDialog"]);
+            if (!this.registerDialog.IsVisible)
+            {
+                CustomDialog child10 = registerDialog;
+                DialogManager.ShowMetroDialogAsync(MainWindow, child10, null);
+            }
+        }
+
+        private void HideRegisterDialog()
+        {
+            CustomDialog child10 = registerDialog;
+            DialogManager.HideMetroDialogAsync(MainWindow, child10, null);
+        }
+
+        private void ShowDiscountDialog()
+        {
+            MainWindow.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Accented;
+            DiscountUserControl child = new DiscountUserControl();
+            this.discountDialog.Content = child;
+            this.discountDialog.Style = ((Style)Application.Current.Resources["OverwrittenMahAppsMetroDialog"]);
+            DialogManager.ShowMetroDialogAsync(MainWindow, discountDialog, null);
+        }
+
+        private void HideDiscountDialog()
+        {
+            if (this.discountDialog.IsVisible)
+                DialogManager.HideMetroDialogAsync(MainWindow, discountDialog, null);
+        }
+
+        private void ShowIncreaseCreditDialog()
+        {
+            MainWindow.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Accented;
+            IncreaseCreditUserControl child = new IncreaseCreditUserControl();
+            increaseCreditDialog.Content = child;
+            increaseCreditDialog.Style = (Style)Application.Current.Resources["OverwrittenMahAppsMetroDialog"];
+            DialogManager.ShowMetroDialogAsync(MainWindow, increaseCreditDialog, null);
+        }
+
+        private void HideIncreaseCreditDialog()
+        {
+            if (this.increaseCreditDialog.IsVisible)
+                DialogManager.HideMetroDialogAsync(MainWindow, increaseCreditDialog, null);
+        }
+
+        private void HideNewCommentDialog()
+        {
+            if (newCommentDialog.IsVisible)
+                DialogManager.HideMetroDialogAsync(MainWindow, newCommentDialog, null);
+        }
+
+        private sealed class ShowErrorClosure
+        {
+            public string message;
+
+            internal void Run()
+            {
+                DialogManager.ShowModalMessageExternal(MainWindow, "خطا", message, MessageDialogStyle.Affirmative, null);
+            }
+        }
+
+        private sealed class ShowMessageClosure
+        {
+            public string message;
+
+            internal void Run()
+            {
+                DialogManager.ShowModalMessageExternal(MainWindow, "", message, MessageDialogStyle.Affirmative, null);
+            }
+        }
+
+        private sealed class ShowWarningClosure
+        {
+            public string message;
+
+            internal void Run()
+            {
+                DialogManager.ShowModalMessageExternal(MainWindow, "توجه", message, MessageDialogStyle.Affirmative, null);
+            }
+        }
+
+        private sealed class ShowToastMessageClosure
+        {
+            public string message;
+
+            public DialogService owner;
+
+            internal void Run()
+            {
+                this.owner.toastService.imethod_0(new ToastNotificationWindow(this.message, ToastNotificationWindow.ToastType.Message, ""));
+            }
+        }
+
+        private sealed class ShowToastErrorClosure
+        {
+            public string message;
+
+            public string title;
+
+            public DialogService owner;
+
+            internal void Run()
+            {
+                this.owner.toastService.imethod_0(new ToastNotificationWindow(this.message, ToastNotificationWindow.ToastType.Error, this.title));
+            }
+        }
+
+        private sealed class ShowToastSuccessClosure
+        {
+            public string message;
+
+            public DialogService owner;
+
+            internal void Run()
+            {
+                this.owner.toastService.imethod_0(new ToastNotificationWindow(this.message, ToastNotificationWindow.ToastType.Success, ""));
+            }
+        }
+
+        private sealed partial class HideLoginClosure
+        {
+            public DialogService owner;
+
+            public System.Action hideAction;
+
+            public Action<Task> callback;
+
+            internal void HideDialog()
+            {
+                DialogManager.HideMetroDialogAsync(MainWindow, this.owner.loginDialog, null).ContinueWith(callback);
+            }
+        }
+
+        private sealed partial class HideMobileLoginClosure
+        {
+            public DialogService owner;
+
+            public System.Action hideAction;
+
+            public Action<Task> callback;
+
+            internal void HideDialog()
+            {
+                DialogManager.HideMetroDialogAsync(MainWindow, this.owner.mobileLoginDialog, null).ContinueWith(callback);
+            }
+        }
+
+        private sealed partial class HideRegisterClosure
+        {
+            public DialogService owner;
+
+            public System.Action hideAction;
+
+            public Action<Task> callback;
+
+            internal void HideDialog()
+            {
+                DialogManager.HideMetroDialogAsync(MainWindow, this.owner.registerDialog, null).ContinueWith(
+                    callback);
+            }
+        }
+
+        private sealed class ShowPopupClosure
+        {
+            public Popup popup;
+
+            public DialogService owner;
+
+            internal void Run()
+            {
+                this.owner.toastService.imethod_0(new DismissableToastNotificationWindow(this.popup));
+            }
+        }
+
+        private sealed class ShowNewCommentClosure
+        {
+            public CommentRating rating;
+
+            public DialogService owner;
+
+            internal void Run()
+            {
+                MainWindow.MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Accented;
+                NewCommentDialogUserControl child = new NewCommentDialogUserControl(rating);
+                owner.newCommentDialog.Content = child;
+                owner.newCommentDialog.Style = ((Style)Application.Current.Resources["OverwrittenMahAppsMetroDialog"]);
+                DialogManager.ShowMetroDialogAsync(MainWindow, owner.newCommentDialog, null);
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace App.Remote
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class MethodOptOutAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace App.Security.Keys
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class MethodTagAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,135 @@
+using Elsaria.Core;
+using Elsaria.Core.Domain.Local;
+using Elsaria.Services;
+using Elsaria.Wpf.Infrastructure;
+using System.Windows.Controls;
+using System.Windows.Input;
+using Api.Methods;
+using AppServices;
+using Commanding;
+using ns26;
+
+namespace App.Subscriptions
+{
+    sealed partial class RegisterViewModel : ViewModelBase
+    {
+        public string Username
+        {
+            get { return _username; }
+            set { _username = value; VMBase_PropertyChanged("Username"); }
+        }
+        private string _username;
+
+        public string Password
+        {
+            get { return _password; }
+            set { _password = value; VMBase_PropertyChanged("Password"); }
+        }
+        private string _password;
+
+        public string RePassword
+        {
+            get { return _rePassword; }
+            set { _rePassword = value; VMBase_PropertyChanged("RePassword"); }
+        }
+        private string _rePassword;
+
+        public IWorkContext WorkContext { get; set; }
+
+        //Commands
+        public ICommand PasswordChangedCommand { get; set; }
+        public ICommand RePasswordChangedCommand { get; set; }
+        public ICommand RegisterClickCommand { get; set; }
+        public ICommand RegisterCancelCommand { get; set; }
+        public ICommand GoToLoginCommand { get; set; }
+        public ICommand LoginCommand { get; set; }
+        public ICommand AcceptTOUCommand { get; set; }
+
+        public string ErrorMessage
+        {
+            get { return _errorMessage; }
+            set { _errorMessage = value; VMBase_PropertyChanged("ErrorMessage"); }
+        }
+        private string _errorMessage;
+
+        public bool InProcess
+        {
+            get { return _inProcess; }
+            set { _inProcess = value; VMBase_PropertyChanged("InProcess"); }
+        }
+        private bool _inProcess = false;
+
+        public bool AcceptCondition
+        {
+            get { return _acceptCondition; }
+            set { _acceptCondition = value; VMBase_PropertyChanged("AcceptCondition"); }
+        }
+        private bool _acceptCondition;
+
+        public RegisterViewModel()
+        {
+            WorkContext = ServiceLocator.Current.Resolve<IWorkContext>();
+
+            RegisterCancelCommand = new RelayCommand(ExecuteRegisterCancelCommand);
+            RegisterClickCommand = new RelayCommand(ExecuteRegisterClickCommand);
+            GoToLoginCommand = new RelayCommand(ExecuteGoToLoginCommand);
+            PasswordChangedCommand = new RelayCommand(ExecutePasswordChangedCommand);
+            RePasswordChangedCommand = new RelayCommand(ExecuteRePasswordChangedCommand);
+            LoginCommand = new RelayCommand(ExecuteLoginCommand);
+            AcceptTOUCommand = new RelayCommand(ExecuteAcceptTOUCommand);
+        }
+
+        private void ExecuteAcceptTOUCommand(object obj)
+        {
+            AppActions.ShowPage(PageTypes.Url, "http://bookstore.example/staticpages/terms_of_use", "");
+        }
+
+        private void ExecuteLoginCommand(object obj)
+        {
+            MainPage.OpenLoginPage();
+        }
+
+        private void ExecuteGoToLoginCommand(object obj)
+        {
+            MainPage.OpenLoginPage(LoggedInAction);
+        }
+
+        private void LoggedInAction(System.Threading.Tasks.Task task)
+        {
+            MainPage.CloseLoginPopover();
+        }
+
+        private void ExecuteRePasswordChangedCommand(object obj)
+        {
+            RePassword = (obj as PasswordBox)?.Password;
+        }
+
+        private void ExecuteRegisterCancelCommand(object obj)
+        {
+            MainPage.OpenLoginPage();
+        }
+
+        private void ExecutePasswordChangedCommand(object obj)
+        {
+            Password = (obj as PasswordBox)?.Password;
+        }
+
+        private void Register()
+        {
+            InProcess = true;
+            var result = AppActions.RunPreventingException(ExecuteRegisterClickCommandSafe, true, "ثبت نام انجام نشد.");
+            if (result.Result) MainPage.OpenLoginPage();
+            InProcess = false;
+        }
+
+        void ExecuteRegisterClickCommandSafe()
+        {
+            var api = ServiceLocator.Current.Resolve<IAccountService>();
+            UserProfile userData = api.CallRegisterApi(Username, Password);
+
+            var settingService = ServiceLocator.Current.Resolve<ISettingService>();
+            WorkContext.LocalData.User = userData;
+            settingService.UpdateSetting(SettingType.User, WorkContext.LocalData.User);
+        }
+    }
+}

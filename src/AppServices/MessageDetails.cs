@@ -1,0 +1,17 @@
+using App.Publishing.Evdavel;
+using AppServices;
+
+namespace AppServices
+{
+    internal sealed class MessageModel
+    {
+        public string Message { get; set; }
+    }
+}
+
+namespace App.Publishing
+{
+    internal sealed class MessageRepository : IEventSubscriber<MessageModel>
+    {
+    }
+}

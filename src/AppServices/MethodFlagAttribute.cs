@@ -1,0 +1,9 @@
+using System;
+
+namespace AppServices
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class MethodFlagAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+
+namespace AppServices
+{
+	internal sealed class VarianceOptions
+	{
+		public static VarianceOptions Default
+		{
+			get
+			{
+				return VarianceOptions.defaultInstance.Value;
+			}
+		}
+
+		public bool EnableVariance
+		{
+			get
+			{
+				return this.enableVariance;
+			}
+			set
+			{
+				this.enableVariance = value;
+			}
+		}
+
+		private static readonly Lazy<VarianceOptions> defaultInstance = new Lazy<VarianceOptions>(new Func<VarianceOptions>(AppActions.smethod_137));
+
+		private bool enableVariance;
+	}
+}

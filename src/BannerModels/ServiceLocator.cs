@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace BannerModels
+{
+	using App.Publishing.Talvotia;
+	using AppServices;
+	using Commanding;
+	using Paths;
+	using Registrations;
+
+	/// <summary>
+	/// Service locator backed by the shared container.
+	/// </summary>
+	internal sealed partial class ServiceLocator : IContainerBuilder
+	{
+		public ServiceLocator()
+		{
+		}
+
+		/// <summary>
+		/// Gets the container.
+		/// </summary>
+		/// <value>
+		/// The container.
+		/// </value>
+		public ServiceContainer Container
+		{
+			get
+			{
+				var di = Singleton<ServiceContainer>.Instance;
+				if (di == null)
+				{
+					di = new ServiceContainer();
+					Singleton<ServiceContainer>.Instance = di;
+				}
+				return di;
+			}
+		}
+		public void RegisterType(Type serviceType, Type implementationType)
+		{
+			this.Container.RegisterType(serviceType, implementationType);
+		}
+
+		public void RegisterMapping<T, U>() where U : T
+		{
+			Container.RegisterMapping<T, U>();
+		}
+
+		public void RegisterInstance(Type serviceType, Type implementationType, object lifetime)
+		{
+			Container.RegisterTypeWithLifetime(serviceType, implementationType, (ILifetimeManager)lifetime);
+		}
+
+		public void RegisterMappedInstance<T, U>(object lifetime) where U : T
+		{
+			Container.RegisterMappingWithLifetime<T, U>((ILifetimeManager)lifetime);
+		}
+
+		public void RegisterNamedType(Type serviceType, Type implementationType, string name)
+		{
+			Container.RegisterNamedType(serviceType, implementationType, name);
+		}
+
+		public void RegisterNamedMapping<T, U>(string name) where U : T
+		{
+			Container.RegisterNamedMapping<T, U>(name);
+		}
+
+		public void RegisterNamedInstance(Type serviceType, Type implementationType, string name, object lifetime)
+		{
+			Container.RegisterTypeWithLifetime(serviceType, implementationType, (ILifetimeManager)lifetime);
+		}
+
+		public void RegisterNamedMappedInstance<T, U>(string name, object lifetime) where U : T
+		{
+			Container.RegisterNamedMappingWithLifetime<T, U>(name, (ILifetimeManager)lifetime);
+		}
+
+		public void RegisterObject(Type serviceType, object instance)
+		{
+			Container.RegisterObject(serviceType, instance);
+		}
+
+		public void RegisterNamedObject(Type serviceType, object instance, string name)
+		{
+			Container.RegisterNamedObject(serviceType, instance, name);
+		}
+
+		public void RegisterValue<T>(T instance)
+		{
+			Container.RegisterValue<T>(instance);
+		}
+
+		public void RegisterNamedValue<T>(T instance, string name)
+		{
+			Container.RegisterNamedValue<T>(instance, name);
+		}
+
+		public void Unregister<T>()
+		{
+			Container.Unregister<T>();
+		}
+
+		public void UnregisterInstance<T>(object lifetime)
+		{
+			Container.UnregisterWithLifetime<T>((ILifetimeManager)lifetime);
+		}
+		public void UnregisterType(Type serviceType)
+		{
+			Container.UnregisterType(serviceType);
+		}
+
+		public void UnregisterObject(Type serviceType, object lifetime)
+		{
+			Container.UnregisterTypeWithLifetime(serviceType, (ILifetimeManager)lifetime);
+		}
+
+		public T Resolve<T>(string name = "") where T : class
+		{
+			if (string.IsNullOrEmpty(name))
+				return Container.Resolve<T>();
+			return Container.ResolveNamed<T>(name);
+		}
+
+		public object ResolveType(Type serviceType)
+		{
+			return Container.ResolveType(serviceType);
+		}
+
+		public T[] ResolveAll<T>(string name = "")
+		{
+			System.Collections.Generic.IEnumerable<object> types = Container.ResolveAll(typeof(T));
+			return (types as System.Collections.Generic.IEnumerable<T>).ToArray();
+		}
+
+		public T ResolveOptional<T>() where T : class
+		{
+			return ResolveOptionalType(typeof(T)) as T;
+		}
+
+		public bool TryResolve(Type serviceType, out object service)
+		{
+			service = this.Container.ResolveType(serviceType);
+			return service != null;
+		}
+
+		public bool IsRegistered(Type serviceType)
+		{
+			return this.Container.AvailableServices.Any(delegate(ServiceRegistration registration)
+			{
+				return registration.Value.GetType() == serviceType;
+			});
+		}
+		/// <summary>
+		/// Gets a service of the specified type.
+		/// </summary>
+		/// <param name="serviceType">The type.</param>
+		/// <returns>
+		/// A service object of type service or null if there is no service object of type serviceType.
+		/// </returns>
+		public object TryResolveObject(Type serviceType)
+		{
+			var service =
+			   this.Container.AvailableServices
+			   .FirstOrDefault(registration => registration.Value.GetType() == serviceType);
+			if (service != null)
+				return service.Value;
+
+			return null; ;
+		}
+	}
+}

@@ -1,0 +1,25 @@
+/*
+ * Static access point to the IResolver kept in SingletonHolder. If no resolver is set yet, it
+ * calls AppActions.smethod_276(false) and then returns whatever the holder contains.
+ */
+using Elsaria.Core.Infrastructure;
+using App.Publishing.Talvotia;
+using AppServices;
+using Paths;
+using Stores;
+
+namespace Commanding
+{
+    internal sealed class ServiceLocator
+    {
+        public static IResolver Current
+        {
+            get
+            {
+                if (SingletonHolder<IResolver>.Instance == null)
+                    AppActions.smethod_276(false);
+                return SingletonHolder<IResolver>.Instance;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Elsaria.Core.Domain.Catalog
+{
+    public sealed class BookSettings
+    {
+        public string position { get; set; }
+    }
+}

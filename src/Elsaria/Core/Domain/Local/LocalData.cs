@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using Elsaria.Core.Domain.Catalog;
+using Commanding;
+using App.Remote;
+using App.Messaging;
+
+namespace Elsaria.Core.Domain.Local
+{
+    public sealed class LocalData : INotifyPropertyChanged, ILocalDataStore
+    {
+        private readonly IRepository<LocalBook> bookRepository;
+        private readonly IRepository<Setting> settingRepository;
+        private UserProfile user;
+        private System.Collections.Generic.IList<LocalBook> books;
+        private System.Collections.Generic.IList<Category> categories;
+        private System.Collections.Generic.IList<int> downloadedIds;
+        private System.Collections.Generic.IList<int> libraryIds;
+        private string epubReaderSettings;
+        private string pdfReaderSettings;
+        private PropertyChangedEventHandler propertyChanged;
+
+        public LocalData(IRepository<LocalBook> bookRepository, IRepository<Setting> settingRepository)
+        {
+            this.bookRepository = bookRepository;
+            this.settingRepository = settingRepository;
+        }
+
+        public event LoginChangedEvent LoginChanged;
+
+        public System.Collections.Generic.IList<LocalBook> Books
+        {
+            get
+            {
+                return books ?? (books = System.Linq.Enumerable.ToList<LocalBook>(bookRepository.Table));
+            }
+        }
+
+        public UserProfile User
+        {
+            set
+            {
+                user = value;
+                OnPropertyChanged("User");
+                OnLoginChanged(user);
+            }
+        }
+
+        public System.Collections.Generic.IList<Category> Categories
+        {
+            get
+            {
+                if (categories != null &&
+                    Enumerable.Any(categories)) return categories;
+                Setting setting =
+                    Enumerable.FirstOrDefault(settingRepository.Table, s => s.Key == SettingType.Categories);
+                if (setting?.Value != null)
+                {
+                    List<Category> list = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Category>>(setting.Value);
+                    if (list != null) return categories = list;
+                }
+                return categories = new List<Category>();
+            }
+            set
+            {
+                categories = value;
+                OnPropertyChanged("Categories");
+            }
+        }
+
+        public string EpubReaderSettings
+        {
+            set { epubReaderSettings = value; }
+        }
+
+        public string PdfReaderSettings
+        {
+            set { pdfReaderSettings = value; }
+        }
+
+        event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
+        {
+            add { propertyChanged += value; }
+            remove { propertyChanged -= value; }
+        }
+
+        [NotifyChanged]
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler propertyChangedEventHandler = propertyChanged;
+            propertyChangedEventHandler?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        protected void OnLoginChanged(UserProfile changedUser)
+        {
+            LoginChangedEvent loginChangedEvent = LoginChanged;
+            loginChangedEvent?.Invoke(changedUser);
+        }
+    }
+}

@@ -1,0 +1,120 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Threading;
+using Elsaria.Core;
+using Elsaria.Core.Domain.Local;
+using Elsaria.Services;
+using App.Remote;
+using Api.Device;
+using Api.Methods;
+using BannerPresentation;
+using AppServices;
+
+namespace Elsaria.Wpf.Infrastructure
+{
+    using System.Linq;
+    using System.Windows;
+    using elsaria = Elsaria;
+
+    public sealed class ReaderManager: IBookReader
+    {
+        private static readonly IDictionary<int, Window> readers = new Dictionary<int, Window>();
+
+        private readonly elsaria.Core.IWorkContext workContext;
+
+        private readonly IMessenger messenger;
+
+        private readonly IBookService bookService;
+
+        private readonly ITwoKeyEncryptor twoKeyEncryptor;
+
+        [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+        private BookOpenedHandler bookOpened;
+
+        public event BookOpenedHandler BookOpened
+        {
+            add
+            {
+                BookOpenedHandler obj = this.bookOpened;
+                while (true)
+                {
+                    BookOpenedHandler obj2 = obj;
+                    BookOpenedHandler obj3 = (BookOpenedHandler)System.Delegate.Combine(obj2, value);
+                    obj = System.Threading.Interlocked.CompareExchange<BookOpenedHandler>(ref this.bookOpened, obj3, obj2);
+                    if (obj == obj2)
+                    {
+                        break;
+                    }
+                }
+            }
+            remove
+            {
+                BookOpenedHandler obj = this.bookOpened;
+                while (true)
+                {
+                    BookOpenedHandler obj2 = obj;
+                    BookOpenedHandler obj3 = (BookOpenedHandler)System.Delegate.Remove(obj2, value);
+                    obj = System.Threading.Interlocked.CompareExchange<BookOpenedHandler>(ref this.bookOpened, obj3, obj2);
+                    if (obj == obj2)
+                    {
+                        break;
+                    }
+                }
+            }
+        }
+
+        public ReaderManager(elsaria.Core.IWorkContext workContext, IMessenger messenger, IBookService bookService, ITwoKeyEncryptor twoKeyEncrypt)
+        {
+            this.workContext = workContext;
+            this.messenger = messenger;
+            this.bookService = bookService;
+            twoKeyEncryptor = twoKeyEncrypt;
+        }
+
+        public bool HasReader { get { return readers.Any(); } }
+
+        public void UnregisterReader(int bookId)
+        {
+            if (readers.ContainsKey(bookId))
+                readers.Remove(bookId);
+        }
+
+        public void CloseAllReaders()
+        {
+          AppActions.smethod_269(() =>
+          {
+            var keys = readers.Select(m => m.Key).ToList();
+            
+            foreach (var key in keys)
+              readers[key].Close();
+          }, false, DispatcherPriority.Background);
+        }
+
+        protected void OnBookOpened(LocalBook book)
+        {
+            if (this.bookOpened != null)
+            {
+                this.bookOpened(book);
+            }
+        }
+
+        private sealed class ReaderWindowState
+        {
+            public int bookId;
+
+            public ReaderManager owner;
+
+            internal bool MatchesBook(LocalBook book)
+            {
+                return book.Id == bookId;
+            }
+
+            internal void OnWindowClosing(object sender, CancelEventArgs e)
+            {
+                owner.UnregisterReader(bookId);
+            }
+        }
+    }
+}

@@ -1,0 +1,74 @@
+/*
+ * Subscriber for SessionCreatedMessage, with helpers for the work that follows a new session.
+ * SessionHandlers keeps a shared instance and cached delegates. One delegate recomputes the book
+ * count from IBookService and stores it in IWorkContext.TotalBooks; another starts a credit sync
+ * through IBookSyncService. BookIdFilter matches a local book against a stored id.
+ */
+using Elsaria.Core;
+using App.Publishing.Evdavel;
+using App.BookDetail;
+using Commanding;
+using AppServices;
+using BannerPresentation;
+using System;
+
+namespace Elsaria.Wpf.Infrastructure
+{
+    public sealed partial class SessionCreatedConsumer : IEventSubscriber<SessionCreatedMessage>
+    {
+        #region Constructors
+        public SessionCreatedConsumer()
+        {
+        }
+        #endregion
+        #region Methods
+        #endregion
+        #region Nested Types
+        private sealed class BookIdFilter
+        {
+            #region Fields
+            public int BookId;
+            #endregion
+            #region Methods
+            internal bool MatchesBookId(Elsaria.Core.Domain.Local.LocalBook localBook)
+            {
+                // Compares Id only; BookId must be set before the filter is used.
+                return localBook.Id == this.BookId;
+            }
+            #endregion
+        }
+        #endregion
+        [Serializable]
+        private sealed class SessionHandlers
+        {
+            #region Static Fields
+            public static readonly SessionHandlers Instance = new SessionHandlers();
+            public static Action UpdateTotalBooksAction;
+            public static Action CartRefreshAction;
+            public static Action RefreshStateAction;
+            #endregion
+
+            #region Methods
+            internal void RunWithErrorHandling()
+            {
+                // The delegate is created once and cached in UpdateTotalBooksAction, so repeated
+                // calls reuse it. It is passed to AppActions.smethod_173 together with true and a
+                // Persian error message.
+                AppActions.smethod_173(UpdateTotalBooksAction ?? (UpdateTotalBooksAction = new Action(Instance.UpdateTotalBooks)), true, "اشکالی در اجرا بوجود آمده است.");
+            }
+
+            internal void UpdateTotalBooks()
+            {
+                // When WorkContext is the implementation, this assignment raises TotalBooksChanged
+                // and PropertyChanged only if the count differs from the stored one.
+                ServiceLocator.Current.ResolveRequired<IWorkContext>().TotalBooks = ServiceLocator.Current.ResolveRequired<Elsaria.Services.IBookService>().imethod_0();
+            }
+
+            internal void RefreshUserState()
+            {
+                ServiceLocator.Current.ResolveRequired<IBookSyncService>().StartSyncCredit(true);
+            }
+            #endregion
+        }
+    }
+}

@@ -1,0 +1,42 @@
+/*
+ * Startup task that creates and shows the main window, then starts AppActions.smethod_204 on a
+ * background task without waiting for it. Its Order of -1000 puts it ahead of tasks with higher
+ * Order values, because the engine runs startup tasks in ascending order.
+ */
+using Elsaria.Wpf.UserControls;
+using App.Publishing.Talvotia;
+using AppServices;
+using System.Diagnostics;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Input;
+using MouseButton = System.Windows.Input.MouseButton;
+
+namespace Elsaria.Wpf.Infrastructure
+{
+    public sealed class WpfStartup : IOrdered
+    {
+        #region Fields
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private readonly int order = -1000;
+        #endregion
+        #region Constructors
+
+        #endregion
+        #region Properties
+
+        #endregion
+        #region Methods
+        public void Execute()
+        {
+          // The window is created and shown on the calling thread before the background work
+          // starts, so any code reading App.MainWindow afterwards finds it set.
+          App.MainWindow=new MainWindow(); App.MainWindow.Show();
+          Task.Factory.StartNew(() => { AppActions.smethod_204() ;});
+
+        }
+        #endregion
+
+        public int Order { get { return order; } }
+    }
+}

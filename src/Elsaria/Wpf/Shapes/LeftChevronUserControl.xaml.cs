@@ -1,0 +1,29 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+namespace Elsaria.Wpf.Shapes
+{
+	public sealed partial class LeftChevronUserControl : UserControl
+	{
+		public LeftChevronUserControl()
+		{
+			this.InitializeComponent();
+			base.DataContext = this;
+		}
+
+		public Brush IconColor
+		{
+			get
+			{
+				return (Brush)base.GetValue(LeftChevronUserControl.LeftChevronIconColorProperty);
+			}
+			set
+			{
+				base.SetValue(LeftChevronUserControl.LeftChevronIconColorProperty, value);
+			}
+		}
+
+		public static readonly DependencyProperty LeftChevronIconColorProperty = DependencyProperty.Register("IconColor", typeof(Brush), typeof(LeftChevronUserControl));
+	}
+}

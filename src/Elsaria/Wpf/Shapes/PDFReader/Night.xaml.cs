@@ -1,0 +1,50 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+namespace Elsaria.Wpf.Shapes.PDFReader
+{
+    /// <summary>
+    /// Interaction logic for Night.xaml
+    /// </summary>
+    public sealed partial class Night
+    {
+        #region Construstor
+
+        public Night()
+        {
+            InitializeComponent();
+
+            DataContext = this;
+        }
+
+        #endregion
+
+        #region Dependency Properties
+
+        public static readonly
+            DependencyProperty IconColorProperty =
+            DependencyProperty.Register(
+              "IconColor",
+              typeof(Brush),
+              typeof(Night));
+
+        #endregion
+
+        #region Properties
+
+        public Brush IconColor
+        {
+            get
+            {
+                return (Brush)GetValue(IconColorProperty);
+            }
+            set
+            {
+                SetValue(IconColorProperty, value);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,50 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+namespace Elsaria.Wpf.Shapes.PDFReader
+{
+    /// <summary>
+    /// Interaction logic for ZoomToHeight.xaml
+    /// </summary>
+    public sealed partial class ZoomToHeight
+    {
+        #region Construstor
+
+        public ZoomToHeight()
+        {
+            InitializeComponent();
+
+            DataContext = this;
+        }
+
+        #endregion
+
+        #region Dependency Properties
+
+        public static readonly
+            DependencyProperty IconColorProperty =
+            DependencyProperty.Register(
+              "IconColor",
+              typeof(Brush),
+              typeof(ZoomToHeight));
+
+        #endregion
+
+        #region Properties
+
+        public Brush IconColor
+        {
+            get
+            {
+                return (Brush)GetValue(IconColorProperty);
+            }
+            set
+            {
+                SetValue(IconColorProperty, value);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Input;
+using Elsaria.Core.Domain.Local;
+using Elsaria.Services;
+using Elsaria.Wpf.Infrastructure;
+using Elsaria.Wpf.ListInfos;
+using Api.Methods;
+using App.Subscriptions;
+using Commanding;
+
+namespace Elsaria.Wpf.UserControls
+{
+    public sealed partial class ListsUserControlViewModel : ViewModelBase
+    {
+        public ICommand ClickedCommand { get; set; }
+        public BookSection ListInfo
+        {
+            get { return _listInfo; }
+            set { _listInfo = value; VMBase_PropertyChanged("ListInfo"); }
+        }
+        private BookSection _listInfo;
+
+        public ObservableCollection<BookBriefTileUserControl> BookTiles
+        {
+            get { return _bookTiles; }
+            set { _bookTiles = value; VMBase_PropertyChanged("BookTiles"); }
+        }
+        private ObservableCollection<BookBriefTileUserControl> _bookTiles;
+
+        public ListsUserControlViewModel()
+        {
+            ParametersAssigned += (param) =>
+            {
+                var ListInfo = param as BookSection;
+                if (ListInfo != null)
+                {
+                    this.ListInfo = ListInfo;
+                    var books = ListInfo.Books.Select(bookBrief => new BookBriefTileUserControl(new List<object> { bookBrief, BookListKind.List })).ToList();
+                    BookTiles = new ObservableCollection<BookBriefTileUserControl>(books);
+                }
+            };
+            ClickedCommand = new RelayCommand(OnClicked);
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System.Windows.Input;
+using Api.Methods;
+using AppServices;
+using Elsaria.Wpf.Infrastructure;
+
+namespace Elsaria.Wpf.UserControls
+{
+    public sealed partial class LoginUserControl
+    {
+        LoginUserControlViewModel _loginUserControlViewModel = new LoginUserControlViewModel();
+        
+        public LoginUserControl()
+        {
+            InitializeComponent();
+
+            PreviewKeyDown += OnPreviewKeyDown;
+        }
+
+        private void OnPreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Return && !string.IsNullOrEmpty(_loginUserControlViewModel.Username) && !string.IsNullOrEmpty(_loginUserControlViewModel.Password))
+                AppActions.smethod_42(_loginUserControlViewModel);
+        }
+        
+        protected override ViewModelBase GetDataContext()
+        {
+            return _loginUserControlViewModel;
+        }
+    }
+}

@@ -1,0 +1,265 @@
+namespace Elsaria.Wpf.UserControls
+{
+    using Factories;
+    using BannerPresentation;
+    using Stores;
+    using Elsaria.Wpf.Infrastructure;
+    using Commanding;
+    using AppServices;
+    using Api.Methods;
+    using Elsaria.Core;
+    using System.Diagnostics;
+    using System.Runtime.CompilerServices;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Input;
+    using Elsaria.Wpf;
+    using MahApps.Metro.Controls;
+    using System.Threading.Tasks;
+    using System.Web;
+
+    public sealed partial class LoginUserControlViewModel : ViewModelBase
+    {
+        #region Members
+        
+        private string username;
+        private string password;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string userDeviceToken;
+        private string errorMessage;        
+        private bool inProcess;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private Elsaria.Core.IWorkContext workContext;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private ICommand loginCommand;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private ICommand loginCancelCommand;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private ICommand registerCommand;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private ICommand forgotPasswordCommand;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private ICommand passwordChangedCommand;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private ICommand loginWithGoogleCommand;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private ICommand loginWithMobileCommand;
+        private const string GoogleClientId = "YOUR_GOOGLE_CLIENT_ID";
+        private const string GoogleClientSecret = "YOUR_GOOGLE_CLIENT_SECRET";
+        private const string GoogleAuthUrl = "https://accounts.google.com/o/oauth2/v2/auth";
+
+        #endregion
+        
+        #region Properties
+        
+        public string Username
+        {
+            get => username;
+            set
+            {
+                username = value;
+                OnPropertyChanged("Username");
+            }
+        }
+
+        public string Password
+        {
+
+            get => password;
+            set
+            {
+                password = value;
+                OnPropertyChanged("Password");
+            }
+        }
+
+        public string UserDeviceToken
+        {
+            [CompilerGenerated]
+            get => userDeviceToken;
+            [CompilerGenerated]
+            set => userDeviceToken = value;
+        }
+
+        public string ErrorMessage
+        {
+            get => errorMessage;
+            set
+            {
+                errorMessage = value;
+                OnPropertyChanged("ErrorMessage");
+            }
+        }
+
+        public bool InProcess
+        {
+            get => inProcess;
+            set
+            {
+                inProcess = value;
+                OnPropertyChanged("InProcess");
+            }
+        }
+
+        public Elsaria.Core.IWorkContext WorkContext
+        {
+            [CompilerGenerated]
+            get => workContext;
+            [CompilerGenerated]
+            set => workContext = value;
+        }
+
+        public ICommand LoginCommand
+        {
+            [CompilerGenerated]
+            get => loginCommand;
+            [CompilerGenerated]
+            set => loginCommand = value;
+        }
+
+        public ICommand LoginCancelCommand
+        {
+            [CompilerGenerated]
+            get => loginCancelCommand;
+            [CompilerGenerated]
+            set => loginCancelCommand = value;
+        }
+
+        public ICommand RegisterCommand
+        {
+            [CompilerGenerated]
+            get => registerCommand;
+            [CompilerGenerated]
+            set => registerCommand = value;
+        }
+
+        public ICommand ForgotPasswordCommand
+        {
+            [CompilerGenerated]
+            get => forgotPasswordCommand;
+            [CompilerGenerated]
+            set => forgotPasswordCommand = value;
+        }
+
+        public ICommand PasswordChangedCommand
+        {
+            [CompilerGenerated]
+            get => passwordChangedCommand;
+            [CompilerGenerated]
+            set => passwordChangedCommand = value;
+        }
+
+        public ICommand LoginWithGoogleCommand
+        {
+            [CompilerGenerated]
+            get => loginWithGoogleCommand;
+            [CompilerGenerated]
+            set => loginWithGoogleCommand = value;
+        }
+
+        public ICommand LoginWithMobileCommand
+        {
+            [CompilerGenerated]
+            get => loginWithMobileCommand;
+            [CompilerGenerated]
+            set => loginWithMobileCommand = value;
+        }
+
+        #endregion
+        
+        #region Constructor
+        
+        public LoginUserControlViewModel()
+        {
+            WorkContext = ServiceLocator.Current.imethod_1<Elsaria.Core.IWorkContext>();
+            LoginCommand = new RelayCommand(OnLogin, null);
+            LoginCancelCommand = new RelayCommand(OnLoginCancel, null);
+            RegisterCommand = new RelayCommand(OnRegister, null);
+            ForgotPasswordCommand = new RelayCommand(OnForgotPassword, null);
+            PasswordChangedCommand = new RelayCommand(OnPasswordChanged, null);
+            LoginWithGoogleCommand = new RelayCommand(OnLoginWithGoogle, null);
+            LoginWithMobileCommand = new RelayCommand(OnLoginWithMobile, null);
+        }
+        
+        #endregion
+        
+        #region Methods
+        
+        #region CommandHandlers
+
+        private void OnPasswordChanged(object parameter) => Password = (parameter as PasswordBox)?.Password;
+
+        private void OnLoginCancel(object parameter) => interface4_0.imethod_8(null);
+
+        private void OnForgotPassword(object parameter)
+        {
+            AppActions.smethod_179(PageTypes.Url, $"http://elsaria.example/forgotpass/?app=win&view=inapp&storeid={StoreProvider.CurrentStore.StoreId}", "فراموشی رمز عبور");            
+            interface4_0.imethod_8(null);
+        }
+
+        private void OnRegister(object parameter) => interface4_0.imethod_8(ShowRegister);
+
+        private void OnLoginWithMobile(object parameter) => interface4_0.imethod_8(ShowMobileLogin);
+
+        private void ShowMobileLogin(Task task) => interface4_0.imethod_9();
+
+        private void ShowRegister(Task task) => interface4_0.imethod_15();
+
+        private void OnLogin(object parameter) => AppActions.smethod_42(this);
+
+        private void OnLoginWithGoogle(object parameter)
+        {
+            Task.Factory.StartNew(LoginWithGoogle);
+        }
+        #endregion
+
+        internal void PerformLogin()
+        {
+            InProcess = true;
+            OperationResult a;
+            a = AppActions.smethod_173(Authenticate, true, "ورود انجام نشد.");
+            if (a.Result)
+            {                              
+                interface4_0.imethod_8(null);               
+                Task.Factory.StartNew(delegate { ServiceLocator.Current.imethod_1<IBookSyncService>().StartSyncCredit(true); });
+            }
+
+            InProcess = false;
+        }
+        private void Authenticate()
+        {
+            var accountService = ServiceLocator.Current.imethod_1<IAccountService>();           
+            UserProfile profile = accountService.GetFolderIn(Username, Password);
+            if (AppActions.smethod_206(profile, null) && !string.IsNullOrEmpty(UserDeviceToken))
+                profile.UserDeviceToken = UserDeviceToken;
+            var settingService = ServiceLocator.Current.imethod_1<Elsaria.Services.ISettingService>();
+            WorkContext.LocalData.User = profile;
+            settingService.imethod_1(Elsaria.Core.Domain.Local.SettingType.User, WorkContext.LocalData.User);
+        }
+
+        private void LoginWithGoogle()
+        {
+            LoginClosure closure = new LoginClosure();
+            closure.viewModel = this;
+            interface4_0.imethod_8(null);
+            closure.account = null;
+            OperationResult result;
+            result = AppActions.smethod_173(closure.method_0, true, "ورود انجام نشد.");            
+            if (result.Result && AppActions.smethod_206(closure.account, null))
+            {
+                Username = closure.account.UserName;
+                Password = closure.account.Password;
+                UserDeviceToken = closure.account.UserDeviceToken;
+                AppActions.smethod_42(this);
+            }
+        }
+
+        #endregion
+
+        private sealed partial class LoginClosure
+        {
+            public UserProfile account;
+            public LoginUserControlViewModel viewModel;
+        }
+    }
+}

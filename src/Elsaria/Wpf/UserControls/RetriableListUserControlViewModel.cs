@@ -1,0 +1,161 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Input;
+using AppServices;
+using Commanding;
+using Elsaria.Wpf.Infrastructure;
+using Elsaria.Wpf.Retry;
+using ICommand = System.Windows.Input.ICommand;
+using static Elsaria.Wpf.UserControls.RetriableListUserControl;
+
+namespace Elsaria.Wpf.UserControls
+{
+    public sealed class RetriableListUserControlViewModel : BaseRetriableViewModel
+    {
+        #region Properties & Fields - Public
+
+        private ICommand _clickedCommand;
+
+        public ICommand ClickedCommand
+        {
+            get { return _clickedCommand; }
+            set { _clickedCommand = value; }
+        }
+
+        #endregion
+
+        #region Constructors & Initializers
+
+        public RetriableListUserControlViewModel()
+        {
+            ClickedCommand = new RelayCommand(ClickedCommandExecute);
+        }
+
+        #endregion
+
+        #region Methods - Event Handlers
+
+        private void ClickedCommandExecute(object parameter)
+        {
+            if (ListInfo == null)
+                return;
+            switch (ListInfo.PageType)
+            {
+                case RetriableBookListTypes.FromAuthor:
+                    AppActions.ShowPage(PageTypes.AuthorBooks, ListInfo.Parameter, $"{ListInfo.Title}");
+                    AppActions.SendAppMetric(TrackingEvents.ListCategory,
+                        TrackingEvents.ListTrackingEvents.AuthorList, "AuthorListCLicked");
+                    break;
+
+                case RetriableBookListTypes.FromPublisher:
+                    AppActions.ShowPage(PageTypes.PublisherBooks, ListInfo.Parameter, $"{ListInfo.Title}");
+                    AppActions.SendAppMetric(TrackingEvents.ListCategory,
+                        TrackingEvents.ListTrackingEvents.PublisherList, "PublisherListCLicked");
+                    break;
+
+                case RetriableBookListTypes.AlsoBought:
+                    AppActions.ShowPage(PageTypes.AlsoBoughtBooks, ListInfo.Parameter, $"{ListInfo.Title}");
+                    AppActions.SendAppMetric(TrackingEvents.ListCategory,
+                        TrackingEvents.ListTrackingEvents.AlsoBoughtList, "AlsoBoughtListCLicked");
+                    break;
+            }
+        }
+
+        #endregion
+
+        #region Methods - Overrides
+
+        public override void ReloadData()
+        {
+            LoadData();
+        }
+
+        #endregion
+
+        #region Properties & Fields - Non-Public
+
+        private RetriableListValueObject _listInfo;
+
+        public RetriableListValueObject ListInfo
+        {
+            get { return _listInfo; }
+            set
+            {
+                _listInfo = value;
+                OnPropertyChanged("ListInfo");
+            }
+        }
+
+        private ObservableCollection<BookBriefTileUserControl> _bookTiles;
+
+        public ObservableCollection<BookBriefTileUserControl> BookTiles
+        {
+            get { return _bookTiles; }
+            set
+            {
+                _bookTiles = value;
+                OnPropertyChanged("BookTiles");
+                ShowPanel = BookTiles.Any();
+            }
+        }
+
+        private string _title;
+
+        public string Title
+        {
+            get { return _title; }
+            set
+            {
+                _title = value;
+                OnPropertyChanged("Title");
+            }
+        }
+
+        private bool _showPanel;
+
+        public bool ShowPanel
+        {
+            get { return _showPanel; }
+            set
+            {
+                _showPanel = value;
+                OnPropertyChanged("ShowPanel");
+            }
+        }
+
+        #endregion
+
+        #region Fields
+
+        private bool _needsRefresh = false;
+        private bool _loginSensitive = false;
+        private bool _syncSensitive = false;
+        private bool _downloadSensitive = false;
+
+        #endregion
+
+        public override bool NeedsRefresh
+        {
+            get { return _needsRefresh; }
+            set { _needsRefresh = value; }
+        }
+
+        public override bool LoginSensitive
+        {
+            get { return _loginSensitive; }
+            set { _loginSensitive = value; }
+        }
+
+        public override bool SyncSensitive
+        {
+            get { return _syncSensitive; }
+            set { _syncSensitive = value; }
+        }
+
+        public override bool DownloadSensitive
+        {
+            get { return _downloadSensitive; }
+            set { _downloadSensitive = value; }
+        }
+    }
+}

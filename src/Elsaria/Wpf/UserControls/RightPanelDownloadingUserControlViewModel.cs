@@ -1,0 +1,83 @@
+using System.Linq;
+using System.Windows.Input;
+using Api.Methods;
+using Api.RequestKeys;
+using AppServices;
+using Commanding;
+using Elsaria.Wpf.Infrastructure;
+
+namespace Elsaria.Wpf.UserControls
+{
+    public sealed class RightPanelDownloadingUserControlViewModel : ViewModelBase
+    {
+        internal readonly IContentProvider BookDownloadService;
+
+        public RightPanelDownloadingUserControlViewModel()
+        {
+            BookDownloadService = ServiceLocator.Current.Resolve<IContentProvider>();
+            BookDownloadService.DownloadingListChanged += _downloadService_DownloadingListChanged;
+
+            AppActions.Subscribe(this);
+            GoToDownloadedCommand = new RelayCommand(GoToDownloadedCommandExecute);
+        }
+
+        //=========================================================GoToDownloadedCommand
+        private ICommand _goToDownloadedCommand;
+
+        public ICommand GoToDownloadedCommand
+        {
+            get { return _goToDownloadedCommand; }
+            set { _goToDownloadedCommand = value; }
+        }
+
+        //=========================================================GoToDownloadedCommand
+
+        private void GoToDownloadedCommandExecute(object parameter)
+        {
+            AppActions.ShowPage(PageTypes.LibraryDownloaded);
+        }
+
+        //=========================================================HasItems
+        private bool _hasItems;
+
+        public bool HasItems
+        {
+            get { return _hasItems; }
+            set
+            {
+                _hasItems = value;
+                OnPropertyChanged("HasItems");
+            }
+        }
+
+        //=========================================================BookTiles
+
+        private System.Collections.ObjectModel.ObservableCollection<BookBriefTileUserControl> _bookTiles;
+
+        public System.Collections.ObjectModel.ObservableCollection<BookBriefTileUserControl> BookTiles
+        {
+            get { return _bookTiles; }
+            set
+            {
+                _bookTiles = value;
+                OnPropertyChanged("BookTiles");
+                if (BookTiles.Count == 0)
+                    HasItems = false;
+                else
+                    HasItems = true;
+            }
+        }
+
+        private void _downloadService_DownloadingListChanged(
+            System.Collections.Generic.IList<BookDownloadItem> downloadables)
+        {
+            if (BookDownloadService.Downloads.Any())
+                AppActions.Subscribe(this);
+            else
+            {
+                AppActions.CollapseSidebar(SidebarType.Download);
+                HasItems = false;
+            }
+        }
+    }
+}

@@ -1,0 +1,95 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Input;
+using App.Messaging;
+using Commanding;
+using Elsaria.Wpf.Infrastructure;
+using static AppServices.AppActions;
+
+namespace Elsaria.Wpf.UserControls
+{
+    public sealed class SearchTextBoxUserControlViewModel : INotifyPropertyChanged
+    {
+        #region Fields
+
+        private bool _showsearchInLibraryIcon = false;
+        private bool _showsearchlIcon = true;
+        private bool _switchSearchIconColor = false;
+        private PropertyChangedEventHandler _propertyChanged;
+
+        public ICommand SearchInStoreCommand { get; set; }
+        public ICommand SearchInLibraryCommand { get; set; }
+
+        #endregion
+
+        #region Methods
+
+        public SearchTextBoxUserControlViewModel()
+        {
+            SearchInStoreCommand = new RelayCommand(DoSearchInStore, null);
+            SearchInLibraryCommand = new RelayCommand(DoSearchInLibrary, null);
+        }
+
+        private void DoSearchInStore(object obj)
+        {
+            var keyword = obj.ToString().Trim();
+            if (!string.IsNullOrEmpty(keyword))
+                NavigationToPage(PageTypes.Search, keyword, keyword);
+        }
+
+        private void DoSearchInLibrary(object obj)
+        {
+            var keyword = obj.ToString().Trim();
+            if (!string.IsNullOrEmpty(keyword))
+                NavigationToPage(PageTypes.SearchInLibrary, keyword, keyword);
+        }
+        #endregion
+
+        #region Properties
+
+        public bool ShowSearchIcon
+        {
+            get => _showsearchlIcon;
+            set
+            {
+                _showsearchlIcon = value;
+                RaisePropertyChanged("ShowSearchIcon");
+            }
+        }
+        public bool ShowSearchInLibraryIcon
+        {
+            get => _showsearchInLibraryIcon;
+            set
+            {
+                _showsearchInLibraryIcon = value;
+                RaisePropertyChanged("ShowSearchInLibraryIcon");
+            }
+        }
+        public bool SwitchSearchIconColor
+        {
+            get => _switchSearchIconColor;
+            set
+            {
+                _switchSearchIconColor = value;
+                RaisePropertyChanged("SwitchSearchIconColor");
+            }
+        }
+        #endregion
+
+        #region PropertyChangedEvent
+
+        event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
+        {
+            add => _propertyChanged += value;
+            remove => _propertyChanged -= value;
+        }
+
+        [NotifyChanged]
+        protected void RaisePropertyChanged(string propertyName)
+        {
+            _propertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        #endregion
+    }
+}
