@@ -17,7 +17,7 @@ namespace BannerModels
 		{
 			if (!type.IsAssignableFrom(emitter.StackType))
 			{
-				emitter.imethod_4(TypeHelper.smethod_10(type) ? OpCodes.Unbox_Any : OpCodes.Castclass, type);
+				emitter.EmitType(type.IsValueType ? OpCodes.Unbox_Any : OpCodes.Castclass, type);
 			}
 		}
 
@@ -36,38 +36,38 @@ namespace BannerModels
 
 		public static void EmitLoadElementRef(this IIlEmitter emitter)
 		{
-			emitter.imethod_0(OpCodes.Ldelem_Ref);
+			emitter.EmitOp(OpCodes.Ldelem_Ref);
 		}
 
 		public static void EmitUnboxParameters(this IIlEmitter emitter, ParameterInfo[] parameters)
 		{
-			LocalBuilder localBuilder = emitter.imethod_8(typeof(object[]));
-			emitter.imethod_0(OpCodes.Ldarg_0);
-			emitter.imethod_0(OpCodes.Ldarg_0);
-			emitter.imethod_0(OpCodes.Ldlen);
-			emitter.imethod_0(OpCodes.Conv_I4);
-			emitter.imethod_0(OpCodes.Ldc_I4_1);
-			emitter.imethod_0(OpCodes.Sub);
-			emitter.imethod_0(OpCodes.Ldelem_Ref);
-			emitter.imethod_4(OpCodes.Castclass, typeof(object[]));
-			emitter.imethod_6(OpCodes.Stloc, localBuilder);
+			LocalBuilder localBuilder = emitter.DeclareLocal(typeof(object[]));
+			emitter.EmitOp(OpCodes.Ldarg_0);
+			emitter.EmitOp(OpCodes.Ldarg_0);
+			emitter.EmitOp(OpCodes.Ldlen);
+			emitter.EmitOp(OpCodes.Conv_I4);
+			emitter.EmitOp(OpCodes.Ldc_I4_1);
+			emitter.EmitOp(OpCodes.Sub);
+			emitter.EmitOp(OpCodes.Ldelem_Ref);
+			emitter.EmitType(OpCodes.Castclass, typeof(object[]));
+			emitter.EmitLocal(OpCodes.Stloc, localBuilder);
 			for (int i = 0; i < parameters.Length; i++)
 			{
-				emitter.imethod_6(OpCodes.Ldloc, localBuilder);
-				emitter.imethod_1(OpCodes.Ldc_I4, i);
-				emitter.imethod_0(OpCodes.Ldelem_Ref);
-				emitter.imethod_4(TypeHelper.smethod_10(parameters[i].ParameterType) ? OpCodes.Unbox_Any : OpCodes.Castclass, parameters[i].ParameterType);
+				emitter.EmitLocal(OpCodes.Ldloc, localBuilder);
+				emitter.EmitInt(OpCodes.Ldc_I4, i);
+				emitter.EmitOp(OpCodes.Ldelem_Ref);
+				emitter.EmitType(parameters[i].ParameterType.IsValueType ? OpCodes.Unbox_Any : OpCodes.Castclass, parameters[i].ParameterType);
 			}
 		}
 
 		public static void EmitCallVirtual(this IIlEmitter emitter, MethodInfo method)
 		{
-			emitter.imethod_7(OpCodes.Callvirt, method);
+			emitter.EmitMethod(OpCodes.Callvirt, method);
 		}
 
 		public static void EmitNewObject(this IIlEmitter emitter, ConstructorInfo constructor)
 		{
-			emitter.imethod_5(OpCodes.Newobj, constructor);
+			emitter.EmitConstructor(OpCodes.Newobj, constructor);
 		}
 
 		public static void EmitLoadArg(this IIlEmitter emitter, int index)
@@ -82,44 +82,44 @@ namespace BannerModels
 						{
 							if (index <= 255)
 							{
-								emitter.imethod_3(OpCodes.Ldarg_S, (byte)index);
+								emitter.EmitByte(OpCodes.Ldarg_S, (byte)index);
 							}
 							else
 							{
-								emitter.imethod_1(OpCodes.Ldarg, index);
+								emitter.EmitInt(OpCodes.Ldarg, index);
 							}
 						}
 						else
 						{
-							emitter.imethod_0(OpCodes.Ldarg_3);
+							emitter.EmitOp(OpCodes.Ldarg_3);
 						}
 					}
 					else
 					{
-						emitter.imethod_0(OpCodes.Ldarg_2);
+						emitter.EmitOp(OpCodes.Ldarg_2);
 					}
 				}
 				else
 				{
-					emitter.imethod_0(OpCodes.Ldarg_1);
+					emitter.EmitOp(OpCodes.Ldarg_1);
 				}
 			}
 			else
 			{
-				emitter.imethod_0(OpCodes.Ldarg_0);
+				emitter.EmitOp(OpCodes.Ldarg_0);
 			}
 		}
 
 		public static void EmitNewArray(this IIlEmitter emitter, Type type)
 		{
-			emitter.imethod_4(OpCodes.Newarr, type);
+			emitter.EmitType(OpCodes.Newarr, type);
 		}
 
 		public static void EmitLoadInt(this IIlEmitter emitter, int value)
 		{
 			if (value == 0)
 			{
-				emitter.imethod_0(OpCodes.Ldc_I4_0);
+				emitter.EmitOp(OpCodes.Ldc_I4_0);
 				return;
 			}
 			if (value != 1)
@@ -140,62 +140,62 @@ namespace BannerModels
 										{
 											if (value > -129 && value < 128)
 											{
-												emitter.imethod_2(OpCodes.Ldc_I4_S, (sbyte)value);
+												emitter.EmitSByte(OpCodes.Ldc_I4_S, (sbyte)value);
 											}
 											else
 											{
-												emitter.imethod_1(OpCodes.Ldc_I4, value);
+												emitter.EmitInt(OpCodes.Ldc_I4, value);
 											}
 										}
 										else
 										{
-											emitter.imethod_0(OpCodes.Ldc_I4_8);
+											emitter.EmitOp(OpCodes.Ldc_I4_8);
 										}
 									}
 									else
 									{
-										emitter.imethod_0(OpCodes.Ldc_I4_7);
+										emitter.EmitOp(OpCodes.Ldc_I4_7);
 									}
 								}
 								else
 								{
-									emitter.imethod_0(OpCodes.Ldc_I4_6);
+									emitter.EmitOp(OpCodes.Ldc_I4_6);
 								}
 							}
 							else
 							{
-								emitter.imethod_0(OpCodes.Ldc_I4_5);
+								emitter.EmitOp(OpCodes.Ldc_I4_5);
 							}
 						}
 						else
 						{
-							emitter.imethod_0(OpCodes.Ldc_I4_4);
+							emitter.EmitOp(OpCodes.Ldc_I4_4);
 						}
 					}
 					else
 					{
-						emitter.imethod_0(OpCodes.Ldc_I4_3);
+						emitter.EmitOp(OpCodes.Ldc_I4_3);
 					}
 				}
 				else
 				{
-					emitter.imethod_0(OpCodes.Ldc_I4_2);
+					emitter.EmitOp(OpCodes.Ldc_I4_2);
 				}
 			}
 			else
 			{
-				emitter.imethod_0(OpCodes.Ldc_I4_1);
+				emitter.EmitOp(OpCodes.Ldc_I4_1);
 			}
 		}
 
 		public static void EmitCastClass(this IIlEmitter emitter, Type type)
 		{
-			emitter.imethod_4(OpCodes.Castclass, type);
+			emitter.EmitType(OpCodes.Castclass, type);
 		}
 
 		public static void EmitReturn(this IIlEmitter emitter)
 		{
-			emitter.imethod_0(OpCodes.Ret);
+			emitter.EmitOp(OpCodes.Ret);
 		}
 	}
 }

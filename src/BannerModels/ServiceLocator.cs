@@ -8,7 +8,8 @@ namespace BannerModels
 	using AppServices;
 	using Commanding;
 	using Paths;
-	using Registrations;
+	using LightInject;
+	using ILifetimeManager = LightInject.ILifetime;
 
 	/// <summary>
 	/// Service locator backed by the shared container.
@@ -29,109 +30,109 @@ namespace BannerModels
 		{
 			get
 			{
-				var di = Singleton<ServiceContainer>.Instance;
+				var di = SingletonHolder<ServiceContainer>.Instance;
 				if (di == null)
 				{
 					di = new ServiceContainer();
-					Singleton<ServiceContainer>.Instance = di;
+					SingletonHolder<ServiceContainer>.Instance = di;
 				}
 				return di;
 			}
 		}
 		public void RegisterType(Type serviceType, Type implementationType)
 		{
-			this.Container.RegisterType(serviceType, implementationType);
+			this.Container.Register(serviceType, implementationType);
 		}
 
 		public void RegisterMapping<T, U>() where U : T
 		{
-			Container.RegisterMapping<T, U>();
+			Container.Register<T, U>();
 		}
 
 		public void RegisterInstance(Type serviceType, Type implementationType, object lifetime)
 		{
-			Container.RegisterTypeWithLifetime(serviceType, implementationType, (ILifetimeManager)lifetime);
+			Container.Register(serviceType, implementationType, (ILifetimeManager)lifetime);
 		}
 
 		public void RegisterMappedInstance<T, U>(object lifetime) where U : T
 		{
-			Container.RegisterMappingWithLifetime<T, U>((ILifetimeManager)lifetime);
+			Container.Register<T, U>((ILifetimeManager)lifetime);
 		}
 
 		public void RegisterNamedType(Type serviceType, Type implementationType, string name)
 		{
-			Container.RegisterNamedType(serviceType, implementationType, name);
+			Container.Register(serviceType, implementationType, name);
 		}
 
 		public void RegisterNamedMapping<T, U>(string name) where U : T
 		{
-			Container.RegisterNamedMapping<T, U>(name);
+			Container.Register<T, U>(name);
 		}
 
 		public void RegisterNamedInstance(Type serviceType, Type implementationType, string name, object lifetime)
 		{
-			Container.RegisterTypeWithLifetime(serviceType, implementationType, (ILifetimeManager)lifetime);
+			Container.Register(serviceType, implementationType, name, (ILifetimeManager)lifetime);
 		}
 
 		public void RegisterNamedMappedInstance<T, U>(string name, object lifetime) where U : T
 		{
-			Container.RegisterNamedMappingWithLifetime<T, U>(name, (ILifetimeManager)lifetime);
+			Container.Register<T, U>(name, (ILifetimeManager)lifetime);
 		}
 
 		public void RegisterObject(Type serviceType, object instance)
 		{
-			Container.RegisterObject(serviceType, instance);
+			Container.RegisterInstance(serviceType, instance);
 		}
 
 		public void RegisterNamedObject(Type serviceType, object instance, string name)
 		{
-			Container.RegisterNamedObject(serviceType, instance, name);
+			Container.RegisterInstance(serviceType, instance, name);
 		}
 
 		public void RegisterValue<T>(T instance)
 		{
-			Container.RegisterValue<T>(instance);
+			Container.RegisterInstance<T>(instance);
 		}
 
 		public void RegisterNamedValue<T>(T instance, string name)
 		{
-			Container.RegisterNamedValue<T>(instance, name);
+			Container.RegisterInstance<T>(instance, name);
 		}
 
 		public void Unregister<T>()
 		{
-			Container.Unregister<T>();
+			Container.Register<T>();
 		}
 
 		public void UnregisterInstance<T>(object lifetime)
 		{
-			Container.UnregisterWithLifetime<T>((ILifetimeManager)lifetime);
+			Container.Register<T>((ILifetimeManager)lifetime);
 		}
 		public void UnregisterType(Type serviceType)
 		{
-			Container.UnregisterType(serviceType);
+			Container.Register(serviceType);
 		}
 
 		public void UnregisterObject(Type serviceType, object lifetime)
 		{
-			Container.UnregisterTypeWithLifetime(serviceType, (ILifetimeManager)lifetime);
+			Container.Register(serviceType, (ILifetimeManager)lifetime);
 		}
 
 		public T Resolve<T>(string name = "") where T : class
 		{
 			if (string.IsNullOrEmpty(name))
-				return Container.Resolve<T>();
-			return Container.ResolveNamed<T>(name);
+				return Container.GetInstance<T>();
+			return Container.GetInstance<T>(name);
 		}
 
 		public object ResolveType(Type serviceType)
 		{
-			return Container.ResolveType(serviceType);
+			return Container.GetInstance(serviceType);
 		}
 
 		public T[] ResolveAll<T>(string name = "")
 		{
-			System.Collections.Generic.IEnumerable<object> types = Container.ResolveAll(typeof(T));
+			System.Collections.Generic.IEnumerable<object> types = Container.GetAllInstances(typeof(T));
 			return (types as System.Collections.Generic.IEnumerable<T>).ToArray();
 		}
 
@@ -140,9 +141,14 @@ namespace BannerModels
 			return ResolveOptionalType(typeof(T)) as T;
 		}
 
+		public object ResolveOptionalType(Type serviceType)
+		{
+			return Container.TryGetInstance(serviceType);
+		}
+
 		public bool TryResolve(Type serviceType, out object service)
 		{
-			service = this.Container.ResolveType(serviceType);
+			service = this.Container.TryGetInstance(serviceType);
 			return service != null;
 		}
 

@@ -15,7 +15,7 @@ namespace Api.Device
 
         public IEnumerable<Category> GetCategories()
         {
-            return _api.GetCategories<IEnumerable<Category>>().Result;
+            return _api.GetCategoryTree<IEnumerable<Category>>().Result;
         }
        
     }

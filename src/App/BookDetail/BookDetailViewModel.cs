@@ -138,7 +138,7 @@ namespace App.BookDetail
 			set
 			{
 				_showOnWhiteVersion = value;
-				vmethod_1("ShowOnWhiteVersion");
+				RaisePropertyChanged("ShowOnWhiteVersion");
 			}
 		}
 
@@ -151,7 +151,7 @@ namespace App.BookDetail
 			set
 			{
 				_inProcess = value;
-				vmethod_1("InProcess");
+				RaisePropertyChanged("InProcess");
 			}
 		}
 
@@ -164,7 +164,7 @@ namespace App.BookDetail
 			set
 			{
 				_showDownloadButton = value;
-				vmethod_1("ShowDownloadButton");
+				RaisePropertyChanged("ShowDownloadButton");
 			}
 		}
 
@@ -177,7 +177,7 @@ namespace App.BookDetail
 			set
 			{
 				_showDownloadSampleButton = value;
-				vmethod_1("ShowDownloadSampleButton");
+				RaisePropertyChanged("ShowDownloadSampleButton");
 			}
 		}
 
@@ -190,7 +190,7 @@ namespace App.BookDetail
 			set
 			{
 				_showBuyBookButton = value;
-				vmethod_1("ShowBuyBookButton");
+				RaisePropertyChanged("ShowBuyBookButton");
 			}
 		}
 
@@ -203,7 +203,7 @@ namespace App.BookDetail
 			set
 			{
 				_showBookBoughtButton = value;
-				vmethod_1("ShowBookBoughtButton");
+				RaisePropertyChanged("ShowBookBoughtButton");
 			}
 		}
 
@@ -216,7 +216,7 @@ namespace App.BookDetail
 			set
 			{
 				_showReadBookButton = value;
-				vmethod_1("ShowReadBookButton");
+				RaisePropertyChanged("ShowReadBookButton");
 			}
 		}
 
@@ -229,7 +229,7 @@ namespace App.BookDetail
 			set
 			{
 				_showReadSampleBookButton = value;
-				vmethod_1("ShowReadSampleBookButton");
+				RaisePropertyChanged("ShowReadSampleBookButton");
 			}
 		}
 
@@ -242,7 +242,7 @@ namespace App.BookDetail
 			set
 			{
 				_showDownloading = value;
-				vmethod_1("ShowDownloading");
+				RaisePropertyChanged("ShowDownloading");
 			}
 		}
 
@@ -255,7 +255,7 @@ namespace App.BookDetail
 			set
 			{
 				_isTranslated = value;
-				vmethod_1("IsTranslated");
+				RaisePropertyChanged("IsTranslated");
 			}
 		}
 
@@ -268,7 +268,7 @@ namespace App.BookDetail
 			set
 			{
 				_noComments = value;
-				vmethod_1("NoComments");
+				RaisePropertyChanged("NoComments");
 			}
 		}
 
@@ -281,7 +281,7 @@ namespace App.BookDetail
 			set
 			{
 				_rate = value;
-				vmethod_1("Rate");
+				RaisePropertyChanged("Rate");
 			}
 		}
 
@@ -294,7 +294,7 @@ namespace App.BookDetail
 			set
 			{
 				_bookCover = value;
-				vmethod_1("BookCover");
+				RaisePropertyChanged("BookCover");
 			}
 		}
 
@@ -307,7 +307,7 @@ namespace App.BookDetail
 			set
 			{
 				_alsoBoughtBooks = value;
-				vmethod_1("AlsoBoughtBooks");
+				RaisePropertyChanged("AlsoBoughtBooks");
 			}
 		}
 
@@ -320,7 +320,7 @@ namespace App.BookDetail
 			set
 			{
 				_authorBooks = value;
-				vmethod_1("AuthorBooks");
+				RaisePropertyChanged("AuthorBooks");
 			}
 		}
 
@@ -333,7 +333,7 @@ namespace App.BookDetail
 			set
 			{
 				_publisherBooks = value;
-				vmethod_1("PublisherBooks");
+				RaisePropertyChanged("PublisherBooks");
 			}
 		}
 
@@ -346,7 +346,7 @@ namespace App.BookDetail
 			set
 			{
 				_book = value;
-				vmethod_1("Book");
+				RaisePropertyChanged("Book");
 			}
 		}
 
@@ -359,7 +359,7 @@ namespace App.BookDetail
 			set
 			{
 				_comments = value;
-				vmethod_1("Comments");
+				RaisePropertyChanged("Comments");
 				AppActions.smethod_269(CheckNoComments, false, DispatcherPriority.Background);
 			}
 		}
@@ -652,7 +652,7 @@ namespace App.BookDetail
 			}
 			else
 			{
-				interface4_0.imethod_22(new CommentRating
+				MainShell.ShowNewComment(new CommentRating
 				{
 					Comment = new Comment
 					{
@@ -673,7 +673,7 @@ namespace App.BookDetail
 			}
 			else
 			{
-				AppActions.smethod_179(PageTypes.Url, $"https://elsaria.com/addgift/{Book.Id}?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp&d={HttpUtility.UrlEncode(_accountService.imethod_11())}&token={_accountService.imethod_12()}", "ارسال هدیه");
+				AppActions.smethod_179(PageTypes.Url, $"https://elsaria.com/addgift/{Book.Id}?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp&d={HttpUtility.UrlEncode(_accountService.GetEncryptedCredentials())}&token={_accountService.GetDeviceToken()}", "ارسال هدیه");
 				AppActions.smethod_21(TrackingEvents.string_0, TrackingEvents.UserTrackingEvents.string_7, "SendGift", 0);
 			}
 		}
@@ -731,7 +731,7 @@ namespace App.BookDetail
 		private void ToggleFavorite()
 		{
 			Book.Favorite = !Book.Favorite;
-			BookService.imethod_19(Book.Id, Book.Favorite);
+			BookService.AddToBookShelf(Book.Id, Book.Favorite);
 		}
 
 		private void CheckNoComments()
@@ -761,7 +761,7 @@ namespace App.BookDetail
 
 		private void AddToCartRequest()
 		{
-			_cartService.imethod_0(Book.Id);
+			_cartService.HasPurchased(Book.Id);
 		}
 
 		internal CommentUserControl CreateCommentControl(Comment comment)
@@ -783,7 +783,7 @@ namespace App.BookDetail
 
 			internal void SubmitRateToService()
 			{
-				Owner.BookService.imethod_20(Owner.Book.Id, RateValue);
+				Owner.BookService.SetBookRate(Owner.Book.Id, RateValue);
 			}
 		}
 

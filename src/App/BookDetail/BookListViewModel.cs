@@ -57,7 +57,7 @@ namespace App.BookDetail
 
         private void RequestBookCommand_Execute(object obj)
         {
-            ReferencedPage.ShowNotFoundPage();
+            MainShell.ShowOrderBooks();
         }
 
         public void OrderBooks(object obj)

@@ -112,7 +112,7 @@ namespace App.BookDetail
                 if (categories != null)
                 {
                     WorkContext.LocalData.Categories = categories.ToList();
-                    settingService.SetSetting(SettingType.Categories, WorkContext.LocalData.Categories);
+                    settingService.SaveSetting(SettingType.Categories, WorkContext.LocalData.Categories);
                 }
             }
             catch (Exception)

@@ -30,7 +30,7 @@ namespace App.BookDetail
             set
             {
                 _allBooks = value;
-                vmethod_1("AllBooks");
+                RaisePropertyChanged("AllBooks");
             }
         }
 
@@ -40,7 +40,7 @@ namespace App.BookDetail
             set
             {
                 _readings = value;
-                vmethod_1("Readings");
+                RaisePropertyChanged("Readings");
             }
         }
 
@@ -50,7 +50,7 @@ namespace App.BookDetail
             set
             {
                 _reads = value;
-                vmethod_1("Reads");
+                RaisePropertyChanged("Reads");
             }
         }
 
@@ -60,7 +60,7 @@ namespace App.BookDetail
             set
             {
                 _downloads = value;
-                vmethod_1("Downloads");
+                RaisePropertyChanged("Downloads");
             }
         }
 
@@ -70,7 +70,7 @@ namespace App.BookDetail
             set
             {
                 _favorites = value;
-                vmethod_1("Favorites");
+                RaisePropertyChanged("Favorites");
             }
         }
 

@@ -78,15 +78,15 @@ namespace App.Configuration
 
         public void CancelClick(object obj)
         {
-            ReferencedPage.DismissDialog();
+            MainShell.HideDiscount();
         }
 
         private void SendSubmitOffCode()
         {
             InProcess = true;
-            var result = AppActions.CallWebServiceSafely(() => _cartService.SubmitOffCode(OffCode), true, "کد تخفیف ثبت نشد.");
+            var result = AppActions.CallWebServiceSafely(() => _cartService.SearchBooks(OffCode), true, "کد تخفیف ثبت نشد.");
             if (result.Result)
-                AppActions.CallUiSafely(() => ReferencedPage.DismissDialog(), false, DispatcherPriority.Background);
+                AppActions.CallUiSafely(() => MainShell.HideDiscount(), false, DispatcherPriority.Background);
 
             InProcess = false;
         }
@@ -94,9 +94,9 @@ namespace App.Configuration
         private void DeleteSubmitOffCode()
         {
             InProcess = true;
-            var result = AppActions.CallWebServiceSafely(() => _cartService.RemoveOffCode(), true, "کد تخفیف حذف نشد.");
+            var result = AppActions.CallWebServiceSafely(() => _cartService.GetFeaturedBooks(), true, "کد تخفیف حذف نشد.");
             if (result.Result)
-                AppActions.CallUiSafely(() => ReferencedPage.DismissDialog(), false, DispatcherPriority.Background);
+                AppActions.CallUiSafely(() => MainShell.HideDiscount(), false, DispatcherPriority.Background);
 
             InProcess = false;
         }

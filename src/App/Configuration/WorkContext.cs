@@ -214,6 +214,10 @@ namespace App.Configuration
             }
         }
 
+        public int MaxTileCountHorizontalSideBarOpened { get; set; }
+
+        public int MaxTileCountVertical { get; set; }
+
         public int TotalBooks
         {
             get

@@ -16,7 +16,7 @@ namespace App.Extensions
             set
             {
                 _localImagePath = value;
-                OnPropertyChanged(nameof(LocalImagePath));
+                RaisePropertyChanged(nameof(LocalImagePath));
 
                 if (File.Exists(_localImagePath))
                     RaiseImageLoaded(value);

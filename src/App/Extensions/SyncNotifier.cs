@@ -132,8 +132,8 @@ namespace App.Extensions
         /// </summary>
         private void CleanupAndRefreshAccount()
         {
-            userService.Cleanup();
-            userService.Refresh();
+            userService.RefreshCredit();
+            userService.RefreshLibrary();
         }
     }
 }

@@ -15,7 +15,7 @@ namespace App.Providers
 
         public IEnumerable<CategoryShelf> GetCachedItems(int count)
         {
-            if (_cachedItems == null) _cachedItems = _api.GetShelves<IEnumerable<CategoryShelf>>(1, count).Result;
+            if (_cachedItems == null) _cachedItems = _api.GetVitrin<IEnumerable<CategoryShelf>>(1, count).Result;
             return _cachedItems;
         }
     }

@@ -7,16 +7,16 @@ namespace App.Providers
 	/// <summary>
 	/// Shared dictionary instance per key and value type.
 	/// </summary>
-	internal sealed class DictionaryCache<T, U> : Singleton<IDictionary<T, U>>
+	internal sealed class DictionaryCache<T, U> : SingletonHolder<IDictionary<T, U>>
 	{
 		static DictionaryCache()
 		{
-			Singleton<Dictionary<T, U>>.Instance = new Dictionary<T, U>();
+			SingletonHolder<Dictionary<T, U>>.Instance = new Dictionary<T, U>();
 		}
 
 		public static new IDictionary<T, U> Instance
 		{
-			get { return Singleton<Dictionary<T, U>>.Instance; }
+			get { return SingletonHolder<Dictionary<T, U>>.Instance; }
 		}
 
 		public DictionaryCache()

@@ -1,7 +1,7 @@
 /*
  * Registers core services in the container: IKeyValueStore, ITextCipher, ITwoKeyEncryptor,
  * INetworkService and ILocalDataStore, each bound to its implementation with the same
- * AppActions.smethod_40() argument. Its Order of 0 places it after any registrar with a negative
+ * AppActions.PerLifetimeScope() argument. Its Order of 0 places it after any registrar with a negative
  * Order, because the engine runs registrars in ascending order.
  */
 using Elsaria.Core.Caching;
@@ -21,15 +21,15 @@ namespace App.Publishing
 {
     internal sealed class DependencyRegistrar : IDependencyRegistrar
     {
-        public void imethod_0(IContainerBuilder builder, ITypeFinder typeFinder)
+        public void RegisterServices(IContainerBuilder builder, ITypeFinder typeFinder)
         {
-           builder.BindGenericInstance<IKeyValueStore, MemoryCacheProvider>(AppActions.smethod_40());
-           builder.BindGenericInstance<ITextCipher, TextCipher>(AppActions.smethod_40());
-           builder.BindGenericInstance<ITwoKeyEncryptor, AesCipher>(AppActions.smethod_40());
-           builder.BindGenericInstance<INetworkService, RequestClient>(AppActions.smethod_40());
+           builder.RegisterMappedInstance<IKeyValueStore, MemoryCacheProvider>(AppActions.PerLifetimeScope());
+           builder.RegisterMappedInstance<ITextCipher, TextCipher>(AppActions.PerLifetimeScope());
+           builder.RegisterMappedInstance<ITwoKeyEncryptor, AesCipher>(AppActions.PerLifetimeScope());
+           builder.RegisterMappedInstance<INetworkService, RequestClient>(AppActions.PerLifetimeScope());
            // ILocalDataStore must be registered before any WorkContext is created, since the
            // WorkContext constructor resolves it.
-           builder.BindGenericInstance<ILocalDataStore, LocalData>(AppActions.smethod_40());
+           builder.RegisterMappedInstance<ILocalDataStore, LocalData>(AppActions.PerLifetimeScope());
            
         }
 

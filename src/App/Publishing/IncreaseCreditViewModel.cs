@@ -34,7 +34,7 @@ namespace App.Publishing
             set
             {
                 _inProcess = value;
-                vmethod_1("InProcess");
+                RaisePropertyChanged("InProcess");
             }
         }
 
@@ -44,7 +44,7 @@ namespace App.Publishing
             set
             {
                 _userCredit = value;
-                vmethod_1("UserCredit");
+                RaisePropertyChanged("UserCredit");
             }
         }
 
@@ -54,7 +54,7 @@ namespace App.Publishing
             set
             {
                 _selectedPackage = value;
-                vmethod_1("SelectedPackage");
+                RaisePropertyChanged("SelectedPackage");
             }
         }
 
@@ -64,7 +64,7 @@ namespace App.Publishing
             set
             {
                 _creditPackages = value;
-                vmethod_1("CreditPackages");
+                RaisePropertyChanged("CreditPackages");
             }
         }
 
@@ -81,27 +81,27 @@ namespace App.Publishing
                 AppActions.smethod_179(PageTypes.Url,
                     $"https://store.example/user/increase_credit.php?storeId={StoreProvider.CurrentStore.StoreId}&user={_workContext.LocalData.User.Id}&package={SelectedPackage.Id}&token={_workContext.LocalData.User.UserDeviceToken}",
                     "");
-                interface4_0.imethod_21();
+                MainShell.HideIncreaseCredit();
             }
         }
 
         private void Cancel(object parameter)
         {
-            interface4_0.imethod_21();
+            MainShell.HideIncreaseCredit();
         }
 
         private void LoadPackages()
         {
             InProcess = true;
             OperationResult result = AppActions.smethod_173(FetchPackages, true, "بسته\u200Cهای افزایش اعتبار بارگذاری نشد.");
-            if (!result.Result) interface4_0.imethod_21();
+            if (!result.Result) MainShell.HideIncreaseCredit();
             InProcess = false;
         }
 
         private void FetchPackages()
         {
             IAccountService accountService = ServiceLocator.Current.imethod_1<IAccountService>();
-            var packages = accountService.imethod_10();
+            var packages = accountService.GetTransactions();
             CreditPackages = new ObservableCollection<Announcement>(packages);
             SelectedPackage = CreditPackages.First();
         }

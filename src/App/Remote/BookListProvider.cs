@@ -18,42 +18,42 @@ namespace App.Remote
 
         public bool HasPurchased(int bookId)
         {
-            return _api.HasPurchased<bool>(bookId).Result;
+            return _api.AddToBasket<bool>(bookId).Result;
         }
 
         public ApiResponse<BasketSummary> GetAllBooks()
         {
-            return _api.GetAllBooks<BasketSummary>();
+            return _api.GetBasket<BasketSummary>();
         }
 
         public ApiResponse<BasketSummary> GetBooksByCategory(int categoryId)
         {
-            return _api.GetBooksByCategory<BasketSummary>(categoryId);
+            return _api.RemoveFromBasket<BasketSummary>(categoryId);
         }
 
         public ApiResponse<BasketSummary> GetBooksByOrder(bool ascending)
         {
-            return _api.GetBooksByOrder<BasketSummary>(ascending);
+            return _api.UseCredit<BasketSummary>(ascending);
         }
 
         public ApiResponse<BasketSummary> GetBooksByCurrency(bool inDollars)
         {
-            return _api.GetBooksByType<BasketSummary>(inDollars ? "DOLLAR" : "TOMAN");
+            return _api.SetBasketCurrency<BasketSummary>(inDollars ? "DOLLAR" : "TOMAN");
         }
 
         public ApiResponse<BasketSummary> SearchBooks(string query)
         {
-            return _api.FindBooks<BasketSummary>(query);
+            return _api.ApplyDiscount<BasketSummary>(query);
         }
 
         public ApiResponse<BasketSummary> GetFeaturedBooks()
         {
-            return _api.GetFeaturedBooks<BasketSummary>();
+            return _api.RemoveDiscount<BasketSummary>();
         }
 
         public ApiResponse<BasketSummary> GetBooksByType(string type)
         {
-            return _api.GetBooksByType<BasketSummary>(type);
+            return _api.SetBasketCurrency<BasketSummary>(type);
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Elsaria.Core.Domain.Startup;
-using Elsaria.Wpf.Services.Interface;
 using Elsaria.Wpf.UserControls;
 using MahApps.Metro.Controls.Dialogs;
 using AssemblyMetadata;
@@ -40,28 +39,28 @@ namespace App.Remote
 
         public DialogService()
         {
-            this.toastService = ServiceLocator.Current.imethod_1<IToastService>();
+            this.toastService = ServiceLocator.Current.ResolveRequired<IToastService>();
         }
 
         public void ShowError(string message)
         {
             DialogService.ShowErrorClosure closure = new DialogService.ShowErrorClosure();
             closure.message = message;
-            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(closure.Run), false, DispatcherPriority.Background);
         }
 
         public void ShowMessage(string message)
         {
             DialogService.ShowMessageClosure closure = new DialogService.ShowMessageClosure();
             closure.message = message;
-            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(closure.Run), false, DispatcherPriority.Background);
         }
 
         public void ShowWarning(string message)
         {
             DialogService.ShowWarningClosure closure = new DialogService.ShowWarningClosure();
             closure.message = message;
-            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(closure.Run), false, DispatcherPriority.Background);
         }
 
         public bool Confirm(string message)
@@ -75,7 +74,7 @@ namespace App.Remote
             DialogService.ShowToastMessageClosure closure = new DialogService.ShowToastMessageClosure();
             closure.owner = this;
             closure.message = message;
-            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(closure.Run), false, DispatcherPriority.Background);
         }
 
         public void ShowToastError(string message, string title = "")
@@ -84,7 +83,7 @@ namespace App.Remote
             closure.owner = this;
             closure.message = message;
             closure.title = title;
-            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(closure.Run), false, DispatcherPriority.Background);
         }
 
         public void ShowToastSuccess(string message)
@@ -92,12 +91,12 @@ namespace App.Remote
             DialogService.ShowToastSuccessClosure closure = new DialogService.ShowToastSuccessClosure();
             closure.owner = this;
             closure.message = message;
-            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(closure.Run), false, DispatcherPriority.Background);
         }
 
         public void ShowLogin()
         {
-            AppActions.smethod_269(new System.Action(ShowLoginDialog), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(ShowLoginDialog), false, DispatcherPriority.Background);
         }
 
         public void HideLogin(Action<Task> callback = null)
@@ -105,12 +104,12 @@ namespace App.Remote
             DialogService.HideLoginClosure closure = new DialogService.HideLoginClosure();
             closure.owner = this;
             closure.callback = callback;
-            AppActions.smethod_269(new System.Action(closure.method_0), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(closure.Run), false, DispatcherPriority.Background);
         }
 
         public void ShowMobileLogin()
         {
-            AppActions.smethod_269(new System.Action(ShowMobileLoginDialog), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(ShowMobileLoginDialog), false, DispatcherPriority.Background);
         }
 
         public void HideMobileLogin(Action<Task> callback = null)
@@ -118,32 +117,32 @@ namespace App.Remote
             DialogService.HideMobileLoginClosure closure = new DialogService.HideMobileLoginClosure();
             closure.owner = this;
             closure.callback = callback;
-            AppActions.smethod_269(new System.Action(closure.method_0), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(closure.Run), false, DispatcherPriority.Background);
         }
 
         public void ShowOrderBooks()
         {
-            AppActions.smethod_269(new System.Action(ShowOrderBooksDialog), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(ShowOrderBooksDialog), false, DispatcherPriority.Background);
         }
 
         public void HideOrderBooks()
         {
-            AppActions.smethod_269(new System.Action(HideOrderBooksIfVisible), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(HideOrderBooksIfVisible), false, DispatcherPriority.Background);
         }
 
         public void ShowLogout()
         {
-            AppActions.smethod_269(new System.Action(ShowLogoutDialog), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(ShowLogoutDialog), false, DispatcherPriority.Background);
         }
 
         public void HideLogout()
         {
-            AppActions.smethod_269(new System.Action(HideLogoutIfVisible), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(HideLogoutIfVisible), false, DispatcherPriority.Background);
         }
 
         public void ShowRegister()
         {
-            AppActions.smethod_269(new System.Action(ShowRegisterDialog), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(ShowRegisterDialog), false, DispatcherPriority.Background);
         }
 
         public void HideRegister(Action<Task> callback = null)
@@ -151,17 +150,17 @@ namespace App.Remote
             DialogService.HideRegisterClosure closure = new DialogService.HideRegisterClosure();
             closure.owner = this;
             closure.callback = callback;
-            AppActions.smethod_269(new System.Action(closure.method_0), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(closure.Run), false, DispatcherPriority.Background);
         }
 
         public void ShowDiscount()
         {
-            AppActions.smethod_269(new System.Action(ShowDiscountDialog), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(ShowDiscountDialog), false, DispatcherPriority.Background);
         }
 
         public void HideDiscount()
         {
-            AppActions.smethod_269(new System.Action(HideDiscountDialog), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(HideDiscountDialog), false, DispatcherPriority.Background);
         }
 
         public void ShowDismissablePopup(Popup popup)
@@ -169,17 +168,17 @@ namespace App.Remote
             DialogService.ShowPopupClosure closure = new DialogService.ShowPopupClosure();
             closure.owner = this;
             closure.popup = popup;
-            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(closure.Run), false, DispatcherPriority.Background);
         }
 
         public void ShowIncreaseCredit()
         {
-            AppActions.smethod_269(new System.Action(ShowIncreaseCreditDialog), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(ShowIncreaseCreditDialog), false, DispatcherPriority.Background);
         }
 
         public void HideIncreaseCredit()
         {
-            AppActions.smethod_269(new System.Action(HideIncreaseCreditDialog), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(HideIncreaseCreditDialog), false, DispatcherPriority.Background);
         }
 
         public void ShowNewComment(CommentRating rating)
@@ -187,12 +186,12 @@ namespace App.Remote
             DialogService.ShowNewCommentClosure closure = new DialogService.ShowNewCommentClosure();
             closure.owner = this;
             closure.rating = rating;
-            AppActions.smethod_269(new System.Action(closure.Run), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(closure.Run), false, DispatcherPriority.Background);
         }
 
         public void HideNewComment()
         {
-            AppActions.smethod_269(new System.Action(HideNewCommentDialog), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(HideNewCommentDialog), false, DispatcherPriority.Background);
         }
 
         private void ShowLoginDialog()
@@ -245,7 +244,7 @@ namespace App.Remote
         private void HideOrderBooksIfVisible()
         {
             if (this.orderBooksDialog.IsVisible)
-                AppActions.smethod_269(new System.Action(HideOrderBooksDialog), false, DispatcherPriority.Background);
+                AppActions.DispatchInvoke(new System.Action(HideOrderBooksDialog), false, DispatcherPriority.Background);
         }
 
         private void HideOrderBooksDialog()
@@ -266,7 +265,7 @@ namespace App.Remote
         private void HideLogoutIfVisible()
         {
             if (this.logoutDialog.IsVisible)
-                AppActions.smethod_269(new System.Action(HideLogoutDialog), false, DispatcherPriority.Background);
+                AppActions.DispatchInvoke(new System.Action(HideLogoutDialog), false, DispatcherPriority.Background);
         }
 
         private void HideLogoutDialog()
@@ -368,7 +367,7 @@ namespace App.Remote
 
             internal void Run()
             {
-                this.owner.toastService.imethod_0(new ToastNotificationWindow(this.message, ToastNotificationWindow.ToastType.Message, ""));
+                this.owner.toastService.Open(new ToastNotificationWindow(this.message, ToastNotificationWindow.ToastType.Message, ""));
             }
         }
 
@@ -382,7 +381,7 @@ namespace App.Remote
 
             internal void Run()
             {
-                this.owner.toastService.imethod_0(new ToastNotificationWindow(this.message, ToastNotificationWindow.ToastType.Error, this.title));
+                this.owner.toastService.Open(new ToastNotificationWindow(this.message, ToastNotificationWindow.ToastType.Error, this.title));
             }
         }
 
@@ -394,7 +393,7 @@ namespace App.Remote
 
             internal void Run()
             {
-                this.owner.toastService.imethod_0(new ToastNotificationWindow(this.message, ToastNotificationWindow.ToastType.Success, ""));
+                this.owner.toastService.Open(new ToastNotificationWindow(this.message, ToastNotificationWindow.ToastType.Success, ""));
             }
         }
 
@@ -405,6 +404,14 @@ namespace App.Remote
             public System.Action hideAction;
 
             public Action<Task> callback;
+
+            internal void Run()
+            {
+                if (callback == null)
+                    owner.HideLoginDialog();
+                else
+                    HideDialog();
+            }
 
             internal void HideDialog()
             {
@@ -420,6 +427,14 @@ namespace App.Remote
 
             public Action<Task> callback;
 
+            internal void Run()
+            {
+                if (callback == null)
+                    owner.HideMobileLoginDialog();
+                else
+                    HideDialog();
+            }
+
             internal void HideDialog()
             {
                 DialogManager.HideMetroDialogAsync(MainWindow, this.owner.mobileLoginDialog, null).ContinueWith(callback);
@@ -433,6 +448,14 @@ namespace App.Remote
             public System.Action hideAction;
 
             public Action<Task> callback;
+
+            internal void Run()
+            {
+                if (callback == null)
+                    owner.HideRegisterDialog();
+                else
+                    HideDialog();
+            }
 
             internal void HideDialog()
             {
@@ -449,7 +472,7 @@ namespace App.Remote
 
             internal void Run()
             {
-                this.owner.toastService.imethod_0(new DismissableToastNotificationWindow(this.popup));
+                this.owner.toastService.Open(new DismissableToastNotificationWindow(this.popup));
             }
         }
 

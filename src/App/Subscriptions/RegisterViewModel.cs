@@ -16,21 +16,21 @@ namespace App.Subscriptions
         public string Username
         {
             get { return _username; }
-            set { _username = value; VMBase_PropertyChanged("Username"); }
+            set { _username = value; RaisePropertyChanged("Username"); }
         }
         private string _username;
 
         public string Password
         {
             get { return _password; }
-            set { _password = value; VMBase_PropertyChanged("Password"); }
+            set { _password = value; RaisePropertyChanged("Password"); }
         }
         private string _password;
 
         public string RePassword
         {
             get { return _rePassword; }
-            set { _rePassword = value; VMBase_PropertyChanged("RePassword"); }
+            set { _rePassword = value; RaisePropertyChanged("RePassword"); }
         }
         private string _rePassword;
 
@@ -48,21 +48,21 @@ namespace App.Subscriptions
         public string ErrorMessage
         {
             get { return _errorMessage; }
-            set { _errorMessage = value; VMBase_PropertyChanged("ErrorMessage"); }
+            set { _errorMessage = value; RaisePropertyChanged("ErrorMessage"); }
         }
         private string _errorMessage;
 
         public bool InProcess
         {
             get { return _inProcess; }
-            set { _inProcess = value; VMBase_PropertyChanged("InProcess"); }
+            set { _inProcess = value; RaisePropertyChanged("InProcess"); }
         }
         private bool _inProcess = false;
 
         public bool AcceptCondition
         {
             get { return _acceptCondition; }
-            set { _acceptCondition = value; VMBase_PropertyChanged("AcceptCondition"); }
+            set { _acceptCondition = value; RaisePropertyChanged("AcceptCondition"); }
         }
         private bool _acceptCondition;
 
@@ -125,11 +125,11 @@ namespace App.Subscriptions
         void ExecuteRegisterClickCommandSafe()
         {
             var api = ServiceLocator.Current.Resolve<IAccountService>();
-            UserProfile userData = api.CallRegisterApi(Username, Password);
+            UserProfile userData = api.Register(Username, Password);
 
             var settingService = ServiceLocator.Current.Resolve<ISettingService>();
             WorkContext.LocalData.User = userData;
-            settingService.UpdateSetting(SettingType.User, WorkContext.LocalData.User);
+            settingService.SaveSetting(SettingType.User, WorkContext.LocalData.User);
         }
     }
 }

@@ -30,12 +30,12 @@ namespace Elsaria.Services
 
         public int GetBookCount()
         {
-            return _api.GetBookCount<int>().Result;
+            return _api.GetAllBooksCount<int>().Result;
         }
 
         public string GetBookSummary(int id)
         {
-            return _api.GetBookSummary<string>(id).Result;
+            return _api.DownloadBook<string>(id).Result;
         }
 
         public string GetOriginalBookPath(int id, bool isSample = false)
@@ -54,11 +54,6 @@ namespace Elsaria.Services
             return File.Exists(path) ? path : null;
         }
 
-        public bool IsBookAvailable(int id)
-        {
-            return _api.IsBookAvailable<bool>(id).Result;
-        }
-
         public BookDetail2 GetBookDetails(int id)
         {
             var book = _api.GetBookDetails<BookDetail2>(id).Result;
@@ -68,7 +63,7 @@ namespace Elsaria.Services
 
         public ApiResponse<IEnumerable<Comment>> GetBookComments(int id, int page, int pageSize)
         {
-            return _api.GetBookComments<IEnumerable<Comment>>(id, page, pageSize);
+            return _api.GetComments<IEnumerable<Comment>>(id, page, pageSize);
         }
 
         public ApiResponse<IEnumerable<BookBrief>> GetCategoryBooks(int categoryId, int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price)
@@ -76,14 +71,14 @@ namespace Elsaria.Services
             return _api.GetCategoryBooks<IEnumerable<BookBrief>>(categoryId, page, pageSize, sort);
         }
 
-        public ApiResponse<IEnumerable<BookBrief>> GetNewestBooks(int categoryId, int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price)
+        public ApiResponse<IEnumerable<BookBrief>> GetAlsoBought(int bookId, int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price)
         {
-            return _api.GetNewestBooks<IEnumerable<BookBrief>>(categoryId, page, pageSize, sort);
+            return _api.GetAlsoBought<IEnumerable<BookBrief>>(bookId, page, pageSize, sort);
         }
 
-        public ApiResponse<IEnumerable<BookBrief>> GetPopularBooks(int categoryId, int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price)
+        public ApiResponse<IEnumerable<BookBrief>> GetPublisherBooks(int publisherId, int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price)
         {
-            return _api.GetPopularBooks<IEnumerable<BookBrief>>(categoryId, page, pageSize, sort);
+            return _api.GetPublisherBooks<IEnumerable<BookBrief>>(publisherId, page, pageSize, sort);
         }
 
         public ApiResponse<IEnumerable<BookBrief>> SearchBooks(string q, int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price)
@@ -91,9 +86,9 @@ namespace Elsaria.Services
             return _api.SearchBooks<IEnumerable<BookBrief>>(q, page, pageSize, sort);
         }
 
-        public ApiResponse<IEnumerable<BookBrief>> SearchBooksByTerm(string term, int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price)
+        public ApiResponse<IEnumerable<BookBrief>> GetBooksByMethod(string methodName, int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price)
         {
-            return _api.SearchBooksByTerm<IEnumerable<BookBrief>>(term, page, pageSize, sort);
+            return _api.GetBooksByMethod<IEnumerable<BookBrief>>(methodName, page, pageSize, sort);
         }
 
         public ApiResponse<IEnumerable<BookBrief>> SearchLocalLibrary(string q, int page, int pageSize)
@@ -134,24 +129,89 @@ namespace Elsaria.Services
             };
         }
 
-        public ApiResponse<IEnumerable<BookBrief>> GetTopBooks(int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price)
+        public ApiResponse<IEnumerable<BookBrief>> GetFavoriteBooks(int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price)
         {
-            return _api.GetTopBooks<IEnumerable<BookBrief>>(page, pageSize, sort);
+            return _api.GetFavoriteBooks<IEnumerable<BookBrief>>(page, pageSize, sort);
         }
 
-        public ApiResponse<IEnumerable<BookBrief>> GetBooksByTag(int tagId, int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price)
+        public ApiResponse<IEnumerable<BookBrief>> GetAuthorBooks(int authorId, int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price)
         {
-            return _api.GetBooksByTag<IEnumerable<BookBrief>>(tagId, page, pageSize, sort);
+            return _api.GetAuthorBooks<IEnumerable<BookBrief>>(authorId, page, pageSize, sort);
         }
 
-        public bool SaveBookNote(string token, string url, string note)
+        public bool SaveBookNote(string bookName, string authorName, string publisherName)
         {
-            return _api.SaveBookNote<bool>(token, url, note).Result;
+            return _api.RequestBook<bool>(bookName, authorName, publisherName).Result;
         }
 
         public bool SyncBookProgress(LocalBook book)
         {
-            return _api.SyncBookProgress<bool>(book.Id, book.Reading, book.Read, book.ReadPosition).Result;
+            return _api.SetBookStatus<bool>(book.Id, book.Reading, book.Read, book.ReadPosition).Result;
+        }
+
+        public bool AddToBookShelf(int id, bool favorite)
+        {
+            return _api.SetFavorite<bool>(id, favorite).Result;
+        }
+
+        public bool SetBookRate(int id, int rate)
+        {
+            return _api.SetBookRate<bool>(id, rate).Result;
+        }
+
+        public bool AddComment(int bookId, string body)
+        {
+            return _api.AddComment<bool>(bookId, body).Result;
+        }
+
+        public bool EditComment(int commentId, string body)
+        {
+            return _api.EditComment<bool>(commentId, body).Result;
+        }
+
+        public bool DeleteComment(int commentId)
+        {
+            return _api.DeleteComment<bool>(commentId).Result;
+        }
+
+        public bool DeleteBook(int id)
+        {
+            var result = _api.DeleteBook<bool>(id).Result;
+            if (result)
+            {
+                _workContext.LocalData.LibraryIds.Remove(id);
+                _settingService.SaveSetting(SettingType.LibraryIds, _workContext.LocalData.LibraryIds);
+            }
+            return result;
+        }
+
+        public void UpdateBook(LocalBook book, bool sync)
+        {
+            book.LastModificationDateTime = DateTime.Now;
+            if (sync)
+                book.Synced = _workContext.UserLoggedIn && SyncBookProgress(book);
+            var books = _workContext.LocalData.Books;
+            var index = books.IndexOf(books.FirstOrDefault(b => b.Id == book.Id));
+            if (index < 0) books.Add(book);
+            else books[index] = book;
+            if (_bookRepository.Exists(book.Id)) _bookRepository.Update(book);
+            else _bookRepository.Add(book);
+        }
+
+        public void DeleteDownloadedBook(BookBrief book)
+        {
+            foreach (var path in new[] { Path.Combine(StoragePaths.OrginalBookPath, $"{book.Id}.ff"), Path.Combine(StoragePaths.SampleBookPath, $"{book.Id}.ff") })
+                if (File.Exists(path)) File.Delete(path);
+            _workContext.LocalData.DownloadedIds.Remove(book.Id);
+            _settingService.SaveSetting(SettingType.DownloadedIds, _workContext.LocalData.DownloadedIds);
+        }
+
+        public void DeletAll()
+        {
+            foreach (var book in _workContext.LocalData.Books.ToList())
+                DeleteDownloadedBook(book);
+            _workContext.LocalData.Books.Clear();
+            _bookRepository.Clear();
         }
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Api.Device;
-using App.Accounts;
+using Factories;
 using App.Configuration;
 using App.Messaging;
 using App.Providers;
@@ -21,21 +21,21 @@ namespace Elsaria.Services
     {
         public void RegisterServices(IContainerBuilder builder, ITypeFinder typeFinder)
         {
-            builder.Register<IEventPublisher, EventPublisher>(AppActions.PerLifetimeScope());
-            builder.Register<ISubscriptionRegistry, SubscriptionRegistry>(AppActions.PerLifetimeScope());
-            builder.Register<ISettingService, SettingService>(AppActions.PerLifetimeScope());
-            builder.Register<IWorkContextHolder, WorkContextHolder>(AppActions.PerLifetimeScope());
-            builder.Register<ICachedItemProvider, CachedItemProvider>(AppActions.PerLifetimeScope());
-            builder.Register<IBookService, BookService>(AppActions.PerLifetimeScope());
-            builder.Register<ICategoryProvider, CategoryProvider>(AppActions.PerLifetimeScope());
-            builder.Register<IAccountService, UserService>(AppActions.PerLifetimeScope());
-            builder.Register<ICartService, BookListProvider>(AppActions.PerLifetimeScope());
+            builder.RegisterMappedInstance<IEventPublisher, EventPublisher>(AppActions.PerLifetimeScope());
+            builder.RegisterMappedInstance<ISubscriptionRegistry, SubscriptionRegistry>(AppActions.PerLifetimeScope());
+            builder.RegisterMappedInstance<ISettingService, SettingService>(AppActions.PerLifetimeScope());
+            builder.RegisterMappedInstance<IWorkContextHolder, WorkContextHolder>(AppActions.PerLifetimeScope());
+            builder.RegisterMappedInstance<ICachedItemProvider, CachedItemProvider>(AppActions.PerLifetimeScope());
+            builder.RegisterMappedInstance<IBookService, BookService>(AppActions.PerLifetimeScope());
+            builder.RegisterMappedInstance<ICategoryProvider, CategoryProvider>(AppActions.PerLifetimeScope());
+            builder.RegisterMappedInstance<IAccountService, UserService>(AppActions.PerLifetimeScope());
+            builder.RegisterMappedInstance<ICartService, BookListProvider>(AppActions.PerLifetimeScope());
 
-            var eventTypes = typeFinder.FindClassesOfType(typeof(IEventSubscriber<>), true).ToList();
+            var eventTypes = typeFinder.FindTypes(typeof(IEventSubscriber<>), true).ToList();
             foreach (var type in eventTypes)
             {
                 var interfaceTypes = type.FindInterfaces((t, o) => t.IsGenericType && ((Type)o).IsAssignableFrom(t.GetGenericTypeDefinition()), typeof(IEventSubscriber<>)).ToList();
-                interfaceTypes.ForEach(it => builder.Register(it, type, AppActions.PerLifetimeScope()));
+                interfaceTypes.ForEach(it => builder.RegisterInstance(it, type, AppActions.PerLifetimeScope()));
             }
         }
         public int Order => 2;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
-using App.Accounts;
+using System.Linq;
+using Elsaria.Core.Domain.Catalog;
 using App.BookDetail;
 using App.Messaging;
 using App.Publishing;
@@ -8,6 +9,7 @@ using BannerPresentation;
 using Commanding;
 using Elsaria.Core;
 using Elsaria.Core.Domain.Local;
+using Factories;
 using Newtonsoft.Json;
 
 namespace Elsaria.Services
@@ -31,29 +33,29 @@ namespace Elsaria.Services
         }
         public string GetSecurityCode(string mobile)
         {
-            return Api.GetSecurityCode<string>(mobile).Result;
+            return Api.SendMobileActivationCode<string>(mobile).Result;
+        }
+        public UserProfile CheckMobileCode(string mobile, string code)
+        {
+            return Api.CheckMobileCode<UserProfile>(mobile, code).Result;
         }
         public UserProfile Login(string username, string password)
         {
             return Api.Login<UserProfile>(username, password).Result;
         }
-        public UserProfile RequestVerificationCode(string mobile)
+        public UserProfile Register(string username, string password)
         {
-            return Api.RequestVerificationCode<UserProfile>(mobile).Result;
+            return Api.Register<UserProfile>(username, password).Result;
         }
-        public UserProfile Register(string name, string lastName)
+        public UserProfile LoginWithGoogle(string authCode)
         {
-            return Api.Register<UserProfile>(name, lastName).Result;
+            return Api.GoogleLogin<UserProfile>(authCode).Result;
         }
         public void Logout()
         {
             bookService.DeletAll();
             SettingService.ClearSettings();
             WorkContextHolder.initialized = false;
-        }
-        public UserProfile ChangePassword(string oldPassword, string newPassword)
-        {
-            return Api.ChangePassword<UserProfile>(oldPassword, newPassword).Result;
         }
         public UserProfile GetProfile()
         {
@@ -65,13 +67,41 @@ namespace Elsaria.Services
         }
         public void RefreshCredit()
         {
-            var userCredit = Api.GetCredit<int>().Result;
+            var userCredit = Api.GetUserCredit<int>().Result;
             workContext.LocalData.User.Credit = userCredit;
             SettingService.SaveSetting(SettingType.User, workContext.LocalData.User);
         }
+        public void RefreshLibrary()
+        {
+            var userBooks = Api.GetUserBooks<IEnumerable<BookBrief>>().Result.ToList();
+            var localData = workContext.LocalData;
+            foreach (var book in localData.Books.Where(b => !b.Synced).ToList())
+                if (bookService.SyncBookProgress(book))
+                {
+                    book.Synced = true;
+                    bookService.UpdateBook(book, false);
+                }
+            foreach (var brief in userBooks)
+            {
+                var local = localData.Books.FirstOrDefault(b => b.Id == brief.Id);
+                var book = JsonConvert.DeserializeObject<LocalBook>(JsonConvert.SerializeObject(brief));
+                if (local != null)
+                {
+                    book.LastOpenDateTime = local.LastOpenDateTime;
+                    book.LastModificationDateTime = local.LastModificationDateTime;
+                    book.LastSaveDateTime = local.LastSaveDateTime;
+                }
+                book.Synced = true;
+                bookService.UpdateBook(book, false);
+            }
+            localData.LibraryIds.Clear();
+            foreach (var brief in userBooks)
+                localData.LibraryIds.Add(brief.Id);
+            SettingService.SaveSetting(SettingType.LibraryIds, localData.LibraryIds);
+        }
         public IEnumerable<Announcement> GetTransactions()
         {
-            return Api.GetTransactions<IEnumerable<Announcement>>().Result;
+            return Api.GetCreditsList<IEnumerable<Announcement>>().Result;
         }
 
         public string GetEncryptedCredentials()

@@ -13,6 +13,7 @@ using System.Runtime.CompilerServices;
 using CefSharp;
 using Stores;
 using AssemblyMetadata;
+using JetBrains.Annotations;
 
 namespace Elsaria.Wpf
 {

@@ -228,7 +228,7 @@ namespace Elsaria.Wpf
         {
             if (_workContext.UserLoggedIn)
             {
-                Task.Factory.StartNew(() => _syncManager.SyncDataAsync(showSyncFinishMessage: true));
+                Task.Factory.StartNew(() => _syncManager.StartSyncAll(true));
                 AppActions.PublishEvent(TrackingEvents.Library, TrackingEvents.LibraryActions.SyncBooks, "Sync");
             }
         }
@@ -424,16 +424,16 @@ namespace Elsaria.Wpf.ListInfos
 
     internal sealed class DependencyRegistrar : IDependencyRegistrar
     {
-        public void Register(IContainerBuilder dependencyManager, ITypeFinder finder)
+        public void RegisterServices(IContainerBuilder dependencyManager, ITypeFinder finder)
         {
-            dependencyManager.ImplementAndRegisterType<IWorkContext, WorkContext>(AppActions.AddLifetimeWebRequestScope());
-            dependencyManager.ImplementAndRegisterType<IPageManager, PageManager>(AppActions.AddLifetimeWebRequestScope());
-            dependencyManager.ImplementAndRegisterType<IContentProvider, DownloadManager>(AppActions.AddLifetimeWebRequestScope());
-            dependencyManager.ImplementAndRegisterType<IMessenger, DialogService>(AppActions.AddLifetimeWebRequestScope());
-            dependencyManager.ImplementAndRegisterType<IToastService, ToastService>(AppActions.AddLifetimeWebRequestScope());
-            dependencyManager.ImplementAndRegisterType<INotifier, NamedPipeNotifier>(AppActions.AddLifetimeNoScope());
-            dependencyManager.ImplementAndRegisterType<IBookReader, ReaderManager>(AppActions.AddLifetimeNoScope());
-            dependencyManager.ImplementAndRegisterType<IBookSyncService, BookSyncService>(AppActions.AddLifetimeNoScope());
+            dependencyManager.RegisterMappedInstance<IWorkContext, WorkContext>(AppActions.PerLifetimeScope());
+            dependencyManager.RegisterMappedInstance<IPageManager, PageManager>(AppActions.PerLifetimeScope());
+            dependencyManager.RegisterMappedInstance<IContentProvider, DownloadManager>(AppActions.PerLifetimeScope());
+            dependencyManager.RegisterMappedInstance<IMessenger, DialogService>(AppActions.PerLifetimeScope());
+            dependencyManager.RegisterMappedInstance<IToastService, ToastService>(AppActions.PerLifetimeScope());
+            dependencyManager.RegisterMappedInstance<INotifier, NamedPipeNotifier>(AppActions.PerLifetimeScope());
+            dependencyManager.RegisterMappedInstance<IBookReader, ReaderManager>(AppActions.PerLifetimeScope());
+            dependencyManager.RegisterMappedInstance<IBookSyncService, BookSyncService>(AppActions.PerLifetimeScope());
         }
 
         public int Order => 3;

@@ -85,7 +85,7 @@ namespace App.Publishing.Evdavel
                 this.Book.Reading = false;
                 this.Book.Read = true;
                 LocalBook localBook = StringExtensions.ToLocalBook(_workContext.LocalData.Books, this.Book);
-                this._bookService.Modify(localBook, true);
+                this._bookService.UpdateBook(localBook, true);
                 AppActions.ShowStatusMessage(this, String.Format("کتاب {0} به خوانده شده ها اضافه شد.", StringExtensions.Truncate(this.Book.Title, 35)));
             }
         }
@@ -147,7 +147,7 @@ namespace App.Publishing.Evdavel
         {
             AppActions.ShowWithTryCatch(() =>
             {
-                this._cartService.AddBookToCard(this.Book.Id);
+                this._cartService.HasPurchased(this.Book.Id);
             }, true, String.Format("{0} به سبد خرید اضافه نشد.", StringExtensions.Truncate(this.Book.Title, 35)));
         }
 
@@ -170,7 +170,7 @@ namespace App.Publishing.Evdavel
                     {
                         this.Book.Read = false;
                         LocalBook localBook = StringExtensions.ToLocalBook(_workContext.LocalData.Books, this.Book);
-                        this._bookService.Modify(localBook, true);
+                        this._bookService.UpdateBook(localBook, true);
                         this._pageManager.RefreshCurrentPage();
                         AppActions.ShowStatusMessage(this, String.Format("کتاب {0} از خوانده شده ها حذف شد.", StringExtensions.Truncate(this.Book.Title, 35)));
                         AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemoveFromReaden, this.Book.Title, this.Book.Id);
@@ -180,7 +180,7 @@ namespace App.Publishing.Evdavel
                     {
                         this.Book.Reading = false;
                         LocalBook localBook = StringExtensions.ToLocalBook(_workContext.LocalData.Books, this.Book);
-                        this._bookService.Modify(localBook, true);
+                        this._bookService.UpdateBook(localBook, true);
                         AppActions.ShowStatusMessage(this, String.Format("کتاب {0} از در حال مطالعه ها حذف شد.", StringExtensions.Truncate(this.Book.Title, 35)));
                         this._pageManager.RefreshCurrentPage();
                         AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemoveFromReading, this.Book.Title, this.Book.Id);
@@ -218,7 +218,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 _showDownloading = value;
-                this.OnPropertyChanged("ShowDownloading");
+                this.RaisePropertyChanged("ShowDownloading");
             }
         }
 
@@ -231,7 +231,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._inReadingPanel = value;
-                this.OnPropertyChanged("InReadingPanel");
+                this.RaisePropertyChanged("InReadingPanel");
             }
         }
 
@@ -241,7 +241,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._showAddToMainPage = value;
-                this.OnPropertyChanged("ShowAddToMainPage");
+                this.RaisePropertyChanged("ShowAddToMainPage");
             }
         }
 
@@ -251,7 +251,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._showAddToReaden = value;
-                this.OnPropertyChanged("ShowAddToReaden");
+                this.RaisePropertyChanged("ShowAddToReaden");
             }
         }
 
@@ -261,7 +261,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._showRemoveFromList = value;
-                this.OnPropertyChanged("ShowRemoveFromList");
+                this.RaisePropertyChanged("ShowRemoveFromList");
             }
         }
 
@@ -271,7 +271,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._showAboutBook = value;
-                this.OnPropertyChanged("ShowAboutBook");
+                this.RaisePropertyChanged("ShowAboutBook");
             }
         }
 
@@ -281,7 +281,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._showDownloadBook = value;
-                this.OnPropertyChanged("ShowDownloadBook");
+                this.RaisePropertyChanged("ShowDownloadBook");
             }
         }
 
@@ -291,7 +291,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._showRemoveFromLibrary = value;
-                this.OnPropertyChanged("ShowRemoveFromLibrary");
+                this.RaisePropertyChanged("ShowRemoveFromLibrary");
             }
         }
 
@@ -305,7 +305,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._showDownloadIcon = value;
-                this.OnPropertyChanged("ShowDownloadIcon");
+                this.RaisePropertyChanged("ShowDownloadIcon");
             }
         }
 
@@ -318,7 +318,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._showContextMenuIcon = value;
-                this.OnPropertyChanged("ShowContextMenuIcon");
+                this.RaisePropertyChanged("ShowContextMenuIcon");
             }
         }
 
@@ -331,7 +331,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._showCartIcon = value;
-                this.OnPropertyChanged("ShowCartIcon");
+                this.RaisePropertyChanged("ShowCartIcon");
             }
         }
 
@@ -344,7 +344,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._showDownloadedIcon = value;
-                this.OnPropertyChanged("ShowDownloadedIcon");
+                this.RaisePropertyChanged("ShowDownloadedIcon");
             }
         }
 
@@ -357,7 +357,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._showReadIcon = value;
-                this.OnPropertyChanged("ShowReadIcon");
+                this.RaisePropertyChanged("ShowReadIcon");
             }
         }
 
@@ -367,7 +367,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 _showRate = value;
-                this.OnPropertyChanged("ShowRate");
+                this.RaisePropertyChanged("ShowRate");
             }
         }
 
@@ -379,7 +379,7 @@ namespace App.Publishing.Evdavel
                 if (this._showSimpleViewPanel != value)
                 {
                     this._showSimpleViewPanel = value;
-                    this.OnPropertyChanged("ShowSimpleViewPanel");
+                    this.RaisePropertyChanged("ShowSimpleViewPanel");
                     this.ShowDownloadingViewPanel = !this.ShowSimpleViewPanel;
                 }
             }
@@ -393,7 +393,7 @@ namespace App.Publishing.Evdavel
                 if (this._showDownloadingViewPanel != value)
                 {
                     this._showDownloadingViewPanel = value;
-                    this.OnPropertyChanged("ShowDownloadingViewPanel");
+                    this.RaisePropertyChanged("ShowDownloadingViewPanel");
                     this.ShowSimpleViewPanel = !this.ShowDownloadingViewPanel;
                 }
             }
@@ -417,8 +417,8 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._book = value;
-                this.OnPropertyChanged("Book");
-                this.OnPropertyChanged("BookRate");
+                this.RaisePropertyChanged("Book");
+                this.RaisePropertyChanged("BookRate");
             }
         }
 
@@ -431,7 +431,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._viewIn = value;
-                this.OnPropertyChanged("ViewIn");
+                this.RaisePropertyChanged("ViewIn");
                 AppActions.UpdateTileState(this);
             }
         }
@@ -454,7 +454,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._bookCover = value;
-                this.OnPropertyChanged("BookCover");
+                this.RaisePropertyChanged("BookCover");
             }
         }
 
@@ -464,7 +464,7 @@ namespace App.Publishing.Evdavel
             set
             {
                 this._bookCoverDownloading = value;
-                OnPropertyChanged("BookCoverDownloading");
+                RaisePropertyChanged("BookCoverDownloading");
             }
         }
         #endregion Properties

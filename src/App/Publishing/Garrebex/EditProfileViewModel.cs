@@ -15,21 +15,21 @@ namespace App.Publishing.Garrebex
         public string FirstName
         {
             get { return _firstName; }
-            set { _firstName = value; VMBase_PropertyChanged("FirstName"); }
+            set { _firstName = value; RaisePropertyChanged("FirstName"); }
         }
         private string _firstName;
 
         public string LastName
         {
             get { return _lastName; }
-            set { _lastName = value; VMBase_PropertyChanged("LastName"); }
+            set { _lastName = value; RaisePropertyChanged("LastName"); }
         }
         private string _lastName;
 
         public DateTime BornDate
         {
             get { return _bornDate; }
-            set { _bornDate = value; VMBase_PropertyChanged("BornDate"); }
+            set { _bornDate = value; RaisePropertyChanged("BornDate"); }
         }
         private DateTime _bornDate;
 
@@ -37,14 +37,14 @@ namespace App.Publishing.Garrebex
         public string Phone
         {
             get { return _phone; }
-            set { _phone = value; VMBase_PropertyChanged("Phone"); }
+            set { _phone = value; RaisePropertyChanged("Phone"); }
         }
         private string _phone;
 
         public string Email
         {
             get { return _email; }
-            set { _email = value; VMBase_PropertyChanged("Email"); }
+            set { _email = value; RaisePropertyChanged("Email"); }
         }
         private string _email;
 
@@ -54,7 +54,7 @@ namespace App.Publishing.Garrebex
             set
             {
                 _isMale = value;
-                VMBase_PropertyChanged("IsMale");
+                RaisePropertyChanged("IsMale");
                 if (IsFemale == value) IsFemale = !value;
             }
         }
@@ -63,35 +63,35 @@ namespace App.Publishing.Garrebex
         public bool IsFemale
         {
             get { return _isFemale; }
-            set { _isFemale = value; VMBase_PropertyChanged("IsFemale"); if (IsMale == value) IsMale = !value; }
+            set { _isFemale = value; RaisePropertyChanged("IsFemale"); if (IsMale == value) IsMale = !value; }
         }
         private bool _isFemale;
 
         public int Day
         {
             get { return _day; }
-            set { _day = value; VMBase_PropertyChanged("Day"); }
+            set { _day = value; RaisePropertyChanged("Day"); }
         }
         private int _day = 1;
 
         public int Month
         {
             get { return _month; }
-            set { _month = value; VMBase_PropertyChanged("Month"); }
+            set { _month = value; RaisePropertyChanged("Month"); }
         }
         private int _month = 1;
 
         public int Year
         {
             get { return _year; }
-            set { _year = value; VMBase_PropertyChanged("Year"); }
+            set { _year = value; RaisePropertyChanged("Year"); }
         }
         private int _year = 1;
 
         public bool InProcess
         {
             get { return _inProcess; }
-            set { _inProcess = value; VMBase_PropertyChanged("InProcess"); }
+            set { _inProcess = value; RaisePropertyChanged("InProcess"); }
         }
         private bool _inProcess;
 
@@ -151,14 +151,14 @@ namespace App.Publishing.Garrebex
 
             internal void PersistProfile()
             {
-                userInfo = owner._authService.CallUpdateProfileApi(userInfo);
+                userInfo = owner._authService.UpdateProfile(userInfo);
 
                 owner.workContext.LocalData.User.FirstName = userInfo.FirstName;
                 owner.workContext.LocalData.User.LastName = userInfo.LastName;
                 owner.workContext.LocalData.User.Phone = userInfo.Phone;
                 owner.workContext.LocalData.User.Gender = userInfo.Gender;
                 owner.workContext.LocalData.User.Borndate = userInfo.Borndate;
-                owner._settingService.UpdateSetting(SettingType.User, owner.workContext.LocalData.User);
+                owner._settingService.SaveSetting(SettingType.User, owner.workContext.LocalData.User);
             }
         }
     }

@@ -43,8 +43,8 @@ namespace App.Publishing.Garrebex
                     setting.Value = JsonConvert.SerializeObject(value);
                     break;
             }
-            if (_settingRepository.IsExist(settingType)) _settingRepository.Update(setting);
-            else _settingRepository.Insert(setting);
+            if (_settingRepository.Exists(settingType)) _settingRepository.Update(setting);
+            else _settingRepository.Add(setting);
         }
 
        

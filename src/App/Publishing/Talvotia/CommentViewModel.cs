@@ -57,7 +57,7 @@ namespace App.Publishing.Talvotia
             {
                 comment = value;
 
-                OnPropertyChanged("Comment");
+                RaisePropertyChanged("Comment");
 
             }
         }
@@ -72,7 +72,7 @@ namespace App.Publishing.Talvotia
             {
                 commentBelongsToUser = value;
 
-                OnPropertyChanged("CommentBelongsToUser");
+                RaisePropertyChanged("CommentBelongsToUser");
 
             }
         } 

@@ -77,14 +77,14 @@ namespace App.Publishing.Talvotia
 
 	/// <summary>
 	/// Values run 0 to 3 in declaration order, so an uninitialized field of this type reads as
-	/// Initial.
+	/// Downloaded.
 	/// </summary>
 	public enum LibraryType
 	{
-		Initial,
-		Resolving,
-		Resolved,
-		Disposed
+		Downloaded,
+		Downloading,
+		Downloaded_Books,
+		ReadingLibrary
 	}
 }
 
@@ -119,78 +119,66 @@ namespace AppServices
 
 	/// <summary>
 	/// Most binding forms come as a Type-based method and a generic twin, such as
-	/// BindType/BindGeneric or BindNamed/BindGenericNamed; the generic constraint U : T moves the
+	/// RegisterType/RegisterMapping or RegisterNamedType/RegisterNamedMapping; the generic constraint U : T moves the
 	/// assignability check to compile time.
 	/// </summary>
 	public interface IContainerBuilder
 	{
-		void BindType(Type from, Type to);
+		void RegisterType(Type from, Type to);
 
-		void BindGeneric<T, U>() where U: T;
+		void RegisterMapping<T, U>() where U: T;
 
-		void BindInstance(Type from, Type to, object key);
+		void RegisterInstance(Type from, Type to, object key);
 
-		void BindGenericInstance<T, U>(object key) where U: T;
+		void RegisterMappedInstance<T, U>(object key) where U: T;
 
-		void BindNamed(Type from, Type to, string name);
+		void RegisterNamedType(Type from, Type to, string name);
 
-		void BindGenericNamed<T, U>(string name) where U: T;
+		void RegisterNamedMapping<T, U>(string name) where U: T;
 
-		void BindNamedInstance(Type from, Type to, string name, object key);
+		void RegisterNamedInstance(Type from, Type to, string name, object key);
 
-		void BindGenericNamedInstance<T, U>(string name, object key) where U: T;
+		void RegisterNamedMappedInstance<T, U>(string name, object key) where U: T;
 
-		void BindTypeInstance(Type type, object key);
+		void RegisterObject(Type type, object key);
 
 		/// <summary>
 		/// Takes a ready instance instead of a type to construct; the Named variant below adds a
 		/// name.
 		/// </summary>
-		void BindValue<T>(T instance);
+		void RegisterValue<T>(T instance);
 
-		void BindTypeInstanceNamed(Type type, object key, string anotherType);
+		void RegisterNamedObject(Type type, object key, string anotherType);
 
-		void BindValueNamed<T>(T instance, string anotherType);
+		void RegisterNamedValue<T>(T instance, string anotherType);
 
-		void UnbindType(Type type);
+		void UnregisterType(Type type);
 
-		void UnbindGeneric<T>();
+		void Unregister<T>();
 
-		void RebindType(Type type, object key);
+		void UnregisterObject(Type type, object key);
 
-		void RebindGeneric<T>(object key);
+		void UnregisterInstance<T>(object key);
 
-		/// <summary>
-		/// The factory receives one object argument and returns T; the Instance and Named variants
-		/// add a key, a name or both, as the Bind methods above do.
-		/// </summary>
-		void BindFactory<T>(Func<object, T> constructor);
+		T Resolve<T>(string name = "") where T: class;
 
-		void BindFactoryInstance<T>(Func<object, T> constructor, object key);
+		object ResolveType(Type type);
 
-		void BindFactoryNamed<T>(Func<object, T> constructor, string named);
+		T[] ResolveAll<T>(string key = "");
 
-		void BindFactoryNamedInstance<T>(Func<object, T> constructor, string named, object key);
+		T ResolveOptional<T>() where T: class;
 
-		T GetNamed<T>(string name = "") where T: class;
-
-		object GetByType(Type type);
-
-		T[] GetAllNamed<T>(string key = "");
-
-		T GetRequired<T>() where T: class;
-
-		object TryGetByType(Type type);
+		object ResolveOptionalType(Type type);
 
 		/// <summary>
 		/// Follows the Try pattern: the bool reports success and the instance comes back in the out
 		/// parameter.
 		/// </summary>
-		bool TryGetInstance(Type type, out object instance);
+		bool TryResolve(Type type, out object instance);
 
-		bool HasBinding(Type type);
+		bool IsRegistered(Type type);
 
-		object CreateInstance(Type type);
+		object TryResolveObject(Type type);
 	}
 
 	/// <summary>
@@ -228,7 +216,7 @@ namespace App.Publishing.Evdavel
     /// </summary>
     internal interface IEventSubscriber<T>
     {
-        void Handle(T message);
+        void HandleEvent(T message);
     }
 }
 
@@ -324,12 +312,12 @@ namespace App.Configuration
     }
 
     /// <summary>
-    /// Yields the same CategoryShelf element type that IApiClient.GetBookPages&lt;T&gt; is
+    /// Yields the same CategoryShelf element type that IApiClient.GetVitrin&lt;T&gt; is
     /// constrained to.
     /// </summary>
     internal interface ICachedItemProvider
     {
-        IEnumerable<CategoryShelf> GetItemsByIndex(int count);
+        IEnumerable<CategoryShelf> GetCachedItems(int count);
     }
 }
 
@@ -521,15 +509,15 @@ namespace App.Subscriptions
 
 	internal enum BookListKind
 	{
-		Level0,
-		Level1,
-		Level2,
-		Level3,
-		Level4,
-		Level5,
-		Level6,
-		Level7,
-		Level8,
+		MyLibrary,
+		ReadingBooks,
+		ReadenBooks,
+		DownloadedBooks,
+		FavoriteBooks,
+		BookShelf,
+		ReaderPanel,
+		List,
+		Upcomings,
 		Level9,
 		Level10
 	}
@@ -574,14 +562,14 @@ namespace Paths
     /// </summary>
     internal interface ICartService
     {
-        bool IsQueued(int bookId);
-        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetAll();
-        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetByBook(int bookId);
-        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetByState(bool state);
-        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetByCompletion(bool completed);
-        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetByName(string name);
-        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetPending();
-        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> Search(string query);
+        bool HasPurchased(int bookId);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetAllBooks();
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetBooksByCategory(int categoryId);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetBooksByOrder(bool ascending);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetBooksByCurrency(bool inDollars);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> SearchBooks(string query);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetFeaturedBooks();
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetBooksByType(string type);
     }
 }
 
@@ -700,30 +688,30 @@ namespace Api.Device
     /// </summary>
     public interface IMessenger
     {
-        void StartSync(string name);
-        void StopSync(string name);
-        void RefreshSync(string name);
-        bool IsSynced(string name);
-        void MarkSynced(string name);
-        void SyncWithKey(string name, string key = "");
-        void SyncByName(string name);
-        void SyncAll();
-        void SyncAllAsync(System.Action<System.Threading.Tasks.Task> continuation = null);
-        void Reset();
-        void ResetAsync(System.Action<System.Threading.Tasks.Task> continuation = null);
-        void ClearCache();
-        void SaveState();
-        void LoadState();
-        void Login();
-        void Logout();
-        void RefreshToken(System.Action<System.Threading.Tasks.Task> continuation = null);
-        void CheckUpdates();
-        void ShowPopups();
-        void ShowPopup(Elsaria.Core.Domain.Startup.Popup popup);
-        void DismissPopups();
-        void PurchaseSync();
-        void ApplyConfiguration(App.Configuration.CommentRating rating);
-        void Shutdown();
+        void ShowError(string message);
+        void ShowMessage(string message);
+        void ShowWarning(string message);
+        bool Confirm(string message);
+        void ShowToastMessage(string message);
+        void ShowToastError(string message, string title = "");
+        void ShowToastSuccess(string message);
+        void ShowLogin();
+        void HideLogin(System.Action<System.Threading.Tasks.Task> callback = null);
+        void ShowMobileLogin();
+        void HideMobileLogin(System.Action<System.Threading.Tasks.Task> callback = null);
+        void ShowOrderBooks();
+        void HideOrderBooks();
+        void ShowLogout();
+        void HideLogout();
+        void ShowRegister();
+        void HideRegister(System.Action<System.Threading.Tasks.Task> callback = null);
+        void ShowDiscount();
+        void HideDiscount();
+        void ShowDismissablePopup(Elsaria.Core.Domain.Startup.Popup popup);
+        void ShowIncreaseCredit();
+        void HideIncreaseCredit();
+        void ShowNewComment(App.Configuration.CommentRating rating);
+        void HideNewComment();
     }
     /// <summary>
     /// There is no zero member, so default(ServiceMode) is 0 and matches neither Single (1) nor
@@ -770,19 +758,19 @@ namespace Factories
 
     internal interface IAccountService
     {
-        string GetPath(string text);
-        Commanding.UserProfile CombinePath(string first, string second);
-        Commanding.UserProfile GetFolder(string name);
-        Commanding.UserProfile GetFolderIn(string first, string second);
-        void CreateFolders();
-        Commanding.UserProfile MovePath(string first, string second);
-        Commanding.UserProfile GetRoot();
-        Commanding.UserProfile SetRoot(Commanding.UserProfile profile);
-        void Cleanup();
-        void Refresh();
-        IEnumerable<App.Publishing.Announcement> GetFiles();
-        string GetTempPath();
-        string GetCachePath();
+        string GetSecurityCode(string mobile);
+        Commanding.UserProfile CheckMobileCode(string mobile, string code);
+        Commanding.UserProfile Login(string username, string password);
+        Commanding.UserProfile Register(string username, string password);
+        Commanding.UserProfile LoginWithGoogle(string authCode);
+        void Logout();
+        Commanding.UserProfile GetProfile();
+        Commanding.UserProfile UpdateProfile(Commanding.UserProfile user);
+        void RefreshCredit();
+        void RefreshLibrary();
+        IEnumerable<App.Publishing.Announcement> GetTransactions();
+        string GetEncryptedCredentials();
+        string GetDeviceToken();
     }
 }
 
@@ -855,7 +843,7 @@ namespace App.Publishing2
     {
         Default,
         Title,
-        Author,
+        Completed,
         Date,
         Popularity
     }
@@ -904,7 +892,7 @@ namespace BannerPresentation
     /// </summary>
     public interface INetworkService
     {
-        Api.RequestKeys.ApiResponse<string> QueryDictionary(
+        Api.RequestKeys.ApiResponse<string> SendDataAsync(
             IDictionary<string, object> parameters);
     }
 
@@ -936,7 +924,7 @@ namespace BannerPresentation
     /// </summary>
     internal interface ISubscriptionRegistry
     {
-        IList<App.Publishing.Evdavel.IEventSubscriber<T>> GetTypedList<T>();
+        IList<App.Publishing.Evdavel.IEventSubscriber<T>> GetSubscribers<T>();
     }
 }
 
@@ -957,78 +945,76 @@ namespace App.BookDetail
     }
     public interface IApiClient
     {
-        /// <summary>
-        /// T is unconstrained here, so the caller picks the type the response is read into.
-        /// </summary>
-        Api.RequestKeys.ApiResponse<T> GetAllBooks<T>();
-
-        Api.RequestKeys.ApiResponse<T> GetBooksByFilter<T>(string englishName, string mobile, string token);
-        Api.RequestKeys.ApiResponse<T> GetBookList<T>()
+        Api.RequestKeys.ApiResponse<T> GetAllBooksCount<T>();
+        Api.RequestKeys.ApiResponse<T> RequestBook<T>(string bookName, string authorName, string publisherName);
+        Api.RequestKeys.ApiResponse<T> GetUserBooks<T>()
             where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
 
         /// <summary>
-        /// The paged list queries share page, pageSize and an optional order defaulting to
-        /// ListOrderTypes.const_0; T must be a class implementing IEnumerable&lt;BookBrief&gt;,
+        /// The paged list queries share offset (the page), count (the page size) and an optional order
+        /// defaulting to ListOrderTypes.Recent; T must be a class implementing IEnumerable&lt;BookBrief&gt;,
         /// which List&lt;BookBrief&gt; satisfies.
         /// </summary>
-        Api.RequestKeys.ApiResponse<T> GetBooksPaged<T>(string key, int page, int pageSize,
-            Elsaria.Core.Domain.Catalog.ListOrderTypes order =
-                Elsaria.Core.Domain.Catalog.ListOrderTypes.const_0)
+        Api.RequestKeys.ApiResponse<T> SearchBooks<T>(string term, int offset, int count,
+            Elsaria.Core.Domain.Catalog.ListOrderTypes sortOrder = Elsaria.Core.Domain.Catalog.ListOrderTypes.Recent)
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+        Api.RequestKeys.ApiResponse<T> GetAlsoBought<T>(int bookId, int offset, int count,
+            Elsaria.Core.Domain.Catalog.ListOrderTypes sortOrder = Elsaria.Core.Domain.Catalog.ListOrderTypes.Recent)
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+        Api.RequestKeys.ApiResponse<T> GetCategoryBooks<T>(int categoryId, int offset, int count,
+            Elsaria.Core.Domain.Catalog.ListOrderTypes sortOrder = Elsaria.Core.Domain.Catalog.ListOrderTypes.Recent)
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+        Api.RequestKeys.ApiResponse<T> GetPublisherBooks<T>(int publisherId, int offset, int count,
+            Elsaria.Core.Domain.Catalog.ListOrderTypes sortOrder = Elsaria.Core.Domain.Catalog.ListOrderTypes.Recent)
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+        Api.RequestKeys.ApiResponse<T> GetAuthorBooks<T>(int authorId, int offset, int count,
+            Elsaria.Core.Domain.Catalog.ListOrderTypes sortOrder = Elsaria.Core.Domain.Catalog.ListOrderTypes.Recent)
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+        Api.RequestKeys.ApiResponse<T> GetBooksByMethod<T>(string bungleMethodName, int offset, int count,
+            Elsaria.Core.Domain.Catalog.ListOrderTypes sortOrder = Elsaria.Core.Domain.Catalog.ListOrderTypes.Recent)
+            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+        Api.RequestKeys.ApiResponse<T> GetFavoriteBooks<T>(int offset, int count,
+            Elsaria.Core.Domain.Catalog.ListOrderTypes sortOrder = Elsaria.Core.Domain.Catalog.ListOrderTypes.Recent)
             where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
 
-        Api.RequestKeys.ApiResponse<T> GetBooksByCategory<T>(int categoryId, int page, int pageSize,
-            Elsaria.Core.Domain.Catalog.ListOrderTypes order =
-                Elsaria.Core.Domain.Catalog.ListOrderTypes.const_0)
-            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
+        Api.RequestKeys.ApiResponse<T> SetFavorite<T>(int bookId, bool value);
+        Api.RequestKeys.ApiResponse<T> GetTableOfContents<T>(int bookId) where T : class, IEnumerable<App.Configuration.ChapterEntry>;
+        Api.RequestKeys.ApiResponse<T> AddToBasket<T>(int bookId);
 
-        Api.RequestKeys.ApiResponse<T> GetBooksByAuthor<T>(int authorId, int page, int pageSize,
-            Elsaria.Core.Domain.Catalog.ListOrderTypes order =
-                Elsaria.Core.Domain.Catalog.ListOrderTypes.const_0)
-            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
-
-        Api.RequestKeys.ApiResponse<T> GetBooksBySearch<T>(string query, int page, int pageSize,
-            Elsaria.Core.Domain.Catalog.ListOrderTypes order =
-                Elsaria.Core.Domain.Catalog.ListOrderTypes.const_0)
-            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
-
-        Api.RequestKeys.ApiResponse<T> GetBooksByPublisher<T>(int publisherId, int page, int pageSize,
-            Elsaria.Core.Domain.Catalog.ListOrderTypes order =
-                Elsaria.Core.Domain.Catalog.ListOrderTypes.const_0)
-            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
-
-        Api.RequestKeys.ApiResponse<T> GetBooksBySeries<T>(int seriesId, int page, int pageSize,
-            Elsaria.Core.Domain.Catalog.ListOrderTypes order =
-                Elsaria.Core.Domain.Catalog.ListOrderTypes.const_0)
-            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
-
-        Api.RequestKeys.ApiResponse<T> GetBooksByTag<T>(int page, int pageSize,
-            Elsaria.Core.Domain.Catalog.ListOrderTypes order =
-                Elsaria.Core.Domain.Catalog.ListOrderTypes.const_0)
-            where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
-
-        Api.RequestKeys.ApiResponse<T> GetBooksByFlag<T>(int id, bool flag);
-        Api.RequestKeys.ApiResponse<T> GetBooksByUser<T>(int userId) where T : class, IEnumerable<App.Configuration.ChapterEntry>;
-        Api.RequestKeys.ApiResponse<T> GetBookDetails<T>(int bookId);
-
-        Api.RequestKeys.ApiResponse<T> GetCategories<T>()
+        Api.RequestKeys.ApiResponse<T> GetCategoryTree<T>()
             where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.Category>;
 
         /// <summary>
         /// Comments are paged like book lists, but T must enumerate Comment instead of BookBrief.
         /// </summary>
-        Api.RequestKeys.ApiResponse<T> GetComments<T>(int bookId, int page, int pageSize) where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.Comment>;
-        Api.RequestKeys.ApiResponse<T> GetBookTitle<T>(int bookId, string value);
-        Api.RequestKeys.ApiResponse<T> GetBookAuthor<T>(int bookId, string value);
-        Api.RequestKeys.ApiResponse<T> GetBookCover<T>(int bookId);
-        Api.RequestKeys.ApiResponse<T> GetBookRating<T>(int bookId, int rate);
+        Api.RequestKeys.ApiResponse<T> GetComments<T>(int bookId, int offset, int count) where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.Comment>;
+        Api.RequestKeys.ApiResponse<T> AddComment<T>(int bookId, string message);
+        Api.RequestKeys.ApiResponse<T> EditComment<T>(int commentId, string message);
+        Api.RequestKeys.ApiResponse<T> DeleteComment<T>(int commentId);
+        Api.RequestKeys.ApiResponse<T> SetBookRate<T>(int bookId, int rate);
 
-        Api.RequestKeys.ApiResponse<T> GetBookFiltered<T>(int bookId, bool firstFlag, bool secondFlag, string value);
-        Api.RequestKeys.ApiResponse<T> GetBookFormats<T>(int bookId);
-        Api.RequestKeys.ApiResponse<T> GetBookLists<T>() where T : class, IEnumerable<App.Publishing.Announcement>;
-        Api.RequestKeys.ApiResponse<T> GetBookIndex<T>();
-        Api.RequestKeys.ApiResponse<T> GetBookByKey<T>(string key);
-        Api.RequestKeys.ApiResponse<T> GetBookPages<T>(int id, int count) where T : class, IEnumerable<App.Configuration.CategoryShelf>;
-        Api.RequestKeys.ApiResponse<T> GetBookChapters<T>(int bookId);
+        Api.RequestKeys.ApiResponse<T> SetBookStatus<T>(int bookId, bool reading, bool read, string lastPosition);
+        Api.RequestKeys.ApiResponse<T> DeleteBook<T>(int bookId);
+        Api.RequestKeys.ApiResponse<T> GetCreditsList<T>() where T : class, IEnumerable<App.Publishing.Announcement>;
+        Api.RequestKeys.ApiResponse<T> GetUserCredit<T>();
+        Api.RequestKeys.ApiResponse<T> SendMobileActivationCode<T>(string mobile);
+        Api.RequestKeys.ApiResponse<T> GetVitrin<T>(int offset, int count) where T : class, IEnumerable<App.Configuration.CategoryShelf>;
+        Api.RequestKeys.ApiResponse<T> DownloadBook<T>(int bookId);
+
+        Api.RequestKeys.ApiResponse<T> Login<T>(string username, string password);
+        Api.RequestKeys.ApiResponse<T> CheckMobileCode<T>(string mobile, string code);
+        Api.RequestKeys.ApiResponse<T> Register<T>(string username, string password);
+        Api.RequestKeys.ApiResponse<T> GoogleLogin<T>(string authCode);
+        Api.RequestKeys.ApiResponse<T> GetProfile<T>();
+        Api.RequestKeys.ApiResponse<T> UpdateProfile<T>(Commanding.UserProfile user);
+        Api.RequestKeys.ApiResponse<T> GetBookDetails<T>(int bookId);
+        Api.RequestKeys.ApiResponse<T> GetBasket<T>();
+        Api.RequestKeys.ApiResponse<T> RemoveFromBasket<T>(int itemId);
+        Api.RequestKeys.ApiResponse<T> UseCredit<T>(bool useCredit);
+        Api.RequestKeys.ApiResponse<T> SetBasketCurrency<T>(string currency);
+        Api.RequestKeys.ApiResponse<T> ApplyDiscount<T>(string code);
+        Api.RequestKeys.ApiResponse<T> RemoveDiscount<T>();
+        Api.RequestKeys.ApiResponse<T> StartSession<T>();
     }
 }
 
@@ -1097,7 +1083,7 @@ namespace App.Publishing.Garrebex
     /// </summary>
     internal interface IEventPublisher
     {
-        void Handle<T>(T message);
+        void PublishEvent<T>(T message);
     }
 }
 

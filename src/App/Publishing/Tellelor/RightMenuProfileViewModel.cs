@@ -114,7 +114,7 @@ namespace App.Publishing.Tellelor
             set
             {
                 _inProcess = value;
-                OnPropertyChanged("InProcess");
+                RaisePropertyChanged("InProcess");
             }
         }
 
@@ -157,7 +157,7 @@ namespace App.Publishing.Tellelor
 
         private void LogoutCommandExecute(object parameter)
         {
-            MainShell.Logout();
+            MainShell.ShowLogout();
             AppActions.SendAppMetric(TrackingEvents.UserCategory,
                 TrackingEvents.UserTrackingEvents.Logout,
                 "logout button clicked");
@@ -188,7 +188,7 @@ namespace App.Publishing.Tellelor
 
         private void OrderBookCommandExecute(object parameter)
         {
-            MainShell.ShowOrderBook();
+            MainShell.ShowOrderBooks();
             AppActions.SendAppMetric(TrackingEvents.MenuCategory,
                 TrackingEvents.MenuTrackingEvents.OrderBook,
                 "Show Order Book Modal");
@@ -240,7 +240,7 @@ namespace App.Publishing.Tellelor
             }
 
             AppActions.ShowPage(PageTypes.Url,
-                $"https://elsaria.example/gift?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp&d={HttpUtility.UrlEncode(mAuthenticationService.GetDeviceId())}&token={mAuthenticationService.GetToken()}",
+                $"https://elsaria.example/gift?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp&d={HttpUtility.UrlEncode(mAuthenticationService.GetEncryptedCredentials())}&token={mAuthenticationService.GetDeviceToken()}",
                 "فعالسازی کارت هدیه");
             AppActions.SendAppMetric(TrackingEvents.MenuCategory,
                 TrackingEvents.MenuTrackingEvents.ActivateGiftCard,
@@ -249,7 +249,7 @@ namespace App.Publishing.Tellelor
 
         private void ActivateDiscountCodeCommandExecute(object parameter)
         {
-            MainShell.ShowRedeemCode();
+            MainShell.ShowDiscount();
             AppActions.SendAppMetric(TrackingEvents.MenuCategory,
                 TrackingEvents.MenuTrackingEvents.ActivateDiscountCode,
                 "activateDiscountCode");
@@ -257,7 +257,7 @@ namespace App.Publishing.Tellelor
 
         private void IncreaseCreditCommandExecute(object parameter)
         {
-            MainShell.ShowTopUp();
+            MainShell.ShowIncreaseCredit();
             AppActions.SendAppMetric(TrackingEvents.MenuCategory,
                 TrackingEvents.MenuTrackingEvents.IncreaseCredit,
                 "showIncreaseCredit");

@@ -49,7 +49,7 @@ namespace App.Security.Keys
             {
                 showSubmitOffCode = value;
 
-                OnPropertyChanged("ShowSubmitOffCode");
+                RaisePropertyChanged("ShowSubmitOffCode");
 
 
             }
@@ -64,7 +64,7 @@ namespace App.Security.Keys
             {
                 showSubmittedOffCode = value;
 
-                OnPropertyChanged("ShowSubmittedOffCode");
+                RaisePropertyChanged("ShowSubmittedOffCode");
 
             }
         }
@@ -78,7 +78,7 @@ namespace App.Security.Keys
             {
                 showGiftInfo = value;
 
-                OnPropertyChanged("ShowGiftedInfo");
+                RaisePropertyChanged("ShowGiftedInfo");
 
             }
         }
@@ -93,7 +93,7 @@ namespace App.Security.Keys
             {
                 bookTiles = value;
 
-                OnPropertyChanged("BookTiles");
+                RaisePropertyChanged("BookTiles");
             }
         }
 
@@ -107,7 +107,7 @@ namespace App.Security.Keys
             {
                 basket = value;
 
-                OnPropertyChanged("Basket");
+                RaisePropertyChanged("Basket");
 
             }
         }
@@ -122,7 +122,7 @@ namespace App.Security.Keys
             {
                 totalCount = value;
 
-                OnPropertyChanged("TotalCount");
+                RaisePropertyChanged("TotalCount");
 
                 if (totalCount < 1)
                     CartEmpty = true;
@@ -141,7 +141,7 @@ namespace App.Security.Keys
             {
                 currencyText = value;
 
-                OnPropertyChanged("CurrencyText");
+                RaisePropertyChanged("CurrencyText");
 
             }
         }
@@ -155,7 +155,7 @@ namespace App.Security.Keys
             set
             {
                 cartEmpty = value;
-                OnPropertyChanged("CartEmpty");
+                RaisePropertyChanged("CartEmpty");
             }
         }
         public bool InProcess
@@ -167,7 +167,7 @@ namespace App.Security.Keys
             set
             {
                 inProcess = value;
-                OnPropertyChanged("InProcess");
+                RaisePropertyChanged("InProcess");
             }
         }
 
@@ -181,7 +181,7 @@ namespace App.Security.Keys
             set
             {
                 useCredit = value;
-                OnPropertyChanged("UseCredit");
+                RaisePropertyChanged("UseCredit");
 
                 if (UseCredit != Basket.UseCredit) //if user didn't went to destination and switched back cart, prevent repeated async calls.
                     System.Threading.Tasks.Task.Factory.StartNew(() => UpdateCredit());
@@ -247,7 +247,7 @@ namespace App.Security.Keys
             var result = Logger.SafeTryExecute(() =>
             {
 
-                var answer = checkoutService.SetCurrency(currency);
+                var answer = checkoutService.GetBooksByType(currency);
                 Basket = answer.Result;
                 TotalCount = answer.ResultsCount;
 
@@ -274,7 +274,7 @@ namespace App.Security.Keys
 
                 var result = Logger.SafeTryExecute(() =>
                 {
-                    var answer = checkoutService.SubmitOffCode(code);
+                    var answer = checkoutService.SearchBooks(code);
                     Basket = answer.Result;
                     TotalCount = answer.ResultsCount;
 
@@ -305,7 +305,7 @@ namespace App.Security.Keys
 
             var result = Logger.SafeTryExecute(() =>
             {
-                var answer = checkoutService.RemoveOffCode();
+                var answer = checkoutService.GetFeaturedBooks();
                 Basket = answer.Result;
                 TotalCount = answer.ResultsCount;
 
@@ -331,7 +331,7 @@ namespace App.Security.Keys
 
                 var result = Logger.SafeTryExecute(() =>
                 {
-                    var answer = checkoutService.RemoveItem(id);
+                    var answer = checkoutService.GetBooksByCategory(id);
                     Basket = answer.Result;
                     TotalCount = answer.ResultsCount;
 
@@ -370,7 +370,7 @@ namespace App.Security.Keys
             InProcess = true;
             var result = Logger.SafeTryExecute(() =>
             {
-                var answer = checkoutService.UpdateCredit(useCredit);
+                var answer = checkoutService.GetBooksByOrder(useCredit);
                 Basket = answer.Result;
                 TotalCount = answer.ResultsCount;
 
@@ -414,8 +414,8 @@ namespace App.Security.Keys
                 return;
             }
 
-            string token = authorizationService.GetToken();
-            string deviceId = HttpUtility.UrlEncode(authorizationService.GetDeviceId());
+            string token = authorizationService.GetDeviceToken();
+            string deviceId = HttpUtility.UrlEncode(authorizationService.GetEncryptedCredentials());
 
             string destination = string.Format("https://bookstore.example/basket?storeId={0}&unit={1}&app=win&pay=1&d={2}&token={3}", StoreProvider.CurrentStore.StoreId, Basket.Currency.ToUpper(), deviceId, token);
 

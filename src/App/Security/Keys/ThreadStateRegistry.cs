@@ -3,6 +3,7 @@ using System;
 namespace App.Security.Keys
 {
 	using App.Publishing.Talvotia;
+	using ILifetimeManager = LightInject.ILifetime;
 
 	/// <summary>
 	/// Keeps objects per thread and type.
@@ -14,6 +15,26 @@ namespace App.Security.Keys
 		}
 
 		public static System.Collections.Generic.Dictionary<ThreadTypeKey, object> ThreadStates = new System.Collections.Generic.Dictionary<ThreadTypeKey, object>();
+
+		private System.Type type;
+
+		/// <summary>
+		/// One instance per thread for the registration this lifetime belongs to.
+		/// </summary>
+		public object GetInstance(Func<object> createInstance, LightInject.Scope scope)
+		{
+			lock (ThreadStates)
+			{
+				object instance;
+				var key = new ThreadTypeKey { Thread = System.Threading.Thread.CurrentThread, Type = this.type };
+				if (this.type != null && ThreadStates.TryGetValue(key, out instance))
+					return instance;
+				instance = createInstance();
+				this.type = instance.GetType();
+				ThreadStates[new ThreadTypeKey { Thread = key.Thread, Type = this.type }] = instance;
+				return instance;
+			}
+		}
 
 		/// <summary>
 		/// Key made of a thread and a type.
@@ -44,6 +65,15 @@ namespace App.Security.Keys
 				{
 					this.thread = value;
 				}
+			}
+
+			/// <summary>
+			/// Forgets the object kept for this thread and type.
+			/// </summary>
+			public void Dispose()
+			{
+				lock (ThreadStates)
+					ThreadStates.Remove(this);
 			}
 
 			public System.Type Type

@@ -124,6 +124,44 @@ namespace Elsaria.Core.Infrastructure
             IList<Assembly> list = this.GetLoadedAssemblies();
             return this.FindTypesIn(assignTypeFrom, list, onlyConcreteClasses);
         }
+        /// <summary>
+        /// Classes assignable to the given type, or implementing it when it is an open generic interface.
+        /// Types of an assembly that cannot be loaded here are passed over.
+        /// </summary>
+        public IEnumerable<Type> FindTypesIn(Type assignTypeFrom, IEnumerable<Assembly> assemblies, bool onlyConcreteClasses = true)
+        {
+            var result = new List<Type>();
+            foreach (var assembly in assemblies)
+            {
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException ex)
+                {
+                    types = ex.Types;
+                }
+                foreach (var type in types)
+                {
+                    try
+                    {
+                        if (type == null || type.IsInterface || (onlyConcreteClasses && (!type.IsClass || type.IsAbstract || type.IsGenericTypeDefinition)))
+                            continue;
+                        if (assignTypeFrom.IsAssignableFrom(type) || (assignTypeFrom.IsGenericTypeDefinition &&
+                            type.FindInterfaces(new TypeFilter(AllTypesFilter.Instance.MatchAll), null).Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == assignTypeFrom)))
+                            result.Add(type);
+                    }
+                    catch (TypeLoadException)
+                    {
+                    }
+                    catch (System.IO.FileNotFoundException)
+                    {
+                    }
+                }
+            }
+            return result;
+        }
         public IEnumerable<Type> FindTypesOfIn<T>(IEnumerable<Assembly> assemblies, bool onlyConcreteClasses = true)
         {
             return this.FindTypesIn(typeof(T), assemblies, onlyConcreteClasses);
@@ -154,6 +192,30 @@ namespace Elsaria.Core.Infrastructure
                 {
                     assemblies.Add(assembly);
                     addedAssemblyNames.Add(assembly.FullName);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Loads each assembly of the folder whose name matches and that is not loaded yet; files that are
+        /// not .NET assemblies are passed over.
+        /// </summary>
+        protected void LoadMatchingAssemblies(string directoryPath)
+        {
+            var loaded = new HashSet<string>(this.App.GetAssemblies().Select(a => a.FullName));
+            foreach (string file in System.IO.Directory.GetFiles(directoryPath, "*.dll"))
+            {
+                try
+                {
+                    AssemblyName name = AssemblyName.GetAssemblyName(file);
+                    if (this.Matches(name.FullName) && !loaded.Contains(name.FullName))
+                        this.App.Load(name);
+                }
+                catch (BadImageFormatException)
+                {
+                }
+                catch (System.IO.FileLoadException)
+                {
                 }
             }
         }

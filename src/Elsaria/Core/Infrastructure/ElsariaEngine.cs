@@ -40,7 +40,7 @@ namespace Elsaria.Core.Infrastructure
             var container = Container;
             // Uses the type finder bound in RegisterDependencies, so RunStartupTasks only works
             // after registration.
-            var typeFinder = container.GetNamed<ITypeFinder>("");
+            var typeFinder = container.Resolve<ITypeFinder>("");
             IEnumerable<Type> types = typeFinder.FindTypesOf<IOrdered>(true);
 
             var tasks = new List<IOrdered>();
@@ -56,9 +56,9 @@ namespace Elsaria.Core.Infrastructure
         protected void RegisterDependencies(ContainerBinding startupConfig)
         {
             var typeFinder = new BinFolderTypeFinder(startupConfig);
-            this.containerBuilder.BindTypeInstance(typeof(ContainerBinding), startupConfig);
-            this.containerBuilder.BindTypeInstance(typeof(IResolver), this);
-            this.containerBuilder.BindTypeInstance(typeof(ITypeFinder), typeFinder);
+            this.containerBuilder.RegisterObject(typeof(ContainerBinding), startupConfig);
+            this.containerBuilder.RegisterObject(typeof(IResolver), this);
+            this.containerBuilder.RegisterObject(typeof(ITypeFinder), typeFinder);
            IEnumerable<Type> typeFinderEnumerable = typeFinder.FindTypesOf<IDependencyRegistrar>(true);
             // ToList creates every registrar before any of them runs. The ascending sort means
             // DependencyRegistrar, with Order 0, registers after any registrar with a negative
@@ -66,7 +66,7 @@ namespace Elsaria.Core.Infrastructure
             List<IDependencyRegistrar> dependencyRegistrars = Enumerable.ToList<IDependencyRegistrar>(Enumerable.Select<Type, IDependencyRegistrar>(typeFinderEnumerable, (st => (IDependencyRegistrar)Activator.CreateInstance(st))));
             dependencyRegistrars = Enumerable.ToList<IDependencyRegistrar>(dependencyRegistrars.AsQueryable().OrderBy(t => t.Order));
             foreach (var item in dependencyRegistrars)
-                item.imethod_0(this.containerBuilder, typeFinder);
+                item.RegisterServices(this.containerBuilder, typeFinder);
         }
         public void Inject(ContainerBinding startupConfig)
         {
@@ -78,15 +78,15 @@ namespace Elsaria.Core.Infrastructure
         }
         public T ResolveRequired<T>() where T : class
         {
-            return this.Container.GetNamed<T>("");
+            return this.Container.Resolve<T>("");
         }
         public object ResolveByType(System.Type type)
         {
-            return this.Container.GetByType(type);
+            return this.Container.ResolveType(type);
         }
         public T[] ResolveAll<T>()
         {
-            return this.Container.GetAllNamed<T>("");
+            return this.Container.ResolveAll<T>("");
         }
         #endregion
 

@@ -12,10 +12,12 @@ using Elsaria.Services;
 
 namespace Elsaria.Wpf.Infrastructure
 {
+	public delegate void DownloadItemCompletedEvent(BookDownloadItem downloadItem);
+
 	public sealed class DownloadManager : IContentProvider
 	{
 		public event DownloadItemCompletedEvent DownloadItemCompleted;
-        public event DownloadingListChangedEvent DownloadingListChanged;
+        public event DownloadsChangedHandler DownloadingListChanged;
 
         private static readonly Dictionary<int, BookDownloadItem> downloadItems = new Dictionary<int, BookDownloadItem>();
         private readonly IMessenger _messenger;
@@ -51,6 +53,14 @@ namespace Elsaria.Wpf.Infrastructure
             downloadItems.TryGetValue(bookId, out result);
             return result;
         }
+        public BookDownloadItem QueueDownload(Elsaria.Core.Domain.Catalog.BookBrief book, bool fullVersion)
+        {
+            BookDownloadItem downloadItem = new BookDownloadItem(book, fullVersion);
+            downloadItem.DownloadFinished += OnDownloadStatusChanged;
+            downloadItems[book.Id] = downloadItem;
+            this.OnDownloadsChanged(this.Downloads);
+            return downloadItem;
+        }
         public IList<BookDownloadItem> Downloads
         {
             get
@@ -60,7 +70,7 @@ namespace Elsaria.Wpf.Infrastructure
         }
         protected void OnDownloadsChanged(IList<BookDownloadItem> downloads)
         {
-            DownloadingListChangedEvent handler = DownloadingListChanged;
+            DownloadsChangedHandler handler = DownloadingListChanged;
             if (handler != null)
             {
                 handler(downloads);

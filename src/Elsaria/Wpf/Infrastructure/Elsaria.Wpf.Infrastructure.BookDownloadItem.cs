@@ -1,7 +1,7 @@
 /*
  * Tracks one book download and exposes its Status and Progress to listeners through
  * INotifyPropertyChanged. StartDownload builds a FileDownloader for the book, wires its events to
- * private handlers, and hands it to AppActions.smethod_14. Each handler then updates Status or
+ * private handlers, and starts it. Each handler then updates Status or
  * Progress. For a setup error, cancel, failure or success, the handler also posts a Persian
  * message through the messenger and raises DownloadFinished with the final Status. Both services
  * are fetched once from ServiceLocator.Current in the constructor and kept for the item's life.
@@ -40,8 +40,8 @@ namespace Elsaria.Wpf.Infrastructure
 
         public BookDownloadItem(Elsaria.Core.Domain.Catalog.BookBrief book, bool fullVersion)
         {
-            bookService = ServiceLocator.Current.imethod_1<IBookService>();
-            messenger = ServiceLocator.Current.imethod_1<IMessenger>();
+            bookService = ServiceLocator.Current.ResolveRequired<IBookService>();
+            messenger = ServiceLocator.Current.ResolveRequired<IMessenger>();
             Book = book;
             FullVersion = fullVersion;
         }
@@ -58,7 +58,7 @@ namespace Elsaria.Wpf.Infrastructure
 
                     ResumableDownloader = new FileDownloader(true);
 
-                    // Handlers and File are set before smethod_14 receives the downloader, so
+                    // Handlers and File are set before the downloader starts, so
                     // events it raises from then on reach this item.
                     ResumableDownloader.ProgressChanged += OnProgressChanged;
                     ResumableDownloader.FileDownloadStarted += OnDownloadStarted;
@@ -69,14 +69,14 @@ namespace Elsaria.Wpf.Infrastructure
                     // the Popularity status and DownloadFinished.
                     ResumableDownloader.StoppedBeforeStart += OnDownloadCanceled;
 
-                    string url = bookService.imethod_1(Book.Id);
+                    string url = bookService.GetBookSummary(Book.Id);
                     // The local file name is the book id plus .ff; for example, id 123 gives
                     // 123.ff.
                     string fileName = string.Format("{0}.ff", Book.Id);
 
                     ResumableDownloader.File = new FileDownloader.DownloadRequest(url, fileName, FullVersion);
 
-                    AppActions.smethod_14(ResumableDownloader);
+                    ResumableDownloader.Start();
                 }
             }
             catch (Exception)
@@ -84,16 +84,21 @@ namespace Elsaria.Wpf.Infrastructure
                 // Any exception during setup is reported like a downloader failure: the "download
                 // of … was not done" text, DownloadStatus.Date and DownloadFinished, so listeners
                 // see one failure state either way.
-                messenger.SyncWithKey(string.Format("دانلود {0} انجام نشد.", StringExtensions.Truncate(Book.Title, 35)), "");
+                messenger.ShowToastError(string.Format("دانلود {0} انجام نشد.", StringExtensions.Truncate(Book.Title, 35)), "");
                 Status = DownloadStatus.Date;
 
                 RaiseDownloadFinished();
             }
         }
 
+        public void CancelDownload()
+        {
+            ResumableDownloader?.Cancel();
+        }
+
         private void OnDownloadCanceled(object sender, EventArgs e)
         {
-            messenger.SyncWithKey(string.Format("دانلود {0} متوقف شد.", StringExtensions.Truncate(Book.Title, 35)), "");
+            messenger.ShowToastError(string.Format("دانلود {0} متوقف شد.", StringExtensions.Truncate(Book.Title, 35)), "");
             // Status is set before RaiseDownloadFinished because that method passes the current
             // Status; swapping the lines would report the previous state.
             Status = DownloadStatus.Popularity;
@@ -103,7 +108,7 @@ namespace Elsaria.Wpf.Infrastructure
 
         private void OnDownloadFailed(object sender, Exception exception)
         {
-            messenger.SyncWithKey(string.Format("دانلود {0} انجام نشد.", StringExtensions.Truncate(Book.Title, 35)), "");
+            messenger.ShowToastError(string.Format("دانلود {0} انجام نشد.", StringExtensions.Truncate(Book.Title, 35)), "");
             Status = DownloadStatus.Date;
 
             RaiseDownloadFinished();
@@ -111,9 +116,9 @@ namespace Elsaria.Wpf.Infrastructure
 
         private void OnProgressChanged(object sender, EventArgs e)
         {
-            // The event args carry no value, so the figure is read back through
-            // AppActions.smethod_170 on each change and cast to int before storing.
-            Progress = (int)AppActions.smethod_170(ResumableDownloader);
+            // The event args carry no value, so the figure is read back from the
+            // downloader on each change and cast to int before storing.
+            Progress = (int)ResumableDownloader.Progress;
         }
 
         private void OnDownloadStarted(object sender, EventArgs e)
@@ -128,8 +133,8 @@ namespace Elsaria.Wpf.Infrastructure
             // Success calls messenger.SyncByName with just the text, unlike the cancel and failure
             // paths that use SyncWithKey; the text says the download of the title finished
             // successfully.
-            messenger.SyncByName(string.Format("دانلود {0} با موفقیت به پایان رسید.", StringExtensions.Truncate(Book.Title, 35)));
-            Status = DownloadStatus.Author;
+            messenger.ShowToastSuccess(string.Format("دانلود {0} با موفقیت به پایان رسید.", StringExtensions.Truncate(Book.Title, 35)));
+            Status = DownloadStatus.Completed;
 
             RaiseDownloadFinished();
         }

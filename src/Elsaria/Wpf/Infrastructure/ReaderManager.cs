@@ -11,6 +11,7 @@ using Api.Device;
 using Api.Methods;
 using BannerPresentation;
 using AppServices;
+using Elsaria.Wpf.Reader.PdfViewer;
 
 namespace Elsaria.Wpf.Infrastructure
 {
@@ -81,9 +82,44 @@ namespace Elsaria.Wpf.Infrastructure
                 readers.Remove(bookId);
         }
 
-        public void CloseAllReaders()
+        public Window OpenBook(int productId)
         {
-          AppActions.smethod_269(() =>
+            ReaderWindowState state = new ReaderWindowState { bookId = productId, owner = this };
+            Window reader;
+            if (readers.TryGetValue(productId, out reader))
+            {
+                reader.Activate();
+                return reader;
+            }
+            LocalBook book = workContext.LocalData.Books.FirstOrDefault(state.MatchesBook);
+            string filePath = bookService.GetOriginalBookPath(productId) ?? bookService.GetSampleBookPath(productId, true);
+            if (book == null || filePath == null)
+            {
+                messenger.SyncWithKey("فایل این کتاب دانلود نشده است.", "");
+                return null;
+            }
+            string password = twoKeyEncryptor.Decrypt(book.Password, twoKeyEncryptor.SecondKey);
+            reader = new PdfMainWindow(book, filePath, password, book.Rtl);
+            reader.Closing += state.OnWindowClosing;
+            readers[productId] = reader;
+            book.Reading = true;
+            book.LastOpenDateTime = System.DateTime.Now;
+            bookService.UpdateBook(book, false);
+            reader.Show();
+            OnBookOpened(book);
+            return reader;
+        }
+
+        public void CloseBook(int productId)
+        {
+            Window reader;
+            if (readers.TryGetValue(productId, out reader))
+                reader.Close();
+        }
+
+        public void CloseAll()
+        {
+          AppActions.DispatchInvoke(() =>
           {
             var keys = readers.Select(m => m.Key).ToList();
             

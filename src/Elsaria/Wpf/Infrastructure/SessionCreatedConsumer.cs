@@ -61,7 +61,7 @@ namespace Elsaria.Wpf.Infrastructure
             {
                 // When WorkContext is the implementation, this assignment raises TotalBooksChanged
                 // and PropertyChanged only if the count differs from the stored one.
-                ServiceLocator.Current.ResolveRequired<IWorkContext>().TotalBooks = ServiceLocator.Current.ResolveRequired<Elsaria.Services.IBookService>().imethod_0();
+                ServiceLocator.Current.ResolveRequired<IWorkContext>().TotalBooks = ServiceLocator.Current.ResolveRequired<Elsaria.Services.IBookService>().GetBookCount();
             }
 
             internal void RefreshUserState()

@@ -4,7 +4,7 @@ using System.Reflection;
 
 namespace Elsaria.Wpf.ListInfos
 {
-	using App.Publishing;
+	using global::App.Publishing;
 
 	/// <summary>
 	/// Provides information about types in the current <see cref="AppDomain"/>
@@ -39,7 +39,7 @@ namespace Elsaria.Wpf.ListInfos
 		/// Gets a list of all assemblies based on the specified criteria and load them into current app domain.
 		/// </summary>
 		/// <returns>A <see cref="IList{T}"/> of <see cref="Assembly"/> of the current <see cref="AppDomain"/>.</returns>
-		public override IList<Assembly> GetAssemblies()
+		public override IList<Assembly> GetLoadedAssemblies()
 		{
 			if (this.EnsureBinFolderAssembliesLoaded && !binFolderAssembliesLoaded)
 			{
@@ -48,7 +48,7 @@ namespace Elsaria.Wpf.ListInfos
 				this.LoadMatchingAssemblies(binPath);
 			}
 
-			return base.GetAssemblies();
+			return base.GetLoadedAssemblies();
 		}
 	}
 }

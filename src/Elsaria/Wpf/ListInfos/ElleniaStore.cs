@@ -1,6 +1,6 @@
 namespace Elsaria.Wpf.ListInfos
 {
-	using App.Configuration;
+	using global::App.Configuration;
 
 	using Newtonsoft.Json;
 

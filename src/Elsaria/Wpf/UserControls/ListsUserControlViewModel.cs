@@ -18,14 +18,14 @@ namespace Elsaria.Wpf.UserControls
         public BookSection ListInfo
         {
             get { return _listInfo; }
-            set { _listInfo = value; VMBase_PropertyChanged("ListInfo"); }
+            set { _listInfo = value; RaisePropertyChanged("ListInfo"); }
         }
         private BookSection _listInfo;
 
         public ObservableCollection<BookBriefTileUserControl> BookTiles
         {
             get { return _bookTiles; }
-            set { _bookTiles = value; VMBase_PropertyChanged("BookTiles"); }
+            set { _bookTiles = value; RaisePropertyChanged("BookTiles"); }
         }
         private ObservableCollection<BookBriefTileUserControl> _bookTiles;
 

@@ -98,16 +98,16 @@ namespace BannerPresentation
             if (reader.HasReader)
             {
                 AppActions.smethod_246("", this);
-                interface4_0.imethod_14();
+                MainShell.HideLogout();
                 return;
             }
-            this.accountService.CreateFolders();
-            interface4_0.imethod_14();
+            this.accountService.Logout();
+            MainShell.HideLogout();
         }
 
         private void OnCancel(object parameter)
         {
-            interface4_0.imethod_14();
+            MainShell.HideLogout();
         }
 
     }

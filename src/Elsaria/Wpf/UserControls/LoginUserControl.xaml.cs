@@ -19,7 +19,12 @@ namespace Elsaria.Wpf.UserControls
         private void OnPreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Return && !string.IsNullOrEmpty(_loginUserControlViewModel.Username) && !string.IsNullOrEmpty(_loginUserControlViewModel.Password))
-                AppActions.smethod_42(_loginUserControlViewModel);
+                _loginUserControlViewModel.PerformLogin();
+        }
+
+        private void PasswordBox_OnPasswordChanged(object sender, System.Windows.RoutedEventArgs e)
+        {
+            _loginUserControlViewModel.PasswordChangedCommand.Execute(PasswordBox);
         }
         
         protected override ViewModelBase GetDataContext()

@@ -58,7 +58,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 username = value;
-                OnPropertyChanged("Username");
+                RaisePropertyChanged("Username");
             }
         }
 
@@ -69,7 +69,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 password = value;
-                OnPropertyChanged("Password");
+                RaisePropertyChanged("Password");
             }
         }
 
@@ -87,7 +87,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 errorMessage = value;
-                OnPropertyChanged("ErrorMessage");
+                RaisePropertyChanged("ErrorMessage");
             }
         }
 
@@ -97,7 +97,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 inProcess = value;
-                OnPropertyChanged("InProcess");
+                RaisePropertyChanged("InProcess");
             }
         }
 
@@ -189,21 +189,21 @@ namespace Elsaria.Wpf.UserControls
 
         private void OnPasswordChanged(object parameter) => Password = (parameter as PasswordBox)?.Password;
 
-        private void OnLoginCancel(object parameter) => interface4_0.imethod_8(null);
+        private void OnLoginCancel(object parameter) => MainShell.HideLogin(null);
 
         private void OnForgotPassword(object parameter)
         {
             AppActions.smethod_179(PageTypes.Url, $"http://elsaria.example/forgotpass/?app=win&view=inapp&storeid={StoreProvider.CurrentStore.StoreId}", "فراموشی رمز عبور");            
-            interface4_0.imethod_8(null);
+            MainShell.HideLogin(null);
         }
 
-        private void OnRegister(object parameter) => interface4_0.imethod_8(ShowRegister);
+        private void OnRegister(object parameter) => MainShell.HideLogin(ShowRegister);
 
-        private void OnLoginWithMobile(object parameter) => interface4_0.imethod_8(ShowMobileLogin);
+        private void OnLoginWithMobile(object parameter) => MainShell.HideLogin(ShowMobileLogin);
 
-        private void ShowMobileLogin(Task task) => interface4_0.imethod_9();
+        private void ShowMobileLogin(Task task) => MainShell.ShowMobileLogin();
 
-        private void ShowRegister(Task task) => interface4_0.imethod_15();
+        private void ShowRegister(Task task) => MainShell.ShowRegister();
 
         private void OnLogin(object parameter) => AppActions.smethod_42(this);
 
@@ -220,7 +220,7 @@ namespace Elsaria.Wpf.UserControls
             a = AppActions.smethod_173(Authenticate, true, "ورود انجام نشد.");
             if (a.Result)
             {                              
-                interface4_0.imethod_8(null);               
+                MainShell.HideLogin(null);               
                 Task.Factory.StartNew(delegate { ServiceLocator.Current.imethod_1<IBookSyncService>().StartSyncCredit(true); });
             }
 
@@ -229,19 +229,19 @@ namespace Elsaria.Wpf.UserControls
         private void Authenticate()
         {
             var accountService = ServiceLocator.Current.imethod_1<IAccountService>();           
-            UserProfile profile = accountService.GetFolderIn(Username, Password);
+            UserProfile profile = accountService.Login(Username, Password);
             if (AppActions.smethod_206(profile, null) && !string.IsNullOrEmpty(UserDeviceToken))
                 profile.UserDeviceToken = UserDeviceToken;
             var settingService = ServiceLocator.Current.imethod_1<Elsaria.Services.ISettingService>();
             WorkContext.LocalData.User = profile;
-            settingService.imethod_1(Elsaria.Core.Domain.Local.SettingType.User, WorkContext.LocalData.User);
+            settingService.SaveSetting(Elsaria.Core.Domain.Local.SettingType.User, WorkContext.LocalData.User);
         }
 
         private void LoginWithGoogle()
         {
             LoginClosure closure = new LoginClosure();
             closure.viewModel = this;
-            interface4_0.imethod_8(null);
+            MainShell.HideLogin(null);
             closure.account = null;
             OperationResult result;
             result = AppActions.smethod_173(closure.method_0, true, "ورود انجام نشد.");            

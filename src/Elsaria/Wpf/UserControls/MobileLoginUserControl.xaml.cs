@@ -22,8 +22,8 @@ namespace Elsaria.Wpf.UserControls
         {
             if (e.Key == Key.Return)
             {
-                if (!_mobileLoginUserControlViewModel.ActivationMode && !string.IsNullOrEmpty(_mobileLoginUserControlViewModel.Mobile)) AppActions.smethod_180(_mobileLoginUserControlViewModel);
-                if (_mobileLoginUserControlViewModel.ActivationMode && !string.IsNullOrEmpty(_mobileLoginUserControlViewModel.ActivationCode)) AppActions.smethod_292(_mobileLoginUserControlViewModel);
+                if (!_mobileLoginUserControlViewModel.ActivationMode && !string.IsNullOrEmpty(_mobileLoginUserControlViewModel.Mobile)) _mobileLoginUserControlViewModel.RequestActivationCode();
+                if (_mobileLoginUserControlViewModel.ActivationMode && !string.IsNullOrEmpty(_mobileLoginUserControlViewModel.ActivationCode)) _mobileLoginUserControlViewModel.Login();
             }
         }
 

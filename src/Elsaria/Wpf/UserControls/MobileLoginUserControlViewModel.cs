@@ -29,7 +29,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _mobileMode = value;
-                vmethod_1("MobileMode");
+                RaisePropertyChanged("MobileMode");
             }
         }
 
@@ -40,7 +40,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _activationMode = value;
-                vmethod_1("ActivationMode");
+                RaisePropertyChanged("ActivationMode");
             }
         }
 
@@ -52,7 +52,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _resendButtonEnabled = value;
-                vmethod_1("ResendButtonEnabled");
+                RaisePropertyChanged("ResendButtonEnabled");
             }
         }
 
@@ -63,7 +63,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _mobile = value;
-                vmethod_1("Mobile");
+                RaisePropertyChanged("Mobile");
 
                 ActivationMobileTitleText =
                     $"لطفا کد ارسال شده به شماره {Mobile} را وارد کنید";
@@ -77,7 +77,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _activationMobileTitleText = value;
-                vmethod_1("ActivationMobileTitleText");
+                RaisePropertyChanged("ActivationMobileTitleText");
             }
         }
 
@@ -88,7 +88,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _activationCode = value;
-                vmethod_1("ActivationCode");
+                RaisePropertyChanged("ActivationCode");
             }
         }
 
@@ -99,7 +99,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _errorMessage = value;
-                vmethod_1("ErrorMessage");
+                RaisePropertyChanged("ErrorMessage");
             }
         }
 
@@ -110,7 +110,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _timerTime = value;
-                vmethod_1("TimerTime");
+                RaisePropertyChanged("TimerTime");
             }
         }
 
@@ -121,7 +121,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _inProcess = value;
-                vmethod_1("InProcess");
+                RaisePropertyChanged("InProcess");
             }
         }
 
@@ -191,7 +191,7 @@ namespace Elsaria.Wpf.UserControls
 
         private void CancelLogin(object parameter)
         {
-            interface4_0.imethod_10(null);
+            MainShell.HideMobileLogin(null);
         }
 
         private void CorrectMobileNumber(object parameter)
@@ -231,7 +231,7 @@ namespace Elsaria.Wpf.UserControls
         {
             IAccountService accountService = ServiceLocator.Current.imethod_1<IAccountService>();
             Thread.Sleep(200);
-            accountService.imethod_0(Mobile);
+            accountService.GetSecurityCode(Mobile);
         }
 
         internal void Login()
@@ -242,7 +242,7 @@ namespace Elsaria.Wpf.UserControls
             {
                 IAccountService accountService = ServiceLocator.Current.imethod_1<IAccountService>();
                 Thread.Sleep(200);
-                account = accountService.imethod_1(Mobile, ActivationCode);
+                account = accountService.CheckMobileCode(Mobile, ActivationCode);
             }, true, "ارسال کد انجام نشد");
             if (result.Result && AppActions.smethod_206(account, null))
             {
@@ -269,8 +269,8 @@ namespace Elsaria.Wpf.UserControls
                 OperationResult result = AppActions.smethod_173(SaveLoggedInUser, true, "ورود انجام نشد.");
                 if (result.Result)
                 {
-                    owner.interface4_0.imethod_10(null);
-                    Task.Factory.StartNew(() => ServiceLocator.Current.imethod_1<IBookSyncService>().imethod_2(true));
+                    owner.MainShell.HideMobileLogin(null);
+                    Task.Factory.StartNew(() => ServiceLocator.Current.imethod_1<IBookSyncService>().StartSyncCredit(true));
                 }
 
                 owner.InProcess = false;
@@ -279,12 +279,12 @@ namespace Elsaria.Wpf.UserControls
             internal void SaveLoggedInUser()
             {
                 IAccountService accountService = ServiceLocator.Current.imethod_1<IAccountService>();
-                UserProfile user = accountService.imethod_3(mobileNumber, loginActivationCode);
+                UserProfile user = accountService.Login(mobileNumber, loginActivationCode);
                 if (AppActions.smethod_206(user, null) && !string.IsNullOrEmpty(deviceToken))
                     user.UserDeviceToken = deviceToken;
                 ISettingService settingService = ServiceLocator.Current.imethod_1<ISettingService>();
                 owner.WorkContext.LocalData.User = user;
-                settingService.imethod_1(SettingType.User, owner.WorkContext.LocalData.User);
+                settingService.SaveSetting(SettingType.User, owner.WorkContext.LocalData.User);
             }
         }
     }

@@ -153,7 +153,7 @@ namespace Commanding
 
         private void OnCancel(object parameter)
         {
-            interface4_0.imethod_23();
+            MainShell.HideNewComment();
         }
 
         private void OnDelete(object parameter)
@@ -171,7 +171,7 @@ namespace Commanding
             set
             {
                 this.inProcess = value;
-                this.OnPropertyChanged("InProcess");
+                this.RaisePropertyChanged("InProcess");
             }
         }
         public bool ShowDelete
@@ -183,7 +183,7 @@ namespace Commanding
             set
             {
                 this.showDelete = value;
-                this.OnPropertyChanged("ShowDelete");
+                this.RaisePropertyChanged("ShowDelete");
             }
         }        
 
@@ -204,7 +204,7 @@ namespace Commanding
                 this.ShowDelete = this.CommentValueObject != null && this.CommentValueObject.Comment.Id != 0;
             }
             else
-                interface4_0.imethod_23();
+                MainShell.HideNewComment();
         }
 
         public CommentRating CommentValueObject
@@ -216,7 +216,7 @@ namespace Commanding
             set
             {
                 this.commentValueObject = value;
-                this.OnPropertyChanged("CommentValueObject");
+                this.RaisePropertyChanged("CommentValueObject");
             }
         }
 
@@ -243,7 +243,7 @@ namespace Commanding
             set
             {
                 this.body = value;
-                this.OnPropertyChanged("Body");
+                this.RaisePropertyChanged("Body");
             }
         }
 
@@ -256,7 +256,7 @@ namespace Commanding
             set
             {
                 this.rate = value;
-                this.OnPropertyChanged("Rate");
+                this.RaisePropertyChanged("Rate");
             }
         }
 
@@ -269,8 +269,8 @@ namespace Commanding
 
         private void DeleteCommentCore()
         {                
-          this.bookService.imethod_23(this.CommentValueObject.Comment.Id);
-          interface4_0.imethod_23();            
+          this.bookService.DeleteComment(this.CommentValueObject.Comment.Id);
+          MainShell.HideNewComment();            
         }
 
         private void SaveComment()
@@ -288,19 +288,19 @@ namespace Commanding
             Elsaria.Services.IBookService ibookService = bookService;
             bool Result;
             if (CommentValueObject.Comment.Id != 0)
-                Result = ibookService.imethod_22((CommentValueObject.Comment.Id), Body);
+                Result = ibookService.EditComment((CommentValueObject.Comment.Id), Body);
             else
-                Result = ibookService.imethod_21(CommentValueObject.Comment.BookId, Body);
+                Result = ibookService.AddComment(CommentValueObject.Comment.BookId, Body);
             CommentValueObject.Comment.Body = Body;
             int Rate = CommentValueObject.Rate;
             Task.Factory.StartNew(delegate
             {
                 AppActions.smethod_173(delegate
                 {
-                    bookService.imethod_20(CommentValueObject.Comment.BookId, Rate);
+                    bookService.SetBookRate(CommentValueObject.Comment.BookId, Rate);
                 }, true, "امتیاز شما ثبت نشد.");
             });
-             interface4_0.imethod_23();
+             MainShell.HideNewComment();
         }
     }
 }

@@ -91,7 +91,7 @@ namespace Api.RequestKeys
 
         private void OnClose(object parameter)
         {
-            this.interface4_0.imethod_12();
+            this.MainShell.HideOrderBooks();
         }
 
         public bool InProcess
@@ -103,7 +103,7 @@ namespace Api.RequestKeys
             set
             {
                 this.inProcess = value;
-                this.OnPropertyChanged("InProcess");
+                this.RaisePropertyChanged("InProcess");
             }
         }
 
@@ -116,7 +116,7 @@ namespace Api.RequestKeys
             set
             {
                 this.bookName = value;
-                this.OnPropertyChanged("BookName");
+                this.RaisePropertyChanged("BookName");
             }
         }
 
@@ -129,7 +129,7 @@ namespace Api.RequestKeys
             set
             {
                 this.bookAuthor = value;
-                this.OnPropertyChanged("BookAuthor");
+                this.RaisePropertyChanged("BookAuthor");
             }
         }
 
@@ -142,7 +142,7 @@ namespace Api.RequestKeys
             set
             {
                 this.bookPublisher = value;
-                this.OnPropertyChanged("_bookPublisher");
+                this.RaisePropertyChanged("_bookPublisher");
             }
         }
 
@@ -151,13 +151,13 @@ namespace Api.RequestKeys
             this.InProcess = true;
             OperationResult result = AppActions.smethod_173(new System.Action(this.SendOrderBookRequestCore), true, "درخواست کتاب ثبت نشد.");
             if (result.Result)
-                this.interface4_0.imethod_12();
+                this.MainShell.HideOrderBooks();
             this.InProcess = false;
         }
 
         private void SendOrderBookRequestCore()
         {
-            this.bookService.imethod_24(this.BookName, this.BookAuthor, this.BookPublisher);
+            this.bookService.SaveBookNote(this.BookName, this.BookAuthor, this.BookPublisher);
         }
 
     }

@@ -22,9 +22,9 @@ namespace Elsaria.Wpf.UserControls
 
         public ReadingRightPanelUserControlViewModel()
         {
-            _bookReader = ServiceLocator.Current.Resolve<IBookReader>();
-            _bookService = ServiceLocator.Current.Resolve<IBookService>();
-            _bookSyncService = ServiceLocator.Current.Resolve<IBookSyncService>();
+            _bookReader = ServiceLocator.Current.ResolveRequired<IBookReader>();
+            _bookService = ServiceLocator.Current.ResolveRequired<IBookService>();
+            _bookSyncService = ServiceLocator.Current.ResolveRequired<IBookSyncService>();
 
 
             _bookReader.BookOpened += MyClient_BookOpened;
@@ -34,7 +34,7 @@ namespace Elsaria.Wpf.UserControls
 
 		private void RefreshBooks()
 		{
-            var booksTask = _bookService.GetUpcomingBooks(LibraryType.Subscription, 1, 5);
+            var booksTask = _bookService.GetLocalBooksByType(LibraryType.Downloading, 1, 5);
             var books = booksTask.Result;
             var booksControls = books.Select(bookBrief => new BookBriefTileUserControl(new List<object> { bookBrief, BookListKind.Upcomings })).ToList();
             BookTiles = new ObservableCollection<BookBriefTileUserControl>(booksControls);
@@ -45,7 +45,7 @@ namespace Elsaria.Wpf.UserControls
         public ObservableCollection<BookBriefTileUserControl> BookTiles
         {
             get { return _bookTiles; }
-            set { _bookTiles = value; VMBase_PropertyChanged("BookTiles"); VMBase_PropertyChanged("HasItems"); }
+            set { _bookTiles = value; RaisePropertyChanged("BookTiles"); RaisePropertyChanged("HasItems"); }
         }
         private ObservableCollection<BookBriefTileUserControl> _bookTiles;
 

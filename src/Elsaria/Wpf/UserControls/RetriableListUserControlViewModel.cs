@@ -41,19 +41,19 @@ namespace Elsaria.Wpf.UserControls
                 return;
             switch (ListInfo.PageType)
             {
-                case RetriableBookListTypes.FromAuthor:
+                case RetriableBookListTypes.AuthorBooks:
                     AppActions.ShowPage(PageTypes.AuthorBooks, ListInfo.Parameter, $"{ListInfo.Title}");
                     AppActions.SendAppMetric(TrackingEvents.ListCategory,
                         TrackingEvents.ListTrackingEvents.AuthorList, "AuthorListCLicked");
                     break;
 
-                case RetriableBookListTypes.FromPublisher:
+                case RetriableBookListTypes.PublisherBooks:
                     AppActions.ShowPage(PageTypes.PublisherBooks, ListInfo.Parameter, $"{ListInfo.Title}");
                     AppActions.SendAppMetric(TrackingEvents.ListCategory,
                         TrackingEvents.ListTrackingEvents.PublisherList, "PublisherListCLicked");
                     break;
 
-                case RetriableBookListTypes.AlsoBought:
+                case RetriableBookListTypes.AlsoBoughtBooks:
                     AppActions.ShowPage(PageTypes.AlsoBoughtBooks, ListInfo.Parameter, $"{ListInfo.Title}");
                     AppActions.SendAppMetric(TrackingEvents.ListCategory,
                         TrackingEvents.ListTrackingEvents.AlsoBoughtList, "AlsoBoughtListCLicked");
@@ -82,7 +82,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _listInfo = value;
-                OnPropertyChanged("ListInfo");
+                RaisePropertyChanged("ListInfo");
             }
         }
 
@@ -94,7 +94,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _bookTiles = value;
-                OnPropertyChanged("BookTiles");
+                RaisePropertyChanged("BookTiles");
                 ShowPanel = BookTiles.Any();
             }
         }
@@ -107,7 +107,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _title = value;
-                OnPropertyChanged("Title");
+                RaisePropertyChanged("Title");
             }
         }
 
@@ -119,7 +119,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _showPanel = value;
-                OnPropertyChanged("ShowPanel");
+                RaisePropertyChanged("ShowPanel");
             }
         }
 

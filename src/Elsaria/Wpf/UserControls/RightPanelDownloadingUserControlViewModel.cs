@@ -46,7 +46,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _hasItems = value;
-                OnPropertyChanged("HasItems");
+                RaisePropertyChanged("HasItems");
             }
         }
 
@@ -60,7 +60,7 @@ namespace Elsaria.Wpf.UserControls
             set
             {
                 _bookTiles = value;
-                OnPropertyChanged("BookTiles");
+                RaisePropertyChanged("BookTiles");
                 if (BookTiles.Count == 0)
                     HasItems = false;
                 else

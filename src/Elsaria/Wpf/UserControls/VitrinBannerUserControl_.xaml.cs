@@ -71,7 +71,7 @@ namespace BannerPresentation
             set
             {
                 _bannerImage = value;
-                OnPropertyChanged(nameof(BannerImage));
+                RaisePropertyChanged(nameof(BannerImage));
             }
         }
 
@@ -81,7 +81,7 @@ namespace BannerPresentation
             set
             {
                 _banner = value;
-                OnPropertyChanged(nameof(Banner));
+                RaisePropertyChanged(nameof(Banner));
             }
         }
 
@@ -91,7 +91,7 @@ namespace BannerPresentation
             set
             {
                 _width = value;
-                OnPropertyChanged(nameof(Width));
+                RaisePropertyChanged(nameof(Width));
             }
         }
 
@@ -101,7 +101,7 @@ namespace BannerPresentation
             set
             {
                 _backColor = value;
-                OnPropertyChanged(nameof(BackColor));
+                RaisePropertyChanged(nameof(BackColor));
             }
         }
 

@@ -33,7 +33,7 @@ namespace Elsaria.Wpf.Vitrin
 			set
 			{
 				this.width = value;
-				this.vmethod_1("Width");
+				this.RaisePropertyChanged("Width");
 			}
 		}
 
@@ -46,7 +46,7 @@ namespace Elsaria.Wpf.Vitrin
 			set
 			{
 				this.blockUserControls = value;
-				this.vmethod_1("BlockUserControls");
+				this.RaisePropertyChanged("BlockUserControls");
 			}
 		}
 

@@ -236,13 +236,13 @@ namespace Elsaria.Wpf.Reader.PdfViewer
         {
             var setting = string.Format("BookView:{0}|NightMode:{1}", (int)moonPdfPanel.ViewType, moonPdfPanel.NightMode);
             _WorkContext.LocalData.PdfReaderSettings = setting;
-            _settingService.SetSetting(SettingType.PdfReaderSettings, setting);
+            _settingService.SaveSetting(SettingType.PdfReaderSettings, setting);
         }
 
         private void SaveLastPosition()
         {
             this._book.ReadPosition = this.moonPdfPanel.GetCurrentPageNumber().ToString();
-            this._bookService.Update(_book,true);
+            this._bookService.UpdateBook(_book,true);
         }
 
         private void SetDirection()
