@@ -13,5 +13,9 @@ namespace App.Publishing
 {
     internal sealed class MessageRepository : IEventSubscriber<MessageModel>
     {
+        public void HandleEvent(MessageModel message)
+        {
+            Commanding.ServiceLocator.Current.ResolveRequired<Api.Device.IMessenger>().ShowMessage(message.Message);
+        }
     }
 }

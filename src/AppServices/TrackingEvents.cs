@@ -1,5 +1,5 @@
 /*
- * Groups plain string names for tracked user actions: nine top-level names plus nested static
+ * Groups plain string names for tracked user actions: ten top-level names plus nested static
  * classes for user, navigation, tab, click, category, search, book-list, purchase and book
  * actions. Every value is spelled exactly like its field name. The fields are public static but
  * neither const nor readonly, so any code in the assembly can reassign them at runtime, and every
@@ -30,6 +30,8 @@ namespace AppServices
         public static string Basket = "Basket";
 
         public static string Book = "Book";
+
+        public static string MAIN_PAGE = "MAIN_PAGE";
 
         /// <summary>
         /// Login here equals TabNames.Login; a consumer that needs the group must carry it
@@ -122,6 +124,8 @@ namespace AppServices
             public static string AllBooks = "AllBooks";
 
             public static string Backward = "Backward";
+
+            public static string Download = "Download";
         }
 
         /// <summary>
@@ -245,6 +249,14 @@ namespace AppServices
             public static string ReadBook = "ReadBook";
 
             public static string BookIndex = "BookIndex";
+
+            public static string OpenReader = "OpenReader";
+
+            public static string GoToAboutBookPage = "GoToAboutBookPage";
+
+            public static string GoneToSecondTabOnBookOverview = "GoneToSecondTabOnBookOverview";
+
+            public static string RemoveDownloadedFile = "RemoveDownloadedFile";
         }
     }
 }

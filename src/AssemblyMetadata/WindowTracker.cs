@@ -1,7 +1,7 @@
 /*
  * Keeps one static list of open windows shared by every WindowTracker instance. Open adds and
  * shows a window, and the window's Closed handler removes it again; both loading and closing end
- * in a call to method_0.
+ * in a call to ArrangeWindows.
  */
 using System.Collections.Generic;
 using System.Windows;
@@ -22,13 +22,26 @@ namespace AssemblyMetadata
             window.Closed += (sender, e) =>
             {
                 openWindows.Remove(window);
-                method_0();
+                ArrangeWindows();
             };
         }
 
         private void OnWindowLoaded(object sender, RoutedEventArgs e)
         {
-            method_0();
+            ArrangeWindows();
+        }
+
+        /// <summary>
+        /// Stacks the open windows upward from the bottom of the work area, the oldest lowest.
+        /// </summary>
+        private void ArrangeWindows()
+        {
+            double bottom = SystemParameters.WorkArea.Bottom - 5;
+            foreach (Window window in openWindows)
+            {
+                bottom -= window.ActualHeight + 5;
+                window.Top = bottom + 5;
+            }
         }
     }
 }

@@ -33,7 +33,7 @@ namespace BannerModels
 				var di = SingletonHolder<ServiceContainer>.Instance;
 				if (di == null)
 				{
-					di = new ServiceContainer();
+					di = new ServiceContainer(new ContainerOptions { EnablePropertyInjection = false });
 					SingletonHolder<ServiceContainer>.Instance = di;
 				}
 				return di;

@@ -63,7 +63,7 @@ namespace Navigation
         /// different values, so bound views reload the page even though the final value is
         /// unchanged. It also resets FullScreen to false.
         /// </summary>
-        private void RefreshCurrentPage()
+        public void RefreshCurrentPage()
         {
             UserControl userControl = this.CurrentPage;
             this.CurrentPage = null;
@@ -93,7 +93,31 @@ namespace Navigation
 
         public void ShowWaiting()
         {
-            this.imethod_1(new WaitingUserControl());
+            this.PushPage(new WaitingUserControl());
+        }
+
+        /// <summary>
+        /// Shows the page and keeps the page it replaces at the top of the stack; the waiting page is
+        /// replaced without being kept.
+        /// </summary>
+        public void PushPage(UserControl page)
+        {
+            if (this.CurrentPage != null && !(this.CurrentPage is WaitingUserControl))
+                PageStack.Insert(0, this.CurrentPage);
+            this.TransitionType = TransitionType.Left;
+            this.CurrentPage = page;
+        }
+
+        /// <summary>
+        /// Empties the back-stack, disposing its containers except the one wrapping the VitrinUserControl.
+        /// </summary>
+        public void CloseAll()
+        {
+            foreach (var retriableContainer in PageStack.OfType<RetriableContainer>())
+                if (retriableContainer.Retriable.GetType() != typeof(VitrinUserControl))
+                    retriableContainer.Dispose();
+            PageStack.Clear();
+            this.OnPropertyChanged("HasPage");
         }
          
         /// <summary>

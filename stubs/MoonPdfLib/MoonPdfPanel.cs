@@ -43,7 +43,6 @@ namespace MoonPdfLib
             ZoomType = ZoomType.Fixed;
             CurrentZoom = 1.0;
             SizeChanged += (s, e) => ApplyZoomType();
-            Unloaded += (s, e) => document?.Dispose();
         }
 
         /// <summary>The path of the open file; null until a file is open.</summary>

@@ -14,6 +14,7 @@ using BannerPresentation;
 using Elsaria.Core;
 using Elsaria.Core.Infrastructure.DependencyManagement;
 using Elsaria.Services;
+using Elsaria.Wpf.Infrastructure;
 using Factories;
 using LightInject;
 using Paths;

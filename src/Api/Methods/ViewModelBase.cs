@@ -36,7 +36,7 @@ namespace Api.Methods
 			}
 		}
 
-		public ViewSettings PageSettings { get; set; } = new ViewSettings();
+		public ViewSettings PageSettings { get; } = new ViewSettings();
 
 		public IMessenger MainShell
 		{

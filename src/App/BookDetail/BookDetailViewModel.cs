@@ -9,7 +9,7 @@ using Commanding;
 using Api.RequestKeys;
 using Paths;
 using Stores;
-using ns26;
+using Factories;
 using App.Publishing2;
 using Elsaria.Core;
 using Elsaria.Core.Domain.Catalog;
@@ -27,6 +27,8 @@ namespace App.BookDetail
 {
 	internal sealed partial class BookDetailViewModel : BaseRetriableViewModel
 	{
+		private const int CommentsCount = 5;
+
 		private readonly IAccountService _accountService;
 
 		internal readonly IBookService BookService;
@@ -360,7 +362,7 @@ namespace App.BookDetail
 			{
 				_comments = value;
 				RaisePropertyChanged("Comments");
-				AppActions.smethod_269(CheckNoComments, false, DispatcherPriority.Background);
+				AppActions.DispatchInvoke(CheckNoComments, false, DispatcherPriority.Background);
 			}
 		}
 
@@ -594,11 +596,11 @@ namespace App.BookDetail
 
 		public BookDetailViewModel()
 		{
-			_accountService = ServiceLocator.Current.imethod_1<IAccountService>();
-			BookService = ServiceLocator.Current.imethod_1<IBookService>();
-			_cartService = ServiceLocator.Current.imethod_1<ICartService>();
-			ContentProvider = ServiceLocator.Current.imethod_1<IContentProvider>();
-			_workContext = ServiceLocator.Current.imethod_1<IWorkContext>();
+			_accountService = ServiceLocator.Current.ResolveRequired<IAccountService>();
+			BookService = ServiceLocator.Current.ResolveRequired<IBookService>();
+			_cartService = ServiceLocator.Current.ResolveRequired<ICartService>();
+			ContentProvider = ServiceLocator.Current.ResolveRequired<IContentProvider>();
+			_workContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
 			BuyBookClickCommand = new RelayCommand(BuyBook, null);
 			DownloadSampleBookClickCommand = new RelayCommand(method_8, null);
 			DownloadBookClickCommand = new RelayCommand(method_9, null);
@@ -625,30 +627,30 @@ namespace App.BookDetail
 				{
 					if (a == "publisher")
 					{
-						AppActions.smethod_179(PageTypes.PublisherBooks, Book.PublisherId, Book.Publisher);
-						AppActions.smethod_21(TrackingEvents.string_8, TrackingEvents.BookTrackingEvents.string_15, Book.Publisher, 0);
+						AppActions.GotoPage(PageTypes.PublisherBooks, Book.PublisherId, Book.Publisher);
+						AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.Publisher, Book.Publisher, 0);
 					}
 				}
 				else
 				{
-					AppActions.smethod_179(PageTypes.AuthorBooks, Book.AuthorId, Book.Author);
-					AppActions.smethod_21(TrackingEvents.string_8, TrackingEvents.BookTrackingEvents.string_14, Book.Author, 0);
+					AppActions.GotoPage(PageTypes.AuthorBooks, Book.AuthorId, Book.Author);
+					AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.Author, Book.Author, 0);
 				}
 			}
 		}
 
 		private void OpenAllComments(object parameter)
 		{
-			AppActions.smethod_179(PageTypes.Comments, Book, "");
-			AppActions.smethod_21(TrackingEvents.string_8, TrackingEvents.BookTrackingEvents.string_16, Book.Title, 0);
+			AppActions.GotoPage(PageTypes.Comments, Book, "");
+			AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.Comments, Book.Title, 0);
 		}
 
 		private void WriteComment(object parameter)
 		{
 			if (!_workContext.UserLoggedIn)
 			{
-				AppActions.smethod_246("", this);
-				AppActions.smethod_21(TrackingEvents.string_0, TrackingEvents.UserTrackingEvents.string_4, "TriedToCommentButNotLoggedIn", 0);
+				AppActions.ShowLoginPage("", this);
+				AppActions.TrackEvent(TrackingEvents.User, TrackingEvents.UserTrackingEvents.TriedToCommentButNotLoggedIn, "TriedToCommentButNotLoggedIn", 0);
 			}
 			else
 			{
@@ -660,7 +662,7 @@ namespace App.BookDetail
 					},
 					Rate = Book.CurrentUserRate
 				});
-				AppActions.smethod_21(TrackingEvents.string_0, TrackingEvents.UserTrackingEvents.string_5, "ShowNewComment", 0);
+				AppActions.TrackEvent(TrackingEvents.User, TrackingEvents.UserTrackingEvents.ShowNewComment, "ShowNewComment", 0);
 			}
 		}
 
@@ -668,13 +670,13 @@ namespace App.BookDetail
 		{
 			if (!_workContext.UserLoggedIn)
 			{
-				AppActions.smethod_246("", this);
-				AppActions.smethod_21(TrackingEvents.string_0, TrackingEvents.UserTrackingEvents.string_6, "TriedToSendGiftButNotLoggedIn", 0);
+				AppActions.ShowLoginPage("", this);
+				AppActions.TrackEvent(TrackingEvents.User, TrackingEvents.UserTrackingEvents.TriedToSendGiftButNotLoggedIn, "TriedToSendGiftButNotLoggedIn", 0);
 			}
 			else
 			{
-				AppActions.smethod_179(PageTypes.Url, $"https://elsaria.com/addgift/{Book.Id}?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp&d={HttpUtility.UrlEncode(_accountService.GetEncryptedCredentials())}&token={_accountService.GetDeviceToken()}", "ارسال هدیه");
-				AppActions.smethod_21(TrackingEvents.string_0, TrackingEvents.UserTrackingEvents.string_7, "SendGift", 0);
+				AppActions.GotoPage(PageTypes.Url, $"{Environment.GetEnvironmentVariable("ELSARIA_GIFT_URL") ?? "https://elsaria.com/addgift"}/{Book.Id}?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp&d={HttpUtility.UrlEncode(_accountService.GetEncryptedCredentials())}&token={_accountService.GetDeviceToken()}", "ارسال هدیه");
+				AppActions.TrackEvent(TrackingEvents.User, TrackingEvents.UserTrackingEvents.SendGift, "SendGift", 0);
 			}
 		}
 
@@ -683,8 +685,8 @@ namespace App.BookDetail
 			string shareWithUrl = $"http://{StoreProvider.CurrentStore.ShareUrl}/book/{Book.Id}";
 			string shareWithinText = HttpUtility.UrlEncode(string.Format("پیشنهاد می کنم کتاب {0} را در {1} ببینید.", StringExtensions.Truncate(Book.Title, 35), StoreProvider.CurrentStore.StoreFarsiName));
 			string str = "اشتراک گذاری از طریق";
-			AppActions.smethod_59(str, shareWithUrl, shareWithinText);
-			AppActions.smethod_21(TrackingEvents.string_8, TrackingEvents.BookTrackingEvents.string_13, Book.Title, Book.Id);
+			AppActions.ShareOnSocialNetworks(str, shareWithUrl, shareWithinText);
+			AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.Share, Book.Title, Book.Id);
 		}
 
 		private void ToggleLike(object parameter)
@@ -697,9 +699,9 @@ namespace App.BookDetail
 			BookDownloadItem downloadItem = DownloadItem;
 			if (downloadItem != null)
 			{
-				AppActions.smethod_328(downloadItem);
+				AppActions.CancelDownloadItem(downloadItem);
 			}
-			AppActions.smethod_21(TrackingEvents.string_8, TrackingEvents.BookTrackingEvents.string_19, Book.Title, Book.Id);
+			AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.StopDownload, Book.Title, Book.Id);
 		}
 
 		public void BuyBook(object parameter)
@@ -717,15 +719,89 @@ namespace App.BookDetail
 
 		private void ResetRate(object parameter)
 		{
-			if (AppActions.smethod_206(Book, null))
+			if (Book != null)
 			{
 				Rate = Book.CurrentUserRate;
 			}
 		}
 
+		public override void LoadData()
+		{
+			InProcess = true;
+			BookDetail2 book = BookService.GetBookDetails(Convert.ToInt32(Parameters));
+			var comments = BookService.GetBookComments(book.Id, 1, CommentsCount).Result.ToList();
+			Book = book;
+			PageSettings.Title = book.Title;
+			IsTranslated = !string.IsNullOrEmpty(book.Translator);
+			Rate = book.CurrentUserRate;
+			DownloadItem = ContentProvider.GetDownloadItem(book.Id);
+			if (DownloadItem != null)
+				DownloadItem.DownloadFinished += OnDownloadFinished;
+			BookSectionsLoader loader = new BookSectionsLoader
+			{
+				Book2 = book,
+				Owner = this
+			};
+			List<CommentUserControl> commentControls = null;
+			AppActions.DispatchInvoke(delegate
+			{
+				loader.LoadBookCover();
+				loader.LoadBookLists();
+				commentControls = comments.Select(CreateCommentControl).ToList();
+			}, false, DispatcherPriority.Background);
+			Comments = commentControls;
+			AppActions.UpdateTileState(this);
+			InProcess = false;
+		}
+
 		public override void ReloadData()
 		{
 			LoadData();
+		}
+
+		private void method_8(object parameter)
+		{
+			StartDownload(false);
+			AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.DownloadSample, Book.Title, Book.Id);
+		}
+
+		private void method_9(object parameter)
+		{
+			StartDownload(true);
+			AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.Download, Book.Title, Book.Id);
+		}
+
+		private void StartDownload(bool fullVersion)
+		{
+			DownloadItem = ContentProvider.QueueDownload(Book, fullVersion);
+			DownloadItem.DownloadFinished += OnDownloadFinished;
+			Task.Factory.StartNew(CancelDownloadItem);
+			AppActions.UpdateTileState(this);
+		}
+
+		private void method_12(object parameter)
+		{
+			AppActions.GotoPage(PageTypes.Reader, Book.Id, Book.Title);
+			AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.ReadSampleBook, Book.Title, Book.Id);
+		}
+
+		private void method_13(object parameter)
+		{
+			AppActions.GotoPage(PageTypes.Reader, Book.Id, Book.Title);
+			AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.ReadBook, Book.Title, Book.Id);
+		}
+
+		private void method_14()
+		{
+			if (!_workContext.UserLoggedIn)
+			{
+				AppActions.ShowLoginPage("", this);
+				AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.TriedToLikeBookButNotLoggedIn, Book.Title, Book.Id);
+				return;
+			}
+			AppActions.RunPreventingException(ToggleFavorite, true, $"{StringExtensions.Truncate(Book.Title, 35)} به علاقه مندی ها اضافه نشد.");
+			RaisePropertyChanged("Book");
+			AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.Like, Book.Title, Book.Id);
 		}
 
 		private void ToggleFavorite()
@@ -745,18 +821,18 @@ namespace App.BookDetail
 		private void OnDownloadFinished(BookDownloadItem downloadItem, DownloadStatus status)
 		{
 			DownloadItem = null;
-			AppActions.smethod_79(this);
+			AppActions.UpdateTileState(this);
 		}
 
 		private void CancelDownloadItem()
 		{
-			_downloadItem.method_0();
+			_downloadItem.StartDownload();
 		}
 
 		private void AddToCart()
 		{
-			AppActions.smethod_173(AddToCartRequest, true, $"{StringExtensions.Truncate(Book.Title, 35)} به سبد خرید اضافه نشد.");
-			AppActions.smethod_21(TrackingEvents.string_8, TrackingEvents.BookTrackingEvents.string_20, Book.Title, Book.Id);
+			AppActions.RunPreventingException(AddToCartRequest, true, $"{StringExtensions.Truncate(Book.Title, 35)} به سبد خرید اضافه نشد.");
+			AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.BuyBook, Book.Title, Book.Id);
 		}
 
 		private void AddToCartRequest()
@@ -780,6 +856,25 @@ namespace App.BookDetail
 			public BookDetailViewModel Owner;
 
 			public Action Callback;
+
+			internal void method_0()
+			{
+				if (!Owner._workContext.UserLoggedIn)
+				{
+					AppActions.ShowLoginPage("", Owner);
+					AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.TriedToRateButNotLoggedIn, Owner.Book.Title, Owner.Book.Id);
+				}
+				else if (AppActions.RunPreventingException(SubmitRateToService, true, "امتیاز شما ثبت نشد.").Result)
+				{
+					Owner.Book.CurrentUserRate = RateValue;
+					AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.RateSubmitted, Owner.Book.Title, RateValue);
+				}
+				else
+				{
+					AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.RateNotSubmitted, Owner.Book.Title, RateValue);
+				}
+				Owner.Rate = Owner.Book.CurrentUserRate;
+			}
 
 			internal void SubmitRateToService()
 			{

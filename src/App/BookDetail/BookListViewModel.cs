@@ -1,11 +1,17 @@
+using Api.RequestKeys;
+using App.Extensions;
+using App.Publishing.Talvotia;
 using App.Subscriptions;
 using AppServices;
 using Commanding;
 using Elsaria.Core.Domain.Catalog;
+using Elsaria.Services;
 using Elsaria.Wpf.Retry;
 using Elsaria.Wpf.UserControls;
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -42,7 +48,7 @@ namespace App.BookDetail
 
         public BookListViewModel()
         {
-            _iwc = ServiceLocator.Current.ResolveUnregistered<Elsaria.Core.IWorkContext>();
+            _iwc = ServiceLocator.Current.ResolveRequired<Elsaria.Core.IWorkContext>();
 
             BackCommand = new RelayCommand(GoBackCommand, null);
 
@@ -127,6 +133,104 @@ namespace App.BookDetail
 
         public ObservableCollection<UserControl> BookTiles { get => _bookTiles; set { _bookTiles = value; RaisePropertyChanged("BookTiles"); } }
 
+        private void BookListViewModel_ParametersAssigned(object parameter)
+        {
+            _gridValueObject = (GridViewUserControl.GridValueObject)parameter;
+            _currentPage = 1;
+            if (_iwc.MaxTileCountVertical == 0)
+            {
+                _iwc.MaxTileCountHorizontalSideBarOpened = (int)(System.Windows.SystemParameters.WorkArea.Width / BookBriefTileUserControl.TileWidth);
+                _iwc.MaxTileCountVertical = (int)(System.Windows.SystemParameters.WorkArea.Height / BookBriefTileUserControl.TileHeight) + 1;
+            }
+            PageSettings.Title = _gridValueObject.Title;
+            bool storeList = _gridValueObject.ListType >= BookListTypes.Category && _gridValueObject.ListType != BookListTypes.SearchInLibrary;
+            ShowOrderButton = storeList || _gridValueObject.ListType == BookListTypes.Library_Favorite;
+            ShowRequestBook = _gridValueObject.ListType == BookListTypes.Search;
+            if (storeList)
+                EmptyMessage = "کتابی یافت نشد.";
+        }
+
+        public override void LoadData()
+        {
+            var request = new PageRequest
+            {
+                MethodName = _gridValueObject.MethodName,
+                Parameter = _gridValueObject.Parameter,
+                CurrentPage = _currentPage,
+                OrderType = _gridValueObject.OrderType
+            };
+            var factory = new BookTilesFactory { owner = this, tiles = new List<UserControl>() };
+            var response = GetBooks(request, factory);
+            var books = response.Result.ToList();
+            _bookCount = response.ResultsCount;
+            BookTiles = new ObservableCollection<UserControl>();
+            foreach (var book in books)
+                factory.tiles.Add(factory.CreateBookTile(book));
+            if (_currentPage * PageSize < _bookCount)
+                AppActions.DispatchInvoke(factory.AddNextPageTile, false, DispatcherPriority.Background);
+            HasBooks = books.Any();
+            PageSettings.Title = _gridValueObject.Title;
+            RaisePropertyChanged("CurrentPage");
+            TotalPages = (_bookCount + PageSize - 1) / PageSize;
+        }
+
+        private ApiResponse<IEnumerable<BookBrief>> GetBooks(PageRequest request, BookTilesFactory factory)
+        {
+            var bookService = ServiceLocator.Current.ResolveRequired<IBookService>();
+            factory.listKind = BookListKind.List;
+            switch (_gridValueObject.ListType)
+            {
+                case BookListTypes.Library_AllBooks:
+                    factory.listKind = BookListKind.MyLibrary;
+                    return bookService.GetLocalBooksByType(LibraryType.Downloaded, request.CurrentPage, PageSize);
+                case BookListTypes.Library_Reading:
+                    factory.listKind = BookListKind.ReadingBooks;
+                    return bookService.GetLocalBooksByType(LibraryType.Downloading, request.CurrentPage, PageSize);
+                case BookListTypes.Library_Read:
+                    factory.listKind = BookListKind.ReadenBooks;
+                    return bookService.GetLocalBooksByType(LibraryType.ReadingLibrary, request.CurrentPage, PageSize);
+                case BookListTypes.Library_Downloaded:
+                    factory.listKind = BookListKind.DownloadedBooks;
+                    return bookService.GetLocalBooksByType(LibraryType.Downloaded_Books, request.CurrentPage, PageSize);
+                case BookListTypes.Library_Favorite:
+                    factory.listKind = BookListKind.FavoriteBooks;
+                    return bookService.GetFavoriteBooks(request.CurrentPage, PageSize, request.OrderType);
+                case BookListTypes.SearchInLibrary:
+                    factory.listKind = BookListKind.BookShelf;
+                    return bookService.SearchLocalLibrary(request.Parameter.ToString(), request.CurrentPage, PageSize);
+                case BookListTypes.Category:
+                    return bookService.GetCategoryBooks(Convert.ToInt32(request.Parameter), request.CurrentPage, PageSize, request.OrderType);
+                case BookListTypes.Search:
+                    return bookService.SearchBooks(request.Parameter.ToString(), request.CurrentPage, PageSize, request.OrderType);
+                case BookListTypes.AuthorBooks:
+                    return bookService.GetAuthorBooks(Convert.ToInt32(request.Parameter), request.CurrentPage, PageSize, request.OrderType);
+                case BookListTypes.PublisherBooks:
+                    return bookService.GetPublisherBooks(Convert.ToInt32(request.Parameter), request.CurrentPage, PageSize, request.OrderType);
+                case BookListTypes.AlsoBoughtBooks:
+                    return bookService.GetAlsoBought(Convert.ToInt32(request.Parameter), request.CurrentPage, PageSize, request.OrderType);
+                default:
+                    return bookService.GetBooksByMethod(request.MethodName, request.CurrentPage, PageSize, request.OrderType);
+            }
+        }
+
+        private void GoBackCommand(object parameter)
+        {
+            if (_currentPage > 1)
+            {
+                _currentPage--;
+                Container?.RunRetry();
+            }
+        }
+
+        private void GoNextCommand(object parameter)
+        {
+            if (_currentPage < TotalPages)
+            {
+                _currentPage++;
+                Container?.RunRetry();
+            }
+        }
+
         public override void ReloadData() => LoadData();
 
         public override bool NeedsRefresh { get; set; } = false;
@@ -164,7 +268,7 @@ namespace App.BookDetail
                 context.parent = this;
                 context.bookBrief = bookBrief;
                 context.bookTile = null;
-                AppActions.CallUiSafely(context.AddBookTile, false, DispatcherPriority.Background);
+                AppActions.DispatchInvoke(context.AddBookTile, false, DispatcherPriority.Background);
                 Thread.Sleep(5);
                 return context.bookTile;
             }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using App.Publishing2;
+using AppServices;
 using Commanding;
 using Elsaria.Core;
 using Elsaria.Core.Domain.Catalog;
@@ -8,8 +9,6 @@ using Elsaria.Core.Domain.Local;
 using Elsaria.Services;
 using Elsaria.Wpf;
 using Elsaria.Wpf.Infrastructure;
-using Elsaria.Wpf.Infrastructure.Logging;
-using Elsaria.Wpf.Infrastructure.Services.Store;
 using Elsaria.Wpf.Retry;
 using System;
 using System.Windows.Input;
@@ -42,9 +41,9 @@ namespace App.BookDetail
 
         public CategoryListViewModel()
         {
-            categoryService = ServiceLocator.Current.Resolve<ICategoryProvider>();
-            settingService = ServiceLocator.Current.Resolve<ISettingService>();
-            WorkContext = ServiceLocator.Current.Resolve<IWorkContext>();
+            categoryService = ServiceLocator.Current.ResolveRequired<ICategoryProvider>();
+            settingService = ServiceLocator.Current.ResolveRequired<ISettingService>();
+            WorkContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
             ClickedCommand = new RelayCommand(SortSubCategory, null);
         }
         #endregion
@@ -58,9 +57,14 @@ namespace App.BookDetail
             if (category != null && !category.SubCategories.Any())
             {
                 string intentPath = GetIntentPath(category);
-                Navigator.Navigate(PageTypes.Category, category.Id, intentPath);
-                Tracker.TrackEvent(Tracker.EventTrackingCategoryVitrin, Tracker.EventTrackingActionCategoryPath, category.Title);
+                AppActions.GotoPage(PageTypes.Category, category.Id, intentPath);
+                AppActions.PublishEvent(TrackingEvents.Vitrin, TrackingEvents.CategoryEvents.CategorySelect, category.Title);
             }
+        }
+
+        private string GetIntentPath(Category category)
+        {
+            return category.Parent == null ? category.Title : GetIntentPath(category.Parent) + " / " + category.Title;
         }
 
         #region Browsable
@@ -113,6 +117,7 @@ namespace App.BookDetail
                 {
                     WorkContext.LocalData.Categories = categories.ToList();
                     settingService.SaveSetting(SettingType.Categories, WorkContext.LocalData.Categories);
+                    RaisePropertyChanged("WorkContext");
                 }
             }
             catch (Exception)

@@ -21,7 +21,7 @@ namespace App.BookDetail
             PageSettings.SearchInLibrary = true;
             PageSettings.ShowSyncButton = true;
             PageSettings.Id = "Library";
-            AppActions.smethod_269(new System.Action(CreateLists), true, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new System.Action(CreateLists), true, DispatcherPriority.Background);
         }
 
         public IRetriable AllBooks

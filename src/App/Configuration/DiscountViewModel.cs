@@ -54,7 +54,7 @@ namespace App.Configuration
 
         public DiscountViewModel()
         {
-            _cartService = ServiceLocator.Current.ResolveUnregistered<ICartService>();
+            _cartService = ServiceLocator.Current.ResolveRequired<ICartService>();
 
             SendClickCommand = new RelayCommand(SendClick, null);
             DeleteClickCommand = new RelayCommand(DeleteClick, null);
@@ -84,9 +84,9 @@ namespace App.Configuration
         private void SendSubmitOffCode()
         {
             InProcess = true;
-            var result = AppActions.CallWebServiceSafely(() => _cartService.SearchBooks(OffCode), true, "کد تخفیف ثبت نشد.");
+            var result = AppActions.RunPreventingException(() => _cartService.SearchBooks(OffCode), true, "کد تخفیف ثبت نشد.");
             if (result.Result)
-                AppActions.CallUiSafely(() => MainShell.HideDiscount(), false, DispatcherPriority.Background);
+                AppActions.DispatchInvoke(() => MainShell.HideDiscount(), false, DispatcherPriority.Background);
 
             InProcess = false;
         }
@@ -94,9 +94,9 @@ namespace App.Configuration
         private void DeleteSubmitOffCode()
         {
             InProcess = true;
-            var result = AppActions.CallWebServiceSafely(() => _cartService.GetFeaturedBooks(), true, "کد تخفیف حذف نشد.");
+            var result = AppActions.RunPreventingException(() => _cartService.GetFeaturedBooks(), true, "کد تخفیف حذف نشد.");
             if (result.Result)
-                AppActions.CallUiSafely(() => MainShell.HideDiscount(), false, DispatcherPriority.Background);
+                AppActions.DispatchInvoke(() => MainShell.HideDiscount(), false, DispatcherPriority.Background);
 
             InProcess = false;
         }

@@ -177,9 +177,8 @@ namespace App.Configuration
         {
             get
             {
-                // Decided by AppActions.smethod_206 using the store's current User and null; no
-                // result is cached here.
-                return AppActions.smethod_206(LocalData.User, null);
+                // Decided from the store's current User; no result is cached here.
+                return LocalData.User != null;
             }
         }
         #endregion

@@ -8,7 +8,7 @@ namespace App.Extensions
     {
         public static bool HasAnyLocalFile(this BookBrief book, bool isSample = false)
         {
-            var bookService = ServiceLocator.Current.Resolve<IBookService>();
+            var bookService = ServiceLocator.Current.ResolveRequired<IBookService>();
             var originalPath = bookService.GetOriginalBookPath(book.Id, isSample);
             var samplePath = bookService.GetSampleBookPath(book.Id, isSample);
             return originalPath != null || samplePath != null;
@@ -16,14 +16,14 @@ namespace App.Extensions
 
         public static bool HasOriginalFile(this BookBrief book, bool isSample = false)
         {
-            var bookService = ServiceLocator.Current.Resolve<IBookService>();
+            var bookService = ServiceLocator.Current.ResolveRequired<IBookService>();
             var originalPath = bookService.GetOriginalBookPath(book.Id, isSample);
             return originalPath != null;
         }
 
         public static bool HasSampleFile(this BookBrief book, bool isSample = false)
         {
-            var bookService = ServiceLocator.Current.Resolve<IBookService>();
+            var bookService = ServiceLocator.Current.ResolveRequired<IBookService>();
             var samplePath = bookService.GetSampleBookPath(book.Id, isSample);
             return samplePath != null;
         }

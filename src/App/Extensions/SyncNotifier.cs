@@ -1,10 +1,9 @@
 /*
  * Raises five parameterless sync events without invoking them inline. Each Raise method wraps the
- * matching private On method as an Action and passes it to AppActions.smethod_269 with false and
+ * matching private On method as an Action and passes it to AppActions.DispatchInvoke with false and
  * DispatcherPriority.Background. When that Action runs, it invokes whatever handlers are attached
  * at that moment. The Raise methods are protected in a sealed partial class, so only this class's
- * own code can call them. The account service from the constructor is used only by
- * CleanupAndRefreshAccount.
+ * own code can call them. The Start methods run a sync with the account service and raise the events.
  */
 using System;
 using System.Windows.Threading;
@@ -28,7 +27,7 @@ namespace App.Extensions
 
         /// <summary>
         /// The service is stored unchecked, so a null passed here fails only when
-        /// CleanupAndRefreshAccount runs.
+        /// a Start method runs.
         /// </summary>
         public SyncNotifier(IAccountService userService)
         {
@@ -46,32 +45,84 @@ namespace App.Extensions
         public event ReaderClosedHandler SyncStarted;
 
         /// <summary>
+        /// Syncs credit and library; unless forced, a call while another sync runs does nothing.
+        /// </summary>
+        public void StartSyncAll(bool force = false)
+        {
+            RunSync(force, () =>
+            {
+                CleanupAndRefreshAccount();
+                RaiseCreditSynced();
+                RaiseBooksSynced();
+                RaiseAllSynced();
+            });
+        }
+
+        public void StartSyncBooks(bool force = false)
+        {
+            RunSync(force, () =>
+            {
+                userService.RefreshLibrary();
+                RaiseBooksSynced();
+            });
+        }
+
+        public void StartSyncCredit(bool force = false)
+        {
+            RunSync(force, () =>
+            {
+                userService.RefreshCredit();
+                RaiseCreditSynced();
+            });
+        }
+
+        private void RunSync(bool force, Action sync)
+        {
+            if (isSyncing && !force)
+                return;
+            isSyncing = true;
+            RaiseSyncStarted();
+            try
+            {
+                sync();
+            }
+            catch (Exception)
+            {
+                RaiseSyncFailed();
+            }
+            finally
+            {
+                isSyncing = false;
+            }
+        }
+
+        /// <summary>
         /// All five Raise methods share this shape and differ only in the wrapped On method, so a
         /// new event needs a Raise and an On method wired the same way.
         /// </summary>
         protected void RaiseBooksSynced()
         {
-            AppActions.smethod_269(new Action(OnBooksSynced), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new Action(OnBooksSynced), false, DispatcherPriority.Background);
         }
 
         protected void RaiseCreditSynced()
         {
-            AppActions.smethod_269(new Action(OnCreditSynced), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new Action(OnCreditSynced), false, DispatcherPriority.Background);
         }
 
         protected void RaiseAllSynced()
         {
-            AppActions.smethod_269(new Action(OnAllSynced), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new Action(OnAllSynced), false, DispatcherPriority.Background);
         }
 
         protected void RaiseSyncFailed()
         {
-            AppActions.smethod_269(new Action(OnSyncFailed), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new Action(OnSyncFailed), false, DispatcherPriority.Background);
         }
 
         protected void RaiseSyncStarted()
         {
-            AppActions.smethod_269(new Action(OnSyncStarted), false, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(new Action(OnSyncStarted), false, DispatcherPriority.Background);
         }
 
         private void OnBooksSynced()

@@ -1,7 +1,7 @@
 /*
  * Abstract base for entities identified by an integer Id. Equals converts its argument with "as",
- * so any object that is not a BaseEntity reaches vmethod_0 as null; the comparison itself is left
- * to vmethod_0.
+ * so any object that is not a BaseEntity reaches Equals(BaseEntity) as null: equal when it is the
+ * same object, or of the same type with the same non-zero Id.
  */
 using Elsaria.Core;
 using System.Diagnostics;
@@ -39,7 +39,12 @@ namespace App.Messaging
         #region Methods
         public override bool Equals(object obj)
         {
-            return vmethod_0(obj as BaseEntity);
+            return Equals(obj as BaseEntity);
+        }
+
+        public virtual bool Equals(BaseEntity other)
+        {
+            return other != null && (ReferenceEquals(this, other) || (GetType() == other.GetType() && Id != 0 && Id == other.Id));
         }
         #endregion
     }

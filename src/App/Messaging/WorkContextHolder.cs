@@ -5,11 +5,12 @@ namespace App.Messaging
 {
     internal sealed class WorkContextHolder : IWorkContextHolder
     {
-        private static SessionState _current;
+        private static App.Publishing.SessionState _current;
         internal static bool initialized;
 
-        public SessionState Current
+        public App.Publishing.SessionState Current
         {
+            get { return _current; }
             set { _current = value; }
         }
 

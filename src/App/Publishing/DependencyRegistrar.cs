@@ -1,7 +1,7 @@
 /*
  * Registers core services in the container: IKeyValueStore, ITextCipher, ITwoKeyEncryptor,
- * INetworkService and ILocalDataStore, each bound to its implementation with the same
- * AppActions.PerLifetimeScope() argument. Its Order of 0 places it after any registrar with a negative
+ * INetworkService, ILocalDataStore, IApiClient and the two local repositories, each bound to its implementation with a lifetime from
+ * AppActions.PerLifetimeScope(). Its Order of 0 places it after any registrar with a negative
  * Order, because the engine runs registrars in ascending order.
  */
 using Elsaria.Core.Caching;
@@ -16,6 +16,9 @@ using App.Messaging;
 using App.Providers;
 using App.Publishing2;
 using BannerPresentation;
+using Elsaria.Data.Api;
+using Elsaria.Data;
+using App.Remote;
 
 namespace App.Publishing
 {
@@ -30,6 +33,9 @@ namespace App.Publishing
            // ILocalDataStore must be registered before any WorkContext is created, since the
            // WorkContext constructor resolves it.
            builder.RegisterMappedInstance<ILocalDataStore, LocalData>(AppActions.PerLifetimeScope());
+           builder.RegisterMappedInstance<IApiClient, ApiRepository>(AppActions.PerLifetimeScope());
+           builder.RegisterMappedInstance<IRepository<LocalBook>, LocalBookRepository>(AppActions.PerLifetimeScope());
+           builder.RegisterMappedInstance<IRepository<Setting>, SettingRepository>(AppActions.PerLifetimeScope());
            
         }
 

@@ -7,7 +7,7 @@ using AppServices;
 using Commanding;
 using Elsaria.Core;
 using Elsaria.Wpf.Infrastructure;
-using ns26;
+using Factories;
 using Stores;
 
 namespace App.Publishing
@@ -16,7 +16,7 @@ namespace App.Publishing
     {
         public IncreaseCreditViewModel()
         {
-            _workContext = ServiceLocator.Current.imethod_1<IWorkContext>();
+            _workContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
 
             PayCommand = new RelayCommand(Pay);
             CancelCommand = new RelayCommand(Cancel);
@@ -78,7 +78,7 @@ namespace App.Publishing
         {
             if (SelectedPackage != null)
             {
-                AppActions.smethod_179(PageTypes.Url,
+                AppActions.GotoPage(PageTypes.Url,
                     $"https://store.example/user/increase_credit.php?storeId={StoreProvider.CurrentStore.StoreId}&user={_workContext.LocalData.User.Id}&package={SelectedPackage.Id}&token={_workContext.LocalData.User.UserDeviceToken}",
                     "");
                 MainShell.HideIncreaseCredit();
@@ -93,14 +93,14 @@ namespace App.Publishing
         private void LoadPackages()
         {
             InProcess = true;
-            OperationResult result = AppActions.smethod_173(FetchPackages, true, "بسته\u200Cهای افزایش اعتبار بارگذاری نشد.");
+            OperationResult result = AppActions.RunPreventingException(FetchPackages, true, "بسته\u200Cهای افزایش اعتبار بارگذاری نشد.");
             if (!result.Result) MainShell.HideIncreaseCredit();
             InProcess = false;
         }
 
         private void FetchPackages()
         {
-            IAccountService accountService = ServiceLocator.Current.imethod_1<IAccountService>();
+            IAccountService accountService = ServiceLocator.Current.ResolveRequired<IAccountService>();
             var packages = accountService.GetTransactions();
             CreditPackages = new ObservableCollection<Announcement>(packages);
             SelectedPackage = CreditPackages.First();

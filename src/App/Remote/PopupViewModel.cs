@@ -41,7 +41,7 @@ namespace App.Remote
             ParametersAssigned += (param) =>
             {
                 var popupInfo = param as Popup;
-                if (popupInfo.IsNotNull())
+                if (popupInfo != null)
                 {
                     Message = popupInfo.Message;
                     OkButton = popupInfo.PositiveButton;
@@ -53,7 +53,7 @@ namespace App.Remote
         void NextAction(object obj)
         {
             var popupInfo = Parameters as Popup;
-            if (popupInfo.IsNotNull()) popupInfo.Action.Execute(popupInfo.Target, "");
+            if (popupInfo != null) AppActions.TriggerAction(popupInfo.Action, popupInfo.Target, "");
         }
         void CloseAction(object obj)
         {

@@ -7,7 +7,7 @@ using System.Windows.Input;
 using Api.Methods;
 using AppServices;
 using Commanding;
-using ns26;
+using Factories;
 
 namespace App.Subscriptions
 {
@@ -68,7 +68,7 @@ namespace App.Subscriptions
 
         public RegisterViewModel()
         {
-            WorkContext = ServiceLocator.Current.Resolve<IWorkContext>();
+            WorkContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
 
             RegisterCancelCommand = new RelayCommand(ExecuteRegisterCancelCommand);
             RegisterClickCommand = new RelayCommand(ExecuteRegisterClickCommand);
@@ -81,22 +81,22 @@ namespace App.Subscriptions
 
         private void ExecuteAcceptTOUCommand(object obj)
         {
-            AppActions.ShowPage(PageTypes.Url, "http://bookstore.example/staticpages/terms_of_use", "");
+            AppActions.GotoPage(PageTypes.Url, "http://bookstore.example/staticpages/terms_of_use", "");
         }
 
         private void ExecuteLoginCommand(object obj)
         {
-            MainPage.OpenLoginPage();
+            MainShell.HideRegister();
         }
 
         private void ExecuteGoToLoginCommand(object obj)
         {
-            MainPage.OpenLoginPage(LoggedInAction);
+            MainShell.HideRegister(LoggedInAction);
         }
 
         private void LoggedInAction(System.Threading.Tasks.Task task)
         {
-            MainPage.CloseLoginPopover();
+            MainShell.ShowLogin();
         }
 
         private void ExecuteRePasswordChangedCommand(object obj)
@@ -106,7 +106,7 @@ namespace App.Subscriptions
 
         private void ExecuteRegisterCancelCommand(object obj)
         {
-            MainPage.OpenLoginPage();
+            MainShell.HideRegister();
         }
 
         private void ExecutePasswordChangedCommand(object obj)
@@ -114,20 +114,31 @@ namespace App.Subscriptions
             Password = (obj as PasswordBox)?.Password;
         }
 
+        private void ExecuteRegisterClickCommand(object obj)
+        {
+            if (Password != RePassword)
+            {
+                ErrorMessage = "رمز عبور و تکرار آن یکسان نیستند.";
+                return;
+            }
+            ErrorMessage = null;
+            System.Threading.Tasks.Task.Factory.StartNew(Register);
+        }
+
         private void Register()
         {
             InProcess = true;
             var result = AppActions.RunPreventingException(ExecuteRegisterClickCommandSafe, true, "ثبت نام انجام نشد.");
-            if (result.Result) MainPage.OpenLoginPage();
+            if (result.Result) MainShell.HideRegister();
             InProcess = false;
         }
 
         void ExecuteRegisterClickCommandSafe()
         {
-            var api = ServiceLocator.Current.Resolve<IAccountService>();
+            var api = ServiceLocator.Current.ResolveRequired<IAccountService>();
             UserProfile userData = api.Register(Username, Password);
 
-            var settingService = ServiceLocator.Current.Resolve<ISettingService>();
+            var settingService = ServiceLocator.Current.ResolveRequired<ISettingService>();
             WorkContext.LocalData.User = userData;
             settingService.SaveSetting(SettingType.User, WorkContext.LocalData.User);
         }

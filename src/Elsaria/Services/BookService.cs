@@ -189,7 +189,16 @@ namespace Elsaria.Services
         {
             book.LastModificationDateTime = DateTime.Now;
             if (sync)
-                book.Synced = _workContext.UserLoggedIn && SyncBookProgress(book);
+            {
+                try
+                {
+                    book.Synced = _workContext.UserLoggedIn && SyncBookProgress(book);
+                }
+                catch (Exception)
+                {
+                    book.Synced = false;
+                }
+            }
             var books = _workContext.LocalData.Books;
             var index = books.IndexOf(books.FirstOrDefault(b => b.Id == book.Id));
             if (index < 0) books.Add(book);

@@ -14,6 +14,10 @@ using CefSharp;
 using Stores;
 using AssemblyMetadata;
 using JetBrains.Annotations;
+using System.IO;
+using System.IO.Pipes;
+using System.Threading.Tasks;
+using App.Publishing.Tellelor;
 
 namespace Elsaria.Wpf
 {
@@ -64,11 +68,11 @@ namespace Elsaria.Wpf
                 var screen = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
                 var size = screen.Size;
 
-                TrackingService.ScreenWidth = new Size(size.Width, size.Height);
+                TrackingService.PageSize = new Size(size.Width, size.Height);
                 TrackingService.Manufacturer = AppActions.GetManufacturer();
                 TrackingService.Language = System.Globalization.CultureInfo.CurrentCulture.EnglishName;
                 TrackingService.AppVersion = "2.0.2";
-                TrackingService.TrackingCode = StoreProvider.CurrentStore.GoogleAnalyticsAppName;
+                TrackingService.ApplicationName = StoreProvider.CurrentStore.GoogleAnalyticsAppName;
 
                 AppActions.GetData();
 
@@ -81,6 +85,37 @@ namespace Elsaria.Wpf
             {
                 Application.Current.ShutdownMode = ShutdownMode.OnExplicitShutdown;
                 Application.Current.Shutdown();
+            }
+        }
+
+        /// <summary>
+        /// Keeps one running instance: a second start hands its arguments to the first through the
+        /// store's pipe and ends; the first listens on that pipe and comes to the front.
+        /// </summary>
+        private bool WarmUp(StartupEventArgs e)
+        {
+            AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
+            _mutex = new Mutex(true, $"{StoreProvider.CurrentStore.StoreName}mutex", out bool createdNew);
+            if (!createdNew)
+            {
+                new NamedPipeNotifier().SendToPipe(string.Join(" ", e.Args));
+                return false;
+            }
+            Task.Factory.StartNew(ListenToPipe, TaskCreationOptions.LongRunning);
+            return true;
+        }
+
+        private void ListenToPipe()
+        {
+            while (true)
+            {
+                using (var server = new NamedPipeServerStream($"{StoreProvider.CurrentStore.StoreName}pipe", PipeDirection.In))
+                {
+                    server.WaitForConnection();
+                    using (var reader = new StreamReader(server))
+                        reader.ReadLine();
+                }
+                Dispatcher.Invoke(ExternalCommandHelper.FocusMe);
             }
         }
 

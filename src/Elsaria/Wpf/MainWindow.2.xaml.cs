@@ -5,10 +5,9 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using Elsaria.Wpf.SharedObjects.Classes;
+using Elsaria.Wpf.Infrastructure;
 using Elsaria.Wpf.Shapes.Logos;
 using Elsaria.Wpf.UserControls;
-using Elsaria.Wpf.AddressResolver;
 using MahApps.Metro.Controls;
 using Elsaria.Core.Domain.Catalog;
 using AppServices;
@@ -45,6 +44,12 @@ namespace Elsaria.Wpf
             SearchInLibraryTextBox.Text = "";
         }
 
+        private void SearchTextBoxOnLostFocus(object sender, RoutedEventArgs e)
+        {
+            var textBox = (TextBox)sender;
+            textBox.Text = textBox.Text.Trim();
+        }
+
         private void SearchTextBox_OnGotFocus(object sender, RoutedEventArgs e)
         {
             _viewModel.SwitchSearchIconColor = !_viewModel.SwitchSearchIconColor;
@@ -76,20 +81,20 @@ namespace Elsaria.Wpf
 
         public void ScrollToEnd()
         {
-            AppActions.TrackEvent(TrackingEvents.BookCategory, TrackingEvents.BookTrackingEvents.CommentsAction, "UpperCommentsButtonClicked", 0);
+            AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.Comments, "UpperCommentsButtonClicked", 0);
             var timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromMilliseconds(30);
             timer.Tick += (sender, args) =>
                           {
                               try
                               {
-                                  ScrollViewer.ScrollToVerticalOffset(ScrollViewer.VerticalOffset + ScrollViewer.VerticalOffset * 0.1);
+                                  ScrollViewer.ScrollToVerticalOffset(ScrollViewer.VerticalOffset + (ScrollViewer.ScrollableHeight - ScrollViewer.VerticalOffset) * 0.1);
                                   if (Math.Abs(ScrollViewer.VerticalOffset - ScrollViewer.ScrollableHeight) < 2)
                                       timer.Stop();
                               }
                               catch (Exception ex)
                               {
-                                  CoreManager.LogException("Elsaria", ex);
+                                  AppActions.LogException(false, ex.ToString());
                               }
                           };
 
@@ -98,7 +103,7 @@ namespace Elsaria.Wpf
 
         public void ScrollToTop()
         {
-            AppActions.TrackEvent(TrackingEvents.BookCategory, TrackingEvents.BookTrackingEvents.CommentsAction, "UpperCommentsButtonClicked", 0);
+            AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.Comments, "UpperCommentsButtonClicked", 0);
             var timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromMilliseconds(30);
             timer.Tick += (sender, args) =>
@@ -111,7 +116,7 @@ namespace Elsaria.Wpf
                               }
                               catch (Exception ex)
                               {
-                                  CoreManager.LogException("Elsaria", ex);
+                                  AppActions.LogException(false, ex.ToString());
                               }
                           };
 

@@ -80,7 +80,7 @@ namespace Elsaria.Wpf
             if (!string.IsNullOrEmpty(searchString))
             {
                 AppActions.GotoPage(PageTypes.Search, searchString, searchString);
-                AppActions.PublishEvent(TrackingEvents.CategoryPageView,TrackingEvents.SearchActions.SearchInStore, searchString);
+                AppActions.PublishEvent(TrackingEvents.Search,TrackingEvents.SearchEvents.SearchInStore, searchString);
             }
         }
 
@@ -90,7 +90,7 @@ namespace Elsaria.Wpf
             if (!string.IsNullOrEmpty(searchString))
             {
                 AppActions.GotoPage(PageTypes.SearchInLibrary, searchString, searchString);
-                AppActions.PublishEvent(TrackingEvents.CategoryPageView,TrackingEvents.SearchActions.SearchInLibraray, searchString);
+                AppActions.PublishEvent(TrackingEvents.Search,TrackingEvents.SearchEvents.SearchInLibrary, searchString);
             }
         }
 
@@ -160,9 +160,9 @@ namespace Elsaria.Wpf
 
         public MainWindowViewModel(MainWindow window)
         {
-            PageManager = ServiceLocator.Current.Resolve<IPageManager>();
-            _workContext = ServiceLocator.Current.Resolve<IWorkContext>();
-            _syncManager = ServiceLocator.Current.Resolve<IBookSyncService>();
+            PageManager = ServiceLocator.Current.ResolveRequired<IPageManager>();
+            _workContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
+            _syncManager = ServiceLocator.Current.ResolveRequired<IBookSyncService>();
             _syncManager.SyncStarted += ISyncManager_SyncStarted;
             _syncManager.SyncFailed += ISyncManager_SyncFailed;
             _syncManager.BooksSynced += ISyncManager_BooksSynced;
@@ -198,30 +198,30 @@ namespace Elsaria.Wpf
         private void GoToReadingTab(object param)
         {
             AppActions.GotoPage(PageTypes.LibraryReading, prevPage: "");
-            AppActions.PublishEvent(TrackingEvents.Library, TrackingEvents.LibraryActions.reading_books, "GoToReadingTab");
+            AppActions.PublishEvent(TrackingEvents.TabNames.Library, TrackingEvents.TabNames.Reading, "GoToReadingTab");
         }
 
         private void GoToDownloadedTab(object param)
         {
             AppActions.GotoPage(PageTypes.LibraryDownloaded, prevPage: "");
-            AppActions.PublishEvent(TrackingEvents.Library, TrackingEvents.LibraryActions.download, "GoToLibraryTab");
+            AppActions.PublishEvent(TrackingEvents.TabNames.Library, TrackingEvents.TabNames.Download, "GoToLibraryTab");
         }
 
         private void GoToReadenTab(object param)
         {
             AppActions.GotoPage(PageTypes.LibraryRead, prevPage: "");
-            AppActions.PublishEvent(TrackingEvents.Library, TrackingEvents.LibraryActions.readen, "GoToReadenTab");
+            AppActions.PublishEvent(TrackingEvents.TabNames.Library, TrackingEvents.TabNames.Readen, "GoToReadenTab");
         }
 
         private void GoToToBeReadenTab(object param)
         {
             AppActions.GotoPage(PageTypes.LibraryFavorites, prevPage: "");
-            AppActions.PublishEvent(TrackingEvents.Library, TrackingEvents.LibraryActions.wishlist, "ToBeReaden");
+            AppActions.PublishEvent(TrackingEvents.TabNames.Library, TrackingEvents.TabNames.ToBeReaden, "ToBeReaden");
         }
         private void GoToAllBooksTab(object param)
         {
             AppActions.GotoPage(PageTypes.LibraryAll, prevPage: "");
-            AppActions.PublishEvent(TrackingEvents.Library, TrackingEvents.LibraryActions.Profile, "AllBooks");
+            AppActions.PublishEvent(TrackingEvents.TabNames.Library, TrackingEvents.TabNames.Profile, "AllBooks");
         }
 
         private void Sync(object param)
@@ -229,14 +229,14 @@ namespace Elsaria.Wpf
             if (_workContext.UserLoggedIn)
             {
                 Task.Factory.StartNew(() => _syncManager.StartSyncAll(true));
-                AppActions.PublishEvent(TrackingEvents.Library, TrackingEvents.LibraryActions.SyncBooks, "Sync");
+                AppActions.PublishEvent(TrackingEvents.TabNames.Library, TrackingEvents.TabNames.Sync, "Sync");
             }
         }
 
         private void Backward(object param)
         {
-            PageManager.MoveBackward();
-            AppActions.PublishEvent(TrackingEvents.Library, TrackingEvents.LibraryActions.Home, "Backward");
+            PageManager.GoBack();
+            AppActions.PublishEvent(TrackingEvents.TabNames.Library, TrackingEvents.TabNames.Backward, "Backward");
         }
 
         public ICommand SwitchRialiAndArziCommand { get; set; }
@@ -297,6 +297,12 @@ namespace Elsaria.Wpf
         }
 
         public ICommand MenuItemClickCommand { get; set; }
+
+        private void MenuItemClick(object param)
+        {
+            var rightPanelSwitch = new RightPanelSwitch { panelName = param.ToString(), viewModel = this };
+            AppActions.DispatchInvoke(rightPanelSwitch.ApplyRightPanel);
+        }
 
         public ICommand BackwardPage { get; set; }
         public ICommand SyncCommand { get; set; }
@@ -359,7 +365,7 @@ namespace Elsaria.Wpf
 
         public void ShowSharer(object prm)
         {
-            postBooksModernDialog.Confirm("salam");
+            MainShell.Confirm("salam");
         }
 
         public void CloseSharer(object prm)
@@ -395,22 +401,22 @@ namespace Elsaria.Wpf
                     case "Category":
                         mainWindow.RightPanelTransitionControl.Content = new RetriableContainer(new CategoryListViewUserControl(), false);
                         viewModel.activeRightPanel = panelName;
-                        AppActions.PublishEvent(TrackingEvents.RightMenu, TrackingEvents.RightMenuActions.Category, "button");
+                        AppActions.PublishEvent(TrackingEvents.SideBarLinks, TrackingEvents.NavigationTargets.Category, "button");
                         break;
                     case "Profile":
                         mainWindow.RightPanelTransitionControl.Content = new RightMenuProfileUserControl();
                         viewModel.activeRightPanel = panelName;
-                        AppActions.PublishEvent(TrackingEvents.RightMenu, TrackingEvents.RightMenuActions.Profile, "button");
+                        AppActions.PublishEvent(TrackingEvents.SideBarLinks, TrackingEvents.NavigationTargets.Profile, "button");
                         break;
                     case "Reading":
                         mainWindow.RightPanelTransitionControl.Content = new ReadingRightPanelUserControl();
                         viewModel.activeRightPanel = panelName;
-                        AppActions.PublishEvent(TrackingEvents.RightMenu, TrackingEvents.RightMenuActions.Reading, "button");
+                        AppActions.PublishEvent(TrackingEvents.SideBarLinks, TrackingEvents.NavigationTargets.Reading, "button");
                         break;
                     case "Download":
                         mainWindow.RightPanelTransitionControl.Content = new RightPanelDownloadingUserControl();
                         viewModel.activeRightPanel = panelName;
-                        AppActions.PublishEvent(TrackingEvents.RightMenu, TrackingEvents.RightMenuActions.Download, "button");
+                        AppActions.PublishEvent(TrackingEvents.SideBarLinks, TrackingEvents.NavigationTargets.Download, "button");
                         break;
                 }
             }
@@ -430,10 +436,10 @@ namespace Elsaria.Wpf.ListInfos
             dependencyManager.RegisterMappedInstance<IPageManager, PageManager>(AppActions.PerLifetimeScope());
             dependencyManager.RegisterMappedInstance<IContentProvider, DownloadManager>(AppActions.PerLifetimeScope());
             dependencyManager.RegisterMappedInstance<IMessenger, DialogService>(AppActions.PerLifetimeScope());
-            dependencyManager.RegisterMappedInstance<IToastService, ToastService>(AppActions.PerLifetimeScope());
+            dependencyManager.RegisterMappedInstance<IToastService, WindowTracker>(AppActions.PerLifetimeScope());
             dependencyManager.RegisterMappedInstance<INotifier, NamedPipeNotifier>(AppActions.PerLifetimeScope());
             dependencyManager.RegisterMappedInstance<IBookReader, ReaderManager>(AppActions.PerLifetimeScope());
-            dependencyManager.RegisterMappedInstance<IBookSyncService, BookSyncService>(AppActions.PerLifetimeScope());
+            dependencyManager.RegisterMappedInstance<IBookSyncService, SyncNotifier>(AppActions.PerLifetimeScope());
         }
 
         public int Order => 3;

@@ -1,6 +1,7 @@
 /*
  * Maps mouse event data onto fixed byte offsets: a position, a 16-bit data word and a timestamp.
  */
+using System.Drawing;
 using System.Runtime.InteropServices;
 
 namespace MouseKeyboardActivityMonitor.WinApi

@@ -13,7 +13,7 @@ namespace MahApps.Metro.Controls
             nameof(ShowTitleBar), typeof(bool), typeof(MetroWindow), new PropertyMetadata(true, OnShowTitleBarChanged));
 
         public static readonly DependencyProperty WindowTitleBrushProperty = DependencyProperty.Register(
-            nameof(WindowTitleBrush), typeof(Brush), typeof(MetroWindow), new PropertyMetadata(Brushes.Transparent, OnWindowTitleBrushChanged));
+            nameof(WindowTitleBrush), typeof(Brush), typeof(MetroWindow), new PropertyMetadata(Brushes.Transparent));
 
         private Grid dialogLayer;
 
@@ -29,7 +29,7 @@ namespace MahApps.Metro.Controls
             set => SetValue(ShowTitleBarProperty, value);
         }
 
-        /// <summary>The title bar is the system's here: the brush colours the window's frame (its border).</summary>
+        /// <summary>The title bar is drawn by the system here: the brush is kept for the window's own templates and styles.</summary>
         public Brush WindowTitleBrush
         {
             get => (Brush)GetValue(WindowTitleBrushProperty);
@@ -44,11 +44,6 @@ namespace MahApps.Metro.Controls
         {
             if (!(bool)e.NewValue)
                 ((Window)d).WindowStyle = WindowStyle.None;
-        }
-
-        private static void OnWindowTitleBrushChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            ((Window)d).BorderBrush = (Brush)e.NewValue;
         }
 
         internal void AddDialog(BaseMetroDialog dialog, MetroDialogSettings settings)

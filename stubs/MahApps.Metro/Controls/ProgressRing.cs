@@ -1,4 +1,4 @@
-// Stands in for MahApps.Metro's ProgressRing: a turning arc shown while IsActive is true.
+// Stands in for MahApps.Metro's ProgressRing: a turning arc drawn while IsActive is true.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -7,12 +7,12 @@ using System.Windows.Media.Animation;
 
 namespace MahApps.Metro.Controls
 {
-    /// <summary>A busy indicator: visible and turning while <see cref="IsActive"/> is true, collapsed otherwise.</summary>
+    /// <summary>A busy indicator: drawn and turning while <see cref="IsActive"/> is true, blank otherwise.</summary>
     public class ProgressRing : Control
     {
         public static readonly DependencyProperty IsActiveProperty = DependencyProperty.Register(
             nameof(IsActive), typeof(bool), typeof(ProgressRing),
-            new FrameworkPropertyMetadata(true, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnIsActiveChanged));
+            new FrameworkPropertyMetadata(true, FrameworkPropertyMetadataOptions.AffectsRender, OnIsActiveChanged));
 
         private readonly RotateTransform rotation = new RotateTransform();
 
@@ -38,7 +38,6 @@ namespace MahApps.Metro.Controls
 
         private void Apply()
         {
-            Visibility = IsActive ? Visibility.Visible : Visibility.Collapsed;
             var turn = IsActive ? new DoubleAnimation(0, 360, TimeSpan.FromSeconds(1)) { RepeatBehavior = RepeatBehavior.Forever } : null;
             rotation.BeginAnimation(RotateTransform.AngleProperty, turn);
         }
@@ -46,7 +45,7 @@ namespace MahApps.Metro.Controls
         protected override void OnRender(DrawingContext drawingContext)
         {
             double size = Math.Min(ActualWidth, ActualHeight);
-            if (size <= 4)
+            if (!IsActive || size <= 4)
                 return;
             double radius = size / 2 - 2;
             var centre = new Point(ActualWidth / 2, ActualHeight / 2);

@@ -12,8 +12,10 @@ using Elsaria.Core.Domain.Local;
 using Elsaria.Services;
 using Elsaria.Wpf.Infrastructure;
 using Elsaria.Wpf.Retry;
+using Elsaria.Wpf.UserControls;
 using Paths;
 using System;
+using System.Collections.Generic;
 using System.Windows.Input;
 using System.Threading.Tasks;
 
@@ -21,12 +23,12 @@ namespace App.Publishing.Evdavel
 {
     internal sealed partial class BookBriefViewModel : ViewModelBase
     {
-        private readonly IContentProvider _contentProvider = ServiceLocator.Current.Resolve<IContentProvider>();
-        private readonly IBookService _bookService = ServiceLocator.Current.Resolve<IBookService>();
-        private readonly ICartService _cartService = ServiceLocator.Current.Resolve<ICartService>();
-        private readonly ISettingService _settingService = ServiceLocator.Current.Resolve<ISettingService>();
-        private readonly IWorkContext _workContext = ServiceLocator.Current.Resolve<IWorkContext>();
-        private readonly IPageManager _pageManager = ServiceLocator.Current.Resolve<IPageManager>();
+        private readonly IContentProvider _contentProvider = ServiceLocator.Current.ResolveRequired<IContentProvider>();
+        private readonly IBookService _bookService = ServiceLocator.Current.ResolveRequired<IBookService>();
+        private readonly ICartService _cartService = ServiceLocator.Current.ResolveRequired<ICartService>();
+        private readonly ISettingService _settingService = ServiceLocator.Current.ResolveRequired<ISettingService>();
+        private readonly IWorkContext _workContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
+        private readonly IPageManager _pageManager = ServiceLocator.Current.ResolveRequired<IPageManager>();
 
         private bool _showAddToMainPage;
         private bool _showAddToReaden;
@@ -73,18 +75,18 @@ namespace App.Publishing.Evdavel
 
         public void AddToMainPage(object parameter)
         {
-            AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.Add, Book.Title, Book.Id);
+            AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.AddToMainPage, Book.Title, Book.Id);
         }
 
         public ICommand AddToReadenCommand { get; set; }
 
         public void MarkAsRead(object parameter)
         {
-            if (AppActions.IsValidBook(this.Book, null))
+            if (this.Book != null)
             {
                 this.Book.Reading = false;
                 this.Book.Read = true;
-                LocalBook localBook = StringExtensions.ToLocalBook(_workContext.LocalData.Books, this.Book);
+                LocalBook localBook = StringExtensions.FindLocalBook(_workContext.LocalData.Books, this.Book);
                 this._bookService.UpdateBook(localBook, true);
                 AppActions.ShowStatusMessage(this, String.Format("کتاب {0} به خوانده شده ها اضافه شد.", StringExtensions.Truncate(this.Book.Title, 35)));
             }
@@ -94,8 +96,8 @@ namespace App.Publishing.Evdavel
 
         public void OpenBookOverview(object parameter)
         {
-            AppActions.GoToViewModel(PageTypes.BookOverview, Book.Id, Book.Title);
-            AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.AboutBook, Book.Title, Book.Id);
+            AppActions.GotoPage(PageTypes.BookOverview, Book.Id, Book.Title);
+            AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.About, Book.Title, Book.Id);
         }
 
         public ICommand DownloadCommand { get; set; }
@@ -108,8 +110,8 @@ namespace App.Publishing.Evdavel
             {
                 if (!BookBriefExtensions.HasAnyLocalFile(this.Book, false))
                 {
-                    AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemoveFromLibrary, this.Book.Title, this.Book.Id);
-                    if (_notificationService.ShowYesNoMessage("آیا می خواهید این کتاب را حذف کنید؟\r\nبرای بازگرداندن کتاب حذف شده می توانید از طریق سایت اقدام نمایید."))
+                    AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemovedFromLibrary, this.Book.Title, this.Book.Id);
+                    if (MainShell.Confirm("آیا می خواهید این کتاب را حذف کنید؟\r\nبرای بازگرداندن کتاب حذف شده می توانید از طریق سایت اقدام نمایید."))
                         Task.Factory.StartNew(HideBookFromLibrary);
                 }
             }
@@ -119,17 +121,17 @@ namespace App.Publishing.Evdavel
         
         private void Clicked(object parameter)
         {
-            if (AppActions.IsValidBook(Book, null))
+            if (Book != null)
             {
                 if ((this.ShowDownloaded && (ViewIn == BookListKind.MyLibrary || ViewIn == BookListKind.DownloadedBooks || ViewIn == BookListKind.FavoriteBooks || ViewIn == BookListKind.ReadenBooks || ViewIn == BookListKind.ReadingBooks || ViewIn == BookListKind.BookShelf)) || ViewIn == BookListKind.ReaderPanel)
                 {
-                    AppActions.GoToViewModel(PageTypes.Reader, Book.Id, Book.Title);
-                    AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.OpenReader, Book.Title, Book.Id);
+                    AppActions.GotoPage(PageTypes.Reader, Book.Id, Book.Title);
+                    AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.OpenReader, Book.Title, Book.Id);
                 }
                 else
                 {
-                    AppActions.GoToViewModel(PageTypes.BookOverview, Book.Id, Book.Title);
-                    AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.GoToAboutBookPage, Book.Title, Book.Id);
+                    AppActions.GotoPage(PageTypes.BookOverview, Book.Id, Book.Title);
+                    AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.GoToAboutBookPage, Book.Title, Book.Id);
                 }
             }
         }
@@ -138,14 +140,14 @@ namespace App.Publishing.Evdavel
 
         public void TrackDelete(object parameter)
         {
-            AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemoveFromLibrary, this.Book.Title, this.Book.Id);
+            AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemovedFromLibrary, this.Book.Title, this.Book.Id);
         }
 
         public ICommand AddToCardCommand { get; set; }
 
         private void AddToCart()
         {
-            AppActions.ShowWithTryCatch(() =>
+            AppActions.RunPreventingException(() =>
             {
                 this._cartService.HasPurchased(this.Book.Id);
             }, true, String.Format("{0} به سبد خرید اضافه نشد.", StringExtensions.Truncate(this.Book.Title, 35)));
@@ -163,27 +165,27 @@ namespace App.Publishing.Evdavel
                         this._bookService.DeleteDownloadedBook(this.Book);
                         AppActions.ShowStatusMessage(this, String.Format("فایل کتاب {0} حذف شد.", StringExtensions.Truncate(this.Book.Title, 35)));
                         this._pageManager.RefreshCurrentPage();
-                        AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemoveDownloadedFile, this.Book.Title, this.Book.Id);
+                        AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemoveDownloadedFile, this.Book.Title, this.Book.Id);
                         break;
                     }
                 case BookListKind.ReadenBooks:
                     {
                         this.Book.Read = false;
-                        LocalBook localBook = StringExtensions.ToLocalBook(_workContext.LocalData.Books, this.Book);
+                        LocalBook localBook = StringExtensions.FindLocalBook(_workContext.LocalData.Books, this.Book);
                         this._bookService.UpdateBook(localBook, true);
                         this._pageManager.RefreshCurrentPage();
                         AppActions.ShowStatusMessage(this, String.Format("کتاب {0} از خوانده شده ها حذف شد.", StringExtensions.Truncate(this.Book.Title, 35)));
-                        AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemoveFromReaden, this.Book.Title, this.Book.Id);
+                        AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemovedFromReaden, this.Book.Title, this.Book.Id);
                         break;
                     }
                 case BookListKind.ReadingBooks:
                     {
                         this.Book.Reading = false;
-                        LocalBook localBook = StringExtensions.ToLocalBook(_workContext.LocalData.Books, this.Book);
+                        LocalBook localBook = StringExtensions.FindLocalBook(_workContext.LocalData.Books, this.Book);
                         this._bookService.UpdateBook(localBook, true);
                         AppActions.ShowStatusMessage(this, String.Format("کتاب {0} از در حال مطالعه ها حذف شد.", StringExtensions.Truncate(this.Book.Title, 35)));
                         this._pageManager.RefreshCurrentPage();
-                        AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemoveFromReading, this.Book.Title, this.Book.Id);
+                        AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.RemovedFromReading, this.Book.Title, this.Book.Id);
                         break;
                     }
                 case BookListKind.FavoriteBooks:
@@ -203,7 +205,7 @@ namespace App.Publishing.Evdavel
             var res = DownloadItem;
             if (res != null)
                 AppActions.CancelDownloadItem(res);
-            AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.Pause, this.Book.Title, this.Book.Id);
+            AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.PauseDownload, this.Book.Title, this.Book.Id);
         }
 
         #endregion ICommands
@@ -471,9 +473,42 @@ namespace App.Publishing.Evdavel
 
         #region Private Methods
 
+        private void OnParametersAssigned(object parameter)
+        {
+            var bookAndViewIn = (IList<object>)parameter;
+            Book = (BookBrief)bookAndViewIn[0];
+            DownloadItem = _contentProvider.GetDownloadItem(Book.Id);
+            if (DownloadItem != null)
+                DownloadItem.DownloadFinished += DownloadItem_OnDownloadStatusChanged;
+            BookCover = new RetriablePictureUserControl(new[] { StoragePaths.BookImagePath, Book.ImagePath });
+            BookCoverDownloading = new RetriablePictureUserControl(new[] { StoragePaths.BookImagePath, Book.ImagePath });
+            ViewIn = (BookListKind)bookAndViewIn[1];
+        }
+
+        public void Download(object parameter)
+        {
+            DownloadItem = _contentProvider.QueueDownload(Book, true);
+            DownloadItem.DownloadFinished += DownloadItem_OnDownloadStatusChanged;
+            Task.Factory.StartNew(startDownloadDownload);
+            AppActions.UpdateTileState(this);
+            AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.Download, Book.Title, Book.Id);
+        }
+
+        public void Read(object parameter)
+        {
+            AppActions.GotoPage(PageTypes.Reader, Book.Id, Book.Title);
+            AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.ReadBook, Book.Title, Book.Id);
+        }
+
+        private void HideBook()
+        {
+            this._bookService.DeleteBook(this.Book.Id);
+            this._pageManager.RefreshCurrentPage();
+        }
+
         private void HideBookFromLibrary()
         {
-            AppActions.ShowWithTryCatch(
+            AppActions.RunPreventingException(
                 HideBook,
                 true, String.Format("کتاب {0} از کتابخانه حذف نشد.",
                                     StringExtensions.Truncate(this.Book.Title, 35)));
@@ -482,7 +517,7 @@ namespace App.Publishing.Evdavel
         private void RemoveFromFavorites()
         {
             var pleaseWaitNotification =
-                AppActions.ShowWithTryCatch(() => this._bookService.AddToBookShelf(this.Book.Id, false),
+                AppActions.RunPreventingException(() => this._bookService.AddToBookShelf(this.Book.Id, false),
                     true, String.Format("کتاب {0} از علاقه مندی ها حذف نشد.", StringExtensions.Truncate(this.Book.Title, 35)));
             if (pleaseWaitNotification.Result)
             {

@@ -6,7 +6,7 @@ using System.Windows.Input;
 using Elsaria.Core;
 using AppServices;
 using Commanding;
-using ns26;
+using Factories;
 
 namespace App.Publishing.Garrebex
 {
@@ -105,9 +105,9 @@ namespace App.Publishing.Garrebex
 
         public EditProfileViewModel()
         {
-            _authService = ServiceLocator.Current.Resolve<IAccountService>();
-            workContext = ServiceLocator.Current.Resolve<IWorkContext>();
-            _settingService = ServiceLocator.Current.Resolve<ISettingService>();
+            _authService = ServiceLocator.Current.ResolveRequired<IAccountService>();
+            workContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
+            _settingService = ServiceLocator.Current.ResolveRequired<ISettingService>();
 
             SaveChangesCommand = new RelayCommand(ExecuteSaveChangesCommand);
             LogOutCommand = new RelayCommand(LogOut);
@@ -116,9 +116,16 @@ namespace App.Publishing.Garrebex
             PageSettings.Title = "ویرایش پروفایل";
         }
 
+        private void ExecuteSaveChangesCommand(object obj)
+        {
+            var context = new SaveProfileContext { owner = this };
+            context.userInfo = new UserProfile { FirstName = FirstName, LastName = LastName, Phone = Phone, Gender = IsMale ? "male" : "female", Borndate = $"{Year}/{Month:00}/{Day:00}" };
+            System.Threading.Tasks.Task.Factory.StartNew(context.Save);
+        }
+
         public void LogOut(object p)
         {
-            MainPage.CloseAccountPopover();
+            MainShell.ShowLogout();
         }
 
         public override void LoadData()

@@ -4,8 +4,6 @@ using Commanding;
 using Elsaria.Core;
 using Elsaria.Core.Domain.Catalog;
 using Elsaria.Wpf.Infrastructure;
-using Elsaria.Wpf.Infrastructure.Collections.Generic;
-using Elsaria.Wpf.Infrastructure.Logging;
 using System.Windows.Input;
 
 namespace App.Publishing.Talvotia
@@ -23,7 +21,7 @@ namespace App.Publishing.Talvotia
 
         public CommentViewModel()
         {
-            WorkContext = ServiceLocator.Current.Resolve<IWorkContext>();
+            WorkContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
             EditCommentCommand = new RelayCommand(EditComment, null);
             ParametersAssigned += Initial;
         }
@@ -41,6 +39,15 @@ namespace App.Publishing.Talvotia
                 Rate = comment.Rate;
                 CommentBelongsToUser = WorkContext.LocalData.User?.UserName.ToLower() == Comment.SenderEmail.ToLower();
             }
+        }
+
+        private void EditComment(object parameter)
+        {
+            MainShell.ShowNewComment(new CommentRating
+            {
+                Comment = Comment,
+                Rate = Rate
+            });
         }
 
         #region Props

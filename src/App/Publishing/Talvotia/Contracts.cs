@@ -558,7 +558,7 @@ namespace Paths
 
     /// <summary>
     /// Each lookup returns the same ApiResponse&lt;BasketSummary&gt; envelope, so callers unwrap
-    /// results one way whatever the filter; only IsQueued answers with a plain bool.
+    /// results one way whatever the filter; only HasPurchased answers with a plain bool.
     /// </summary>
     internal interface ICartService
     {
@@ -1061,9 +1061,9 @@ namespace App.Security.Keys
 
     internal interface INotifier
     {
-        void WriteInfo(string message);
+        void Notify(string message);
 
-        void WriteError(string message);
+        void SendToPipe(string message);
     }
 }
 

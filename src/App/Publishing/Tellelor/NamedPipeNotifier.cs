@@ -12,7 +12,7 @@ namespace App.Publishing.Tellelor
     {
         public void Notify(string message)
         {
-            Task.Factory.StartNew(() => AppActions.smethod_156(message, this));
+            Task.Factory.StartNew(() => SendToPipe(message));
         }
 
         /// <summary>

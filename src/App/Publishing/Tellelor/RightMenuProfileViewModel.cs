@@ -6,7 +6,7 @@ using AppServices;
 using Commanding;
 using Elsaria.Core;
 using Elsaria.Wpf.Infrastructure;
-using ns26;
+using Factories;
 using Stores;
 using ICommand = System.Windows.Input.ICommand;
 
@@ -125,8 +125,8 @@ namespace App.Publishing.Tellelor
 
         public RightMenuProfileViewModel()
         {
-            WorkContext = ServiceLocator.Current.Resolve<IWorkContext>();
-            mAuthenticationService = ServiceLocator.Current.Resolve<IAccountService>();
+            WorkContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
+            mAuthenticationService = ServiceLocator.Current.ResolveRequired<IAccountService>();
             LoginCommand = new RelayCommand(LoginCommandExecute);
             RegisterCommand = new RelayCommand(RegisterCommandExecute);
             IncreaseCreditCommand = new RelayCommand(IncreaseCreditCommandExecute);
@@ -150,15 +150,15 @@ namespace App.Publishing.Tellelor
                 HttpUtility.UrlEncode(
                     $"می دانم شما هم مثل من از کتاب خواندن لذت می برید؛ پیشنهاد می کنم خواندن کتاب در اپلیکیشن {StoreProvider.CurrentStore.StoreFarsiName} تجربه کنید تا هم هزینه کمتری برای خرید کتاب بدهید و هم به حفظ محیط زیست کمک کنید."));
 
-            AppActions.SendAppMetric(TrackingEvents.MenuCategory,
-                TrackingEvents.MenuTrackingEvents.InviteFriends,
+            AppActions.PublishEvent(TrackingEvents.SideBarLinks,
+                TrackingEvents.NavigationTargets.InviteFriends,
                 "InviteFriends");
         }
 
         private void LogoutCommandExecute(object parameter)
         {
             MainShell.ShowLogout();
-            AppActions.SendAppMetric(TrackingEvents.UserCategory,
+            AppActions.PublishEvent(TrackingEvents.User,
                 TrackingEvents.UserTrackingEvents.Logout,
                 "logout button clicked");
         }
@@ -179,9 +179,9 @@ namespace App.Publishing.Tellelor
 
         private void EditProfileCommandExecute(object parameter)
         {
-            AppActions.ShowPage(PageTypes.Profile);
+            AppActions.GotoPage(PageTypes.Profile);
             RaiseEditProfileButtonClicked();
-            AppActions.SendAppMetric(TrackingEvents.UserCategory,
+            AppActions.PublishEvent(TrackingEvents.User,
                 TrackingEvents.UserTrackingEvents.EditProfile,
                 "Edit Profile Button Clicked");
         }
@@ -189,8 +189,8 @@ namespace App.Publishing.Tellelor
         private void OrderBookCommandExecute(object parameter)
         {
             MainShell.ShowOrderBooks();
-            AppActions.SendAppMetric(TrackingEvents.MenuCategory,
-                TrackingEvents.MenuTrackingEvents.OrderBook,
+            AppActions.PublishEvent(TrackingEvents.SideBarLinks,
+                TrackingEvents.NavigationTargets.Order,
                 "Show Order Book Modal");
         }
 
@@ -202,27 +202,27 @@ namespace App.Publishing.Tellelor
             switch (command)
             {
                 case "AboutUs":
-                    AppActions.ShowPage(PageTypes.Url,
+                    AppActions.GotoPage(PageTypes.Url,
                         $"http://elsaria.example/staticpages/about?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp",
                         "درباره Elsaria");
-                    AppActions.SendAppMetric(TrackingEvents.MenuCategory,
-                        TrackingEvents.MenuTrackingEvents.About,
+                    AppActions.PublishEvent(TrackingEvents.SideBarLinks,
+                        TrackingEvents.NavigationTargets.About,
                         "about");
                     break;
                 case "ContactUs":
-                    AppActions.ShowPage(PageTypes.Url,
+                    AppActions.GotoPage(PageTypes.Url,
                         $"http://elsaria.example/contact?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp",
                         "تماس با Elsaria");
-                    AppActions.SendAppMetric(TrackingEvents.MenuCategory,
-                        TrackingEvents.MenuTrackingEvents.Contact,
+                    AppActions.PublishEvent(TrackingEvents.SideBarLinks,
+                        TrackingEvents.NavigationTargets.Contact,
                         "contact");
                     break;
                 case "Help":
-                    AppActions.ShowPage(PageTypes.Url,
+                    AppActions.GotoPage(PageTypes.Url,
                         $"http://elsaria.example/staticpages/help?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp",
                         "راهنما");
-                    AppActions.SendAppMetric(TrackingEvents.MenuCategory,
-                        TrackingEvents.MenuTrackingEvents.Help,
+                    AppActions.PublishEvent(TrackingEvents.SideBarLinks,
+                        TrackingEvents.NavigationTargets.Help,
                         "help");
                     break;
             }
@@ -233,40 +233,40 @@ namespace App.Publishing.Tellelor
             if (!WorkContext.UserLoggedIn)
             {
                 AppActions.ShowLoginPage("", this);
-                AppActions.SendAppMetric(TrackingEvents.UserCategory,
-                    TrackingEvents.UserTrackingEvents.GiftCardWithoutLogin,
+                AppActions.PublishEvent(TrackingEvents.User,
+                    TrackingEvents.UserTrackingEvents.TriedToSendGiftButNotLoggedIn,
                     "TriedToSendGiftButNotLoggedIn");
                 return;
             }
 
-            AppActions.ShowPage(PageTypes.Url,
+            AppActions.GotoPage(PageTypes.Url,
                 $"https://elsaria.example/gift?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp&d={HttpUtility.UrlEncode(mAuthenticationService.GetEncryptedCredentials())}&token={mAuthenticationService.GetDeviceToken()}",
                 "فعالسازی کارت هدیه");
-            AppActions.SendAppMetric(TrackingEvents.MenuCategory,
-                TrackingEvents.MenuTrackingEvents.ActivateGiftCard,
+            AppActions.PublishEvent(TrackingEvents.SideBarLinks,
+                TrackingEvents.NavigationTargets.ActivateGiftCard,
                 "activateGiftCard");
         }
 
         private void ActivateDiscountCodeCommandExecute(object parameter)
         {
             MainShell.ShowDiscount();
-            AppActions.SendAppMetric(TrackingEvents.MenuCategory,
-                TrackingEvents.MenuTrackingEvents.ActivateDiscountCode,
+            AppActions.PublishEvent(TrackingEvents.SideBarLinks,
+                TrackingEvents.NavigationTargets.ActivateDiscountCode,
                 "activateDiscountCode");
         }
 
         private void IncreaseCreditCommandExecute(object parameter)
         {
             MainShell.ShowIncreaseCredit();
-            AppActions.SendAppMetric(TrackingEvents.MenuCategory,
-                TrackingEvents.MenuTrackingEvents.IncreaseCredit,
+            AppActions.PublishEvent(TrackingEvents.SideBarLinks,
+                TrackingEvents.NavigationTargets.ShowIncreaseCredit,
                 "showIncreaseCredit");
         }
 
         private void RegisterCommandExecute(object parameter)
         {
             MainShell.ShowRegister();
-            AppActions.SendAppMetric(TrackingEvents.UserCategory,
+            AppActions.PublishEvent(TrackingEvents.User,
                 TrackingEvents.UserTrackingEvents.Register,
                 "register");
         }
@@ -274,7 +274,7 @@ namespace App.Publishing.Tellelor
         private void LoginCommandExecute(object parameter)
         {
             MainShell.ShowLogin();
-            AppActions.SendAppMetric(TrackingEvents.UserCategory,
+            AppActions.PublishEvent(TrackingEvents.User,
                 TrackingEvents.UserTrackingEvents.Login,
                 "login");
         }

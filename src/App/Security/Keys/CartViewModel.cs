@@ -1,15 +1,12 @@
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Accounts;
+using Factories;
 using Commanding;
 using Elsaria.Core;
 using Elsaria.Core.Domain.Local;
 using Elsaria.Services;
 using Elsaria.Wpf;
 using Elsaria.Wpf.Infrastructure;
-using Elsaria.Wpf.Infrastructure.Cache;
-using Elsaria.Wpf.Infrastructure.Events;
-using Elsaria.Wpf.Infrastructure.Logging;
 using Elsaria.Wpf.ListInfos;
 using Elsaria.Wpf.Retry;
 using Elsaria.Wpf.UserControls;
@@ -17,6 +14,8 @@ using Paths;
 using Stores;
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
+using AppServices;
 using System.Web;
 using System.Windows.Input;
 using System.Windows.Threading;
@@ -212,9 +211,9 @@ namespace App.Security.Keys
 
         public CartViewModel()
         {
-            workingContext = ServiceLocator.Current.Resolve<IWorkContext>();
-            checkoutService = ServiceLocator.Current.Resolve<ICartService>();
-            authorizationService = ServiceLocator.Current.Resolve<IAccountService>();
+            workingContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
+            checkoutService = ServiceLocator.Current.ResolveRequired<ICartService>();
+            authorizationService = ServiceLocator.Current.ResolveRequired<IAccountService>();
         
             IncreaseCreditCommand = new RelayCommand(IncreaseCredit, null);
 
@@ -225,6 +224,8 @@ namespace App.Security.Keys
             CallSupportCommand = new RelayCommand(CallSupport, null);
 
             GoToShopCommand = new RelayCommand(GoToShop, null);
+
+            UseCreditCheckedCommand = new RelayCommand(UseCreditChecked, null);
 
             PageSettings.Id = "Cart";
             PageSettings.Title = "سبد خرید";
@@ -244,14 +245,14 @@ namespace App.Security.Keys
         private void ChangeCurrency(string currency)
         {
             InProcess = true;
-            var result = Logger.SafeTryExecute(() =>
+            var result = AppActions.RunPreventingException(() =>
             {
 
                 var answer = checkoutService.GetBooksByType(currency);
                 Basket = answer.Result;
                 TotalCount = answer.ResultsCount;
 
-            }, displayMessageToUser: true, message: "تغییر ارز انجام نشد.");
+            }, true, "تغییر ارز انجام نشد.");
             if (result.Result)
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                 {
@@ -272,13 +273,13 @@ namespace App.Security.Keys
             {
                 InProcess = true;
 
-                var result = Logger.SafeTryExecute(() =>
+                var result = AppActions.RunPreventingException(() =>
                 {
                     var answer = checkoutService.SearchBooks(code);
                     Basket = answer.Result;
                     TotalCount = answer.ResultsCount;
 
-                }, displayMessageToUser: true, message: "کد تخفیف ثبت نشد.");
+                }, true, "کد تخفیف ثبت نشد.");
                 if (result.Result)
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                     {
@@ -295,7 +296,7 @@ namespace App.Security.Keys
         {
             if (workingContext.UserLoggedIn == false)
             {
-                WindowHelper.ShowLogin("", this);
+                AppActions.ShowLoginPage("", this);
                 return;
             }
 
@@ -303,13 +304,13 @@ namespace App.Security.Keys
         {
             InProcess = true;
 
-            var result = Logger.SafeTryExecute(() =>
+            var result = AppActions.RunPreventingException(() =>
             {
                 var answer = checkoutService.GetFeaturedBooks();
                 Basket = answer.Result;
                 TotalCount = answer.ResultsCount;
 
-            }, displayMessageToUser: true, message: "کد تخفیف حذف نشد.");
+            }, true, "کد تخفیف حذف نشد.");
             if (result.Result)
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
             {
@@ -320,7 +321,7 @@ namespace App.Security.Keys
             InProcess = false;
         });
 
-            Tracker.TrackEvent(Tracker.EventTrackingCategoryApplication, Tracker.EventTrackingActionClick, "removeOffCode");
+            AppActions.PublishEvent(TrackingEvents.Basket, TrackingEvents.PurchaseEvents.RemoveOffCode, "removeOffCode");
         }
 
         private void RemoveItem(int id)
@@ -329,13 +330,13 @@ namespace App.Security.Keys
             {
                 InProcess = true;
 
-                var result = Logger.SafeTryExecute(() =>
+                var result = AppActions.RunPreventingException(() =>
                 {
                     var answer = checkoutService.GetBooksByCategory(id);
                     Basket = answer.Result;
                     TotalCount = answer.ResultsCount;
 
-                }, displayMessageToUser: true, message: "کتاب از سبد خرید حذف نشد.");
+                }, true, "کتاب از سبد خرید حذف نشد.");
                 if (result.Result)
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                     {
@@ -345,6 +346,35 @@ namespace App.Security.Keys
                 InProcess = false;
 
             });
+        }
+
+        public override void LoadData()
+        {
+            var answer = checkoutService.GetAllBooks();
+            Basket = answer.Result;
+            TotalCount = answer.ResultsCount;
+            useCredit = Basket.UseCredit;
+            RaisePropertyChanged("UseCredit");
+            CurrencyText = Basket.Currency.ToLower() == "toman" ? " تومان" : " دلار";
+            ShowSubmittedOffCode = !string.IsNullOrEmpty(Basket.DiscountCode);
+            ShowSubmitOffCode = !ShowSubmittedOffCode;
+            ShowGiftedInfo = Basket.Items.Any(item => !string.IsNullOrEmpty(item.GiftEmail));
+            AppActions.DispatchInvoke(() =>
+            {
+                BookTiles = new ObservableCollection<CartItem>();
+                int index = 0;
+                foreach (var item in Basket.Items)
+                {
+                    var tile = new CartItem(item, Basket.Currency, ++index < Basket.Items.Count);
+                    tile.RemoveItemClicked += RemoveItem;
+                    BookTiles.Add(tile);
+                }
+            });
+        }
+
+        private void UseCreditChecked(object param)
+        {
+            UseCredit = (bool)param;
         }
 
         public override void ReloadData()
@@ -368,13 +398,13 @@ namespace App.Security.Keys
         private void UpdateCredit()
         {
             InProcess = true;
-            var result = Logger.SafeTryExecute(() =>
+            var result = AppActions.RunPreventingException(() =>
             {
                 var answer = checkoutService.GetBooksByOrder(useCredit);
                 Basket = answer.Result;
                 TotalCount = answer.ResultsCount;
 
-            }, displayMessageToUser: true, message: "وضعیت استفاده از اعتبار ثبت نشد.");
+            }, true, "وضعیت استفاده از اعتبار ثبت نشد.");
             if (result.Result)
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                 {
@@ -390,18 +420,18 @@ namespace App.Security.Keys
         {
             if (workingContext.UserLoggedIn==false)
             {
-                WindowHelper.ShowLogin("", this);
+                AppActions.ShowLoginPage("", this);
                 return;
             }
 
-            navigationService.OpenIncreaseCredit();
+            MainShell.ShowIncreaseCredit();
 
         }
 
         public void CallSupport(object param)
         {
-            Navigator.Navigate(PageTypes.Url, string.Format("http://bookstore.example/contact?storeId={0}&app=win&view=inapp", StoreProvider.CurrentStore.StoreId), "");
-            Tracker.TrackEvent(Tracker.EventTrackingCategoryApplication, Tracker.EventTrackingActionClick, "support");
+            AppActions.GotoPage(PageTypes.Url, string.Format("http://bookstore.example/contact?storeId={0}&app=win&view=inapp", StoreProvider.CurrentStore.StoreId), "");
+            AppActions.PublishEvent(TrackingEvents.Basket, TrackingEvents.PurchaseEvents.Support, "support");
 
         }
 
@@ -410,7 +440,7 @@ namespace App.Security.Keys
 
             if (workingContext.UserLoggedIn==false)
             {
-                WindowHelper.ShowLogin("", this);
+                AppActions.ShowLoginPage("", this);
                 return;
             }
 
@@ -419,14 +449,14 @@ namespace App.Security.Keys
 
             string destination = string.Format("https://bookstore.example/basket?storeId={0}&unit={1}&app=win&pay=1&d={2}&token={3}", StoreProvider.CurrentStore.StoreId, Basket.Currency.ToUpper(), deviceId, token);
 
-            Navigator.Navigate(PageTypes.Url, destination, "");
-            Tracker.TrackEvent(Tracker.EventTrackingCategoryApplication, Tracker.EventTrackingActionClick, "purchase");
+            AppActions.GotoPage(PageTypes.Url, destination, "");
+            AppActions.PublishEvent(TrackingEvents.Basket, TrackingEvents.PurchaseEvents.Purchase, "purchase");
 
         }
 
         public void GoToShop(object param)
         {
-            Navigator.Navigate(PageTypes.Vitrin, null, "");
+            AppActions.GotoPage(PageTypes.Vitrin, null, "");
         }
 
 

@@ -5,7 +5,7 @@ using Elsaria.Wpf.ListInfos;
 namespace Elsaria.Core
 {
     /// <summary>
-    /// The running user's context: local data, login state, working currency and language, owned book count.
+    /// The running user's context: local data, login state, working currency and language, the store's book count.
     /// </summary>
     public interface IWorkContext
     {

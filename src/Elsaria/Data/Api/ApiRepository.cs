@@ -10,6 +10,9 @@ using App.Publishing;
 using AppServices;
 using BannerPresentation;
 using Elsaria.Core.Domain.Catalog;
+using Commanding;
+using App.Publishing.Talvotia;
+using Elsaria.Wpf.ListInfos;
 using Newtonsoft.Json.Linq;
 
 namespace Elsaria.Data.Api
@@ -415,6 +418,178 @@ namespace Elsaria.Data.Api
                 Result = (T)Convert.ChangeType(task.Result, typeof(T))
             };
         }
+
+        #region Account
+        private ApiResponse<T> PostDataResultObject<T, TObject>(IDictionary<string, object> properties, string key)
+        {
+            var task = _networkService.SendDataAsync(properties);
+            var result = JObject.Parse(task.Result)[ApiResponseKeys.Output][key].ToObject<TObject>();
+            return new ApiResponse<T>()
+            {
+                Result = (T)(object)result,
+                Message = task.Message
+            };
+        }
+
+        public ApiResponse<T> Login<T>(string username, string password)
+        {
+            var properties = new Dictionary<string, object>()
+                {
+                    {RequestKeys2.Method, ApiMethods.Login},
+                    {RequestKeys2.UserName, username},
+                    {RequestKeys2.Password, password}
+                };
+            return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
+        }
+
+        public ApiResponse<T> CheckMobileCode<T>(string mobile, string code)
+        {
+            var properties = new Dictionary<string, object>()
+                {
+                    {RequestKeys2.Method, ApiMethods.CheckMobileCode},
+                    {RequestKeys2.Mobile, mobile},
+                    {RequestKeys2.Code, code}
+                };
+            return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
+        }
+
+        public ApiResponse<T> Register<T>(string username, string password)
+        {
+            var properties = new Dictionary<string, object>()
+                {
+                    {RequestKeys2.Method, ApiMethods.Register},
+                    {RequestKeys2.UserName, username},
+                    {RequestKeys2.Password, password}
+                };
+            return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
+        }
+
+        public ApiResponse<T> GoogleLogin<T>(string authCode)
+        {
+            var properties = new Dictionary<string, object>()
+                {
+                    {RequestKeys2.Method, ApiMethods.GoogleLogin},
+                    {RequestKeys2.Code, authCode}
+                };
+            return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
+        }
+
+        public ApiResponse<T> GetProfile<T>()
+        {
+            var properties = new Dictionary<string, object>()
+                {
+                    {RequestKeys2.Method, ApiMethods.GetProfile}
+                };
+            return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
+        }
+
+        public ApiResponse<T> UpdateProfile<T>(UserProfile user)
+        {
+            var properties = new Dictionary<string, object>()
+                {
+                    {RequestKeys2.Method, ApiMethods.UpdateProfile},
+                    {RequestKeys2.FirstName, user.FirstName},
+                    {RequestKeys2.LastName, user.LastName},
+                    {RequestKeys2.Phone, user.Phone},
+                    {RequestKeys2.Gender, user.Gender},
+                    {RequestKeys2.Borndate, user.Borndate},
+                    {RequestKeys2.ReceivesNews, user.ReceivesNews.ToString().ToLower()}
+                };
+            return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
+        }
+
+        public ApiResponse<T> StartSession<T>()
+        {
+            var properties = new Dictionary<string, object>()
+                {
+                    {RequestKeys2.Method, ApiMethods.StartSession}
+                };
+            return PostDataResultObject<T, SessionState>(properties, ApiResponseKeys.Session);
+        }
+        #endregion
+
+        public ApiResponse<T> GetBookDetails<T>(int bookId)
+        {
+            var properties = new Dictionary<string, object>()
+                {
+                    {RequestKeys2.Method, ApiMethods.BookDetails},
+                    {RequestKeys2.BookId, bookId.ToString()},
+                    {RequestKeys2.Selects, new string[] { "bought", "favorite" }}
+                };
+            return PostDataResultObject<T, BookDetail2>(properties, ApiResponseKeys.Book);
+        }
+
+        #region Basket
+        private ApiResponse<T> PostDataResultBasket<T>(IDictionary<string, object> properties)
+        {
+            var task = _networkService.SendDataAsync(properties);
+            var basket = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Basket].ToObject<BasketSummary>();
+            return new ApiResponse<T>()
+            {
+                Result = (T)(object)basket,
+                ResultsCount = basket.Items.Count,
+                Message = task.Message
+            };
+        }
+
+        public ApiResponse<T> GetBasket<T>()
+        {
+            var properties = new Dictionary<string, object>()
+                {
+                    {RequestKeys2.Method, ApiMethods.GetBasket}
+                };
+            return PostDataResultBasket<T>(properties);
+        }
+
+        public ApiResponse<T> RemoveFromBasket<T>(int itemId)
+        {
+            var properties = new Dictionary<string, object>()
+                {
+                    {RequestKeys2.Method, ApiMethods.RemoveFromBasket},
+                    {RequestKeys2.ItemId, itemId.ToString()}
+                };
+            return PostDataResultBasket<T>(properties);
+        }
+
+        public ApiResponse<T> UseCredit<T>(bool useCredit)
+        {
+            var properties = new Dictionary<string, object>()
+                {
+                    {RequestKeys2.Method, ApiMethods.UseCredit},
+                    {RequestKeys2.UseCredit, useCredit.ToString().ToLower()}
+                };
+            return PostDataResultBasket<T>(properties);
+        }
+
+        public ApiResponse<T> SetBasketCurrency<T>(string currency)
+        {
+            var properties = new Dictionary<string, object>()
+                {
+                    {RequestKeys2.Method, ApiMethods.SetBasketCurrency},
+                    {RequestKeys2.Currency, currency}
+                };
+            return PostDataResultBasket<T>(properties);
+        }
+
+        public ApiResponse<T> ApplyDiscount<T>(string code)
+        {
+            var properties = new Dictionary<string, object>()
+                {
+                    {RequestKeys2.Method, ApiMethods.ApplyDiscount},
+                    {RequestKeys2.DiscountCode, code}
+                };
+            return PostDataResultBasket<T>(properties);
+        }
+
+        public ApiResponse<T> RemoveDiscount<T>()
+        {
+            var properties = new Dictionary<string, object>()
+                {
+                    {RequestKeys2.Method, ApiMethods.RemoveDiscount}
+                };
+            return PostDataResultBasket<T>(properties);
+        }
+        #endregion
 
         #endregion
     }

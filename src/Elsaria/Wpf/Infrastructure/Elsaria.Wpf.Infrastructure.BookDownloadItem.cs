@@ -91,11 +91,6 @@ namespace Elsaria.Wpf.Infrastructure
             }
         }
 
-        public void CancelDownload()
-        {
-            ResumableDownloader?.Cancel();
-        }
-
         private void OnDownloadCanceled(object sender, EventArgs e)
         {
             messenger.ShowToastError(string.Format("دانلود {0} متوقف شد.", StringExtensions.Truncate(Book.Title, 35)), "");
@@ -130,8 +125,8 @@ namespace Elsaria.Wpf.Infrastructure
 
         private void OnDownloadSucceeded(object sender, EventArgs e)
         {
-            // Success calls messenger.SyncByName with just the text, unlike the cancel and failure
-            // paths that use SyncWithKey; the text says the download of the title finished
+            // Success calls messenger.ShowToastSuccess with just the text, unlike the cancel and failure
+            // paths that use ShowToastError; the text says the download of the title finished
             // successfully.
             messenger.ShowToastSuccess(string.Format("دانلود {0} با موفقیت به پایان رسید.", StringExtensions.Truncate(Book.Title, 35)));
             Status = DownloadStatus.Completed;

@@ -18,7 +18,7 @@ namespace Elsaria.Wpf.Infrastructure
 		}
 		public static void OpenSettings()
 		{
-			ServiceLocator.Current.GetInstance<IBookSyncService>().StartSyncAll(true);
+			ServiceLocator.Current.ResolveRequired<IBookSyncService>().StartSyncAll(true);
 		}
 	}
 }

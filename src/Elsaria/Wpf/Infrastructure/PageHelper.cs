@@ -5,7 +5,7 @@ namespace Elsaria.Wpf.Infrastructure
 {
 	public static class PageHelper
 	{
-		private static readonly IPageManager pageManager = ServiceLocator.Current.GetInstance<IPageManager>();
+		private static readonly IPageManager pageManager = ServiceLocator.Current.ResolveRequired<IPageManager>();
 
         private static Dictionary<string, object> pageCache = new Dictionary<string, object>();
 

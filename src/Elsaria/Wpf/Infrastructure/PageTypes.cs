@@ -24,8 +24,7 @@ namespace Elsaria.Wpf.Infrastructure
 
     public enum Menues
     {
-        Store,
-        Library
+        Store
     }
 
     public enum SidebarType
@@ -38,8 +37,7 @@ namespace Elsaria.Wpf.Infrastructure
 
     public enum FullScreenPage
     {
-        None,
-        Reader
+        None
     }
 
     public delegate void BooksSyncedEventArgs();
@@ -49,21 +47,11 @@ namespace Elsaria.Wpf.Infrastructure
     /// </summary>
     public interface IPageManager
     {
-        System.Windows.Controls.UserControl CurrentPage { get; set; }
-
         Api.RequestKeys.ViewSettings CurrentPageSettings { get; }
-
-        bool HasPage { get; }
-
-        MahApps.Metro.Controls.TransitionType TransitionType { get; set; }
-
-        bool FullScreen { get; set; }
 
         void ShowWaiting();
 
         void GoBack();
-
-        void RetryCurrent();
 
         void CloseAll();
 

@@ -95,7 +95,7 @@ namespace Elsaria.Wpf.Infrastructure
             string filePath = bookService.GetOriginalBookPath(productId) ?? bookService.GetSampleBookPath(productId, true);
             if (book == null || filePath == null)
             {
-                messenger.SyncWithKey("فایل این کتاب دانلود نشده است.", "");
+                messenger.ShowToastError("فایل این کتاب دانلود نشده است.", "");
                 return null;
             }
             string password = twoKeyEncryptor.Decrypt(book.Password, twoKeyEncryptor.SecondKey);

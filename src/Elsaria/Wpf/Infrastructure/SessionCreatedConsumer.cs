@@ -10,6 +10,7 @@ using App.BookDetail;
 using Commanding;
 using AppServices;
 using BannerPresentation;
+using App.Publishing;
 using System;
 
 namespace Elsaria.Wpf.Infrastructure
@@ -22,6 +23,33 @@ namespace Elsaria.Wpf.Infrastructure
         }
         #endregion
         #region Methods
+        public void HandleEvent(SessionCreatedMessage message)
+        {
+            SessionState session = message.Session;
+            IWorkContext workContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
+            SessionHandlers.Instance.RunWithErrorHandling();
+            if (session == null)
+                return;
+            if (workContext.UserLoggedIn && session.ToDeleteIds != null)
+            {
+                Elsaria.Services.IBookService bookService = ServiceLocator.Current.ResolveRequired<Elsaria.Services.IBookService>();
+                foreach (int id in session.ToDeleteIds)
+                {
+                    BookIdFilter filter = new BookIdFilter { BookId = id };
+                    Elsaria.Core.Domain.Local.LocalBook localBook = System.Linq.Enumerable.FirstOrDefault(workContext.LocalData.Books, filter.MatchesBookId);
+                    if (localBook != null)
+                        bookService.DeleteDownloadedBook(localBook);
+                    workContext.LocalData.LibraryIds.Remove(id);
+                }
+                ServiceLocator.Current.ResolveRequired<Elsaria.Services.ISettingService>().SaveSetting(Elsaria.Core.Domain.Local.SettingType.LibraryIds, workContext.LocalData.LibraryIds);
+            }
+            if (session.ForceLogout && workContext.UserLoggedIn)
+                ServiceLocator.Current.ResolveRequired<Factories.IAccountService>().Logout();
+            if (session.Popup != null)
+                ServiceLocator.Current.ResolveRequired<Api.Device.IMessenger>().ShowDismissablePopup(session.Popup);
+            if (workContext.UserLoggedIn)
+                (SessionHandlers.RefreshStateAction ?? (SessionHandlers.RefreshStateAction = new Action(SessionHandlers.Instance.RefreshUserState)))();
+        }
         #endregion
         #region Nested Types
         private sealed class BookIdFilter
@@ -52,9 +80,9 @@ namespace Elsaria.Wpf.Infrastructure
             internal void RunWithErrorHandling()
             {
                 // The delegate is created once and cached in UpdateTotalBooksAction, so repeated
-                // calls reuse it. It is passed to AppActions.smethod_173 together with true and a
+                // calls reuse it. It is passed to AppActions.RunPreventingException together with true and a
                 // Persian error message.
-                AppActions.smethod_173(UpdateTotalBooksAction ?? (UpdateTotalBooksAction = new Action(Instance.UpdateTotalBooks)), true, "اشکالی در اجرا بوجود آمده است.");
+                AppActions.RunPreventingException(UpdateTotalBooksAction ?? (UpdateTotalBooksAction = new Action(Instance.UpdateTotalBooks)), true, "اشکالی در اجرا بوجود آمده است.");
             }
 
             internal void UpdateTotalBooks()

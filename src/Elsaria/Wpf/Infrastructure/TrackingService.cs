@@ -26,8 +26,11 @@ namespace Elsaria.Wpf.Infrastructure
        public static string UserName=string.Empty;
        public static string SessionName=string.Empty;
        public static string ApplicationName = "fidibowinapp";
+       public static string Manufacturer=string.Empty;
+       public static string Language=string.Empty;
+       public static string AppVersion=string.Empty;
        #region Fields
-        internal static readonly string AnalyticsEndpoint = "https://www.google-analytics.com/collect";
+        internal static readonly string AnalyticsEndpoint = Environment.GetEnvironmentVariable("ELSARIA_ANALYTICS_URL") ?? "https://www.google-analytics.com/collect";
         /// <summary>
         /// Query template with three string.Format slots, using Measurement Protocol names:
         /// protocol version 1, then tracking id, hit type and application name.

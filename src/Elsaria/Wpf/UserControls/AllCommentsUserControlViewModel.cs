@@ -1,7 +1,6 @@
 namespace Elsaria.Wpf.UserControls
 {
     using System.Windows.Input;
-    using Elsaria.Wpf.UserControls.MyLibrary;
     using System;
     using System.Linq;
     using Elsaria.Wpf.Retry;
@@ -28,6 +27,30 @@ namespace Elsaria.Wpf.UserControls
             BackCommand = new RelayCommand(PreviousPage, null);
             NextCommand = new RelayCommand(NextPage, null);
             ParametersAssigned += Initialize;
+        }
+
+        private void Initialize(object parameter)
+        {
+            bookBrief = parameter as BookBrief;
+            currentPage = 1;
+        }
+
+        private void PreviousPage(object parameter)
+        {
+            if (currentPage > 1)
+            {
+                currentPage--;
+                Container?.RunRetry();
+            }
+        }
+
+        private void NextPage(object parameter)
+        {
+            if (currentPage < TotalPages)
+            {
+                currentPage++;
+                Container?.RunRetry();
+            }
         }
 
         public int TotalPages
@@ -83,7 +106,7 @@ namespace Elsaria.Wpf.UserControls
             if (bookBrief != null)
             {
                 PageSettings.Title = string.Format("نظرات کتاب {0}", bookBrief.Title);
-                var bookService = ServiceLocator.Current.GetInstance<Elsaria.Services.IBookService>();
+                var bookService = ServiceLocator.Current.ResolveRequired<Elsaria.Services.IBookService>();
                 var comments = bookService.GetBookComments(bookBrief.Id, CurrentPage, PageSize);
                 TotalPages = AppActions.GetTotalPages(comments.ResultsCount, this);
                 var coll = comments.Result.Select(c =>
@@ -98,6 +121,7 @@ namespace Elsaria.Wpf.UserControls
                            });
                 var tiles = coll.ToList();
                 CommentTiles = new System.Collections.ObjectModel.ObservableCollection<CommentUserControl>(tiles);
+                RaisePropertyChanged("CurrentPage");
             }
             else
             {

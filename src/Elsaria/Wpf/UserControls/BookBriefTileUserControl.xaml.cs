@@ -10,6 +10,8 @@ namespace Elsaria.Wpf.UserControls
 {
     public sealed partial class BookBriefTileUserControl : BaseUserControl
     {
+        public const double TileWidth = 150, TileHeight = 260;
+
         public BookBriefTileUserControl(IList<object> bookAndViewIn)
             : base(bookAndViewIn)
         {

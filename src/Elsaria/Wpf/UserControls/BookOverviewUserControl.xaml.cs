@@ -33,6 +33,12 @@ namespace Elsaria.Wpf.UserControls
         {
             double rate = RateControlInBookCompleteDescription.Rate;
             _submitted = true;
+            ((BookDetailViewModel)DataContext).RateSubmitCommand.Execute(rate);
+        }
+
+        private void RateReset(object sender, MouseEventArgs e)
+        {
+            ((BookDetailViewModel)DataContext).ResetRateCommand.Execute(null);
         }
 
         protected override BaseRetriableViewModel GetRetriableDataContext()
@@ -65,7 +71,7 @@ namespace Elsaria.Wpf.UserControls
         private void GoToSecondTab()
         {
             this.BookOverviewTabControl.SelectedIndex = 1;
-            AppActions.PageActionLog(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.GoneToSecondTabOnBookOverview, "GoneToSecondTabOnBookOverview", 0);
+            AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.GoneToSecondTabOnBookOverview, "GoneToSecondTabOnBookOverview", 0);
         }
     }
 }

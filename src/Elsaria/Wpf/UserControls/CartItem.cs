@@ -99,7 +99,7 @@ namespace Elsaria.Wpf.UserControls
 
         private void Clicked(object obj)
         {
-            AppActions.smethod_179(PageTypes.BookOverview, this.BasketItem.BookId, this.BasketItem.Title);
+            AppActions.GotoPage(PageTypes.BookOverview, this.BasketItem.BookId, this.BasketItem.Title);
         }
 
         private void RemoveButton_OnClick(object sender, RoutedEventArgs e)

@@ -23,6 +23,22 @@ namespace Elsaria.Wpf.UserControls
             if (selectedTreeViewItem != null)
                 selectedTreeViewItem.IsExpanded = true;
         }
+        private static TreeViewItem GetTreeViewItem(ItemsControl container, object item)
+        {
+            if (container.ItemContainerGenerator.ContainerFromItem(item) is TreeViewItem treeViewItem)
+                return treeViewItem;
+            foreach (object child in container.Items)
+            {
+                if (container.ItemContainerGenerator.ContainerFromItem(child) is TreeViewItem childItem)
+                {
+                    treeViewItem = GetTreeViewItem(childItem, item);
+                    if (treeViewItem != null)
+                        return treeViewItem;
+                }
+            }
+            return null;
+        }
+
         private void CategoryListViewUserControl_OnSizeChanged(object sender, SizeChangedEventArgs e)
         {
         }

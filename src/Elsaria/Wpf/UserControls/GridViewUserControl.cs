@@ -42,7 +42,7 @@ namespace Elsaria.Wpf.UserControls
 
         public void GoToVitrin(object obj)
         {
-            AppActions.ShowPage(PageTypes.Vitrin, null, "");
+            AppActions.GotoPage(PageTypes.Vitrin, null, "");
         }
 
         private void ButtonBase_OnClick(object sender, System.Windows.RoutedEventArgs e)

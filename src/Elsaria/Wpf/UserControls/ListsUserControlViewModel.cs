@@ -8,7 +8,9 @@ using Elsaria.Wpf.Infrastructure;
 using Elsaria.Wpf.ListInfos;
 using Api.Methods;
 using App.Subscriptions;
+using AppServices;
 using Commanding;
+using Elsaria.Wpf.Retry;
 
 namespace Elsaria.Wpf.UserControls
 {
@@ -42,6 +44,20 @@ namespace Elsaria.Wpf.UserControls
                 }
             };
             ClickedCommand = new RelayCommand(OnClicked);
+        }
+
+        private void OnClicked(object parameter)
+        {
+            if (ListInfo.Target == "books.category")
+                AppActions.GotoPage(PageTypes.Category, ListInfo.CategoryId, ListInfo.Title);
+            else if (ListInfo.HasMore)
+                ServiceLocator.Current.ResolveRequired<IPageManager>().PushPage(new RetriableContainer(new GridViewUserControl(new GridViewUserControl.GridValueObject
+                {
+                    ListType = BookListTypes.ByMethod,
+                    MethodName = ListInfo.Target,
+                    Title = ListInfo.Title
+                }), true));
+            AppActions.PublishEvent(TrackingEvents.Vitrin, TrackingEvents.ClickEvents.More, ListInfo.Title);
         }
     }
 }

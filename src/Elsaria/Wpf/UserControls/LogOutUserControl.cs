@@ -59,7 +59,7 @@ namespace BannerPresentation
 
         public LogOutViewModel()
         {
-            this.accountService = ServiceLocator.Current.imethod_1<IAccountService>();
+            this.accountService = ServiceLocator.Current.ResolveRequired<IAccountService>();
             this.LogOutCommand = new RelayCommand(new Action<object>(this.OnLogOut), null);
             this.CancelCommand = new RelayCommand(new Action<object>(this.OnCancel), null);
         }
@@ -94,10 +94,10 @@ namespace BannerPresentation
 
         private void OnLogOut(object parameter)
         {
-            IBookReader reader = ServiceLocator.Current.imethod_1<IBookReader>();
+            IBookReader reader = ServiceLocator.Current.ResolveRequired<IBookReader>();
             if (reader.HasReader)
             {
-                AppActions.smethod_246("", this);
+                AppActions.ShowLoginPage("", this);
                 MainShell.HideLogout();
                 return;
             }

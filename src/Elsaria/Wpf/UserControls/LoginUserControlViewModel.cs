@@ -17,6 +17,10 @@ namespace Elsaria.Wpf.UserControls
     using MahApps.Metro.Controls;
     using System.Threading.Tasks;
     using System.Web;
+    using System;
+    using System.Net;
+    using System.Net.Sockets;
+    using System.Text;
 
     public sealed partial class LoginUserControlViewModel : ViewModelBase
     {
@@ -171,7 +175,7 @@ namespace Elsaria.Wpf.UserControls
         
         public LoginUserControlViewModel()
         {
-            WorkContext = ServiceLocator.Current.imethod_1<Elsaria.Core.IWorkContext>();
+            WorkContext = ServiceLocator.Current.ResolveRequired<Elsaria.Core.IWorkContext>();
             LoginCommand = new RelayCommand(OnLogin, null);
             LoginCancelCommand = new RelayCommand(OnLoginCancel, null);
             RegisterCommand = new RelayCommand(OnRegister, null);
@@ -193,7 +197,7 @@ namespace Elsaria.Wpf.UserControls
 
         private void OnForgotPassword(object parameter)
         {
-            AppActions.smethod_179(PageTypes.Url, $"http://elsaria.example/forgotpass/?app=win&view=inapp&storeid={StoreProvider.CurrentStore.StoreId}", "فراموشی رمز عبور");            
+            AppActions.GotoPage(PageTypes.Url, $"http://elsaria.example/forgotpass/?app=win&view=inapp&storeid={StoreProvider.CurrentStore.StoreId}", "فراموشی رمز عبور");            
             MainShell.HideLogin(null);
         }
 
@@ -205,7 +209,7 @@ namespace Elsaria.Wpf.UserControls
 
         private void ShowRegister(Task task) => MainShell.ShowRegister();
 
-        private void OnLogin(object parameter) => AppActions.smethod_42(this);
+        private void OnLogin(object parameter) => PerformLogin();
 
         private void OnLoginWithGoogle(object parameter)
         {
@@ -217,22 +221,22 @@ namespace Elsaria.Wpf.UserControls
         {
             InProcess = true;
             OperationResult a;
-            a = AppActions.smethod_173(Authenticate, true, "ورود انجام نشد.");
+            a = AppActions.RunPreventingException(Authenticate, true, "ورود انجام نشد.");
             if (a.Result)
             {                              
                 MainShell.HideLogin(null);               
-                Task.Factory.StartNew(delegate { ServiceLocator.Current.imethod_1<IBookSyncService>().StartSyncCredit(true); });
+                Task.Factory.StartNew(delegate { ServiceLocator.Current.ResolveRequired<IBookSyncService>().StartSyncCredit(true); });
             }
 
             InProcess = false;
         }
         private void Authenticate()
         {
-            var accountService = ServiceLocator.Current.imethod_1<IAccountService>();           
+            var accountService = ServiceLocator.Current.ResolveRequired<IAccountService>();           
             UserProfile profile = accountService.Login(Username, Password);
-            if (AppActions.smethod_206(profile, null) && !string.IsNullOrEmpty(UserDeviceToken))
+            if (profile != null && !string.IsNullOrEmpty(UserDeviceToken))
                 profile.UserDeviceToken = UserDeviceToken;
-            var settingService = ServiceLocator.Current.imethod_1<Elsaria.Services.ISettingService>();
+            var settingService = ServiceLocator.Current.ResolveRequired<Elsaria.Services.ISettingService>();
             WorkContext.LocalData.User = profile;
             settingService.SaveSetting(Elsaria.Core.Domain.Local.SettingType.User, WorkContext.LocalData.User);
         }
@@ -244,13 +248,13 @@ namespace Elsaria.Wpf.UserControls
             MainShell.HideLogin(null);
             closure.account = null;
             OperationResult result;
-            result = AppActions.smethod_173(closure.method_0, true, "ورود انجام نشد.");            
-            if (result.Result && AppActions.smethod_206(closure.account, null))
+            result = AppActions.RunPreventingException(closure.method_0, true, "ورود انجام نشد.");            
+            if (result.Result && closure.account != null)
             {
                 Username = closure.account.UserName;
                 Password = closure.account.Password;
                 UserDeviceToken = closure.account.UserDeviceToken;
-                AppActions.smethod_42(this);
+                PerformLogin();
             }
         }
 
@@ -260,6 +264,27 @@ namespace Elsaria.Wpf.UserControls
         {
             public UserProfile account;
             public LoginUserControlViewModel viewModel;
+
+            internal void method_0()
+            {
+                var portFinder = new TcpListener(IPAddress.Loopback, 0);
+                portFinder.Start();
+                string redirectUri = $"http://localhost:{((IPEndPoint)portFinder.LocalEndpoint).Port}/";
+                portFinder.Stop();
+                using (var listener = new HttpListener())
+                {
+                    listener.Prefixes.Add(redirectUri);
+                    listener.Start();
+                    string signInUrl = Environment.GetEnvironmentVariable("ELSARIA_SIGNIN_URL") ?? GoogleAuthUrl;
+                    Process.Start(new ProcessStartInfo($"{signInUrl}?client_id={GoogleClientId}&redirect_uri={HttpUtility.UrlEncode(redirectUri)}&response_type=code&scope=email%20profile") { UseShellExecute = true });
+                    HttpListenerContext context = listener.GetContext();
+                    byte[] page = Encoding.UTF8.GetBytes("<html><body>به برنامه برگردید.</body></html>");
+                    context.Response.ContentType = "text/html; charset=utf-8";
+                    context.Response.OutputStream.Write(page, 0, page.Length);
+                    context.Response.Close();
+                    account = ServiceLocator.Current.ResolveRequired<IAccountService>().LoginWithGoogle(context.Request.QueryString["code"]);
+                }
+            }
         }
     }
 }

@@ -12,7 +12,7 @@ using Elsaria.Core;
 using Elsaria.Core.Domain.Local;
 using Elsaria.Services;
 using Elsaria.Wpf.Infrastructure;
-using ns26;
+using Factories;
 using Timer = System.Timers.Timer;
 
 namespace Elsaria.Wpf.UserControls
@@ -165,7 +165,7 @@ namespace Elsaria.Wpf.UserControls
 
         public MobileLoginUserControlViewModel()
         {
-            WorkContext = ServiceLocator.Current.imethod_1<IWorkContext>();
+            WorkContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
             MobileMode = true;
             ActivationMode = false;
             SendActivationCodeCommand = new RelayCommand(SendActivationCode);
@@ -202,18 +202,18 @@ namespace Elsaria.Wpf.UserControls
 
         private void SendActivationCode(object parameter)
         {
-            AppActions.smethod_180(this);
+            RequestActivationCode();
         }
 
         private void SubmitActivationCode(object parameter)
         {
-            AppActions.smethod_292(this);
+            Login();
         }
 
         internal void RequestActivationCode()
         {
             InProcess = true;
-            OperationResult result = AppActions.smethod_173(SendActivationRequest, true, "ارسال کد انجام نشد");
+            OperationResult result = AppActions.RunPreventingException(SendActivationRequest, true, "ارسال کد انجام نشد");
             if (result.Result)
             {
                 MobileMode = false;
@@ -229,7 +229,7 @@ namespace Elsaria.Wpf.UserControls
 
         private void SendActivationRequest()
         {
-            IAccountService accountService = ServiceLocator.Current.imethod_1<IAccountService>();
+            IAccountService accountService = ServiceLocator.Current.ResolveRequired<IAccountService>();
             Thread.Sleep(200);
             accountService.GetSecurityCode(Mobile);
         }
@@ -238,19 +238,19 @@ namespace Elsaria.Wpf.UserControls
         {
             InProcess = true;
             UserProfile account = null;
-            OperationResult result = AppActions.smethod_173(() =>
+            OperationResult result = AppActions.RunPreventingException(() =>
             {
-                IAccountService accountService = ServiceLocator.Current.imethod_1<IAccountService>();
+                IAccountService accountService = ServiceLocator.Current.ResolveRequired<IAccountService>();
                 Thread.Sleep(200);
                 account = accountService.CheckMobileCode(Mobile, ActivationCode);
-            }, true, "ارسال کد انجام نشد");
-            if (result.Result && AppActions.smethod_206(account, null))
+            }, true, "تایید کد انجام نشد");
+            if (result.Result && account != null)
             {
                 var userName = account.UserName;
                 var password = account.Password;
                 var deviceToken = account.UserDeviceToken;
 
-                AppActions.smethod_274(deviceToken, userName, this, password);
+                new LoginContext { deviceToken = deviceToken, mobileNumber = userName, owner = this, loginActivationCode = password }.ExecuteLogin();
             }
 
             InProcess = false;
@@ -266,11 +266,11 @@ namespace Elsaria.Wpf.UserControls
             internal void ExecuteLogin()
             {
                 owner.InProcess = true;
-                OperationResult result = AppActions.smethod_173(SaveLoggedInUser, true, "ورود انجام نشد.");
+                OperationResult result = AppActions.RunPreventingException(SaveLoggedInUser, true, "ورود انجام نشد.");
                 if (result.Result)
                 {
                     owner.MainShell.HideMobileLogin(null);
-                    Task.Factory.StartNew(() => ServiceLocator.Current.imethod_1<IBookSyncService>().StartSyncCredit(true));
+                    Task.Factory.StartNew(() => ServiceLocator.Current.ResolveRequired<IBookSyncService>().StartSyncCredit(true));
                 }
 
                 owner.InProcess = false;
@@ -278,11 +278,11 @@ namespace Elsaria.Wpf.UserControls
 
             internal void SaveLoggedInUser()
             {
-                IAccountService accountService = ServiceLocator.Current.imethod_1<IAccountService>();
+                IAccountService accountService = ServiceLocator.Current.ResolveRequired<IAccountService>();
                 UserProfile user = accountService.Login(mobileNumber, loginActivationCode);
-                if (AppActions.smethod_206(user, null) && !string.IsNullOrEmpty(deviceToken))
+                if (user != null && !string.IsNullOrEmpty(deviceToken))
                     user.UserDeviceToken = deviceToken;
-                ISettingService settingService = ServiceLocator.Current.imethod_1<ISettingService>();
+                ISettingService settingService = ServiceLocator.Current.ResolveRequired<ISettingService>();
                 owner.WorkContext.LocalData.User = user;
                 settingService.SaveSetting(SettingType.User, owner.WorkContext.LocalData.User);
             }

@@ -51,6 +51,16 @@ namespace Elsaria.Wpf.UserControls
             RateControlInBookCompleteDescription.Rate = (200 - (int)point.X) / 40 + 1;
         }
 
+        private void RateSubmit(object sender, MouseButtonEventArgs e)
+        {
+            ((CommentDialogViewModel)DataContext).RateSubmitCommand.Execute(RateControlInBookCompleteDescription.Rate);
+        }
+
+        private void RateReset(object sender, MouseEventArgs e)
+        {
+            ((CommentDialogViewModel)DataContext).ResetRateCommand.Execute(null);
+        }
+
         protected override ViewModelBase GetDataContext()
         {
             return new CommentDialogViewModel();
@@ -142,7 +152,7 @@ namespace Commanding
 
         public CommentDialogViewModel()
         {
-            bookService = ServiceLocator.Current.imethod_1<Elsaria.Services.IBookService>();
+            bookService = ServiceLocator.Current.ResolveRequired<Elsaria.Services.IBookService>();
             ParametersAssigned += new ViewModelBase.ParametersAssignedHandler(OnParametersAssigned);
             ResetRateCommand = new RelayCommand(OnResetRate, null);
             RateSubmitCommand = new RelayCommand(OnRateSubmit, null);
@@ -263,7 +273,7 @@ namespace Commanding
         private void DeleteComment()
         {
            InProcess = true;
-            OperationResult result = AppActions.smethod_173(DeleteCommentCore, true, "نظر حذف نشد.");
+            OperationResult result = AppActions.RunPreventingException(DeleteCommentCore, true, "نظر حذف نشد.");
               InProcess = false;
         }
 
@@ -276,7 +286,7 @@ namespace Commanding
         private void SaveComment()
         {
             InProcess = true;
-            OperationResult result = AppActions.smethod_173(SaveCommentCore, true, "نظر ثبت نشد.");
+            OperationResult result = AppActions.RunPreventingException(SaveCommentCore, true, "نظر ثبت نشد.");
             if(!result.Result)
                 OnResetRate(null);
             InProcess = false;
@@ -295,7 +305,7 @@ namespace Commanding
             int Rate = CommentValueObject.Rate;
             Task.Factory.StartNew(delegate
             {
-                AppActions.smethod_173(delegate
+                AppActions.RunPreventingException(delegate
                 {
                     bookService.SetBookRate(CommentValueObject.Comment.BookId, Rate);
                 }, true, "امتیاز شما ثبت نشد.");

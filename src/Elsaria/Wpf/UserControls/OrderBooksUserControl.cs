@@ -76,7 +76,7 @@ namespace Api.RequestKeys
 
         public OrderBooksViewModel()
         {
-            this.bookService = ServiceLocator.Current.imethod_1<Elsaria.Services.IBookService>();
+            this.bookService = ServiceLocator.Current.ResolveRequired<Elsaria.Services.IBookService>();
             this.SendOrderBookRequestCommand = new RelayCommand(new System.Action<object>(this.OnSendOrderBookRequest), null);
             this.CloseCommand = new RelayCommand(new System.Action<object>(this.OnClose), null);
         }
@@ -84,7 +84,7 @@ namespace Api.RequestKeys
         private void OnSendOrderBookRequest(object parameter)
         {
             if (string.IsNullOrEmpty(this.BookName) || this.BookName.Trim() == string.Empty)
-                AppActions.smethod_246("", this);
+                AppActions.ShowLoginPage("", this);
             else
                 System.Threading.Tasks.Task.Factory.StartNew(new System.Action(this.SendOrderBookRequest));
         }
@@ -149,7 +149,7 @@ namespace Api.RequestKeys
         private void SendOrderBookRequest()
         {
             this.InProcess = true;
-            OperationResult result = AppActions.smethod_173(new System.Action(this.SendOrderBookRequestCore), true, "درخواست کتاب ثبت نشد.");
+            OperationResult result = AppActions.RunPreventingException(new System.Action(this.SendOrderBookRequestCore), true, "درخواست کتاب ثبت نشد.");
             if (result.Result)
                 this.MainShell.HideOrderBooks();
             this.InProcess = false;

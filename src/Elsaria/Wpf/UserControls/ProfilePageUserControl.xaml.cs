@@ -34,6 +34,12 @@ namespace Elsaria.Wpf.UserControls
             int.TryParse(textInput, out day);
             return textInput.Length <= length && day < max && day > 0;
         }
+        private void BirthdayDayTextBox_OnPasting(object sender, DataObjectPastingEventArgs e)
+        {
+            if (!e.DataObject.GetDataPresent(typeof(string)) || !IsTextAllowed((string)e.DataObject.GetData(typeof(string)), 4))
+                e.CancelCommand();
+        }
+
         private void BirthdayDayTextBox_OnTextChanged(object sender, TextChangedEventArgs e)
         {
             if (!CheckInput(sender, 2, 32)) BirthdayDayTextBox.Text = "";

@@ -14,6 +14,16 @@ namespace Elsaria.Wpf.UserControls
             AcceptTOU.Content = $"شرایط استفاده از {StoreProvider.CurrentStore.StoreFarsiName} را قبول دارم";
         }
 
+        private void PasswordBox_OnPasswordChanged(object sender, System.Windows.RoutedEventArgs e)
+        {
+            ((RegisterViewModel)DataContext).PasswordChangedCommand.Execute(PasswordBox);
+        }
+
+        private void RePasswordBox_OnPasswordChanged(object sender, System.Windows.RoutedEventArgs e)
+        {
+            ((RegisterViewModel)DataContext).RePasswordChangedCommand.Execute(RePasswordBox);
+        }
+
         protected override ViewModelBase GetDataContext()
         {
             return new RegisterViewModel();

@@ -1,8 +1,11 @@
+using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using AppServices;
+using App.Subscriptions;
 using Commanding;
+using Elsaria.Services;
 using Elsaria.Wpf.Infrastructure;
 using Elsaria.Wpf.Retry;
 using ICommand = System.Windows.Input.ICommand;
@@ -13,6 +16,8 @@ namespace Elsaria.Wpf.UserControls
     public sealed class RetriableListUserControlViewModel : BaseRetriableViewModel
     {
         #region Properties & Fields - Public
+
+        private const int SideListSize = 5;
 
         private ICommand _clickedCommand;
 
@@ -29,6 +34,13 @@ namespace Elsaria.Wpf.UserControls
         public RetriableListUserControlViewModel()
         {
             ClickedCommand = new RelayCommand(ClickedCommandExecute);
+            ParametersAssigned += OnParametersAssigned;
+        }
+
+        private void OnParametersAssigned(object parameter)
+        {
+            ListInfo = parameter as RetriableListValueObject;
+            Title = ListInfo.Title;
         }
 
         #endregion
@@ -42,21 +54,21 @@ namespace Elsaria.Wpf.UserControls
             switch (ListInfo.PageType)
             {
                 case RetriableBookListTypes.AuthorBooks:
-                    AppActions.ShowPage(PageTypes.AuthorBooks, ListInfo.Parameter, $"{ListInfo.Title}");
-                    AppActions.SendAppMetric(TrackingEvents.ListCategory,
-                        TrackingEvents.ListTrackingEvents.AuthorList, "AuthorListCLicked");
+                    AppActions.GotoPage(PageTypes.AuthorBooks, ListInfo.Parameter, $"{ListInfo.Title}");
+                    AppActions.PublishEvent(TrackingEvents.Lists,
+                        TrackingEvents.BookListEvents.AuthorList, "AuthorListCLicked");
                     break;
 
                 case RetriableBookListTypes.PublisherBooks:
-                    AppActions.ShowPage(PageTypes.PublisherBooks, ListInfo.Parameter, $"{ListInfo.Title}");
-                    AppActions.SendAppMetric(TrackingEvents.ListCategory,
-                        TrackingEvents.ListTrackingEvents.PublisherList, "PublisherListCLicked");
+                    AppActions.GotoPage(PageTypes.PublisherBooks, ListInfo.Parameter, $"{ListInfo.Title}");
+                    AppActions.PublishEvent(TrackingEvents.Lists,
+                        TrackingEvents.BookListEvents.PublisherList, "PublisherListCLicked");
                     break;
 
                 case RetriableBookListTypes.AlsoBoughtBooks:
-                    AppActions.ShowPage(PageTypes.AlsoBoughtBooks, ListInfo.Parameter, $"{ListInfo.Title}");
-                    AppActions.SendAppMetric(TrackingEvents.ListCategory,
-                        TrackingEvents.ListTrackingEvents.AlsoBoughtList, "AlsoBoughtListCLicked");
+                    AppActions.GotoPage(PageTypes.AlsoBoughtBooks, ListInfo.Parameter, $"{ListInfo.Title}");
+                    AppActions.PublishEvent(TrackingEvents.Lists,
+                        TrackingEvents.BookListEvents.AlsoBoughtList, "AlsoBoughtListCLicked");
                     break;
             }
         }
@@ -64,6 +76,17 @@ namespace Elsaria.Wpf.UserControls
         #endregion
 
         #region Methods - Overrides
+
+        public override void LoadData()
+        {
+            var bookService = ServiceLocator.Current.ResolveRequired<IBookService>();
+            int id = Convert.ToInt32(ListInfo.Parameter);
+            var books = (ListInfo.PageType == RetriableBookListTypes.AuthorBooks ? bookService.GetAuthorBooks(id, 1, SideListSize)
+                : ListInfo.PageType == RetriableBookListTypes.PublisherBooks ? bookService.GetPublisherBooks(id, 1, SideListSize)
+                : bookService.GetAlsoBought(id, 1, SideListSize)).Result.ToList();
+            AppActions.DispatchInvoke(() => BookTiles = new ObservableCollection<BookBriefTileUserControl>(
+                books.Select(book => new BookBriefTileUserControl(new System.Collections.Generic.List<object> { book, BookListKind.List }))));
+        }
 
         public override void ReloadData()
         {

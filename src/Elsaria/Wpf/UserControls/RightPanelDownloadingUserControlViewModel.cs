@@ -14,7 +14,7 @@ namespace Elsaria.Wpf.UserControls
 
         public RightPanelDownloadingUserControlViewModel()
         {
-            BookDownloadService = ServiceLocator.Current.Resolve<IContentProvider>();
+            BookDownloadService = ServiceLocator.Current.ResolveRequired<IContentProvider>();
             BookDownloadService.DownloadingListChanged += _downloadService_DownloadingListChanged;
 
             AppActions.Subscribe(this);
@@ -34,7 +34,7 @@ namespace Elsaria.Wpf.UserControls
 
         private void GoToDownloadedCommandExecute(object parameter)
         {
-            AppActions.ShowPage(PageTypes.LibraryDownloaded);
+            AppActions.GotoPage(PageTypes.LibraryDownloaded);
         }
 
         //=========================================================HasItems

@@ -34,6 +34,12 @@ namespace Elsaria.Wpf.UserControls
             SearchInLibraryTextBox.Text = "";
         }
 
+        private void SearchTextBoxOnLostFocus(object sender, RoutedEventArgs e)
+        {
+            var textBox = (System.Windows.Controls.TextBox)sender;
+            textBox.Text = textBox.Text.Trim();
+        }
+
         #endregion
 
         #region Methods

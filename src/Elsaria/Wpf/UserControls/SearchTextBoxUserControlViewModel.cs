@@ -34,14 +34,14 @@ namespace Elsaria.Wpf.UserControls
         {
             var keyword = obj.ToString().Trim();
             if (!string.IsNullOrEmpty(keyword))
-                NavigationToPage(PageTypes.Search, keyword, keyword);
+                GotoPage(PageTypes.Search, keyword, keyword);
         }
 
         private void DoSearchInLibrary(object obj)
         {
             var keyword = obj.ToString().Trim();
             if (!string.IsNullOrEmpty(keyword))
-                NavigationToPage(PageTypes.SearchInLibrary, keyword, keyword);
+                GotoPage(PageTypes.SearchInLibrary, keyword, keyword);
         }
         #endregion
 

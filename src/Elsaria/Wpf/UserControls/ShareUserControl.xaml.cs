@@ -47,7 +47,7 @@ namespace Elsaria.Wpf.UserControls
         public void Share(object obj)
         {
             var soc = (Social)Enum.Parse(typeof(Social), (string)obj, true);            
-            NavigationToPage(PageTypes.Url, UrlGenerator(soc), "");
+            GotoPage(PageTypes.Url, UrlGenerator(soc), "");
         }
         #endregion
 

@@ -58,7 +58,7 @@ namespace Elsaria.Wpf.UserControls
                     //stop timer
                     timer.Stop();
                     timer.Dispose();
-                    DispatchIfNecessary(Close, false, DispatcherPriority.Background);
+                    DispatchInvoke(Close, false, DispatcherPriority.Background);
                 };
                 timer.Start();
             };
@@ -113,7 +113,7 @@ namespace Elsaria.Wpf.UserControls
 
         private void GoToCart_OnClick(object sender, RoutedEventArgs e)
         {
-            NavigationToPage(PageTypes.Cart, null, "");
+            GotoPage(PageTypes.Cart, null, "");
         }
     }
 }

@@ -48,7 +48,7 @@ namespace BannerPresentation
 
         private void BannerClicked(object para)
         {
-            if (Banner != null) NavigationToPage(Banner.View, Banner.Target, Banner.Title);
+            if (Banner != null) TriggerAction(Banner.View, Banner.Target, Banner.Title);
         }
 
         #region PropertiesAndMethods
@@ -113,7 +113,7 @@ namespace BannerPresentation
                 var bitmap = (System.Drawing.Bitmap)img;
 
                 var color = bitmap.GetPixel(1, 1);
-                DispatchIfNecessary(new Action(() =>
+                DispatchInvoke(new Action(() =>
                 {
                     var brush = new SolidColorBrush(Color.FromArgb(color.A, color.R, color.G, color.B));
                     BackColor = brush;

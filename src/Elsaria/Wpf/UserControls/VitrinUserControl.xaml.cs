@@ -14,5 +14,10 @@ namespace Elsaria.Wpf.UserControls
 		{
 			return new VitrinViewModel();
 		}
+
+		private void VitrinUserControl_OnSizeChanged(object sender, System.Windows.SizeChangedEventArgs e)
+		{
+			((VitrinViewModel)DataContext).Width = (int)e.NewSize.Width;
+		}
 	}
 }

@@ -18,7 +18,7 @@ namespace Elsaria.Wpf.Vitrin
 	{
 		public VitrinViewModel()
 		{
-			this.workContext = ServiceLocator.Current.imethod_1<IWorkContext>();
+			this.workContext = Commanding.ServiceLocator.Current.ResolveRequired<IWorkContext>();
 			PageSettings.Id = "vitrin";
 			PageSettings.Title = "ویترین فروشگاه";
 			PageSettings.ShowInVitrin = true;

@@ -24,7 +24,8 @@ namespace MahApps.Metro.Controls.Dialogs
             if (window == null)
                 MessageBox.Show(message, title, MessageBoxButton.OK);
             else
-                window.Dispatcher.Invoke(() => MessageBox.Show(window, message, title, MessageBoxButton.OK));
+                window.Dispatcher.Invoke(() => MessageBox.Show(window, message, title, MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.OK,
+                    window.FlowDirection == FlowDirection.RightToLeft ? MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading : MessageBoxOptions.None));
         }
 
         private static Task OnUiThread(MetroWindow window, Action action)

@@ -39,6 +39,10 @@ namespace Elsaria.Core.Domain.Local
 
         public UserProfile User
         {
+            get
+            {
+                return user ?? (user = ReadSetting<UserProfile>(SettingType.User));
+            }
             set
             {
                 user = value;
@@ -69,14 +73,38 @@ namespace Elsaria.Core.Domain.Local
             }
         }
 
+        public System.Collections.Generic.IList<int> LibraryIds
+        {
+            get
+            {
+                return libraryIds ?? (libraryIds = ReadSetting<List<int>>(SettingType.LibraryIds) ?? new List<int>());
+            }
+        }
+
+        public System.Collections.Generic.IList<int> DownloadedIds
+        {
+            get
+            {
+                return downloadedIds ?? (downloadedIds = ReadSetting<List<int>>(SettingType.DownloadedIds) ?? new List<int>());
+            }
+        }
+
         public string EpubReaderSettings
         {
+            get { return epubReaderSettings ?? (epubReaderSettings = ReadSetting<string>(SettingType.EpubReaderSettings)); }
             set { epubReaderSettings = value; }
         }
 
         public string PdfReaderSettings
         {
+            get { return pdfReaderSettings ?? (pdfReaderSettings = ReadSetting<string>(SettingType.PdfReaderSettings)); }
             set { pdfReaderSettings = value; }
+        }
+
+        private T ReadSetting<T>(SettingType key) where T : class
+        {
+            Setting setting = Enumerable.FirstOrDefault(settingRepository.Table, s => s.Key == key);
+            return setting?.Value == null ? null : Newtonsoft.Json.JsonConvert.DeserializeObject<T>(setting.Value);
         }
 
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged

@@ -46,9 +46,9 @@ namespace Elsaria.Wpf.Reader.PdfViewer
             _title = book.Title;
             Rtl = rtl;
             _filePath = filePath;
-            _bookService = ServiceLocator.Current.Resolve<IBookService>();
-            _settingService = ServiceLocator.Current.Resolve<ISettingService>();
-            _WorkContext = ServiceLocator.Current.Resolve<IWorkContext>();
+            _bookService = ServiceLocator.Current.ResolveRequired<IBookService>();
+            _settingService = ServiceLocator.Current.ResolveRequired<ISettingService>();
+            _WorkContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
             InitializeComponent();
 
             DataContext = new PdfMainViewModel(this);
@@ -145,7 +145,7 @@ namespace Elsaria.Wpf.Reader.PdfViewer
             if ((int)SldPages.Value != currentPage)
             {
                 SldPages.Value = currentPage;
-                AppActions.RunOnUiThread(() =>
+                AppActions.DispatchInvoke(() =>
                 {
                     this.TxtPageNumber.Text = currentPage.ToString();
                 }, false, DispatcherPriority.Background);
@@ -203,6 +203,31 @@ namespace Elsaria.Wpf.Reader.PdfViewer
         {
         }
         internal MoonPdfPanel MoonPdfPanel => moonPdfPanel;
+
+        private void UpdateTitle()
+        {
+            if (_appName == null)
+                _appName = StoreProvider.CurrentStore.StoreFarsiName;
+            Title = string.Format("{0} - {1}", _title, _appName);
+        }
+
+        private void sldPages_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            var page = (int)e.NewValue;
+            if (moonPdfPanel.GetCurrentPageNumber() != page)
+                moonPdfPanel.GotoPage(page);
+            TxtPageNumber.Text = page.ToString();
+        }
+
+        private void LoadLastPosition()
+        {
+            int page;
+            if (!int.TryParse(_book.ReadPosition, out page) || page < 1 || page > moonPdfPanel.TotalPages)
+                page = 1;
+            moonPdfPanel.GotoPage(page);
+            SldPages.Value = page;
+            TxtPageNumber.Text = page.ToString();
+        }
         private void moonPdfPanel_PdfLoaded(object sender, EventArgs e)
         {
             UpdateTitle();
@@ -387,6 +412,30 @@ namespace Elsaria.Wpf.Reader.PdfViewer
             }
         }
 
+        private void CloseAccessButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (_isZoomOpen)
+            {
+                _isZoomOpen = false;
+                ShowHideMenu("SbHideZoomMenu", PnlZoomMenu);
+            }
+            _panelShow = true;
+            ShowHideMenu("SbHideRightMenu", PnlRightMenu);
+        }
+
+        private void BtnZoom_OnPreviewMouseUp(object sender, MouseButtonEventArgs e)
+        {
+            BtnZoom.ContextMenu.PlacementTarget = BtnZoom;
+            BtnZoom.ContextMenu.IsOpen = true;
+            e.Handled = true;
+        }
+
+        private void moonPdfPanel_MouseUp(object sender, MouseButtonEventArgs e)
+        {
+            if (!_panelShow && e.GetPosition(this) == _mouseDownPoint)
+                CloseAccessButton_OnClick(sender, e);
+        }
+
         [NotifyChanged]
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
@@ -479,6 +528,30 @@ namespace Elsaria.Wpf.Reader.PdfViewer
         {
             Regex regex = new Regex("[^0-9.]+"); //regex that matches disallowed text
             return !regex.IsMatch(text);
+        }
+
+        private void TxtPageNumber_OnTextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (!IsTextAllowed(TxtPageNumber.Text))
+                TxtPageNumber.Text = moonPdfPanel.GetCurrentPageNumber().ToString();
+        }
+
+        private void TxtPageNumber_OnPasting(object sender, DataObjectPastingEventArgs e)
+        {
+            if (!e.DataObject.GetDataPresent(typeof(string)) || !IsTextAllowed((string)e.DataObject.GetData(typeof(string))))
+                e.CancelCommand();
+        }
+
+        private void TxtPageNumber_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key != Key.Enter)
+                return;
+            int page;
+            if (int.TryParse(TxtPageNumber.Text, out page) && page >= 1 && page <= moonPdfPanel.TotalPages)
+                SldPages.Value = page;
+            else
+                TxtPageNumber.Text = moonPdfPanel.GetCurrentPageNumber().ToString();
+            e.Handled = true;
         }
 
         bool _isZoomOpen = false;
