@@ -1,21 +1,27 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using App.Publishing.Talvotia;
 using AppServices;
 using Commanding;
 using Paths;
+using StoreApi;
 
 namespace Elsaria.Tests
 {
     /// <summary>
-    /// Starts the program's engine once for the test run, as App does, but with the startup tasks (the window) off,
-    /// and keeps the program's files in a folder of its own.
+    /// Starts the store API replacement on a free loopback port, points the program's settings at it, keeps the
+    /// program's files in a folder of its own, then starts the program's engine once for the test run, as App does,
+    /// but with the startup tasks (the window) off.
     /// </summary>
     internal static class TestHost
     {
         private static readonly object sync = new object();
 
         public static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "elsaria-tests-" + Environment.ProcessId);
+
+        public static StoreServer Server { get; private set; }
 
         public static IResolver Resolver
         {
@@ -25,6 +31,15 @@ namespace Elsaria.Tests
                 {
                     if (SingletonHolder<IResolver>.Instance == null)
                     {
+                        var probe = new TcpListener(IPAddress.Loopback, 0);
+                        probe.Start();
+                        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                        probe.Stop();
+                        Server = new StoreServer(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")), port);
+                        Server.Start();
+                        Environment.SetEnvironmentVariable("ELSARIA_API_URL", Server.BaseUrl + "api/request?data=");
+                        Environment.SetEnvironmentVariable("ELSARIA_ANALYTICS_URL", Server.BaseUrl + "collect");
+                        Environment.SetEnvironmentVariable("ELSARIA_SIGNIN_URL", Server.BaseUrl + "signin");
                         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DataFolder);
                         AppActions.smethod_276(true);
                     }
