@@ -325,11 +325,7 @@ namespace AppServices
         public static void smethod_204()
         {
             DispatchInvoke(ServiceLocator.Current.ResolveRequired<IPageManager>().ShowWaiting);
-            RunPreventingException(() =>
-            {
-                var response = ServiceLocator.Current.ResolveRequired<IApiClient>().StartSession<SessionState>();
-                ServiceLocator.Current.ResolveRequired<IEventPublisher>().PublishEvent(new SessionCreatedMessage { Session = response.Result, FirstRequest = true });
-            }, false, "");
+            RunPreventingException(StartSession, false, "");
             GotoPage(PageTypes.Vitrin);
         }
 

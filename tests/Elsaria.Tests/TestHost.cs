@@ -2,9 +2,11 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using Api.Device;
 using App.Publishing.Talvotia;
 using AppServices;
 using Commanding;
+using LightInject;
 using Paths;
 using StoreApi;
 
@@ -22,6 +24,8 @@ namespace Elsaria.Tests
         public static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "elsaria-tests-" + Environment.ProcessId);
 
         public static StoreServer Server { get; private set; }
+
+        public static readonly RecordingMessenger Messenger = new RecordingMessenger();
 
         public static IResolver Resolver
         {
@@ -42,6 +46,7 @@ namespace Elsaria.Tests
                         Environment.SetEnvironmentVariable("ELSARIA_SIGNIN_URL", Server.BaseUrl + "signin");
                         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DataFolder);
                         AppActions.smethod_276(true);
+                        SingletonHolder<ServiceContainer>.Instance.RegisterInstance<IMessenger>(Messenger);
                     }
                     return ServiceLocator.Current;
                 }

@@ -1,5 +1,5 @@
 /*
- * Startup task that creates and shows the main window, then starts AppActions.StartSession on a
+ * Startup task that creates and shows the main window, then starts AppActions.smethod_204 on a
  * background task without waiting for it. Its Order of -1000 puts it ahead of tasks with higher
  * Order values, because the engine runs startup tasks in ascending order.
  */
@@ -32,7 +32,7 @@ namespace Elsaria.Wpf.Infrastructure
           // The window is created and shown on the calling thread before the background work
           // starts, so any code reading App.MainWindow afterwards finds it set.
           App.MainWindow=new MainWindow(); App.MainWindow.Show();
-          Task.Factory.StartNew(() => { AppActions.StartSession() ;});
+          Task.Factory.StartNew(() => { AppActions.smethod_204() ;});
 
         }
         #endregion

@@ -1,5 +1,4 @@
 // Stands in for MahApps.Metro's BaseMetroDialog and CustomDialog: content shown inside a metro window's dialog layer.
-using System.Windows;
 using System.Windows.Controls;
 
 namespace MahApps.Metro.Controls.Dialogs
@@ -7,11 +6,6 @@ namespace MahApps.Metro.Controls.Dialogs
     /// <summary>A dialog shown over a <see cref="MetroWindow"/>'s content by the <see cref="DialogManager"/>.</summary>
     public abstract class BaseMetroDialog : ContentControl
     {
-        protected BaseMetroDialog()
-        {
-            HorizontalContentAlignment = HorizontalAlignment.Center;
-            Padding = new Thickness(20);
-        }
     }
 
     /// <summary>A dialog whose content the caller gives.</summary>
