@@ -171,14 +171,13 @@ namespace AppServices
         }
 
         /// <summary>
-        /// Writes the error to the log file under the app folder and sends it as an analytics exception hit.
+        /// Writes the error to the log file under the app folder.
         /// </summary>
         public static void LogException(bool isFatal, string details)
         {
             try
             {
                 File.AppendAllText(Path.Combine(StoragePaths.MasterFolder, "errors.log"), $"{DateTime.Now:u}{(isFatal ? " fatal" : "")}\r\n{details}\r\n\r\n");
-                SendTrackingHitAsync(smethod_215("exception") + "&exd=" + details.Split('\n')[0].Trim().UrlEncode() + "&exf=" + (isFatal ? "1" : "0"));
             }
             catch
             {
@@ -196,17 +195,17 @@ namespace AppServices
         /// </summary>
         public static void TrackEvent(string category, string action, string label, int value)
         {
-            SendTrackingHitAsync(smethod_215("event") + "&ec=" + (category ?? "").UrlEncode() + "&ea=" + (action ?? "").UrlEncode()
+            SendTrackingHitAsync(() => smethod_215("event") + "&ec=" + (category ?? "").UrlEncode() + "&ea=" + (action ?? "").UrlEncode()
                 + "&el=" + (label ?? "").UrlEncode() + "&ev=" + value);
         }
 
-        private static void SendTrackingHitAsync(string url)
+        private static void SendTrackingHitAsync(Func<string> buildUrl)
         {
             System.Threading.Tasks.Task.Run(() =>
             {
                 try
                 {
-                    smethod_295(url);
+                    smethod_295(buildUrl());
                 }
                 catch
                 {

@@ -10,6 +10,9 @@ using LightInject;
 using Paths;
 using StoreApi;
 
+// One container and one server serve every test: tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Elsaria.Tests
 {
     /// <summary>
@@ -44,6 +47,8 @@ namespace Elsaria.Tests
                         Environment.SetEnvironmentVariable("ELSARIA_API_URL", Server.BaseUrl + "api/request?data=");
                         Environment.SetEnvironmentVariable("ELSARIA_ANALYTICS_URL", Server.BaseUrl + "collect");
                         Environment.SetEnvironmentVariable("ELSARIA_SIGNIN_URL", Server.BaseUrl + "signin");
+                        Environment.SetEnvironmentVariable("ELSARIA_STORE_SITE_URL", Server.BaseUrl.TrimEnd('/'));
+                        Environment.SetEnvironmentVariable("ELSARIA_CREDIT_URL", Server.BaseUrl + "basket");
                         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DataFolder);
                         AppActions.smethod_276(true);
                         SingletonHolder<ServiceContainer>.Instance.RegisterInstance<IMessenger>(Messenger);

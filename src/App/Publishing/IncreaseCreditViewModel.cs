@@ -79,7 +79,7 @@ namespace App.Publishing
             if (SelectedPackage != null)
             {
                 AppActions.GotoPage(PageTypes.Url,
-                    $"https://store.example/user/increase_credit.php?storeId={StoreProvider.CurrentStore.StoreId}&user={_workContext.LocalData.User.Id}&package={SelectedPackage.Id}&token={_workContext.LocalData.User.UserDeviceToken}",
+                    $"{System.Environment.GetEnvironmentVariable("ELSARIA_CREDIT_URL") ?? "https://store.example/user/increase_credit.php"}?storeId={StoreProvider.CurrentStore.StoreId}&user={_workContext.LocalData.User.Id}&package={SelectedPackage.Id}&token={_workContext.LocalData.User.UserDeviceToken}",
                     "");
                 MainShell.HideIncreaseCredit();
             }

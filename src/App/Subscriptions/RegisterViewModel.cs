@@ -81,7 +81,7 @@ namespace App.Subscriptions
 
         private void ExecuteAcceptTOUCommand(object obj)
         {
-            AppActions.GotoPage(PageTypes.Url, "http://bookstore.example/staticpages/terms_of_use", "");
+            AppActions.GotoPage(PageTypes.Url, (System.Environment.GetEnvironmentVariable("ELSARIA_STORE_SITE_URL") ?? "http://bookstore.example") + "/staticpages/terms_of_use", "");
         }
 
         private void ExecuteLoginCommand(object obj)

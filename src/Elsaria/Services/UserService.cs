@@ -73,14 +73,10 @@ namespace Elsaria.Services
         }
         public void RefreshLibrary()
         {
-            var userBooks = Api.GetUserBooks<IEnumerable<BookBrief>>().Result.ToList();
             var localData = workContext.LocalData;
             foreach (var book in localData.Books.Where(b => !b.Synced).ToList())
-                if (bookService.SyncBookProgress(book))
-                {
-                    book.Synced = true;
-                    bookService.UpdateBook(book, false);
-                }
+                bookService.UpdateBook(book, true);
+            var userBooks = Api.GetUserBooks<IEnumerable<BookBrief>>().Result.ToList();
             foreach (var brief in userBooks)
             {
                 var local = localData.Books.FirstOrDefault(b => b.Id == brief.Id);

@@ -146,7 +146,7 @@ namespace App.Publishing.Tellelor
         private void InviteFriendsCommandExecute(object parameter)
         {
             AppActions.ShareOnSocialNetworks("اشتراک گذاری از طریق",
-                "http://elsaria.example/apps",
+                (System.Environment.GetEnvironmentVariable("ELSARIA_SITE_URL") ?? "http://elsaria.example") + "/apps",
                 HttpUtility.UrlEncode(
                     $"می دانم شما هم مثل من از کتاب خواندن لذت می برید؛ پیشنهاد می کنم خواندن کتاب در اپلیکیشن {StoreProvider.CurrentStore.StoreFarsiName} تجربه کنید تا هم هزینه کمتری برای خرید کتاب بدهید و هم به حفظ محیط زیست کمک کنید."));
 
@@ -203,7 +203,7 @@ namespace App.Publishing.Tellelor
             {
                 case "AboutUs":
                     AppActions.GotoPage(PageTypes.Url,
-                        $"http://elsaria.example/staticpages/about?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp",
+                        $"{System.Environment.GetEnvironmentVariable("ELSARIA_SITE_URL") ?? "http://elsaria.example"}/staticpages/about?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp",
                         "درباره Elsaria");
                     AppActions.PublishEvent(TrackingEvents.SideBarLinks,
                         TrackingEvents.NavigationTargets.About,
@@ -211,7 +211,7 @@ namespace App.Publishing.Tellelor
                     break;
                 case "ContactUs":
                     AppActions.GotoPage(PageTypes.Url,
-                        $"http://elsaria.example/contact?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp",
+                        $"{System.Environment.GetEnvironmentVariable("ELSARIA_SITE_URL") ?? "http://elsaria.example"}/contact?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp",
                         "تماس با Elsaria");
                     AppActions.PublishEvent(TrackingEvents.SideBarLinks,
                         TrackingEvents.NavigationTargets.Contact,
@@ -219,7 +219,7 @@ namespace App.Publishing.Tellelor
                     break;
                 case "Help":
                     AppActions.GotoPage(PageTypes.Url,
-                        $"http://elsaria.example/staticpages/help?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp",
+                        $"{System.Environment.GetEnvironmentVariable("ELSARIA_SITE_URL") ?? "http://elsaria.example"}/staticpages/help?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp",
                         "راهنما");
                     AppActions.PublishEvent(TrackingEvents.SideBarLinks,
                         TrackingEvents.NavigationTargets.Help,
@@ -240,7 +240,7 @@ namespace App.Publishing.Tellelor
             }
 
             AppActions.GotoPage(PageTypes.Url,
-                $"https://elsaria.example/gift?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp&d={HttpUtility.UrlEncode(mAuthenticationService.GetEncryptedCredentials())}&token={mAuthenticationService.GetDeviceToken()}",
+                $"{System.Environment.GetEnvironmentVariable("ELSARIA_SITE_URL") ?? "https://elsaria.example"}/gift?storeId={StoreProvider.CurrentStore.StoreId}&app=win&view=inapp&d={HttpUtility.UrlEncode(mAuthenticationService.GetEncryptedCredentials())}&token={mAuthenticationService.GetDeviceToken()}",
                 "فعالسازی کارت هدیه");
             AppActions.PublishEvent(TrackingEvents.SideBarLinks,
                 TrackingEvents.NavigationTargets.ActivateGiftCard,

@@ -430,7 +430,7 @@ namespace App.Security.Keys
 
         public void CallSupport(object param)
         {
-            AppActions.GotoPage(PageTypes.Url, string.Format("http://bookstore.example/contact?storeId={0}&app=win&view=inapp", StoreProvider.CurrentStore.StoreId), "");
+            AppActions.GotoPage(PageTypes.Url, string.Format((Environment.GetEnvironmentVariable("ELSARIA_STORE_SITE_URL") ?? "http://bookstore.example") + "/contact?storeId={0}&app=win&view=inapp", StoreProvider.CurrentStore.StoreId), "");
             AppActions.PublishEvent(TrackingEvents.Basket, TrackingEvents.PurchaseEvents.Support, "support");
 
         }
@@ -447,7 +447,7 @@ namespace App.Security.Keys
             string token = authorizationService.GetDeviceToken();
             string deviceId = HttpUtility.UrlEncode(authorizationService.GetEncryptedCredentials());
 
-            string destination = string.Format("https://bookstore.example/basket?storeId={0}&unit={1}&app=win&pay=1&d={2}&token={3}", StoreProvider.CurrentStore.StoreId, Basket.Currency.ToUpper(), deviceId, token);
+            string destination = string.Format((Environment.GetEnvironmentVariable("ELSARIA_STORE_SITE_URL") ?? "https://bookstore.example") + "/basket?storeId={0}&unit={1}&app=win&pay=1&d={2}&token={3}", StoreProvider.CurrentStore.StoreId, Basket.Currency.ToUpper(), deviceId, token);
 
             AppActions.GotoPage(PageTypes.Url, destination, "");
             AppActions.PublishEvent(TrackingEvents.Basket, TrackingEvents.PurchaseEvents.Purchase, "purchase");

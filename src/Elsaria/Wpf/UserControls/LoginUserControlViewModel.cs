@@ -197,7 +197,7 @@ namespace Elsaria.Wpf.UserControls
 
         private void OnForgotPassword(object parameter)
         {
-            AppActions.GotoPage(PageTypes.Url, $"http://elsaria.example/forgotpass/?app=win&view=inapp&storeid={StoreProvider.CurrentStore.StoreId}", "فراموشی رمز عبور");            
+            AppActions.GotoPage(PageTypes.Url, $"{Environment.GetEnvironmentVariable("ELSARIA_SITE_URL") ?? "http://elsaria.example"}/forgotpass/?app=win&view=inapp&storeid={StoreProvider.CurrentStore.StoreId}", "فراموشی رمز عبور");            
             MainShell.HideLogin(null);
         }
 

@@ -1,0 +1,148 @@
+using System;
+using System.Linq;
+using App.Providers;
+using App.Publishing;
+using App.Remote;
+using App.Security.Keys;
+using BannerPresentation;
+using Factories;
+using Newtonsoft.Json.Linq;
+using Paths;
+using Xunit;
+
+namespace Elsaria.Tests
+{
+    [Collection("Account")]
+    public class CartTests : IDisposable
+    {
+        private static ICartService Cart => Session.R.ResolveRequired<ICartService>();
+
+        private static IAccountService Account => Session.R.ResolveRequired<IAccountService>();
+
+        public CartTests() => Session.LogOut();
+
+        public void Dispose() => Session.LogOut();
+
+        [Fact]
+        public void AddedBooksLieInTheBasketWithTheirPricesSummedInTomans()
+        {
+            Session.LogInNewUser();
+
+            Assert.True(Cart.HasPurchased(101));
+            Assert.True(Cart.HasPurchased(102));
+
+            var basket = Cart.GetAllBooks();
+            Assert.Equal(new[] { 101, 102 }, basket.Result.Items.Select(i => i.BookId));
+            Assert.Equal((2, "TOMAN", 75000.0, 75000.0, 75000.0), (basket.ResultsCount, basket.Result.Currency, basket.Result.BasketCost, basket.Result.TotalCost, basket.Result.PaymentAmount));
+        }
+
+        [Fact]
+        public void RemovingAnItemTakesItAndItsPriceOut()
+        {
+            Session.LogInNewUser();
+            Cart.HasPurchased(101);
+            Cart.HasPurchased(102);
+
+            var basket = Cart.GetBooksByCategory(Cart.GetAllBooks().Result.Items.Single(i => i.BookId == 101).Id);
+
+            Assert.Equal(102, basket.Result.Items.Single().BookId);
+            Assert.Equal((1, 45000.0), (basket.ResultsCount, basket.Result.TotalCost));
+        }
+
+        [Fact]
+        public void ADiscountCodeTakesItsShareOffUntilRemoved()
+        {
+            Session.LogInNewUser();
+            Cart.HasPurchased(101);
+
+            var applied = Cart.SearchBooks("off10").Result;
+            Assert.Equal(("OFF10", 3000.0, 27000.0), (applied.DiscountCode, applied.DiscountAmount, applied.TotalCost));
+
+            var removed = Cart.GetFeaturedBooks().Result;
+            Assert.Equal((null, 30000.0), (removed.DiscountCode, removed.TotalCost));
+        }
+
+        [Fact]
+        public void AnUnknownDiscountCodeIsRefusedWithTheServersMessage()
+        {
+            Session.LogInNewUser();
+            Cart.HasPurchased(101);
+
+            var refused = Assert.Throws<StoreException>(() => Cart.SearchBooks("NOPE"));
+
+            Assert.Equal("کد تخفیف درست نیست.", refused.Message);
+            Assert.Equal(30000.0, Cart.GetAllBooks().Result.TotalCost);
+        }
+
+        [Fact]
+        public void UsingCreditPaysPartOfTheBasketFromTheUsersCredit()
+        {
+            Session.LogIn("ali@example.com", "secret1");
+            Cart.HasPurchased(103);
+            try
+            {
+                var basket = Cart.GetBooksByOrder(true).Result;
+
+                Assert.True(basket.UseCredit);
+                Assert.Equal((50000.0, basket.TotalCost - 50000), (basket.CreditAmount, basket.PaymentAmount));
+                Assert.False(Cart.GetBooksByOrder(false).Result.UseCredit);
+            }
+            finally
+            {
+                Cart.GetBooksByOrder(false);
+                Cart.GetBooksByCategory(Cart.GetAllBooks().Result.Items.Single(i => i.BookId == 103).Id);
+            }
+        }
+
+        [Fact]
+        public void TheBasketCanBePricedInDollarsAndBackInTomans()
+        {
+            Session.LogInNewUser();
+            Cart.HasPurchased(101);
+
+            var dollars = Cart.GetBooksByType("DOLLAR").Result;
+            Assert.Equal(("DOLLAR", 0.6), (dollars.Currency, dollars.TotalCost));
+
+            var tomans = Cart.GetBooksByCurrency(false).Result;
+            Assert.Equal(("TOMAN", 30000.0), (tomans.Currency, tomans.TotalCost));
+        }
+
+        [Fact]
+        public void ThePayPageCarriesTheCredentialsSignedWithTheKeyAndTheUsersToken()
+        {
+            Session.LogIn("ali@example.com", "secret1");
+
+            var credentials = JObject.Parse(Session.R.ResolveRequired<ITwoKeyEncryptor>().Decrypt(Account.GetEncryptedCredentials(), "ENCRYPTION_KEY_PLACEHOLDER"));
+
+            Assert.Equal(("ali@example.com", "secret1"), ((string)credentials["username"], (string)credentials["password"]));
+            Assert.Equal(Session.Local.User.UserDeviceToken, Account.GetDeviceToken());
+        }
+
+        [Fact]
+        public void PayIncreaseCreditAndRemoveDiscountAskForLoginWhenLoggedOut()
+        {
+            int logins = Session.Shown("ShowLogin");
+            var cart = new CartViewModel();
+
+            cart.PurchaseCommand.Execute(null);
+            cart.IncreaseCreditCommand.Execute(null);
+            cart.RemoveOffCodeCommand.Execute(null);
+
+            Assert.Equal(logins + 3, Session.Shown("ShowLogin"));
+            Assert.Throws<DiagnosticException>(() => Account.GetEncryptedCredentials());
+            Assert.Null(Account.GetDeviceToken());
+        }
+
+        [Fact]
+        public void TheIncreaseCreditDialogListsTheServersPackagesWithTheFirstChosen()
+        {
+            Session.LogIn("ali@example.com", "secret1");
+
+            var dialog = new IncreaseCreditViewModel();
+            Session.Eventually(() => dialog.SelectedPackage != null);
+
+            Assert.Equal(new[] { "۵۰٬۰۰۰ تومان", "۱۰۰٬۰۰۰ تومان" }, dialog.CreditPackages.Select(p => p.Title));
+            Assert.Equal((1, 50000), (dialog.SelectedPackage.Id, dialog.UserCredit));
+        }
+    }
+}
