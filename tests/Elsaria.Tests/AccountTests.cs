@@ -101,12 +101,16 @@ namespace Elsaria.Tests
         }
 
         [Fact]
-        public void ARefusedPasswordIsRefusedWithTheServersMessageAndLogsNobodyIn()
+        public void ARefusedPasswordLeavesTheUserLoggedOutAndSaysSo()
         {
-            var refused = Assert.Throws<StoreException>(() => Session.R.ResolveRequired<IAccountService>().Login("ali@example.com", "wrong"));
+            int errors = Session.Shown("ToastError: ورود انجام نشد.");
+            var login = new LoginUserControlViewModel { Username = "ali@example.com", Password = "wrong" };
 
-            Assert.Equal("نام کاربری یا رمز عبور درست نیست.", refused.Message);
+            login.LoginCommand.Execute(null);
+
             Assert.Null(Session.Local.User);
+            Assert.False(login.InProcess);
+            Assert.Equal(errors + 1, Session.Shown("ToastError: ورود انجام نشد."));
         }
 
         [Fact]
@@ -125,15 +129,17 @@ namespace Elsaria.Tests
         }
 
         [Fact]
-        public void AWrongMobileCodeIsRefused()
+        public void AWrongMobileCodeIsRefusedWithTheFailedCheckMessage()
         {
+            int errors = Session.Shown("ToastError: تایید کد انجام نشد");
             var mobile = new MobileLoginUserControlViewModel { Mobile = "09125550002" };
             mobile.SendActivationCodeCommand.Execute(null);
 
-            var refused = Assert.Throws<StoreException>(() => Session.R.ResolveRequired<IAccountService>().CheckMobileCode("09125550002", "0"));
+            mobile.ActivationCode = "0";
+            mobile.SubmitActivationCodeCommand.Execute(null);
 
-            Assert.Equal("کد درست نیست.", refused.Message);
             Assert.Null(Session.Local.User);
+            Assert.Equal(errors + 1, Session.Shown("ToastError: تایید کد انجام نشد"));
         }
 
         [Fact]
@@ -239,6 +245,19 @@ namespace Elsaria.Tests
 
             Assert.Equal(50000, new RightMenuProfileViewModel().WorkContext.LocalData.User.Credit);
             Assert.Contains("\"Credit\":50000", Session.SavedUser);
+        }
+
+        [Fact]
+        public void TheSideMenuOpensTheLoginRegisterDiscountCreditOrderAndLogoutDialogs()
+        {
+            var dialogs = new[] { "ShowLogin", "ShowRegister", "ShowDiscount", "ShowIncreaseCredit", "ShowOrderBooks", "ShowLogout" };
+            var before = dialogs.Select(Session.Shown).ToList();
+            var menu = new RightMenuProfileViewModel();
+
+            foreach (var command in new[] { menu.LoginCommand, menu.RegisterCommand, menu.ActivateDiscountCodeCommand, menu.IncreaseCreditCommand, menu.OrderBookCommand, menu.LogoutCommand })
+                command.Execute(null);
+
+            Assert.Equal(before.Select(n => n + 1), dialogs.Select(Session.Shown));
         }
     }
 }

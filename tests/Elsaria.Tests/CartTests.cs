@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using App.Providers;
 using App.Publishing;
+using App.Publishing.Tellelor;
 using App.Remote;
 using App.Security.Keys;
 using BannerPresentation;
@@ -119,7 +120,7 @@ namespace Elsaria.Tests
         }
 
         [Fact]
-        public void PayIncreaseCreditAndRemoveDiscountAskForLoginWhenLoggedOut()
+        public void PayIncreaseCreditRemoveDiscountAndGiftCardAskForLoginWhenLoggedOut()
         {
             int logins = Session.Shown("ShowLogin");
             var cart = new CartViewModel();
@@ -127,8 +128,9 @@ namespace Elsaria.Tests
             cart.PurchaseCommand.Execute(null);
             cart.IncreaseCreditCommand.Execute(null);
             cart.RemoveOffCodeCommand.Execute(null);
+            new RightMenuProfileViewModel().ActivateGiftCardCommand.Execute(null);
 
-            Assert.Equal(logins + 3, Session.Shown("ShowLogin"));
+            Assert.Equal(logins + 4, Session.Shown("ShowLogin"));
             Assert.Throws<DiagnosticException>(() => Account.GetEncryptedCredentials());
             Assert.Null(Account.GetDeviceToken());
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using App.BookDetail;
@@ -37,6 +38,12 @@ namespace Elsaria.Tests
             return profile;
         }
 
+        internal static List<string> ShownSince(int count)
+        {
+            lock (TestHost.Messenger.Shown)
+                return TestHost.Messenger.Shown.Skip(count).ToList();
+        }
+
         internal static LocalBook LocalCopy(int id)
         {
             return StringExtensions.FindLocalBook(Get<IWorkContext>().LocalData.Books, new BookBrief { Id = id, Title = "book " + id });
@@ -54,6 +61,7 @@ namespace Elsaria.Tests
             File.WriteAllText(file, "%PDF");
             Get<IWorkContext>().TotalBooks = 0;
             int shown = TestHost.Messenger.Shown.Count;
+            string before = Get<IWorkContextHolder>().Current?.Session;
 
             var error = Record.Exception(AppActions.StartSession);
 
@@ -62,10 +70,11 @@ namespace Elsaria.Tests
 
             Assert.Equal(6, Get<IWorkContext>().TotalBooks);
             Assert.NotNull(Get<IWorkContextHolder>().Current.Session);
+            Assert.NotEqual(before, Get<IWorkContextHolder>().Current.Session);
             Assert.DoesNotContain(106, local.LibraryIds);
             Assert.DoesNotContain(106, local.DownloadedIds);
             Assert.False(File.Exists(file));
-            Assert.Contains("Popup: نسخه تازه آماده است", TestHost.Messenger.Shown.Skip(shown));
+            Assert.Contains("Popup: نسخه تازه آماده است", ShownSince(shown));
         }
 
         [Fact]
@@ -171,15 +180,11 @@ namespace Elsaria.Tests
         }
 
         [Fact]
-        public void ARefusedLoginReachesTheCallerWithTheServersMessageAndSavesNoUser()
+        public void ARefusedLoginReachesTheCallerWithTheServersMessage()
         {
-            LogIn("reza@example.com", "secret3");
-            Get<IAccountService>().Logout();
-
-            var error = Assert.Throws<StoreException>(() => LogIn("ali@example.com", "wrong"));
+            var error = Assert.Throws<StoreException>(() => Get<IAccountService>().Login("ali@example.com", "wrong"));
 
             Assert.Equal("نام کاربری یا رمز عبور درست نیست.", error.Message);
-            Assert.Null(new LocalData(new LocalBookRepository(), new SettingRepository()).User);
         }
     }
 }

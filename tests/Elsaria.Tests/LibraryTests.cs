@@ -159,7 +159,7 @@ namespace Elsaria.Tests
         {
             var finished = new ManualResetEventSlim();
             DownloadStatus status = default;
-            var book = Get<IApiClient>().GetUserBooks<IEnumerable<BookBrief>>().Result.Single(b => b.Id == id);
+            var book = Get<IApiClient>().GetUserBooks<IEnumerable<BookBrief>>().Result.SingleOrDefault(b => b.Id == id) ?? new BookBrief { Id = id, Title = "book " + id };
             item = Get<IContentProvider>().QueueDownload(book, true);
             item.DownloadFinished += (sender, s) => { status = s; finished.Set(); };
             item.StartDownload();
@@ -185,7 +185,7 @@ namespace Elsaria.Tests
             Assert.Contains(101, new LocalData(new LocalBookRepository(), new SettingRepository()).DownloadedIds);
             Assert.Null(Get<IContentProvider>().GetDownloadItem(101));
             Assert.Equal(100, item.Progress);
-            Assert.Contains("ToastSuccess: دانلود بوف کور با موفقیت به پایان رسید.", TestHost.Messenger.Shown.Skip(shown));
+            Assert.Contains("ToastSuccess: دانلود بوف کور با موفقیت به پایان رسید.", ShownSince(shown));
             Assert.Equal(OriginalFile(101), Get<IBookService>().GetOriginalBookPath(101));
         }
 
@@ -203,7 +203,21 @@ namespace Elsaria.Tests
             Assert.False(File.Exists(OriginalFile(103)));
             Assert.DoesNotContain(103, Local.DownloadedIds);
             Assert.Null(Get<IContentProvider>().GetDownloadItem(103));
-            Assert.Contains("ToastError: دانلود جنگ و صلح متوقف شد.", TestHost.Messenger.Shown.Skip(shown));
+            Assert.Contains("ToastError: دانلود جنگ و صلح متوقف شد.", ShownSince(shown));
+        }
+
+        [Fact]
+        public void ADownloadTheStoreRefusesFailsWithAMessageAndLeavesTheList()
+        {
+            LogInAndSync();
+            int shown = TestHost.Messenger.Shown.Count;
+
+            var status = Download(999, false, out _);
+
+            Assert.Equal(DownloadStatus.Date, status);
+            Assert.DoesNotContain(999, Local.DownloadedIds);
+            Assert.Null(Get<IContentProvider>().GetDownloadItem(999));
+            Assert.Contains("ToastError: دانلود book 999 انجام نشد.", ShownSince(shown));
         }
     }
 }
