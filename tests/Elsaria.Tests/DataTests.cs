@@ -180,11 +180,18 @@ namespace Elsaria.Tests
         }
 
         [Fact]
-        public void ARefusedLoginReachesTheCallerWithTheServersMessage()
+        public void AServerRefusalReachesTheCallerWithItsMessageAndFailsTheGuardedRunWithTheCallersMessage()
         {
             var error = Assert.Throws<StoreException>(() => Get<IAccountService>().Login("ali@example.com", "wrong"));
-
             Assert.Equal("نام کاربری یا رمز عبور درست نیست.", error.Message);
+
+            LogIn("reza@example.com", "secret3");
+            int shown = TestHost.Messenger.Shown.Count;
+            OperationResult result = AppActions.RunPreventingException(() => Get<IBookService>().AddToBookShelf(999, false), true, "از علاقه مندی ها حذف نشد.");
+
+            Assert.False(result.Result);
+            Assert.Equal("کتاب پیدا نشد.", result.Message);
+            Assert.Contains("ToastError: از علاقه مندی ها حذف نشد.", ShownSince(shown));
         }
     }
 }
