@@ -189,7 +189,7 @@ namespace Elsaria.Wpf
             ShowSharerCommand = new RelayCommand(ShowSharer);
             CloseSharerCommand = new RelayCommand(CloseSharer);
 
-            RightMenuProfileViewModel rightMenuProfileViewModel = new RightMenuProfileViewModel();
+            rightMenuProfileViewModel = new RightMenuProfileViewModel();
             rightMenuProfileViewModel.EditProfileButtonClicked += () => MenuItemClick("FullProfile");
 
             Brand = StoreProvider.CurrentStore.StoreName;
@@ -271,6 +271,7 @@ namespace Elsaria.Wpf
         internal readonly Storyboard hideRightMenuStoryboard;
 
         internal string activeRightPanel;
+        internal RightMenuProfileViewModel rightMenuProfileViewModel;
 
         private Menues _activeMenu;
         private Menues _previousActiveMenu;
@@ -395,6 +396,7 @@ namespace Elsaria.Wpf
                 switch (panelName)
                 {
                     case "ClosePanel":
+                    case "FullProfile":
                         viewModel.hideRightMenuStoryboard.Begin(mainWindow.rightPanelsWrapper);
                         viewModel.activeRightPanel = "";
                         break;
@@ -404,7 +406,7 @@ namespace Elsaria.Wpf
                         AppActions.PublishEvent(TrackingEvents.SideBarLinks, TrackingEvents.NavigationTargets.Category, "button");
                         break;
                     case "Profile":
-                        mainWindow.RightPanelTransitionControl.Content = new RightMenuProfileUserControl();
+                        mainWindow.RightPanelTransitionControl.Content = new RightMenuProfileUserControl { DataContext = viewModel.rightMenuProfileViewModel };
                         viewModel.activeRightPanel = panelName;
                         AppActions.PublishEvent(TrackingEvents.SideBarLinks, TrackingEvents.NavigationTargets.Profile, "button");
                         break;
