@@ -28,7 +28,7 @@ namespace AppServices
 {
     public static partial class AppActions
     {
-        private static readonly HttpClient trackingClient = new HttpClient();
+        private static readonly HttpClient httpClient = new HttpClient();
 
         private static RetriableContainer vitrinPage;
 
@@ -237,7 +237,7 @@ namespace AppServices
         /// </summary>
         internal static void smethod_295(string url)
         {
-            trackingClient.GetAsync(url).GetAwaiter().GetResult().EnsureSuccessStatusCode();
+            httpClient.GetAsync(url).GetAwaiter().GetResult().EnsureSuccessStatusCode();
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Windows.Data;
 using App.BookDetail;
 using App.Configuration;
@@ -20,8 +19,6 @@ namespace AppServices
     public static partial class AppActions
     {
         private const int VitrinShelvesCount = 100;
-
-        private static readonly HttpClient imageClient = new HttpClient();
 
         /// <summary>
         /// Builds the storefront: a banner for each banner shelf, a book list for every other shelf, in shelf order.
@@ -57,7 +54,7 @@ namespace AppServices
             string url = folderAndUrl[1];
             string localPath = Path.Combine(folderAndUrl[0], Path.GetFileName(url.Split('?')[0]));
             if (!File.Exists(localPath))
-                File.WriteAllBytes(localPath, imageClient.GetByteArrayAsync(url).Result);
+                File.WriteAllBytes(localPath, httpClient.GetByteArrayAsync(url).Result);
             viewModel.LocalImagePath = localPath;
         }
 

@@ -75,6 +75,7 @@ namespace Elsaria.Wpf
                 TrackingService.ApplicationName = StoreProvider.CurrentStore.GoogleAnalyticsAppName;
 
                 AppActions.GetData();
+                Task.Factory.StartNew(TrackingService.TimingTracker.TimingStartedHandler ?? (TrackingService.TimingTracker.TimingStartedHandler = TrackingService.TimingTracker.Instance.SendTimingStart));
 
                 Thread.CurrentThread.CurrentCulture = new PersianCultureInfo();
                 Thread.CurrentThread.CurrentUICulture = Thread.CurrentThread.CurrentCulture;
@@ -124,6 +125,7 @@ namespace Elsaria.Wpf
             if (Cef.IsInitialized)
                 Cef.Shutdown();
             AppActions.CleanSSLKeys();
+            (TrackingService.TimingTracker.TimingEndedHandler ?? (TrackingService.TimingTracker.TimingEndedHandler = TrackingService.TimingTracker.Instance.SendTimingEnd))();
         }
 
         private void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
