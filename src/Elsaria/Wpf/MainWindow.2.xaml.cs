@@ -79,6 +79,11 @@ namespace Elsaria.Wpf
             ScrollToTop();
         }
 
+        private void CartButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            AppActions.GotoPage(PageTypes.Cart);
+        }
+
         public void ScrollToEnd()
         {
             AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.Comments, "UpperCommentsButtonClicked", 0);

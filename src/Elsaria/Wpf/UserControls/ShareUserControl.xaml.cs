@@ -30,8 +30,8 @@ namespace Elsaria.Wpf.UserControls
             _content = content;
             _title = title;
 
-            DataContext = this;
             ShareCommand = new RelayCommand(Share, null);
+            DataContext = this;
         }
 
         private string _url;
