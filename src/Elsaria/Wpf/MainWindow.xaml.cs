@@ -341,6 +341,9 @@ namespace Elsaria.Wpf
         private void ISyncManager_BooksSynced()
         {
             ShowSyncInProcess = false;
+            var page = PageManager.CurrentPage as RetriableContainer;
+            if (page != null && page.Retriable.SyncSensitive)
+                AppActions.DispatchInvoke(page.RunRetry);
         }
 
         private void ISyncManager_AllSynced()

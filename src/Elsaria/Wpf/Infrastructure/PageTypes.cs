@@ -47,6 +47,8 @@ namespace Elsaria.Wpf.Infrastructure
     /// </summary>
     public interface IPageManager
     {
+        System.Windows.Controls.UserControl CurrentPage { get; }
+
         Api.RequestKeys.ViewSettings CurrentPageSettings { get; }
 
         void ShowWaiting();
