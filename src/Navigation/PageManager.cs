@@ -60,14 +60,18 @@ namespace Navigation
 
         /// <summary>
         /// Assigning null and then the same page raises two CurrentPage notifications with
-        /// different values, so bound views reload the page even though the final value is
-        /// unchanged. It also resets FullScreen to false.
+        /// different values, so bound views show the page again; a RetriableContainer then loads its
+        /// data again. It runs on the UI thread and resets FullScreen to false.
         /// </summary>
         public void RefreshCurrentPage()
         {
-            UserControl userControl = this.CurrentPage;
-            this.CurrentPage = null;
-            this.CurrentPage = userControl;
+            AppActions.DispatchInvoke(() =>
+            {
+                UserControl userControl = this.CurrentPage;
+                this.CurrentPage = null;
+                this.CurrentPage = userControl;
+                (userControl as RetriableContainer)?.RunRetry();
+            });
         }
 
         /// <summary>

@@ -188,9 +188,10 @@ namespace Elsaria.Tests
         }
 
         [Fact]
-        public void TheProfilePageShowsTheServersCopyAndSavesChangesThereAndLocally()
+        public void TheProfilePageShowsTheServersCopyAndSavesChangesThereAndLocallyKeepingTheNewsFlag()
         {
             string name = Session.LogInNewUser();
+            Session.Local.User.ReceivesNews = true;
             var profile = new EditProfileViewModel();
             profile.LoadData();
             Assert.Equal(name, profile.Email);
@@ -209,6 +210,7 @@ namespace Elsaria.Tests
             again.LoadData();
             Assert.Equal(("مریم", "کاظمی", "02112345678", true, 1370, 5, 9), (again.FirstName, again.LastName, again.Phone, again.IsFemale, again.Year, again.Month, again.Day));
             Assert.Equal("مریم", Session.Local.User.FirstName);
+            Assert.True(Session.R.ResolveRequired<IAccountService>().GetProfile().ReceivesNews);
         }
 
         [Fact]

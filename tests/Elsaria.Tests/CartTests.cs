@@ -29,10 +29,10 @@ namespace Elsaria.Tests
         {
             Session.LogInNewUser();
 
-            Assert.True(Cart.HasPurchased(101));
-            Assert.True(Cart.HasPurchased(102));
+            Assert.True(Cart.AddBookToCard(101));
+            Assert.True(Cart.AddBookToCard(102));
 
-            var basket = Cart.GetAllBooks();
+            var basket = Cart.GetBasket();
             Assert.Equal(new[] { 101, 102 }, basket.Result.Items.Select(i => i.BookId));
             Assert.Equal((2, "TOMAN", 75000.0, 75000.0, 75000.0), (basket.ResultsCount, basket.Result.Currency, basket.Result.BasketCost, basket.Result.TotalCost, basket.Result.PaymentAmount));
         }
@@ -41,10 +41,10 @@ namespace Elsaria.Tests
         public void RemovingAnItemTakesItAndItsPriceOut()
         {
             Session.LogInNewUser();
-            Cart.HasPurchased(101);
-            Cart.HasPurchased(102);
+            Cart.AddBookToCard(101);
+            Cart.AddBookToCard(102);
 
-            var basket = Cart.GetBooksByCategory(Cart.GetAllBooks().Result.Items.Single(i => i.BookId == 101).Id);
+            var basket = Cart.RemoveItem(Cart.GetBasket().Result.Items.Single(i => i.BookId == 101).Id);
 
             Assert.Equal(102, basket.Result.Items.Single().BookId);
             Assert.Equal((1, 45000.0), (basket.ResultsCount, basket.Result.TotalCost));
@@ -54,12 +54,12 @@ namespace Elsaria.Tests
         public void ADiscountCodeTakesItsShareOffUntilRemoved()
         {
             Session.LogInNewUser();
-            Cart.HasPurchased(101);
+            Cart.AddBookToCard(101);
 
-            var applied = Cart.SearchBooks("off10").Result;
+            var applied = Cart.SubmitOffCode("off10").Result;
             Assert.Equal(("OFF10", 3000.0, 27000.0), (applied.DiscountCode, applied.DiscountAmount, applied.TotalCost));
 
-            var removed = Cart.GetFeaturedBooks().Result;
+            var removed = Cart.RemoveOffCode().Result;
             Assert.Equal((null, 30000.0), (removed.DiscountCode, removed.TotalCost));
         }
 
@@ -67,31 +67,31 @@ namespace Elsaria.Tests
         public void AnUnknownDiscountCodeIsRefusedWithTheServersMessage()
         {
             Session.LogInNewUser();
-            Cart.HasPurchased(101);
+            Cart.AddBookToCard(101);
 
-            var refused = Assert.Throws<StoreException>(() => Cart.SearchBooks("NOPE"));
+            var refused = Assert.Throws<StoreException>(() => Cart.SubmitOffCode("NOPE"));
 
             Assert.Equal("کد تخفیف درست نیست.", refused.Message);
-            Assert.Equal(30000.0, Cart.GetAllBooks().Result.TotalCost);
+            Assert.Equal(30000.0, Cart.GetBasket().Result.TotalCost);
         }
 
         [Fact]
         public void UsingCreditPaysPartOfTheBasketFromTheUsersCredit()
         {
             Session.LogIn("ali@example.com", "secret1");
-            Cart.HasPurchased(103);
+            Cart.AddBookToCard(103);
             try
             {
-                var basket = Cart.GetBooksByOrder(true).Result;
+                var basket = Cart.UpdateCredit(true).Result;
 
                 Assert.True(basket.UseCredit);
                 Assert.Equal((50000.0, basket.TotalCost - 50000), (basket.CreditAmount, basket.PaymentAmount));
-                Assert.False(Cart.GetBooksByOrder(false).Result.UseCredit);
+                Assert.False(Cart.UpdateCredit(false).Result.UseCredit);
             }
             finally
             {
-                Cart.GetBooksByOrder(false);
-                Cart.GetBooksByCategory(Cart.GetAllBooks().Result.Items.Single(i => i.BookId == 103).Id);
+                Cart.UpdateCredit(false);
+                Cart.RemoveItem(Cart.GetBasket().Result.Items.Single(i => i.BookId == 103).Id);
             }
         }
 
@@ -99,12 +99,12 @@ namespace Elsaria.Tests
         public void TheBasketCanBePricedInDollarsAndBackInTomans()
         {
             Session.LogInNewUser();
-            Cart.HasPurchased(101);
+            Cart.AddBookToCard(101);
 
-            var dollars = Cart.GetBooksByType("DOLLAR").Result;
+            var dollars = Cart.SetCurrency("DOLLAR").Result;
             Assert.Equal(("DOLLAR", 0.6), (dollars.Currency, dollars.TotalCost));
 
-            var tomans = Cart.GetBooksByCurrency(false).Result;
+            var tomans = Cart.SetCurrency(false).Result;
             Assert.Equal(("TOMAN", 30000.0), (tomans.Currency, tomans.TotalCost));
         }
 

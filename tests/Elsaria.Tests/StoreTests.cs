@@ -226,8 +226,8 @@ namespace Elsaria.Tests
             new BookDetailViewModel { Book = Books.GetBookDetails(104) }.BuyBookClickCommand.Execute(null);
 
             BasketItem line = null;
-            Eventually(() => (line = cart.GetAllBooks().Result.Items.SingleOrDefault(i => i.BookId == 104)) != null);
-            cart.GetBooksByCategory(line.Id);
+            Eventually(() => (line = cart.GetBasket().Result.Items.SingleOrDefault(i => i.BookId == 104)) != null);
+            cart.RemoveItem(line.Id);
         }
     }
 }

@@ -837,7 +837,7 @@ namespace App.BookDetail
 
 		private void AddToCartRequest()
 		{
-			_cartService.HasPurchased(Book.Id);
+			_cartService.AddBookToCard(Book.Id);
 		}
 
 		internal CommentUserControl CreateCommentControl(Comment comment)

@@ -84,7 +84,7 @@ namespace App.Configuration
         private void SendSubmitOffCode()
         {
             InProcess = true;
-            var result = AppActions.RunPreventingException(() => _cartService.SearchBooks(OffCode), true, "کد تخفیف ثبت نشد.");
+            var result = AppActions.RunPreventingException(() => _cartService.SubmitOffCode(OffCode), true, "کد تخفیف ثبت نشد.");
             if (result.Result)
                 AppActions.DispatchInvoke(() => MainShell.HideDiscount(), false, DispatcherPriority.Background);
 
@@ -94,7 +94,7 @@ namespace App.Configuration
         private void DeleteSubmitOffCode()
         {
             InProcess = true;
-            var result = AppActions.RunPreventingException(() => _cartService.GetFeaturedBooks(), true, "کد تخفیف حذف نشد.");
+            var result = AppActions.RunPreventingException(() => _cartService.RemoveOffCode(), true, "کد تخفیف حذف نشد.");
             if (result.Result)
                 AppActions.DispatchInvoke(() => MainShell.HideDiscount(), false, DispatcherPriority.Background);
 

@@ -3,7 +3,7 @@
  * matching private On method as an Action and passes it to AppActions.DispatchInvoke with false and
  * DispatcherPriority.Background. When that Action runs, it invokes whatever handlers are attached
  * at that moment. The Raise methods are protected in a sealed partial class, so only this class's
- * own code can call them. The Start methods run a sync with the account service and raise the events.
+ * own code can call them. The Start methods and SyncDataAsync run a sync with the account service and raise the events.
  */
 using System;
 using System.Windows.Threading;
@@ -14,6 +14,8 @@ using Factories;
 using App.Publishing.Garrebex;
 using App.Remote;
 using AppServices;
+using Api.Device;
+using Commanding;
 
 using Elsaria.Wpf.Infrastructure;
 
@@ -49,13 +51,29 @@ namespace App.Extensions
         /// </summary>
         public void StartSyncAll(bool force = false)
         {
-            RunSync(force, () =>
+            RunSync(force, SyncAll);
+        }
+
+        /// <summary>
+        /// The user's own sync of credit and library: it runs even while another sync does and, when
+        /// asked, tells the user with a toast that it finished.
+        /// </summary>
+        public void SyncDataAsync(bool showSyncFinishMessage = false)
+        {
+            RunSync(true, () =>
             {
-                CleanupAndRefreshAccount();
-                RaiseCreditSynced();
-                RaiseBooksSynced();
-                RaiseAllSynced();
+                SyncAll();
+                if (showSyncFinishMessage)
+                    ServiceLocator.Current.ResolveRequired<IMessenger>().ShowToastSuccess("همگام سازی کتابخانه انجام شد.");
             });
+        }
+
+        private void SyncAll()
+        {
+            CleanupAndRefreshAccount();
+            RaiseCreditSynced();
+            RaiseBooksSynced();
+            RaiseAllSynced();
         }
 
         public void StartSyncBooks(bool force = false)

@@ -16,44 +16,44 @@ namespace App.Remote
             _workContext = workContext;
         }
 
-        public bool HasPurchased(int bookId)
+        public bool AddBookToCard(int bookId)
         {
             return _api.AddToBasket<bool>(bookId).Result;
         }
 
-        public ApiResponse<BasketSummary> GetAllBooks()
+        public ApiResponse<BasketSummary> GetBasket()
         {
             return _api.GetBasket<BasketSummary>();
         }
 
-        public ApiResponse<BasketSummary> GetBooksByCategory(int categoryId)
+        public ApiResponse<BasketSummary> RemoveItem(int id)
         {
-            return _api.RemoveFromBasket<BasketSummary>(categoryId);
+            return _api.RemoveFromBasket<BasketSummary>(id);
         }
 
-        public ApiResponse<BasketSummary> GetBooksByOrder(bool ascending)
+        public ApiResponse<BasketSummary> UpdateCredit(bool useCredit)
         {
-            return _api.UseCredit<BasketSummary>(ascending);
+            return _api.UseCredit<BasketSummary>(useCredit);
         }
 
-        public ApiResponse<BasketSummary> GetBooksByCurrency(bool inDollars)
+        public ApiResponse<BasketSummary> SetCurrency(bool inDollars)
         {
             return _api.SetBasketCurrency<BasketSummary>(inDollars ? "DOLLAR" : "TOMAN");
         }
 
-        public ApiResponse<BasketSummary> SearchBooks(string query)
+        public ApiResponse<BasketSummary> SubmitOffCode(string code)
         {
-            return _api.ApplyDiscount<BasketSummary>(query);
+            return _api.ApplyDiscount<BasketSummary>(code);
         }
 
-        public ApiResponse<BasketSummary> GetFeaturedBooks()
+        public ApiResponse<BasketSummary> RemoveOffCode()
         {
             return _api.RemoveDiscount<BasketSummary>();
         }
 
-        public ApiResponse<BasketSummary> GetBooksByType(string type)
+        public ApiResponse<BasketSummary> SetCurrency(string currency)
         {
-            return _api.SetBasketCurrency<BasketSummary>(type);
+            return _api.SetBasketCurrency<BasketSummary>(currency);
         }
     }
 }

@@ -86,7 +86,7 @@ namespace App.Subscriptions
 
         private void ExecuteLoginCommand(object obj)
         {
-            MainShell.HideRegister();
+            MainShell.HideRegister(LoggedInAction);
         }
 
         private void ExecuteGoToLoginCommand(object obj)

@@ -228,7 +228,7 @@ namespace Elsaria.Wpf
         {
             if (_workContext.UserLoggedIn)
             {
-                Task.Factory.StartNew(() => _syncManager.StartSyncAll(true));
+                Task.Factory.StartNew(() => _syncManager.SyncDataAsync(showSyncFinishMessage: true));
                 AppActions.PublishEvent(TrackingEvents.TabNames.Library, TrackingEvents.TabNames.Sync, "Sync");
             }
         }

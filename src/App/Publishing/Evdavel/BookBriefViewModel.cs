@@ -149,7 +149,7 @@ namespace App.Publishing.Evdavel
         {
             AppActions.RunPreventingException(() =>
             {
-                this._cartService.HasPurchased(this.Book.Id);
+                this._cartService.AddBookToCard(this.Book.Id);
             }, true, String.Format("{0} به سبد خرید اضافه نشد.", StringExtensions.Truncate(this.Book.Title, 35)));
         }
 
@@ -447,6 +447,7 @@ namespace App.Publishing.Evdavel
             private set
             {
                 this._downloadItem = value;
+                this.RaisePropertyChanged("DownloadItem");
             }
         }
 

@@ -118,7 +118,7 @@ namespace App.Publishing.Garrebex
 
         private void ExecuteSaveChangesCommand(object obj)
         {
-            var context = new SaveProfileContext { owner = this, userInfo = new UserProfile { FirstName = FirstName, LastName = LastName, Phone = Phone, Gender = IsMale ? "male" : "female", Borndate = $"{Year}/{Month:00}/{Day:00}" } };
+            var context = new SaveProfileContext { owner = this, userInfo = new UserProfile { FirstName = FirstName, LastName = LastName, Phone = Phone, Gender = IsMale ? "male" : "female", Borndate = $"{Year}/{Month:00}/{Day:00}", ReceivesNews = workContext.LocalData.User?.ReceivesNews ?? false } };
             System.Threading.Tasks.Task.Factory.StartNew(context.Save);
         }
 

@@ -557,19 +557,19 @@ namespace Paths
     }
 
     /// <summary>
-    /// Each lookup returns the same ApiResponse&lt;BasketSummary&gt; envelope, so callers unwrap
-    /// results one way whatever the filter; only HasPurchased answers with a plain bool.
+    /// Each basket call returns the same ApiResponse&lt;BasketSummary&gt; envelope, so callers unwrap
+    /// results one way whatever the call; only AddBookToCard answers with a plain bool.
     /// </summary>
     internal interface ICartService
     {
-        bool HasPurchased(int bookId);
-        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetAllBooks();
-        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetBooksByCategory(int categoryId);
-        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetBooksByOrder(bool ascending);
-        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetBooksByCurrency(bool inDollars);
-        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> SearchBooks(string query);
-        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetFeaturedBooks();
-        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetBooksByType(string type);
+        bool AddBookToCard(int bookId);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> GetBasket();
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> RemoveItem(int id);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> UpdateCredit(bool useCredit);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> SetCurrency(bool inDollars);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> SubmitOffCode(string code);
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> RemoveOffCode();
+        Api.RequestKeys.ApiResponse<Elsaria.Wpf.ListInfos.BasketSummary> SetCurrency(string currency);
     }
 }
 
@@ -910,6 +910,7 @@ namespace BannerPresentation
         event App.Remote.ReaderClosedHandler SyncStarted;
 
         void StartSyncAll(bool force = false);
+        void SyncDataAsync(bool showSyncFinishMessage = false);
         void StartSyncBooks(bool force = false);
         void StartSyncCredit(bool force = false);
     }

@@ -248,7 +248,7 @@ namespace App.Security.Keys
             var result = AppActions.RunPreventingException(() =>
             {
 
-                var answer = checkoutService.GetBooksByType(currency);
+                var answer = checkoutService.SetCurrency(currency);
                 Basket = answer.Result;
                 TotalCount = answer.ResultsCount;
 
@@ -275,7 +275,7 @@ namespace App.Security.Keys
 
                 var result = AppActions.RunPreventingException(() =>
                 {
-                    var answer = checkoutService.SearchBooks(code);
+                    var answer = checkoutService.SubmitOffCode(code);
                     Basket = answer.Result;
                     TotalCount = answer.ResultsCount;
 
@@ -306,7 +306,7 @@ namespace App.Security.Keys
 
             var result = AppActions.RunPreventingException(() =>
             {
-                var answer = checkoutService.GetFeaturedBooks();
+                var answer = checkoutService.RemoveOffCode();
                 Basket = answer.Result;
                 TotalCount = answer.ResultsCount;
 
@@ -332,7 +332,7 @@ namespace App.Security.Keys
 
                 var result = AppActions.RunPreventingException(() =>
                 {
-                    var answer = checkoutService.GetBooksByCategory(id);
+                    var answer = checkoutService.RemoveItem(id);
                     Basket = answer.Result;
                     TotalCount = answer.ResultsCount;
 
@@ -350,7 +350,7 @@ namespace App.Security.Keys
 
         public override void LoadData()
         {
-            var answer = checkoutService.GetAllBooks();
+            var answer = checkoutService.GetBasket();
             Basket = answer.Result;
             TotalCount = answer.ResultsCount;
             useCredit = Basket.UseCredit;
@@ -400,7 +400,7 @@ namespace App.Security.Keys
             InProcess = true;
             var result = AppActions.RunPreventingException(() =>
             {
-                var answer = checkoutService.GetBooksByOrder(useCredit);
+                var answer = checkoutService.UpdateCredit(useCredit);
                 Basket = answer.Result;
                 TotalCount = answer.ResultsCount;
 

@@ -98,7 +98,7 @@ namespace Elsaria.Wpf.Infrastructure
                 messenger.ShowToastError("فایل این کتاب دانلود نشده است.", "");
                 return null;
             }
-            string password = twoKeyEncryptor.Decrypt(book.Password, twoKeyEncryptor.SecondKey);
+            string password = string.IsNullOrEmpty(book.Password) ? null : twoKeyEncryptor.Decrypt(book.Password, twoKeyEncryptor.SecondKey);
             reader = new PdfMainWindow(book, filePath, password, book.Rtl);
             reader.Closing += state.OnWindowClosing;
             readers[productId] = reader;

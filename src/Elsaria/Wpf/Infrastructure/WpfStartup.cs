@@ -6,6 +6,8 @@
 using Elsaria.Wpf.UserControls;
 using App.Publishing.Talvotia;
 using AppServices;
+using Commanding;
+using Api.Device;
 using System.Diagnostics;
 using System.Threading.Tasks;
 using System.Windows;
@@ -32,6 +34,9 @@ namespace Elsaria.Wpf.Infrastructure
           // The window is created and shown on the calling thread before the background work
           // starts, so any code reading App.MainWindow afterwards finds it set.
           App.MainWindow=new MainWindow(); App.MainWindow.Show();
+          // The messenger's dialogs and toasts are WPF controls, so it is built here on the UI thread
+          // before the background start first asks for it.
+          ServiceLocator.Current.ResolveRequired<IMessenger>();
           Task.Factory.StartNew(() => { AppActions.smethod_204() ;});
 
         }
