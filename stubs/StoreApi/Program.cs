@@ -4,7 +4,7 @@
  * {"status", "message", "output"}. Catalogue, users, baskets, comments, libraries and credit live in memory,
  * seeded from seed.json. It also stands in for the analytics endpoint (/collect records hits, /hits lists
  * them), the Google sign-in page (/signin redirects back with a code), the SMS gateway (/sms shows the
- * last code sent to a mobile), the pay page (/basket answers unpaid), book files and cover images.
+ * last code sent to a mobile), the store site's pages (billing ones answer unpaid), book files and cover images.
  * Usage: dotnet run --project stubs/StoreApi -- PORT [SEED_FILE]
  */
 using System;
@@ -51,6 +51,9 @@ namespace StoreApi
     {
         public const string SecondKey = "elsaria-store-api";
 
+        /// <summary>The placeholder of every cover and banner: a plain light grey PNG of 96x144.</summary>
+        private const string BlankPicture = "iVBORw0KGgoAAAANSUhEUgAAAGAAAACQCAIAAAB4aPl2AAAAwklEQVR42u3QMQ0AAAwDoPr3WC91sGQ/SCDlFAWCBAkSJEiQIEEIEiRIkCBBggQhSJAgQYIECRKEIEGCBAkSJEiQIAQJEiRIkCBBghAkSJAgQYIECUKQIEGCBAkSJEgQggQJEiRIkCBBCBIkSJAgQYIEIUiQIEGCBAkSJAhBggQJEiRIkCAECRIkSJAgQYIQJEiQIEGCBAkShCBBggQJEiRIEIIECRIkSJAgQQgSJEiQIEGCBAlCkCBBggQJEiQIQT8DJ0biJttwCUMAAAAASUVORK5CYII=";
+
         private readonly HttpListener listener = new HttpListener();
         private readonly object sync = new object();
         private readonly Seed seed;
@@ -58,6 +61,9 @@ namespace StoreApi
         private readonly Dictionary<string, string> mobileCodes = new Dictionary<string, string>();
         private readonly Dictionary<string, string> googleCodes = new Dictionary<string, string>();
         private int nextId = 1000;
+
+        /// <summary>The basket of requests without a user: the replacement serves one client.</summary>
+        private readonly SeedUser guest = new SeedUser();
 
         public StoreServer(string seedJson, int port)
         {
@@ -133,12 +139,12 @@ namespace StoreApi
                 else if (path == "/sms")
                     lock (sync)
                         Write(response, "text/plain", Encoding.UTF8.GetBytes(mobileCodes.TryGetValue(query["mobile"], out var code) ? code : ""));
-                else if (path == "/basket")
-                    Write(response, "text/html; charset=utf-8", Encoding.UTF8.GetBytes("<html><body>unpaid</body></html>"));
+                else if (SitePages.Any(page => path == page || path.StartsWith(page + "/")))
+                    Write(response, "text/html; charset=utf-8", Encoding.UTF8.GetBytes(SitePage(path, query)));
                 else if (path.StartsWith("/files/"))
                     Write(response, "application/pdf", BookFile(path, query));
                 else if (path.StartsWith("/images/"))
-                    Write(response, "image/png", Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
+                    Write(response, "image/png", Convert.FromBase64String(BlankPicture));
                 else
                 {
                     response.StatusCode = 404;
@@ -155,6 +161,17 @@ namespace StoreApi
                 response.StatusCode = 500;
                 Write(response, "text/plain", Encoding.UTF8.GetBytes(e.Message));
             }
+        }
+
+        /// <summary>The store site's pages that the app opens in its browser; the first three are billing.</summary>
+        private static readonly string[] SitePages = { "/basket", "/addgift", "/gift", "/forgotpass", "/contact", "/apps", "/staticpages" };
+
+        /// <summary>A plain page that names itself and what it was asked; a billing page answers unpaid.</summary>
+        private static string SitePage(string path, Dictionary<string, string> query)
+        {
+            bool billing = Array.IndexOf(SitePages, "/" + path.Split('/')[1]) < 3;
+            string asked = string.Join("<br>", query.Select(q => WebUtility.HtmlEncode(q.Key + " = " + q.Value)));
+            return "<html><body><h1>" + WebUtility.HtmlEncode(path) + "</h1><p>" + asked + "</p>" + (billing ? "<p>unpaid</p>" : "") + "</body></html>";
         }
 
         private static void Write(HttpListenerResponse response, string contentType, byte[] body)
@@ -272,7 +289,7 @@ namespace StoreApi
                 case "tableOfContent":
                     return new JObject { ["tableOfContent"] = JArray.FromObject(BookById(Int(r, "bookId")).TableOfContent) };
                 case "addToBasket":
-                    Required(user);
+                    user = user ?? guest;
                     var book = BookById(Int(r, "bookId"));
                     if (user.Library.Contains(book.Id))
                         throw new ApiError("این کتاب را پیش از این خریده اید.");
@@ -308,6 +325,8 @@ namespace StoreApi
                 case "setBookRate":
                     Required(user);
                     int rate = Int(r, "rate");
+                    if (rate == 0)
+                        return Result(true);
                     if (rate < 1 || rate > 5)
                         throw new ApiError("امتیاز باید از ۱ تا ۵ باشد.");
                     var rated = BookById(Int(r, "bookId"));
@@ -393,26 +412,26 @@ namespace StoreApi
                 case "bookDetails":
                     return new JObject { ["book"] = BookJson(user, BookById(Int(r, "bookId")), true) };
                 case "getBasket":
-                    Required(user);
+                    user = user ?? guest;
                     return BasketJson(user);
                 case "removeFromBasket":
-                    Required(user);
+                    user = user ?? guest;
                     if (user.Basket.Items.RemoveAll(i => i.Id == Int(r, "itemId")) == 0)
                         throw new ApiError("این کتاب در سبد نیست.");
                     return BasketJson(user);
                 case "useCredit":
-                    Required(user);
+                    user = user ?? guest;
                     user.Basket.UseCredit = (string)r["useCredit"] == "true";
                     return BasketJson(user);
                 case "setBasketCurrency":
-                    Required(user);
+                    user = user ?? guest;
                     string currency = ((string)r["currency"] ?? "").ToUpperInvariant();
                     if (currency != "TOMAN" && currency != "DOLLAR")
                         throw new ApiError("واحد پول درست نیست.");
                     user.Basket.Currency = currency;
                     return BasketJson(user);
                 case "applyDiscount":
-                    Required(user);
+                    user = user ?? guest;
                     string discount = ((string)r["discountCode"] ?? "").Trim().ToUpperInvariant();
                     if (!seed.DiscountCodes.ContainsKey(discount))
                         throw new ApiError("کد تخفیف درست نیست.");
@@ -449,9 +468,9 @@ namespace StoreApi
         {
             SeedUser user = UserOf(r);
             var book = BookById(Int(r, "bookId"));
-            if (user == null || !Owns(user, book))
+            if (!book.Free && (user == null || !Owns(user, book)))
                 return BaseUrl + "files/" + book.Id + ".ff?sample=1";
-            return BaseUrl + "files/" + book.Id + ".ff?token=" + Uri.EscapeDataString(user.Token);
+            return BaseUrl + "files/" + book.Id + ".ff?token=" + Uri.EscapeDataString(user?.Token ?? "");
         }
 
         private byte[] BookFile(string path, Dictionary<string, string> query)
@@ -462,7 +481,7 @@ namespace StoreApi
                 var book = BookById(id);
                 bool sample = query.TryGetValue("sample", out var s) && s == "1";
                 var user = query.TryGetValue("token", out var token) ? seed.Users.FirstOrDefault(u => u.Token == token) : null;
-                if (!sample && (user == null || !Owns(user, book)))
+                if (!sample && !book.Free && (user == null || !Owns(user, book)))
                     throw new ApiError("not bought");
                 return MinimalPdf(book.Title + (sample ? " (sample)" : ""));
             }

@@ -38,6 +38,16 @@ namespace Elsaria.Tests
         }
 
         [Fact]
+        public void ALoggedOutShopperFillsAndChangesAGuestBasket()
+        {
+            Assert.True(Cart.AddBookToCard(106));
+
+            var basket = Cart.SubmitOffCode("HALF").Result;
+            Assert.Equal((106, 12500.0), (basket.Items.Single().BookId, basket.TotalCost));
+            Assert.Empty(Cart.RemoveItem(basket.Items.Single().Id).Result.Items);
+        }
+
+        [Fact]
         public void RemovingAnItemTakesItAndItsPriceOut()
         {
             Session.LogInNewUser();

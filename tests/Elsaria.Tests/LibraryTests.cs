@@ -159,7 +159,7 @@ namespace Elsaria.Tests
         {
             var finished = new ManualResetEventSlim();
             DownloadStatus status = default;
-            var book = Get<IApiClient>().GetUserBooks<IEnumerable<BookBrief>>().Result.SingleOrDefault(b => b.Id == id) ?? new BookBrief { Id = id, Title = "book " + id };
+            var book = (Get<IWorkContext>().UserLoggedIn ? Get<IApiClient>().GetUserBooks<IEnumerable<BookBrief>>().Result.SingleOrDefault(b => b.Id == id) : null) ?? new BookBrief { Id = id, Title = "book " + id };
             item = Get<IContentProvider>().QueueDownload(book, true);
             item.DownloadFinished += (sender, s) => { status = s; finished.Set(); };
             item.StartDownload();
@@ -187,6 +187,17 @@ namespace Elsaria.Tests
             Assert.Equal(100, item.Progress);
             Assert.Contains("ToastSuccess: دانلود بوف کور با موفقیت به پایان رسید.", ShownSince(shown));
             Assert.Equal(OriginalFile(101), Get<IBookService>().GetOriginalBookPath(101));
+        }
+
+        [Fact]
+        public void AFreeBookDownloadedLoggedOutIsTheFullBookNotTheSample()
+        {
+            if (Get<IWorkContext>().UserLoggedIn)
+                Get<IAccountService>().Logout();
+            File.Delete(OriginalFile(105));
+
+            Assert.Equal(DownloadStatus.Completed, Download(105, false, out _));
+            Assert.DoesNotContain("sample", File.ReadAllText(OriginalFile(105)));
         }
 
         [Fact]

@@ -151,6 +151,18 @@ namespace Elsaria.Tests
         }
 
         [Fact]
+        public void ACommentSavedWithoutStarsLeavesTheRatingAsItWas()
+        {
+            LogIn();
+            var before = Books.GetBookDetails(102);
+
+            Assert.True(Books.SetBookRate(102, 0));
+
+            var after = Books.GetBookDetails(102);
+            Assert.Equal((before.Rate, before.RateCount, before.CurrentUserRate), (after.Rate, after.RateCount, after.CurrentUserRate));
+        }
+
+        [Fact]
         public void AnotherUsersCommentIsNotOfferedForEditingAndTheStoreRefusesToChangeIt()
         {
             LogIn();
