@@ -462,13 +462,13 @@ namespace StoreApi
         }
 
         /// <summary>
-        /// The file address: the whole book for its owner, the sample for anyone else.
+        /// The file address: the whole book for its owner (of a free book, anyone), the sample for anyone else.
         /// </summary>
         private string BookDownload(JObject r)
         {
             SeedUser user = UserOf(r);
             var book = BookById(Int(r, "bookId"));
-            if (!book.Free && (user == null || !Owns(user, book)))
+            if (!Owns(user, book))
                 return BaseUrl + "files/" + book.Id + ".ff?sample=1";
             return BaseUrl + "files/" + book.Id + ".ff?token=" + Uri.EscapeDataString(user?.Token ?? "");
         }
@@ -481,7 +481,7 @@ namespace StoreApi
                 var book = BookById(id);
                 bool sample = query.TryGetValue("sample", out var s) && s == "1";
                 var user = query.TryGetValue("token", out var token) ? seed.Users.FirstOrDefault(u => u.Token == token) : null;
-                if (!sample && !book.Free && (user == null || !Owns(user, book)))
+                if (!sample && !Owns(user, book))
                     throw new ApiError("not bought");
                 return MinimalPdf(book.Title + (sample ? " (sample)" : ""));
             }
@@ -526,9 +526,10 @@ namespace StoreApi
                 throw new ApiError("ابتدا وارد شوید.");
         }
 
+        /// <summary>A free book is everyone's, logged in or not; any other the user's library holds.</summary>
         private static bool Owns(SeedUser user, SeedBook book)
         {
-            return user.Library.Contains(book.Id) || book.Free;
+            return book.Free || (user != null && user.Library.Contains(book.Id));
         }
 
         private static int Int(JObject r, string key)
