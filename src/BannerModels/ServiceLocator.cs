@@ -132,8 +132,8 @@ namespace BannerModels
 
 		public T[] ResolveAll<T>(string name = "")
 		{
-			System.Collections.Generic.IEnumerable<object> types = Container.GetAllInstances(typeof(T));
-			return (types as System.Collections.Generic.IEnumerable<T>).ToArray();
+			System.Collections.Generic.IEnumerable<object> types = string.IsNullOrEmpty(name) ? Container.GetAllInstances(typeof(T)) : new[] { Container.TryGetInstance(typeof(T), name) }.Where(instance => instance != null);
+			return types.Cast<T>().ToArray();
 		}
 
 		public T ResolveOptional<T>() where T : class
@@ -156,7 +156,7 @@ namespace BannerModels
 		{
 			return this.Container.AvailableServices.Any(delegate(ServiceRegistration registration)
 			{
-				return registration.Value.GetType() == serviceType;
+				return registration.ServiceType == serviceType;
 			});
 		}
 		/// <summary>
@@ -170,9 +170,9 @@ namespace BannerModels
 		{
 			var service =
 			   this.Container.AvailableServices
-			   .FirstOrDefault(registration => registration.Value.GetType() == serviceType);
+			   .FirstOrDefault(registration => registration.ServiceType == serviceType);
 			if (service != null)
-				return service.Value;
+				return service.Value ?? this.Container.GetInstance(serviceType);
 
 			return null; ;
 		}

@@ -9,12 +9,13 @@ namespace Commanding
 			get
 			{
 				string result = string.Empty;
-				ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem");
-				using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = searcher.Get().GetEnumerator())
+				using ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem");
+				using ManagementObjectCollection collection = searcher.Get();
+				using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = collection.GetEnumerator())
 				{
 					if (enumerator.MoveNext())
 					{
-						ManagementObject os = (ManagementObject)enumerator.Current;
+						using ManagementObject os = (ManagementObject)enumerator.Current;
 						result = os["Caption"].ToString();
 					}
 				}

@@ -37,6 +37,18 @@ namespace Elsaria.Tests
         }
     }
 
+    public interface IProbeService
+    {
+    }
+
+    internal sealed class PlainProbe : IProbeService
+    {
+    }
+
+    internal sealed class NamedProbe : IProbeService
+    {
+    }
+
     public class StartupTests
     {
         [Fact]
@@ -97,6 +109,22 @@ namespace Elsaria.Tests
 
             var subscriber = (ProbeSubscriber)TestHost.Resolver.ResolveAll<IEventSubscriber<ProbeMessage>>().Single();
             Assert.Equal(new[] { "hello" }, subscriber.Received);
+        }
+
+        [Fact]
+        public void ANamedRegistrationStaysApartFromTheDefaultAndIsFoundByItsServiceType()
+        {
+            var builder = new BannerModels.ServiceLocator();
+
+            builder.RegisterType(typeof(IProbeService), typeof(PlainProbe));
+            builder.RegisterNamedInstance(typeof(IProbeService), typeof(NamedProbe), "named", new PerContainerLifetime());
+
+            Assert.IsType<PlainProbe>(builder.Resolve<IProbeService>());
+            Assert.IsType<NamedProbe>(builder.Resolve<IProbeService>("named"));
+            Assert.IsType<NamedProbe>(Assert.Single(builder.ResolveAll<IProbeService>("named")));
+            Assert.Equal(2, builder.ResolveAll<IProbeService>().Length);
+            Assert.True(builder.IsRegistered(typeof(IProbeService)));
+            Assert.IsAssignableFrom<IProbeService>(builder.TryResolveObject(typeof(IProbeService)));
         }
 
         private static void AssertShared<T>(App.Publishing.Talvotia.IResolver resolver) where T : class

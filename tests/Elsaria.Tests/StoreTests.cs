@@ -180,6 +180,7 @@ namespace Elsaria.Tests
         {
             LogIn();
             var page = new BookDetailViewModel { Book = Books.GetBookDetails(104) };
+            Assert.False(page.ShowOnWhiteVersion);
 
             page.RateSubmitCommand.Execute(3);
 

@@ -615,7 +615,7 @@ namespace App.BookDetail
 			OpenAllCommentsCommand = new RelayCommand(OpenAllComments, null);
 			TextClickCommand = new RelayCommand(OnTextClick, null);
 			StopDownloadCommand = new RelayCommand(StopDownload, null);
-			ShowOnWhiteVersion = StoreProvider.CurrentStore.StoreName == "elsaria";
+			ShowOnWhiteVersion = StoreProvider.CurrentStore.StoreName != "elsaria";
 		}
 
 		private void OnTextClick(object parameter)
@@ -812,10 +812,7 @@ namespace App.BookDetail
 
 		private void CheckNoComments()
 		{
-			if (!Enumerable.Any(Comments))
-			{
-				NoComments = true;
-			}
+			NoComments = !Enumerable.Any(Comments);
 		}
 
 		private void OnDownloadFinished(BookDownloadItem downloadItem, DownloadStatus status)

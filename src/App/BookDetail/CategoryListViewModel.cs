@@ -122,6 +122,7 @@ namespace App.BookDetail
             }
             catch (Exception)
             {
+                throw;
             }
         }
         #endregion

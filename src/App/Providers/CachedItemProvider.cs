@@ -8,6 +8,7 @@ namespace App.Providers
     {
         private IApiClient _api;
         private static IEnumerable<CategoryShelf> _cachedItems;
+        private static int _cachedCount;
         public CachedItemProvider(IApiClient api)
         {
             _api = api;
@@ -15,7 +16,11 @@ namespace App.Providers
 
         public IEnumerable<CategoryShelf> GetCachedItems(int count)
         {
-            if (_cachedItems == null) _cachedItems = _api.GetVitrin<IEnumerable<CategoryShelf>>(1, count).Result;
+            if (_cachedItems == null || _cachedCount != count)
+            {
+                _cachedItems = _api.GetVitrin<IEnumerable<CategoryShelf>>(1, count).Result;
+                _cachedCount = count;
+            }
             return _cachedItems;
         }
     }

@@ -201,7 +201,7 @@ namespace App.Publishing.Evdavel
     [Flags]
     internal enum HandlerFlags
     {
-        None = 1,
+        None = 0,
         Default = 1,
         Async = 2,
         /// <summary>
@@ -393,7 +393,7 @@ namespace App.Remote
     [Flags]
     internal enum ReaderAccess
     {
-        None = 7,
+        None = 0,
         Read = 1,
         Write = 2,
         Annotate = 4,
@@ -553,7 +553,7 @@ namespace Paths
         None = 0,
         Queued = 1,
         Running = 2,
-        Paused = 6
+        Paused = 4
     }
 
     /// <summary>
@@ -1096,7 +1096,7 @@ namespace App.Extensions
         None = 0,
         Read = 1,
         Write = 2,
-        ReadWrite = 6
+        ReadWrite = 3
     }
 }
 

@@ -22,7 +22,7 @@ namespace Elsaria.Wpf.Converters
             try
             {
                 if (value != null)
-                    visibility = System.Convert.ToInt32(value) == 0 ? Visibility.Collapsed : Visibility.Visible;
+                    visibility = System.Convert.ToDouble(value) == 0 ? Visibility.Collapsed : Visibility.Visible;
             }
             catch (Exception)
             {

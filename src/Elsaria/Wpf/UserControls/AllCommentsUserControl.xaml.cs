@@ -25,7 +25,7 @@ namespace Elsaria.Wpf.UserControls
                 CommentsItemsControl.Padding = new Thickness(0, 0, 0.16 * e.NewSize.Width, 0);
                 CommentsItemsControl.Margin = new Thickness(0.16 * e.NewSize.Width, 0, -5, 0);
             }
-            else if (e.NewSize.Width > 800 && e.NewSize.Width < 900)
+            else if (e.NewSize.Width > 800 && e.NewSize.Width <= 900)
             {
                 CommentsItemsControl.Padding = new Thickness(0, 0, 0.08 * e.NewSize.Width, 0);
                 CommentsItemsControl.Margin = new Thickness(0.08 * e.NewSize.Width, 0, -5, 0);

@@ -35,7 +35,7 @@ namespace Elsaria.Wpf.UserControls
 
         private void CartRootWrapper_OnSizeChanged(object sender, System.Windows.SizeChangedEventArgs e)
         {
-            CartBookListScrollViewer.Height = e.NewSize.Height - 200;
+            CartBookListScrollViewer.Height = Math.Max(0, e.NewSize.Height - 200);
         }
 
         protected override BaseRetriableViewModel GetRetriableDataContext()

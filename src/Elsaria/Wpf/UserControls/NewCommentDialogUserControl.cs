@@ -279,7 +279,8 @@ namespace Commanding
 
         private void DeleteCommentCore()
         {                
-          this.bookService.DeleteComment(this.CommentValueObject.Comment.Id);
+          if (!this.bookService.DeleteComment(this.CommentValueObject.Comment.Id))
+              throw new InvalidOperationException("نظر حذف نشد.");
           MainShell.HideNewComment();            
         }
 
@@ -301,6 +302,8 @@ namespace Commanding
                 Result = ibookService.EditComment((CommentValueObject.Comment.Id), Body);
             else
                 Result = ibookService.AddComment(CommentValueObject.Comment.BookId, Body);
+            if (!Result)
+                throw new InvalidOperationException("نظر ثبت نشد.");
             CommentValueObject.Comment.Body = Body;
             int Rate = CommentValueObject.Rate;
             Task.Factory.StartNew(delegate

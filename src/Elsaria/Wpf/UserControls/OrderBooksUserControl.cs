@@ -142,7 +142,7 @@ namespace Api.RequestKeys
             set
             {
                 this.bookPublisher = value;
-                this.RaisePropertyChanged("_bookPublisher");
+                this.RaisePropertyChanged("BookPublisher");
             }
         }
 

@@ -109,7 +109,7 @@ namespace BannerPresentation
         {
             if (!string.IsNullOrEmpty(filepath))
             {
-                var img = System.Drawing.Image.FromFile(filepath);
+                using var img = System.Drawing.Image.FromFile(filepath);
                 var bitmap = (System.Drawing.Bitmap)img;
 
                 var color = bitmap.GetPixel(1, 1);

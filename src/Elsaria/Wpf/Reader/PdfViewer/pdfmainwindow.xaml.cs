@@ -151,7 +151,7 @@ namespace Elsaria.Wpf.Reader.PdfViewer
                 }, false, DispatcherPriority.Background);
             }
         }
-        private bool _dayMode = false;
+        private bool _dayMode = true;
         public bool DayMode
         {
             get => _dayMode;
@@ -179,7 +179,7 @@ namespace Elsaria.Wpf.Reader.PdfViewer
                 catch (Exception ex)
                 {
                     MessageBox.Show(
-                        string.Format("An error occured: " + ex.Message)
+                        string.Format("An error occured: {0}", ex.Message)
                         );
                 }
             }
