@@ -195,7 +195,7 @@ namespace AppServices
         /// </summary>
         public static void TrackEvent(string category, string action, string label, int value)
         {
-            SendTrackingHitAsync(() => smethod_215("event") + "&ec=" + (category ?? "").UrlEncode() + "&ea=" + (action ?? "").UrlEncode()
+            SendTrackingHitAsync(() => BuildTrackingHitUrl("event") + "&ec=" + (category ?? "").UrlEncode() + "&ea=" + (action ?? "").UrlEncode()
                 + "&el=" + (label ?? "").UrlEncode() + "&ev=" + value);
         }
 
@@ -205,7 +205,7 @@ namespace AppServices
             {
                 try
                 {
-                    smethod_295(buildUrl());
+                    SendTrackingHit(buildUrl());
                 }
                 catch
                 {
@@ -217,7 +217,7 @@ namespace AppServices
         /// <summary>
         /// Builds an analytics hit address of the given hit type with the client, screen and app fields.
         /// </summary>
-        internal static string smethod_215(string hitType)
+        internal static string BuildTrackingHitUrl(string hitType)
         {
             string query = string.Format(TrackingService.TrackingPayloadFormat, TrackingService.AnalyticsPropertyId, hitType, TrackingService.ApplicationName.UrlEncode())
                 + "&cid=" + TrackingService.ClientId.UrlEncode()
@@ -235,7 +235,7 @@ namespace AppServices
         /// <summary>
         /// Sends an analytics hit; a failed request throws.
         /// </summary>
-        internal static void smethod_295(string url)
+        internal static void SendTrackingHit(string url)
         {
             httpClient.GetAsync(url).GetAwaiter().GetResult().EnsureSuccessStatusCode();
         }
@@ -274,7 +274,7 @@ namespace AppServices
         /// <summary>
         /// The settings of the page on screen: read from the hosted retriable's view model for a RetriableContainer.
         /// </summary>
-        internal static ViewSettings smethod_201(UserControl page, PageManager pageManager)
+        internal static ViewSettings GetPageSettings(UserControl page, PageManager pageManager)
         {
             var container = page as RetriableContainer;
             if (container == null)
@@ -292,13 +292,13 @@ namespace AppServices
             return rightPanelsWrapper.Width > 0;
         }
 
-        internal static void smethod_185(MainWindowViewModel viewModel, SidebarType sidebar)
+        internal static void OpenSidebar(MainWindowViewModel viewModel, SidebarType sidebar)
         {
             if (!IsRightPanelOpen(viewModel, viewModel.mainWindow.rightPanelsWrapper) || viewModel.activeRightPanel != sidebar.ToString())
                 new MainWindowViewModel.RightPanelSwitch { panelName = sidebar.ToString(), viewModel = viewModel }.ApplyRightPanel();
         }
 
-        internal static void smethod_357(MainWindowViewModel viewModel, SidebarType sidebar)
+        internal static void CloseSidebar(MainWindowViewModel viewModel, SidebarType sidebar)
         {
             if (IsRightPanelOpen(viewModel, viewModel.mainWindow.rightPanelsWrapper) && viewModel.activeRightPanel == sidebar.ToString())
                 new MainWindowViewModel.RightPanelSwitch { panelName = "ClosePanel", viewModel = viewModel }.ApplyRightPanel();
@@ -321,7 +321,7 @@ namespace AppServices
         /// <summary>
         /// Background start once the window shows: the waiting page while a session from the server is published to its consumers, then the storefront.
         /// </summary>
-        public static void smethod_204()
+        public static void StartInBackground()
         {
             DispatchInvoke(ServiceLocator.Current.ResolveRequired<IPageManager>().ShowWaiting);
             RunPreventingException(StartSession, false, "");

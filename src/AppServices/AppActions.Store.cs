@@ -23,7 +23,7 @@ namespace AppServices
         /// <summary>
         /// Builds the storefront: a banner for each banner shelf, a book list for every other shelf, in shelf order.
         /// </summary>
-        internal static void smethod_193(VitrinViewModel viewModel)
+        internal static void BuildVitrin(VitrinViewModel viewModel)
         {
             var shelves = ServiceLocator.Current.ResolveRequired<ICachedItemProvider>().GetCachedItems(VitrinShelvesCount);
             var bindingContext = new VitrinViewModel.VitrinBindingContext

@@ -20,7 +20,7 @@ namespace AppServices
         /// Creates the engine, makes it the resolver every caller reaches through ServiceLocator.Current
         /// before anything is registered (the startup tasks resolve through it), then injects.
         /// </summary>
-        internal static void smethod_276(bool ignoreStartupTasks)
+        internal static void CreateEngine(bool ignoreStartupTasks)
         {
             var engine = new ElsariaEngine();
             SingletonHolder<IResolver>.Instance = engine;
@@ -38,7 +38,7 @@ namespace AppServices
         /// <summary>
         /// Adds the matching assemblies of the finder's app domain that are not in the list yet.
         /// </summary>
-        internal static void smethod_39(List<string> addedAssemblyNames, AppDomainTypeFinder finder, List<Assembly> assemblies)
+        internal static void AddAppDomainAssemblies(List<string> addedAssemblyNames, AppDomainTypeFinder finder, List<Assembly> assemblies)
         {
             foreach (Assembly assembly in finder.App.GetAssemblies())
             {
@@ -50,7 +50,7 @@ namespace AppServices
             }
         }
 
-        internal static VarianceOptions smethod_137()
+        internal static VarianceOptions CreateDefaultVarianceOptions()
         {
             return new VarianceOptions { EnableVariance = true };
         }

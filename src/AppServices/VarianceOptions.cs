@@ -27,7 +27,7 @@ namespace AppServices
 			}
 		}
 
-		private static readonly Lazy<VarianceOptions> defaultInstance = new Lazy<VarianceOptions>(new Func<VarianceOptions>(AppActions.smethod_137));
+		private static readonly Lazy<VarianceOptions> defaultInstance = new Lazy<VarianceOptions>(new Func<VarianceOptions>(AppActions.CreateDefaultVarianceOptions));
 
 		private bool enableVariance;
 	}

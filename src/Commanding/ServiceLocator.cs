@@ -1,6 +1,6 @@
 /*
  * Static access point to the IResolver kept in SingletonHolder. If no resolver is set yet, it
- * calls AppActions.smethod_276(false) and then returns whatever the holder contains.
+ * calls AppActions.CreateEngine(false) and then returns whatever the holder contains.
  */
 using Elsaria.Core.Infrastructure;
 using App.Publishing.Talvotia;
@@ -17,7 +17,7 @@ namespace Commanding
             get
             {
                 if (SingletonHolder<IResolver>.Instance == null)
-                    AppActions.smethod_276(false);
+                    AppActions.CreateEngine(false);
                 return SingletonHolder<IResolver>.Instance;
             }
         }

@@ -225,14 +225,14 @@ namespace Navigation
         }
 
         /// <summary>
-        /// Recomputed through AppActions.smethod_201 on every read. The CurrentPage setter raises a
+        /// Recomputed through AppActions.GetPageSettings on every read. The CurrentPage setter raises a
         /// change notification for this property so bindings read it again.
         /// </summary>
         public ViewSettings CurrentPageSettings
         {
             get
             {
-                return AppActions.smethod_201(CurrentPage, this);
+                return AppActions.GetPageSettings(CurrentPage, this);
             }
         }
 

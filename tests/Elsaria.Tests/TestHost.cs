@@ -50,7 +50,7 @@ namespace Elsaria.Tests
                         Environment.SetEnvironmentVariable("ELSARIA_STORE_SITE_URL", Server.BaseUrl.TrimEnd('/'));
                         Environment.SetEnvironmentVariable("ELSARIA_CREDIT_URL", Server.BaseUrl + "basket");
                         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DataFolder);
-                        AppActions.smethod_276(true);
+                        AppActions.CreateEngine(true);
                         SingletonHolder<ServiceContainer>.Instance.RegisterInstance<IMessenger>(Messenger);
                     }
                     return ServiceLocator.Current;

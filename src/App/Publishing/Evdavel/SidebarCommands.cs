@@ -30,7 +30,7 @@ namespace App.Publishing.Evdavel
             internal void ShowSidebar()
             {
                 var viewModel = (MainWindowViewModel)Elsaria.Wpf.App.MainWindow.DataContext;
-                AppActions.smethod_185(viewModel,this.SidebarType);
+                AppActions.OpenSidebar(viewModel,this.SidebarType);
             }
             #endregion
         }
@@ -45,7 +45,7 @@ namespace App.Publishing.Evdavel
             internal void HideSidebar()
             {
                 var viewModel = (MainWindowViewModel)Elsaria.Wpf.App.MainWindow.DataContext;
-                AppActions.smethod_357(viewModel, this.SidebarType);
+                AppActions.CloseSidebar(viewModel, this.SidebarType);
             }
             #endregion
         }

@@ -1,7 +1,7 @@
 /*
  * Finds types assignable to a given type across a set of assemblies. When LoadAppDomainAssemblies
  * is true, the set includes assemblies gathered from the current AppDomain through
- * AppActions.smethod_39. It also includes every name in AssemblyNames, loaded explicitly and
+ * AppActions.AddAppDomainAssemblies. It also includes every name in AssemblyNames, loaded explicitly and
  * deduplicated by full name. Matches decides which assembly names qualify: a name must not match
  * the skip pattern and must match the restrict pattern, both as case-insensitive regular
  * expressions.
@@ -175,7 +175,7 @@ namespace Elsaria.Core.Infrastructure
             List<string> list = new List<string>();
             List<Assembly> list2 = new List<Assembly>();
             if (this.LoadAppDomainAssemblies)
-                AppServices.AppActions.smethod_39(list, this, list2);
+                AppServices.AppActions.AddAppDomainAssemblies(list, this, list2);
             this.AddConfiguredAssemblies(list, list2);
             return list2;
         }

@@ -2,8 +2,8 @@
  * Holds the shared state and helpers for sending usage analytics hits. The static fields keep the
  * client id, page size, screen, user, session and application name for later hits to read. The
  * constants give the analytics endpoint, a query template and a property id. TimingTracker sends
- * start and end timing hits: it extends a query built by AppActions.smethod_215 and hands it to
- * AppActions.smethod_295, discarding any failure so tracking never interrupts the caller. The
+ * start and end timing hits: it extends a query built by AppActions.BuildTrackingHitUrl and hands it to
+ * AppActions.SendTrackingHit, discarding any failure so tracking never interrupts the caller. The
  * remaining nested classes are plain field holders for key/value pairs, events and options.
  */
 using AppServices;
@@ -76,9 +76,9 @@ namespace Elsaria.Wpf.Infrastructure
             {
                 try
                 {
-                    string url = AppActions.smethod_215("timing");
+                    string url = AppActions.BuildTrackingHitUrl("timing");
                     url += "&sc=start";
-                    AppActions.smethod_295(url);
+                    AppActions.SendTrackingHit(url);
                 }
                 catch
                 {
@@ -94,9 +94,9 @@ namespace Elsaria.Wpf.Infrastructure
             {
                 try
                 {
-                    string url = AppActions.smethod_215("timing");
+                    string url = AppActions.BuildTrackingHitUrl("timing");
                     url += "&sc=end";
-                    AppActions.smethod_295(url);
+                    AppActions.SendTrackingHit(url);
                 }
                 catch
                 {

@@ -1,5 +1,5 @@
 /*
- * Startup task that creates and shows the main window, then starts AppActions.smethod_204 on a
+ * Startup task that creates and shows the main window, then starts AppActions.StartInBackground on a
  * background task without waiting for it. Its Order of -1000 puts it ahead of tasks with higher
  * Order values, because the engine runs startup tasks in ascending order.
  */
@@ -37,7 +37,7 @@ namespace Elsaria.Wpf.Infrastructure
           // The messenger's dialogs and toasts are WPF controls, so it is built here on the UI thread
           // before the background start first asks for it.
           ServiceLocator.Current.ResolveRequired<IMessenger>();
-          Task.Factory.StartNew(() => { AppActions.smethod_204() ;});
+          Task.Factory.StartNew(() => { AppActions.StartInBackground() ;});
 
         }
         #endregion

@@ -52,13 +52,13 @@ namespace Elsaria.Wpf.Vitrin
 
 		public override void LoadData()
 		{
-			AppActions.smethod_193(this);
+			AppActions.BuildVitrin(this);
 		}
 
 		public override void ReloadData()
 		{
 			this.BlockUserControls = null;
-			AppActions.smethod_193(this);
+			AppActions.BuildVitrin(this);
 		}
 
 		public override bool NeedsRefresh
