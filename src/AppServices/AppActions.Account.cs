@@ -1,4 +1,4 @@
-using App.Publishing.Garrebex;
+using App.Publishing;
 using Commanding;
 
 namespace AppServices

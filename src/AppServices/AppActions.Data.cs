@@ -3,8 +3,6 @@ using System.Linq;
 using App.BookDetail;
 using App.Configuration;
 using App.Publishing;
-using App.Publishing.Garrebex;
-using App.Publishing2;
 using Commanding;
 using Elsaria.Core.Domain.Catalog;
 using Elsaria.Data.Api;

@@ -11,8 +11,6 @@ using Api.Methods;
 using Api.RequestKeys;
 using App.BookDetail;
 using App.Publishing;
-using App.Publishing.Evdavel;
-using App.Publishing.Garrebex;
 using App.Remote;
 using Commanding;
 using Elsaria.Wpf;

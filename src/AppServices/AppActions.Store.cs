@@ -6,7 +6,7 @@ using System.Windows.Data;
 using App.BookDetail;
 using App.Configuration;
 using App.Extensions;
-using App.Publishing.Evdavel;
+using App.Publishing;
 using App.Subscriptions;
 using Commanding;
 using Elsaria.Core;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using App.Publishing.Talvotia;
+using App.Publishing;
 using Elsaria.Core.Infrastructure;
 using Elsaria.Wpf.ListInfos;
 using LightInject;

@@ -1,4 +1,4 @@
-using App.Publishing.Evdavel;
+using App.Publishing;
 using AppServices;
 
 namespace AppServices

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace BannerModels
 {
-	using App.Publishing.Talvotia;
+	using App.Publishing;
 	using AppServices;
 	using Commanding;
 	using Paths;

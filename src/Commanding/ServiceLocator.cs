@@ -3,7 +3,7 @@
  * calls AppActions.CreateEngine(false) and then returns whatever the holder contains.
  */
 using Elsaria.Core.Infrastructure;
-using App.Publishing.Talvotia;
+using App.Publishing;
 using AppServices;
 using Paths;
 using Stores;

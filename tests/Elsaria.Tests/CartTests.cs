@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using App.Providers;
 using App.Publishing;
-using App.Publishing.Tellelor;
 using App.Remote;
 using App.Security.Keys;
 using BannerPresentation;

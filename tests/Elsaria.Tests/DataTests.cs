@@ -4,7 +4,7 @@ using System.Linq;
 using App.BookDetail;
 using App.Configuration;
 using App.Providers;
-using App.Publishing2;
+using App.Publishing;
 using App.Security.Keys;
 using AppServices;
 using BannerPresentation;

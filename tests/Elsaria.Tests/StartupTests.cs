@@ -6,9 +6,7 @@ using App.BookDetail;
 using App.Configuration;
 using App.Messaging;
 using App.Providers;
-using App.Publishing.Evdavel;
-using App.Publishing.Garrebex;
-using App.Publishing2;
+using App.Publishing;
 using AppServices;
 using BannerPresentation;
 using Elsaria.Core;
@@ -127,7 +125,7 @@ namespace Elsaria.Tests
             Assert.IsAssignableFrom<IProbeService>(builder.TryResolveObject(typeof(IProbeService)));
         }
 
-        private static void AssertShared<T>(App.Publishing.Talvotia.IResolver resolver) where T : class
+        private static void AssertShared<T>(App.Publishing.IResolver resolver) where T : class
         {
             T first = resolver.ResolveRequired<T>();
             Assert.NotNull(first);

@@ -4,7 +4,7 @@ using System.Threading;
 using Api.RequestKeys;
 using App.BookDetail;
 using App.Configuration;
-using App.Publishing.Talvotia;
+using App.Publishing;
 using App.Providers;
 using App.Remote;
 using AppServices;

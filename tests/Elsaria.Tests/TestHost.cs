@@ -3,7 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using Api.Device;
-using App.Publishing.Talvotia;
+using App.Publishing;
 using AppServices;
 using Commanding;
 using LightInject;

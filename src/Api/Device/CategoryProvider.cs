@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using App.BookDetail;
-using App.Publishing2;
+using App.Publishing;
 using Elsaria.Core.Domain.Catalog;
 
 namespace Api.Device

@@ -1,6 +1,6 @@
 using Api.RequestKeys;
 using App.Extensions;
-using App.Publishing.Talvotia;
+using App.Publishing;
 using App.Subscriptions;
 using AppServices;
 using Commanding;

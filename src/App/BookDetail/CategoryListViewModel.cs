@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using App.Publishing2;
+using App.Publishing;
 using AppServices;
 using Commanding;
 using Elsaria.Core;

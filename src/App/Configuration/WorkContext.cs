@@ -13,7 +13,7 @@ using Commanding;
 using Paths;
 using AppServices;
 using App.Messaging;
-using App.Publishing2;
+using App.Publishing;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

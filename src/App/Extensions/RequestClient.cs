@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using BannerPresentation;
 using App.Security.Keys;
-using App.Publishing.Tellelor;
+using App.Publishing;
 
 namespace App.Extensions
 {

@@ -11,7 +11,7 @@ using System.Windows.Threading;
 using BannerPresentation;
 using App.Messaging;
 using Factories;
-using App.Publishing.Garrebex;
+using App.Publishing;
 using App.Remote;
 using AppServices;
 using Api.Device;

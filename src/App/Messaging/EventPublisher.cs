@@ -1,6 +1,5 @@
 using System.Linq;
-using App.Publishing.Evdavel;
-using App.Publishing.Garrebex;
+using App.Publishing;
 using BannerPresentation;
 
 namespace App.Messaging

@@ -1,5 +1,4 @@
 using App.Publishing;
-using App.Publishing2;
 
 namespace App.Messaging
 {

@@ -14,7 +14,6 @@ using App.Configuration;
 using App.Extensions;
 using App.Messaging;
 using App.Providers;
-using App.Publishing2;
 using BannerPresentation;
 using Elsaria.Data.Api;
 using Elsaria.Data;

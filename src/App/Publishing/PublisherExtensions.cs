@@ -1,7 +1,4 @@
 using App.Messaging;
-using App.Publishing.Garrebex;
-using App.Publishing.Tellelor;
-using App.Publishing2;
 using Commanding;
 using EntityBoxes;
 

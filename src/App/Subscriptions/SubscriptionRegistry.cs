@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using App.Publishing.Evdavel;
+using App.Publishing;
 using BannerPresentation;
 using Commanding;
 

@@ -6,7 +6,7 @@ using Api.RequestKeys;
 using App.BookDetail;
 using App.Configuration;
 using App.Extensions;
-using App.Publishing.Talvotia;
+using App.Publishing;
 using App.Remote;
 using Elsaria.Core;
 using Elsaria.Core.Domain.Catalog;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Api.RequestKeys;
-using App.Publishing.Talvotia;
+using App.Publishing;
 using Elsaria.Core.Domain.Catalog;
 using Elsaria.Core.Domain.Local;
 

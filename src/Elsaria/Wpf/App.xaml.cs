@@ -17,7 +17,7 @@ using JetBrains.Annotations;
 using System.IO;
 using System.IO.Pipes;
 using System.Threading.Tasks;
-using App.Publishing.Tellelor;
+using App.Publishing;
 
 namespace Elsaria.Wpf
 {

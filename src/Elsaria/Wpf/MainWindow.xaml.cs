@@ -17,7 +17,7 @@ using App.Remote;
 using App.Messaging;
 using Api.Methods;
 using BannerPresentation;
-using App.Publishing.Tellelor;
+using App.Publishing;
 using Stores;
 using Api.RequestKeys;
 using AssemblyMetadata;

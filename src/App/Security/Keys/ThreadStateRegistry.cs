@@ -2,7 +2,7 @@ using System;
 
 namespace App.Security.Keys
 {
-	using App.Publishing.Talvotia;
+	using App.Publishing;
 	using ILifetimeManager = LightInject.ILifetime;
 
 	/// <summary>

@@ -1,5 +1,5 @@
 using App.Messaging;
-using App.Publishing2;
+using App.Publishing;
 using Elsaria.Wpf.ListInfos;
 
 namespace Elsaria.Core

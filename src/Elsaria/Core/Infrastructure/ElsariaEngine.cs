@@ -7,9 +7,8 @@
  */
 using Elsaria.Core;
 using Elsaria.Core.Infrastructure;
-using App.Publishing.Talvotia;
-using AppServices;
 using App.Publishing;
+using AppServices;
 using Elsaria.Wpf.ListInfos;
 using Api.Device;
 using System;

@@ -11,7 +11,6 @@ using AppServices;
 using BannerPresentation;
 using Elsaria.Core.Domain.Catalog;
 using Commanding;
-using App.Publishing.Talvotia;
 using Elsaria.Wpf.ListInfos;
 using Newtonsoft.Json.Linq;
 

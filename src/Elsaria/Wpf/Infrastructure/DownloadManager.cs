@@ -6,7 +6,7 @@ using Api.RequestKeys;
 using System.Linq;
 using Elsaria.Core;
 using Api.Device;
-using App.Publishing2;
+using App.Publishing;
 using Elsaria.Core.Domain.Local;
 using Elsaria.Services;
 

@@ -13,11 +13,10 @@ using System.Threading;
 using Elsaria.Services;
 using AppServices;
 using Commanding;
-using App.Publishing.Tellelor;
+using App.Publishing;
 using App.Messaging;
 using Api.Device;
 using App.Security.Keys;
-using App.Publishing2;
 
 namespace Elsaria.Wpf.Infrastructure
 {

@@ -5,12 +5,11 @@
  * through IBookSyncService. BookIdFilter matches a local book against a stored id.
  */
 using Elsaria.Core;
-using App.Publishing.Evdavel;
+using App.Publishing;
 using App.BookDetail;
 using Commanding;
 using AppServices;
 using BannerPresentation;
-using App.Publishing;
 using System;
 
 namespace Elsaria.Wpf.Infrastructure

@@ -4,7 +4,7 @@
  * Order values, because the engine runs startup tasks in ascending order.
  */
 using Elsaria.Wpf.UserControls;
-using App.Publishing.Talvotia;
+using App.Publishing;
 using AppServices;
 using Commanding;
 using Api.Device;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Input;
 using Api.Methods;
-using App.Publishing.Evdavel;
+using App.Publishing;
 using Elsaria.Wpf.Infrastructure;
 using System;
 using System.Windows;

@@ -1,6 +1,6 @@
 using Api.Methods;
 using App.Configuration;
-using App.Publishing.Talvotia;
+using App.Publishing;
 using Elsaria.Wpf.Infrastructure;
 
 namespace Elsaria.Wpf.UserControls

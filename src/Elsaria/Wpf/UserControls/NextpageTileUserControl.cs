@@ -1,6 +1,6 @@
 using Elsaria.Wpf.Infrastructure;
 using Api.RequestKeys;
-using App.Publishing.Tellelor;
+using App.Publishing;
 using System.CodeDom.Compiler;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
@@ -44,7 +44,7 @@ namespace Elsaria.Wpf.UserControls
 
     }
 }
-namespace App.Publishing.Tellelor
+namespace App.Publishing
 {
     internal sealed class NextPageTileViewModel
     {

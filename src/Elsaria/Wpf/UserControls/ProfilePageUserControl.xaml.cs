@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Elsaria.Wpf.Retry;
-using App.Publishing.Garrebex;
+using App.Publishing;
 
 namespace Elsaria.Wpf.UserControls
 {

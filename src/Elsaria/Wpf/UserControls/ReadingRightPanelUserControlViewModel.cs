@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Elsaria.Core.Domain.Local;
 using Api.Methods;
-using App.Publishing.Talvotia;
+using App.Publishing;
 using App.Remote;
 using App.Subscriptions;
 using BannerPresentation;

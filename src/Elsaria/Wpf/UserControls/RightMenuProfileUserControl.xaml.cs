@@ -1,6 +1,6 @@
 using System.Windows;
 using Api.Methods;
-using App.Publishing.Tellelor;
+using App.Publishing;
 using Elsaria.Wpf.Infrastructure;
 using Stores;
 

@@ -16,7 +16,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Elsaria.Core;
 using App.Messaging;
-using App.Publishing.Tellelor;
+using App.Publishing;
 using AppServices;
 using Commanding;
 using Stores;

@@ -8,7 +8,7 @@ using AppServices;
 using Commanding;
 using Factories;
 
-namespace App.Publishing.Garrebex
+namespace App.Publishing
 {
     sealed partial class EditProfileViewModel : BaseRetriableViewModel
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 
-namespace App.Publishing.Tellelor
+namespace App.Publishing
 {
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     internal sealed class AssemblyFieldMapAttribute : Attribute

@@ -1,6 +1,6 @@
 using System;
 
-namespace App.Publishing.Talvotia
+namespace App.Publishing
 {
     internal sealed class LoadException : Exception
     {

@@ -12,7 +12,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 
 
-namespace App.Publishing.Evdavel
+namespace App.Publishing
 {
     internal sealed class SidebarCommands
     {

@@ -1,7 +1,6 @@
 using Api.Methods;
 using Api.RequestKeys;
 using App.Extensions;
-using App.Publishing2;
 using App.Security.Keys;
 using App.Subscriptions;
 using AppServices;
@@ -19,7 +18,7 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using System.Threading.Tasks;
 
-namespace App.Publishing.Evdavel
+namespace App.Publishing
 {
     internal sealed partial class BookBriefViewModel : ViewModelBase
     {

@@ -8,23 +8,20 @@
  * report progress and completion through events, while catalog and cart queries return ApiResponse
  * envelopes. DelegateCommand is the only type here with behavior.
  */
-using App.Publishing.Talvotia;
-using AppServices;
-using App.Publishing.Evdavel;
 using App.Publishing;
+using AppServices;
 using Api.RequestKeys;
 using App.Remote;
 using Elsaria.Wpf.ListInfos;
 using AssemblyMetadata;
 using Navigation;
-using App.Publishing2;
 using Api.Methods;
 using BannerPresentation;
 using App.BookDetail;
 using System;
 using System.Collections.Generic;
 
-namespace App.Publishing.Talvotia
+namespace App.Publishing
 {
     /// <summary>
     /// Puts an integer Order next to Execute, so a set of these can be run in a chosen sequence.
@@ -196,7 +193,7 @@ namespace AppServices
 	}
 }
 
-namespace App.Publishing.Evdavel
+namespace App.Publishing
 {
     [Flags]
     internal enum HandlerFlags
@@ -308,7 +305,7 @@ namespace App.Configuration
     /// </summary>
     internal interface IConstructorTypeProvider
     {
-        IEnumerable<App.Publishing.Evdavel.ConstructorDescriptor> GetConstructorTypes(System.Reflection.ConstructorInfo constructor);
+        IEnumerable<App.Publishing.ConstructorDescriptor> GetConstructorTypes(System.Reflection.ConstructorInfo constructor);
     }
 
     /// <summary>
@@ -381,7 +378,7 @@ namespace Api.RequestKeys
         /// registered type instead of one shared instance.
         /// </summary>
         void RegisterDownloadPlugin(System.Reflection.Assembly assembly, Elsaria.Wpf.Vitrin.IBootstrapper services,
-            Func<App.Publishing.Talvotia.IActivationHandler> injectionObjectFactory,
+            Func<App.Publishing.IActivationHandler> injectionObjectFactory,
             Func<Type, Type, bool> predicate);
 
         void RegisterDownloadAssembly(System.Reflection.Assembly assembly, Elsaria.Wpf.Vitrin.IBootstrapper services);
@@ -523,7 +520,7 @@ namespace App.Subscriptions
 	}
 }
 
-namespace App.Publishing.Tellelor
+namespace App.Publishing
 {
     /// <summary>
     /// IScopedBootstrapper exposes a settable property of this type, so scope management can be
@@ -782,7 +779,7 @@ namespace Navigation
     /// </summary>
     internal interface IInvoker
     {
-        App.Publishing.Talvotia.ActivationContext GetTarget();
+        App.Publishing.ActivationContext GetTarget();
 
         void Reset();
 
@@ -836,7 +833,7 @@ namespace Navigation
     }
 }
 
-namespace App.Publishing2
+namespace App.Publishing
 {
     public delegate void BooksCountHandler(int booksCount);
     public enum DownloadStatus
@@ -905,8 +902,8 @@ namespace BannerPresentation
         event App.Messaging.SessionSyncedHandler AllSynced;
         event Elsaria.Wpf.Infrastructure.BooksSyncedEventArgs BooksSynced;
 
-        event App.Publishing.Garrebex.CreditSyncedHandler CreditSynced;
-        event App.Publishing.Garrebex.SyncFailedHandler SyncFailed;
+        event App.Publishing.CreditSyncedHandler CreditSynced;
+        event App.Publishing.SyncFailedHandler SyncFailed;
         event App.Remote.ReaderClosedHandler SyncStarted;
 
         void StartSyncAll(bool force = false);
@@ -925,7 +922,7 @@ namespace BannerPresentation
     /// </summary>
     internal interface ISubscriptionRegistry
     {
-        IList<App.Publishing.Evdavel.IEventSubscriber<T>> GetSubscribers<T>();
+        IList<App.Publishing.IEventSubscriber<T>> GetSubscribers<T>();
     }
 }
 
@@ -938,7 +935,7 @@ namespace App.BookDetail
     /// </summary>
     public interface IQueryResult<T> : INamed
     {
-        App.Publishing.Evdavel.ResultWrapper<T> GetResult();
+        App.Publishing.ResultWrapper<T> GetResult();
     }
     public interface INamed
     {
@@ -1068,7 +1065,7 @@ namespace App.Security.Keys
     }
 }
 
-namespace App.Publishing.Garrebex
+namespace App.Publishing
 {
     internal delegate void CreditSyncedHandler();
 
@@ -1127,19 +1124,19 @@ namespace Elsaria.Wpf.Vitrin
 
         void BindTypes(Type serviceType, Type implementationType);
 
-        void Register(Type serviceType, Type implementationType, global::App.Publishing.Talvotia.IActivationHandler activationHandler);
+        void Register(Type serviceType, Type implementationType, global::App.Publishing.IActivationHandler activationHandler);
 
         void Register(Type serviceType, Type implementationType, string name);
 
-        void Register(Type serviceType, Type implementationType, string name, global::App.Publishing.Talvotia.IActivationHandler activationHandler);
+        void Register(Type serviceType, Type implementationType, string name, global::App.Publishing.IActivationHandler activationHandler);
 
         void BindGenericTypes<T, U>() where U: T;
 
-        void BindGenericTypes<T, U>(global::App.Publishing.Talvotia.IActivationHandler activationHandler) where U: T;
+        void BindGenericTypes<T, U>(global::App.Publishing.IActivationHandler activationHandler) where U: T;
 
         void BindGenericTypes<T, U>(string name) where U: T;
 
-        void BindGenericTypes<T, U>(string name, global::App.Publishing.Talvotia.IActivationHandler activationHandler) where U: T;
+        void BindGenericTypes<T, U>(string name, global::App.Publishing.IActivationHandler activationHandler) where U: T;
 
         void Register<T>(T instance);
 
@@ -1151,11 +1148,11 @@ namespace Elsaria.Wpf.Vitrin
 
         void RegisterGeneric<T>();
 
-        void Register<T>(global::App.Publishing.Talvotia.IActivationHandler activationHandler);
+        void Register<T>(global::App.Publishing.IActivationHandler activationHandler);
 
         void RegisterType(Type type);
 
-        void Register(Type type, global::App.Publishing.Talvotia.IActivationHandler activationHandler);
+        void Register(Type type, global::App.Publishing.IActivationHandler activationHandler);
 
         /// <summary>
         /// The factory receives the IInvoker, so it can resolve its own dependencies while building
@@ -1179,11 +1176,11 @@ namespace Elsaria.Wpf.Vitrin
 
         void Register<T, U, V, W, X>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T, U, V, W, X>> factory, string name);
 
-        void Register<T>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T>> factory, global::App.Publishing.Talvotia.IActivationHandler activationHandler);
+        void Register<T>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T>> factory, global::App.Publishing.IActivationHandler activationHandler);
 
         void Register<T>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T>> factory, string name);
 
-        void Register<T>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T>> factory, string name, global::App.Publishing.Talvotia.IActivationHandler activationHandler);
+        void Register<T>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T>> factory, string name, global::App.Publishing.IActivationHandler activationHandler);
 
         /// <summary>
         /// Matches requests by a predicate over type and name instead of one fixed service type;
@@ -1191,7 +1188,7 @@ namespace Elsaria.Wpf.Vitrin
         /// </summary>
         void Register(Func<Type, string, bool> predicate, Func<global::App.Providers.ValueContext, object> factory);
 
-        void Register(Func<Type, string, bool> predicate, Func<global::App.Providers.ValueContext, object> factory, global::App.Publishing.Talvotia.IActivationHandler activationHandler);
+        void Register(Func<Type, string, bool> predicate, Func<global::App.Providers.ValueContext, object> factory, global::App.Publishing.IActivationHandler activationHandler);
 
         void RegisterService(global::Factories.ServiceDescriptor descriptor);
 
@@ -1203,9 +1200,9 @@ namespace Elsaria.Wpf.Vitrin
         /// </summary>
         void RegisterAssembly(System.Reflection.Assembly assembly, Func<Type, Type, bool> predicate);
 
-        void RegisterAssembly(System.Reflection.Assembly assembly, Func<global::App.Publishing.Talvotia.IActivationHandler> activationHandlerFactory);
+        void RegisterAssembly(System.Reflection.Assembly assembly, Func<global::App.Publishing.IActivationHandler> activationHandlerFactory);
 
-        void RegisterAssembly(System.Reflection.Assembly assembly, Func<global::App.Publishing.Talvotia.IActivationHandler> activationHandlerFactory,
+        void RegisterAssembly(System.Reflection.Assembly assembly, Func<global::App.Publishing.IActivationHandler> activationHandlerFactory,
             Func<Type, Type, bool> predicate);
 
         void RegisterModule<T>() where T : global::AppServices.IModule, new();
@@ -1233,7 +1230,7 @@ namespace Elsaria.Wpf.Vitrin
         /// </summary>
         void Register<T>(System.Linq.Expressions.Expression<Func<global::Navigation.IInvoker, T, T>> decorator);
 
-        void RegisterHandler(global::App.Publishing.Evdavel.HandlerDescriptor handler);
+        void RegisterHandler(global::App.Publishing.HandlerDescriptor handler);
 
         /// <summary>
         /// The factory maps each ServiceDescriptor that passes the predicate to another descriptor,
@@ -1255,7 +1252,7 @@ namespace Elsaria.Wpf.Vitrin
     /// </summary>
     internal interface IScopedBootstrapper : IDisposable, IBootstrapper, global::Navigation.IInvoker
     {
-        global::App.Publishing.Tellelor.IScopeManagerProvider ScopeManagerProvider
+        global::App.Publishing.IScopeManagerProvider ScopeManagerProvider
         {
             get;
             set;

@@ -2,12 +2,12 @@
 using System;
 using System.Windows.Input;
 
-namespace App.Publishing.Talvotia
+namespace App.Publishing
 {
     internal sealed class ActivationContext { }
 }
 
-namespace App.Publishing.Evdavel
+namespace App.Publishing
 {
     internal sealed class ConstructorDescriptor { }
 
@@ -16,7 +16,7 @@ namespace App.Publishing.Evdavel
     public sealed class ResultWrapper<T> { }
 }
 
-namespace App.Publishing.Tellelor
+namespace App.Publishing
 {
     internal sealed class ScopeManager { }
 }

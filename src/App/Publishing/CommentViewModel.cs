@@ -6,7 +6,7 @@ using Elsaria.Core.Domain.Catalog;
 using Elsaria.Wpf.Infrastructure;
 using System.Windows.Input;
 
-namespace App.Publishing.Talvotia
+namespace App.Publishing
 {
     internal sealed partial class CommentViewModel : ViewModelBase 
     {

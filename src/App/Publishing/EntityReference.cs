@@ -1,21 +1,20 @@
-namespace App.Publishing.Tellelor
+namespace App.Publishing
 {
 	using App.Messaging;
 
 	/// <summary>
-	/// Wraps an entity.
+	/// Holds a reference to an entity.
 	/// </summary>
-	internal sealed class EntityWrapper<T>
-	  where T : BaseEntity
+	internal sealed class EntityReference<T>
+		where T : BaseEntity
 	{
 		#region Constructor
 
-
 		/// <summary>
-		/// Initializes a new instance of the <see cref="EntityWrapper{T}" /> class.
+		/// Initializes a new instance of the <see cref="EntityReference{T}" /> class.
 		/// </summary>
 		/// <param name="entity">The entity.</param>
-		public EntityWrapper(T entity)
+		public EntityReference(T entity)
 		{
 			this.Entity = entity;
 		}
@@ -35,5 +34,8 @@ namespace App.Publishing.Tellelor
 
 
 		#endregion
+
 	}
+
+
 }

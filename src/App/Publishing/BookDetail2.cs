@@ -1,4 +1,4 @@
-namespace App.Publishing.Talvotia
+namespace App.Publishing
 {
     using App.Configuration;
     using Elsaria.Core.Domain.Catalog;

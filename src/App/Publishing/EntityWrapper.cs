@@ -1,20 +1,21 @@
-namespace App.Publishing2
+namespace App.Publishing
 {
 	using App.Messaging;
 
 	/// <summary>
-	/// Holds a reference to an entity.
+	/// Wraps an entity.
 	/// </summary>
-	internal sealed class EntityReference<T>
-		where T : BaseEntity
+	internal sealed class EntityWrapper<T>
+	  where T : BaseEntity
 	{
 		#region Constructor
 
+
 		/// <summary>
-		/// Initializes a new instance of the <see cref="EntityReference{T}" /> class.
+		/// Initializes a new instance of the <see cref="EntityWrapper{T}" /> class.
 		/// </summary>
 		/// <param name="entity">The entity.</param>
-		public EntityReference(T entity)
+		public EntityWrapper(T entity)
 		{
 			this.Entity = entity;
 		}
@@ -34,8 +35,5 @@ namespace App.Publishing2
 
 
 		#endregion
-
 	}
-
-
 }

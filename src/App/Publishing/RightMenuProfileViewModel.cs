@@ -10,7 +10,7 @@ using Factories;
 using Stores;
 using ICommand = System.Windows.Input.ICommand;
 
-namespace App.Publishing.Tellelor
+namespace App.Publishing
 {
     internal sealed class RightMenuProfileViewModel : ViewModelBase, INotifyPropertyChanged
     {

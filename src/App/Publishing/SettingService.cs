@@ -3,7 +3,7 @@ using Elsaria.Core;
 using Elsaria.Core.Domain.Local;
 using Elsaria.Services;
 using Newtonsoft.Json;
-namespace App.Publishing.Garrebex
+namespace App.Publishing
 {
     internal sealed class SettingService : ISettingService
     {

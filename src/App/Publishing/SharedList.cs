@@ -4,7 +4,7 @@
  * SingletonHolder<IList<T>>.Instance directly before then returns null.
  */
 using System.Collections.Generic;
-namespace App.Publishing.Evdavel
+namespace App.Publishing
 {
     internal sealed class SharedList<T> : Paths.SingletonHolder<System.Collections.Generic.IList<T>>
     {

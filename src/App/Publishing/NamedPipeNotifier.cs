@@ -6,7 +6,7 @@ using AppServices;
 using Stores;
 using App.Security.Keys;
 
-namespace App.Publishing.Tellelor
+namespace App.Publishing
 {
     internal sealed class NamedPipeNotifier: INotifier
     {

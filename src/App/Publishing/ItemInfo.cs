@@ -1,6 +1,6 @@
 using System.Diagnostics;
 
-namespace App.Publishing2
+namespace App.Publishing
 {
     internal sealed class ItemInfo
     {
