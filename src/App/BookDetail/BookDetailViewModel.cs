@@ -104,7 +104,7 @@ namespace App.BookDetail
 
 		private IRetriable _bookCover;
 
-		private BookDetail2 _book;
+		private BookDetails _book;
 
 		private IEnumerable<CommentUserControl> _comments;
 
@@ -338,7 +338,7 @@ namespace App.BookDetail
 			}
 		}
 
-		public BookDetail2 Book
+		public BookDetails Book
 		{
 			get
 			{
@@ -601,10 +601,10 @@ namespace App.BookDetail
 			ContentProvider = ServiceLocator.Current.ResolveRequired<IContentProvider>();
 			_workContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
 			BuyBookClickCommand = new RelayCommand(BuyBook, null);
-			DownloadSampleBookClickCommand = new RelayCommand(method_8, null);
-			DownloadBookClickCommand = new RelayCommand(method_9, null);
-			ReadBookClickCommand = new RelayCommand(method_13, null);
-			ReadSampleBookClickCommand = new RelayCommand(method_12, null);
+			DownloadSampleBookClickCommand = new RelayCommand(DownloadSampleBook, null);
+			DownloadBookClickCommand = new RelayCommand(DownloadBook, null);
+			ReadBookClickCommand = new RelayCommand(ReadBook, null);
+			ReadSampleBookClickCommand = new RelayCommand(ReadSampleBook, null);
 			ResetRateCommand = new RelayCommand(ResetRate, null);
 			RateSubmitCommand = new RelayCommand(SubmitRate, null);
 			LikeCommand = new RelayCommand(ToggleLike, null);
@@ -621,10 +621,10 @@ namespace App.BookDetail
 		{
 			if (parameter != null)
 			{
-				string a = parameter.ToString();
-				if (!(a == "author"))
+				string target = parameter.ToString();
+				if (!(target == "author"))
 				{
-					if (a == "publisher")
+					if (target == "publisher")
 					{
 						AppActions.GotoPage(PageTypes.PublisherBooks, Book.PublisherId, Book.Publisher);
 						AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.Publisher, Book.Publisher, 0);
@@ -683,14 +683,14 @@ namespace App.BookDetail
 		{
 			string shareWithUrl = $"http://{StoreProvider.CurrentStore.ShareUrl}/book/{Book.Id}";
 			string shareWithinText = HttpUtility.UrlEncode(string.Format("پیشنهاد می کنم کتاب {0} را در {1} ببینید.", StringExtensions.Truncate(Book.Title, 35), StoreProvider.CurrentStore.StoreFarsiName));
-			string str = "اشتراک گذاری از طریق";
-			AppActions.ShareOnSocialNetworks(str, shareWithUrl, shareWithinText);
+			string shareTitle = "اشتراک گذاری از طریق";
+			AppActions.ShareOnSocialNetworks(shareTitle, shareWithUrl, shareWithinText);
 			AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.Share, Book.Title, Book.Id);
 		}
 
 		private void ToggleLike(object parameter)
 		{
-			Task.Factory.StartNew(method_14);
+			Task.Factory.StartNew(LikeBook);
 		}
 
 		private void StopDownload(object parameter)
@@ -713,7 +713,7 @@ namespace App.BookDetail
 			RateSubmitContext context = new RateSubmitContext();
 			context.Owner = this;
 			context.RateValue = Convert.ToInt32(parameter);
-			Task.Factory.StartNew(context.method_0);
+			Task.Factory.StartNew(context.Submit);
 		}
 
 		private void ResetRate(object parameter)
@@ -727,7 +727,7 @@ namespace App.BookDetail
 		public override void LoadData()
 		{
 			InProcess = true;
-			BookDetail2 book = BookService.GetBookDetails(Convert.ToInt32(Parameters));
+			BookDetails book = BookService.GetBookDetails(Convert.ToInt32(Parameters));
 			var comments = BookService.GetBookComments(book.Id, 1, CommentsCount).Result.ToList();
 			Book = book;
 			PageSettings.Title = book.Title;
@@ -738,7 +738,7 @@ namespace App.BookDetail
 				DownloadItem.DownloadFinished += OnDownloadFinished;
 			BookSectionsLoader loader = new BookSectionsLoader
 			{
-				Book2 = book,
+				Book = book,
 				Owner = this
 			};
 			List<CommentUserControl> commentControls = null;
@@ -758,13 +758,13 @@ namespace App.BookDetail
 			LoadData();
 		}
 
-		private void method_8(object parameter)
+		private void DownloadSampleBook(object parameter)
 		{
 			StartDownload(false);
 			AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.DownloadSample, Book.Title, Book.Id);
 		}
 
-		private void method_9(object parameter)
+		private void DownloadBook(object parameter)
 		{
 			StartDownload(true);
 			AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.Download, Book.Title, Book.Id);
@@ -774,23 +774,23 @@ namespace App.BookDetail
 		{
 			DownloadItem = ContentProvider.QueueDownload(Book, fullVersion);
 			DownloadItem.DownloadFinished += OnDownloadFinished;
-			Task.Factory.StartNew(CancelDownloadItem);
+			Task.Factory.StartNew(StartQueuedDownload);
 			AppActions.UpdateTileState(this);
 		}
 
-		private void method_12(object parameter)
+		private void ReadSampleBook(object parameter)
 		{
 			AppActions.GotoPage(PageTypes.Reader, Book.Id, Book.Title);
 			AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.ReadSampleBook, Book.Title, Book.Id);
 		}
 
-		private void method_13(object parameter)
+		private void ReadBook(object parameter)
 		{
 			AppActions.GotoPage(PageTypes.Reader, Book.Id, Book.Title);
 			AppActions.TrackEvent(TrackingEvents.Book, TrackingEvents.BookTrackingEvents.ReadBook, Book.Title, Book.Id);
 		}
 
-		private void method_14()
+		private void LikeBook()
 		{
 			if (!_workContext.UserLoggedIn)
 			{
@@ -820,7 +820,7 @@ namespace App.BookDetail
 			AppActions.UpdateTileState(this);
 		}
 
-		private void CancelDownloadItem()
+		private void StartQueuedDownload()
 		{
 			_downloadItem.StartDownload();
 		}
@@ -853,7 +853,7 @@ namespace App.BookDetail
 
 			public Action Callback;
 
-			internal void method_0()
+			internal void Submit()
 			{
 				if (!Owner._workContext.UserLoggedIn)
 				{
@@ -880,7 +880,7 @@ namespace App.BookDetail
 
 		private sealed class BookSectionsLoader
 		{
-			public BookDetail2 Book2;
+			public BookDetails Book;
 
 			public BookDetailViewModel Owner;
 
@@ -889,7 +889,7 @@ namespace App.BookDetail
 				Owner.BookCover = new RetriablePictureUserControl(new string[]
 				{
 					StoragePaths.BookImagePath,
-					Book2.ImagePath
+					Book.ImagePath
 				});
 			}
 
@@ -897,19 +897,19 @@ namespace App.BookDetail
 			{
 				Owner.AlsoBoughtBooks = new RetriableListUserControl(new RetriableListUserControl.RetriableListValueObject
 				{
-					Title = Book2.Title,
+					Title = Book.Title,
 					Parameter = Owner.Book.Id,
 					PageType = RetriableBookListTypes.AlsoBoughtBooks
 				});
 				Owner.AuthorBooks = new RetriableListUserControl(new RetriableListUserControl.RetriableListValueObject
 				{
-					Title = Book2.Author,
+					Title = Book.Author,
 					Parameter = Owner.Book.AuthorId,
 					PageType = RetriableBookListTypes.AuthorBooks
 				});
 				Owner.PublisherBooks = new RetriableListUserControl(new RetriableListUserControl.RetriableListValueObject
 				{
-					Title = Book2.Publisher,
+					Title = Book.Publisher,
 					Parameter = Owner.Book.PublisherId,
 					PageType = RetriableBookListTypes.PublisherBooks
 				});

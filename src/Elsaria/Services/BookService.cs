@@ -54,9 +54,9 @@ namespace Elsaria.Services
             return File.Exists(path) ? path : null;
         }
 
-        public BookDetail2 GetBookDetails(int id)
+        public BookDetails GetBookDetails(int id)
         {
-            var book = _api.GetBookDetails<BookDetail2>(id).Result;
+            var book = _api.GetBookDetails<BookDetails>(id).Result;
             book.TableOfContent = _api.GetTableOfContents<IEnumerable<ChapterEntry>>(id).Result.ToList();
             return book;
         }

@@ -15,7 +15,7 @@ namespace Elsaria.Services
         string GetBookSummary(int id);
         string GetOriginalBookPath(int id, bool isSample = false);
         string GetSampleBookPath(int id, bool isSample = false);
-        BookDetail2 GetBookDetails(int id);
+        BookDetails GetBookDetails(int id);
         ApiResponse<IEnumerable<Comment>> GetBookComments(int id, int page, int pageSize);
         ApiResponse<IEnumerable<BookBrief>> GetCategoryBooks(int categoryId, int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price);
         ApiResponse<IEnumerable<BookBrief>> GetAlsoBought(int bookId, int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price);

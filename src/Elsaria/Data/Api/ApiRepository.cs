@@ -515,7 +515,7 @@ namespace Elsaria.Data.Api
                     {RequestKeys2.BookId, bookId.ToString()},
                     {RequestKeys2.Selects, new string[] { "bought", "favorite" }}
                 };
-            return PostDataResultObject<T, BookDetail2>(properties, ApiResponseKeys.Book);
+            return PostDataResultObject<T, BookDetails>(properties, ApiResponseKeys.Book);
         }
 
         #region Basket

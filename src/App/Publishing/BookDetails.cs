@@ -5,9 +5,9 @@ namespace App.Publishing
     using System;
     using System.Collections.Generic;
 
-    public sealed class BookDetail2 : BookBrief
+    public sealed class BookDetails : BookBrief
     {
-        public BookDetail2()
+        public BookDetails()
         {
             TableOfContent = new List<ChapterEntry>();
         }
