@@ -36,7 +36,7 @@ namespace App.BookDetail
         private int _currentPage;
         private int _bookCount;
         private bool _firstLoad = true;
-        private Elsaria.Core.IWorkContext _iwc;
+        private Elsaria.Core.IWorkContext _workContext;
         private ObservableCollection<UserControl> _bookTiles;
         private GridViewUserControl.GridValueObject _gridValueObject;
 
@@ -48,7 +48,7 @@ namespace App.BookDetail
 
         public BookListViewModel()
         {
-            _iwc = ServiceLocator.Current.ResolveRequired<Elsaria.Core.IWorkContext>();
+            _workContext = ServiceLocator.Current.ResolveRequired<Elsaria.Core.IWorkContext>();
 
             BackCommand = new RelayCommand(GoBackCommand, null);
 
@@ -123,7 +123,7 @@ namespace App.BookDetail
 
         public int CurrentPage => _currentPage;
 
-        public int PageSize => (_iwc.MaxTileCountHorizontalSideBarOpened - 1) * (_iwc.MaxTileCountVertical - 1) - 1;
+        public int PageSize => (_workContext.MaxTileCountHorizontalSideBarOpened - 1) * (_workContext.MaxTileCountVertical - 1) - 1;
 
         public bool ShowOrderButton { get => _showOrderButton; set { _showOrderButton = value; RaisePropertyChanged("ShowOrderButton"); ShowTopBar = ShowOrderButton || ShowDeleteButton; } }
 
@@ -137,10 +137,10 @@ namespace App.BookDetail
         {
             _gridValueObject = (GridViewUserControl.GridValueObject)parameter;
             _currentPage = 1;
-            if (_iwc.MaxTileCountVertical == 0)
+            if (_workContext.MaxTileCountVertical == 0)
             {
-                _iwc.MaxTileCountHorizontalSideBarOpened = (int)(System.Windows.SystemParameters.WorkArea.Width / BookBriefTileUserControl.TileWidth);
-                _iwc.MaxTileCountVertical = (int)(System.Windows.SystemParameters.WorkArea.Height / BookBriefTileUserControl.TileHeight) + 1;
+                _workContext.MaxTileCountHorizontalSideBarOpened = (int)(System.Windows.SystemParameters.WorkArea.Width / BookBriefTileUserControl.TileWidth);
+                _workContext.MaxTileCountVertical = (int)(System.Windows.SystemParameters.WorkArea.Height / BookBriefTileUserControl.TileHeight) + 1;
             }
             PageSettings.Title = _gridValueObject.Title;
             bool storeList = _gridValueObject.ListType >= BookListTypes.Category && _gridValueObject.ListType != BookListTypes.SearchInLibrary;

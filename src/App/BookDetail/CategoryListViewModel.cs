@@ -44,13 +44,13 @@ namespace App.BookDetail
             categoryService = ServiceLocator.Current.ResolveRequired<ICategoryProvider>();
             settingService = ServiceLocator.Current.ResolveRequired<ISettingService>();
             WorkContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
-            ClickedCommand = new RelayCommand(SortSubCategory, null);
+            ClickedCommand = new RelayCommand(OpenLeafCategory, null);
         }
         #endregion
 
         #region Methods
 
-        private void SortSubCategory(object param)
+        private void OpenLeafCategory(object param)
         {
             Category category = param as Category;
 

@@ -21,7 +21,7 @@ namespace App.BookDetail
             PageSettings.SearchInLibrary = true;
             PageSettings.ShowSyncButton = true;
             PageSettings.Id = "Library";
-            AppActions.DispatchInvoke(new System.Action(CreateLists), true, DispatcherPriority.Background);
+            AppActions.DispatchInvoke(CreateLists, true, DispatcherPriority.Background);
         }
 
         public IRetriable AllBooks
