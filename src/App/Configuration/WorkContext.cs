@@ -61,26 +61,26 @@ namespace App.Configuration
             add
             {
                 CurrencyChangedHandler handler = this.currencyChangedHandlers;
-                CurrencyChangedHandler value2;
+                CurrencyChangedHandler comparand;
                 do
                 {
-                    value2 = handler;
-                    CurrencyChangedHandler value3 = (CurrencyChangedHandler)(object)Delegate.Combine(value2, value);
-                    handler = Interlocked.CompareExchange<CurrencyChangedHandler>(ref this.currencyChangedHandlers, value3, value2);
+                    comparand = handler;
+                    CurrencyChangedHandler updated = (CurrencyChangedHandler)Delegate.Combine(comparand, value);
+                    handler = Interlocked.CompareExchange<CurrencyChangedHandler>(ref this.currencyChangedHandlers, updated, comparand);
                 }
-                while ((object)handler != (object)value2);
+                while ((object)handler != (object)comparand);
             }
             remove
             {
                 CurrencyChangedHandler handler = this.currencyChangedHandlers;
-                CurrencyChangedHandler value2;
+                CurrencyChangedHandler comparand;
                 do
                 {
-                    value2 = handler;
-                    CurrencyChangedHandler value3 = (CurrencyChangedHandler)(object)Delegate.Remove(value2, value);
-                    handler = Interlocked.CompareExchange<CurrencyChangedHandler>(ref this.currencyChangedHandlers, value3, value2);
+                    comparand = handler;
+                    CurrencyChangedHandler updated = (CurrencyChangedHandler)Delegate.Remove(comparand, value);
+                    handler = Interlocked.CompareExchange<CurrencyChangedHandler>(ref this.currencyChangedHandlers, updated, comparand);
                 }
-                while ((object)handler != (object)value2);
+                while ((object)handler != (object)comparand);
             }
         }
         /// <summary>
@@ -91,27 +91,27 @@ namespace App.Configuration
         {
             add
             {
-                BooksCountHandler d = this.totalBooksChangedHandlers;
-                BooksCountHandler d2;
+                BooksCountHandler handler = this.totalBooksChangedHandlers;
+                BooksCountHandler comparand;
                 do
                 {
-                    d2 = d;
-                    BooksCountHandler value2 = (BooksCountHandler)(object)Delegate.Combine(d2, value);
-                    d = Interlocked.CompareExchange<BooksCountHandler>(ref this.totalBooksChangedHandlers, value2, d2);
+                    comparand = handler;
+                    BooksCountHandler updated = (BooksCountHandler)Delegate.Combine(comparand, value);
+                    handler = Interlocked.CompareExchange<BooksCountHandler>(ref this.totalBooksChangedHandlers, updated, comparand);
                 }
-                while ((object)d != (object)d2);
+                while ((object)handler != (object)comparand);
             }
             remove
             {
-                BooksCountHandler d = this.totalBooksChangedHandlers;
-                BooksCountHandler d2;
+                BooksCountHandler handler = this.totalBooksChangedHandlers;
+                BooksCountHandler comparand;
                 do
                 {
-                    d2 = d;
-                    BooksCountHandler value2 = (BooksCountHandler)(object)Delegate.Remove(d2, value);
-                    d = Interlocked.CompareExchange<BooksCountHandler>(ref this.totalBooksChangedHandlers, value2, d2);
+                    comparand = handler;
+                    BooksCountHandler updated = (BooksCountHandler)Delegate.Remove(comparand, value);
+                    handler = Interlocked.CompareExchange<BooksCountHandler>(ref this.totalBooksChangedHandlers, updated, comparand);
                 }
-                while ((object)d != (object)d2);
+                while ((object)handler != (object)comparand);
             }
         }
 
@@ -248,7 +248,7 @@ namespace App.Configuration
                 do
                 {
                     comparand = changedEventHandler;
-                    PropertyChangedEventHandler handler = (PropertyChangedEventHandler)(object)Delegate.Combine((Delegate)comparand, (Delegate)value);
+                    PropertyChangedEventHandler handler = (PropertyChangedEventHandler)Delegate.Combine(comparand, value);
                     changedEventHandler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedHandlers, handler, comparand);
                 }
                 while ((object)changedEventHandler != (object)comparand);
@@ -260,7 +260,7 @@ namespace App.Configuration
                 do
                 {
                     comparand = changedEventHandler;
-                    PropertyChangedEventHandler handler = (PropertyChangedEventHandler)(object)Delegate.Remove((Delegate)comparand, (Delegate)value);
+                    PropertyChangedEventHandler handler = (PropertyChangedEventHandler)Delegate.Remove(comparand, value);
                     changedEventHandler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedHandlers, handler, comparand);
                 }
                 while ((object)changedEventHandler != (object)comparand);
