@@ -44,7 +44,7 @@ namespace App.Extensions
 
         public event SyncFailedHandler SyncFailed;
 
-        public event ReaderClosedHandler SyncStarted;
+        public event SyncStartedHandler SyncStarted;
 
         /// <summary>
         /// Syncs credit and library; unless forced, a call while another sync runs does nothing.
@@ -70,7 +70,7 @@ namespace App.Extensions
 
         private void SyncAll()
         {
-            CleanupAndRefreshAccount();
+            RefreshCreditAndLibrary();
             RaiseCreditSynced();
             RaiseBooksSynced();
             RaiseAllSynced();
@@ -187,7 +187,7 @@ namespace App.Extensions
 
         private void OnSyncStarted()
         {
-            ReaderClosedHandler handler = SyncStarted;
+            SyncStartedHandler handler = SyncStarted;
 
             if (handler != null)
             {
@@ -196,10 +196,10 @@ namespace App.Extensions
         }
 
         /// <summary>
-        /// Order is fixed: Cleanup first, then Refresh. Nothing is caught here, so an exception
-        /// from Cleanup means Refresh never runs.
+        /// Order is fixed: credit first, then library. Nothing is caught here, so an exception
+        /// from RefreshCredit means RefreshLibrary never runs.
         /// </summary>
-        private void CleanupAndRefreshAccount()
+        private void RefreshCreditAndLibrary()
         {
             userService.RefreshCredit();
             userService.RefreshLibrary();

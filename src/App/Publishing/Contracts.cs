@@ -440,9 +440,9 @@ namespace App.Remote
         }
     }
     /// <summary>
-    /// Parameterless; IBookSyncService also uses this delegate for its SyncStarted event.
+    /// Parameterless; the type of IBookSyncService's SyncStarted event.
     /// </summary>
-    internal delegate void ReaderClosedHandler();
+    internal delegate void SyncStartedHandler();
 
     /// <summary>
     /// Adapts a pair of delegates to CommandBase; the name and input gesture go to the base
@@ -904,7 +904,7 @@ namespace BannerPresentation
 
         event App.Publishing.CreditSyncedHandler CreditSynced;
         event App.Publishing.SyncFailedHandler SyncFailed;
-        event App.Remote.ReaderClosedHandler SyncStarted;
+        event App.Remote.SyncStartedHandler SyncStarted;
 
         void StartSyncAll(bool force = false);
         void SyncDataAsync(bool showSyncFinishMessage = false);
