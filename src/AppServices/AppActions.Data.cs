@@ -53,9 +53,9 @@ namespace AppServices
             });
         }
 
-        public static IEnumerable<Announcement> ParseJArrayToCredit(JEnumerable<JToken> tokens, ApiRepository api)
+        public static IEnumerable<CreditPackage> ParseJArrayToCredit(JEnumerable<JToken> tokens, ApiRepository api)
         {
-            return tokens.Select(token => token.ToObject<Announcement>());
+            return tokens.Select(token => token.ToObject<CreditPackage>());
         }
 
         public static IEnumerable<CategoryShelf> ParseJArrayToShelf(JEnumerable<JToken> tokens, ApiRepository api)

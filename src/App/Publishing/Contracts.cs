@@ -765,7 +765,7 @@ namespace Factories
         Commanding.UserProfile UpdateProfile(Commanding.UserProfile user);
         void RefreshCredit();
         void RefreshLibrary();
-        IEnumerable<App.Publishing.Announcement> GetTransactions();
+        IEnumerable<App.Publishing.CreditPackage> GetCreditPackages();
         string GetEncryptedCredentials();
         string GetDeviceToken();
     }
@@ -993,7 +993,7 @@ namespace App.BookDetail
 
         Api.RequestKeys.ApiResponse<T> SetBookStatus<T>(int bookId, bool reading, bool read, string lastPosition);
         Api.RequestKeys.ApiResponse<T> DeleteBook<T>(int bookId);
-        Api.RequestKeys.ApiResponse<T> GetCreditsList<T>() where T : class, IEnumerable<App.Publishing.Announcement>;
+        Api.RequestKeys.ApiResponse<T> GetCreditsList<T>() where T : class, IEnumerable<App.Publishing.CreditPackage>;
         Api.RequestKeys.ApiResponse<T> GetUserCredit<T>();
         Api.RequestKeys.ApiResponse<T> SendMobileActivationCode<T>(string mobile);
         Api.RequestKeys.ApiResponse<T> GetVitrin<T>(int offset, int count) where T : class, IEnumerable<App.Configuration.CategoryShelf>;

@@ -48,7 +48,7 @@ namespace App.Publishing
             }
         }
 
-        public Announcement SelectedPackage
+        public CreditPackage SelectedPackage
         {
             get => _selectedPackage;
             set
@@ -58,7 +58,7 @@ namespace App.Publishing
             }
         }
 
-        public ObservableCollection<Announcement> CreditPackages
+        public ObservableCollection<CreditPackage> CreditPackages
         {
             get => _creditPackages;
             set
@@ -70,8 +70,8 @@ namespace App.Publishing
 
         private IWorkContext _workContext;
         private bool _inProcess;
-        private ObservableCollection<Announcement> _creditPackages;
-        private Announcement _selectedPackage;
+        private ObservableCollection<CreditPackage> _creditPackages;
+        private CreditPackage _selectedPackage;
         private int _userCredit;
 
         private void Pay(object parameter)
@@ -101,8 +101,8 @@ namespace App.Publishing
         private void FetchPackages()
         {
             IAccountService accountService = ServiceLocator.Current.ResolveRequired<IAccountService>();
-            var packages = accountService.GetTransactions();
-            CreditPackages = new ObservableCollection<Announcement>(packages);
+            var packages = accountService.GetCreditPackages();
+            CreditPackages = new ObservableCollection<CreditPackage>(packages);
             SelectedPackage = CreditPackages.First();
         }
     }

@@ -95,9 +95,9 @@ namespace Elsaria.Services
                 localData.LibraryIds.Add(brief.Id);
             SettingService.SaveSetting(SettingType.LibraryIds, localData.LibraryIds);
         }
-        public IEnumerable<Announcement> GetTransactions()
+        public IEnumerable<CreditPackage> GetCreditPackages()
         {
-            return Api.GetCreditsList<IEnumerable<Announcement>>().Result;
+            return Api.GetCreditsList<IEnumerable<CreditPackage>>().Result;
         }
 
         public string GetEncryptedCredentials()

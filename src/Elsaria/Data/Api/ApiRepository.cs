@@ -338,7 +338,7 @@ namespace Elsaria.Data.Api
 
 
         #region credit
-        public ApiResponse<T> GetCreditsList<T>() where T : class, IEnumerable<Announcement>
+        public ApiResponse<T> GetCreditsList<T>() where T : class, IEnumerable<CreditPackage>
         {
             var properties = new Dictionary<string, object>()
                 {

@@ -2,7 +2,7 @@ using App.Messaging;
 
 namespace App.Publishing
 {
-    public sealed class Announcement : BaseEntity
+    public sealed class CreditPackage : BaseEntity
     {
         public string Title { get; set; }
     }
