@@ -201,9 +201,9 @@ namespace App.Publishing
 
         public void CancelDownload(object parameter)
         {
-            var res = DownloadItem;
-            if (res != null)
-                AppActions.CancelDownloadItem(res);
+            var downloadItem = DownloadItem;
+            if (downloadItem != null)
+                AppActions.CancelDownloadItem(downloadItem);
             AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.PauseDownload, this.Book.Title, this.Book.Id);
         }
 
@@ -479,7 +479,7 @@ namespace App.Publishing
             Book = (BookBrief)bookAndViewIn[0];
             DownloadItem = _contentProvider.GetDownloadItem(Book.Id);
             if (DownloadItem != null)
-                DownloadItem.DownloadFinished += DownloadItem_OnDownloadStatusChanged;
+                DownloadItem.DownloadFinished += OnDownloadFinished;
             BookCover = new RetriablePictureUserControl(new[] { StoragePaths.BookImagePath, Book.ImagePath });
             BookCoverDownloading = new RetriablePictureUserControl(new[] { StoragePaths.BookImagePath, Book.ImagePath });
             ViewIn = (BookListKind)bookAndViewIn[1];
@@ -488,8 +488,8 @@ namespace App.Publishing
         public void Download(object parameter)
         {
             DownloadItem = _contentProvider.QueueDownload(Book, true);
-            DownloadItem.DownloadFinished += DownloadItem_OnDownloadStatusChanged;
-            Task.Factory.StartNew(startDownloadDownload);
+            DownloadItem.DownloadFinished += OnDownloadFinished;
+            Task.Factory.StartNew(StartQueuedDownload);
             AppActions.UpdateTileState(this);
             AppActions.TrackEvent(TrackingEvents.MAIN_PAGE, TrackingEvents.BookTrackingEvents.Download, Book.Title, Book.Id);
         }
@@ -516,22 +516,22 @@ namespace App.Publishing
 
         private void RemoveFromFavorites()
         {
-            var pleaseWaitNotification =
+            var result =
                 AppActions.RunPreventingException(() => this._bookService.AddToBookShelf(this.Book.Id, false),
                     true, String.Format("کتاب {0} از علاقه مندی ها حذف نشد.", StringExtensions.Truncate(this.Book.Title, 35)));
-            if (pleaseWaitNotification.Result)
+            if (result.Result)
             {
                 this._pageManager.RefreshCurrentPage();
             }
         }
 
-        private void DownloadItem_OnDownloadStatusChanged(BookDownloadItem arg1, DownloadStatus arg2)
+        private void OnDownloadFinished(BookDownloadItem downloadItem, DownloadStatus status)
         {
             this.DownloadItem = null;
             AppActions.UpdateTileState(this);
         }
 
-        private void startDownloadDownload()
+        private void StartQueuedDownload()
         {
             this.DownloadItem.StartDownload();
         }

@@ -23,14 +23,14 @@ namespace App.Publishing
         {
             WorkContext = ServiceLocator.Current.ResolveRequired<IWorkContext>();
             EditCommentCommand = new RelayCommand(EditComment, null);
-            ParametersAssigned += Initial;
+            ParametersAssigned += OnParametersAssigned;
         }
 
 
 
         #endregion
 
-        private void Initial(object parameter)
+        private void OnParametersAssigned(object parameter)
         {
             CommentRating comment = parameter as CommentRating;
             if (comment != null)
