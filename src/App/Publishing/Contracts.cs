@@ -145,9 +145,9 @@ namespace AppServices
 		/// </summary>
 		void RegisterValue<T>(T instance);
 
-		void RegisterNamedObject(Type type, object key, string anotherType);
+		void RegisterNamedObject(Type type, object key, string name);
 
-		void RegisterNamedValue<T>(T instance, string anotherType);
+		void RegisterNamedValue<T>(T instance, string name);
 
 		void UnregisterType(Type type);
 
@@ -208,8 +208,8 @@ namespace App.Publishing
     }
 
     /// <summary>
-    /// One Handle per message type, so a class can implement this interface several times for
-    /// different T; ISubscriptionRegistry.GetTypedList&lt;T&gt; returns lists of this shape.
+    /// One HandleEvent per message type, so a class can implement this interface several times for
+    /// different T; ISubscriptionRegistry.GetSubscribers&lt;T&gt; returns lists of this shape.
     /// </summary>
     internal interface IEventSubscriber<T>
     {
@@ -359,7 +359,7 @@ namespace Api.RequestKeys
         /// Returns the queued BookDownloadItem, so a caller can track that book at once;
         /// GetDownloadItem fetches it later by product id.
         /// </summary>
-        Elsaria.Wpf.Infrastructure.BookDownloadItem QueueDownload(Elsaria.Core.Domain.Catalog.BookBrief product, bool subFolder);
+        Elsaria.Wpf.Infrastructure.BookDownloadItem QueueDownload(Elsaria.Core.Domain.Catalog.BookBrief book, bool fullVersion);
 
         IList<Elsaria.Wpf.Infrastructure.BookDownloadItem> Downloads
         {
@@ -862,7 +862,7 @@ namespace App.Publishing
 
 namespace Api.Methods
 {
-    public delegate void BookOpenedHandler(Elsaria.Core.Domain.Local.LocalBook user);
+    public delegate void BookOpenedHandler(Elsaria.Core.Domain.Local.LocalBook book);
 
     internal interface IOpenBookListener
     {
@@ -968,7 +968,7 @@ namespace App.BookDetail
         Api.RequestKeys.ApiResponse<T> GetAuthorBooks<T>(int authorId, int offset, int count,
             Elsaria.Core.Domain.Catalog.ListOrderTypes sortOrder = Elsaria.Core.Domain.Catalog.ListOrderTypes.Recent)
             where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
-        Api.RequestKeys.ApiResponse<T> GetBooksByMethod<T>(string bungleMethodName, int offset, int count,
+        Api.RequestKeys.ApiResponse<T> GetBooksByMethod<T>(string methodName, int offset, int count,
             Elsaria.Core.Domain.Catalog.ListOrderTypes sortOrder = Elsaria.Core.Domain.Catalog.ListOrderTypes.Recent)
             where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
         Api.RequestKeys.ApiResponse<T> GetFavoriteBooks<T>(int offset, int count,
@@ -1077,7 +1077,7 @@ namespace App.Publishing
 
     /// <summary>
     /// Generic per call, so one publisher handles any message type, matching
-    /// IEventSubscriber&lt;T&gt;.Handle.
+    /// IEventSubscriber&lt;T&gt;.HandleEvent.
     /// </summary>
     internal interface IEventPublisher
     {

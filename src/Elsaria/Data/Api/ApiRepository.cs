@@ -158,11 +158,11 @@ namespace Elsaria.Data.Api
             return PostDataResultBookBrief<T>(properties);
         }
 
-        public ApiResponse<T> GetBooksByMethod<T>(string bungleMethodName, int offset, int count, ListOrderTypes sortOrder = ListOrderTypes.Recent) where T : class, IEnumerable<BookBrief>
+        public ApiResponse<T> GetBooksByMethod<T>(string methodName, int offset, int count, ListOrderTypes sortOrder = ListOrderTypes.Recent) where T : class, IEnumerable<BookBrief>
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, bungleMethodName},
+                    {RequestKeys2.Method, methodName},
                     {RequestKeys2.PageNumber, offset.ToString()},
                     {RequestKeys2.PageSize, count.ToString()}
                 };
