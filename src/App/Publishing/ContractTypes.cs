@@ -5,19 +5,13 @@ using System.Windows.Input;
 namespace App.Publishing
 {
     internal sealed class ActivationContext { }
-}
 
-namespace App.Publishing
-{
     internal sealed class ConstructorDescriptor { }
 
     internal sealed class HandlerDescriptor { }
 
     public sealed class ResultWrapper<T> { }
-}
 
-namespace App.Publishing
-{
     internal sealed class ScopeManager { }
 }
 

@@ -215,10 +215,7 @@ namespace App.Publishing
     {
         void HandleEvent(T message);
     }
-}
 
-namespace App.Publishing
-{
     internal interface IAssemblyLoader
     {
         IEnumerable<System.Reflection.Assembly> LoadAssemblies(string includeExpr);
