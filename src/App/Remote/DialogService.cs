@@ -65,8 +65,8 @@ namespace App.Remote
 
         public bool Confirm(string message)
         {
-            ConfirmWindow new_message_arrived_dialog = new ConfirmWindow(message);
-            return new_message_arrived_dialog.ShowDialog() == true;
+            ConfirmWindow confirmWindow = new ConfirmWindow(message);
+            return confirmWindow.ShowDialog() == true;
         }
 
         public void ShowToastMessage(string message)
@@ -202,15 +202,13 @@ namespace App.Remote
             this.loginDialog.Style = ((Style)Application.Current.Resources["OverwrittenMahAppsMetroDialog"]);
             if (!this.loginDialog.IsVisible)
             {
-                CustomDialog child2 = loginDialog;
-                DialogManager.ShowMetroDialogAsync(MainWindow, child2, null);
+                DialogManager.ShowMetroDialogAsync(MainWindow, loginDialog, null);
             }
         }
 
         private void HideLoginDialog()
         {
-            CustomDialog child2 = loginDialog;
-            DialogManager.HideMetroDialogAsync(MainWindow, child2, null);
+            DialogManager.HideMetroDialogAsync(MainWindow, loginDialog, null);
         }
 
         private void ShowMobileLoginDialog()
@@ -221,15 +219,13 @@ namespace App.Remote
             this.mobileLoginDialog.Style = ((Style)Application.Current.Resources["OverwrittenMahAppsMetroDialog"]);
             if (!this.mobileLoginDialog.IsVisible)
             {
-                CustomDialog child7 = mobileLoginDialog;
-                DialogManager.ShowMetroDialogAsync(MainWindow, child7, null);
+                DialogManager.ShowMetroDialogAsync(MainWindow, mobileLoginDialog, null);
             }
         }
 
         private void HideMobileLoginDialog()
         {
-            CustomDialog child7 = mobileLoginDialog;
-            DialogManager.HideMetroDialogAsync(MainWindow, child7, null);
+            DialogManager.HideMetroDialogAsync(MainWindow, mobileLoginDialog, null);
         }
 
         private void ShowOrderBooksDialog()
@@ -249,8 +245,7 @@ namespace App.Remote
 
         private void HideOrderBooksDialog()
         {
-            CustomDialog child8 = orderBooksDialog;
-            DialogManager.HideMetroDialogAsync(MainWindow, child8, null);
+            DialogManager.HideMetroDialogAsync(MainWindow, orderBooksDialog, null);
         }
 
         private void ShowLogoutDialog()
@@ -270,8 +265,7 @@ namespace App.Remote
 
         private void HideLogoutDialog()
         {
-            CustomDialog child9 = logoutDialog;
-            DialogManager.HideMetroDialogAsync(MainWindow, child9, null);
+            DialogManager.HideMetroDialogAsync(MainWindow, logoutDialog, null);
         }
 
         private void ShowRegisterDialog()
@@ -282,15 +276,13 @@ namespace App.Remote
             this.registerDialog.Style = ((Style)Application.Current.Resources["OverwrittenMahAppsMetroDialog"]);
             if (!this.registerDialog.IsVisible)
             {
-                CustomDialog child10 = registerDialog;
-                DialogManager.ShowMetroDialogAsync(MainWindow, child10, null);
+                DialogManager.ShowMetroDialogAsync(MainWindow, registerDialog, null);
             }
         }
 
         private void HideRegisterDialog()
         {
-            CustomDialog child10 = registerDialog;
-            DialogManager.HideMetroDialogAsync(MainWindow, child10, null);
+            DialogManager.HideMetroDialogAsync(MainWindow, registerDialog, null);
         }
 
         private void ShowDiscountDialog()
