@@ -86,15 +86,15 @@ namespace App.Subscriptions
 
         private void ExecuteLoginCommand(object obj)
         {
-            MainShell.HideRegister(LoggedInAction);
+            MainShell.HideRegister(ShowLogin);
         }
 
         private void ExecuteGoToLoginCommand(object obj)
         {
-            MainShell.HideRegister(LoggedInAction);
+            MainShell.HideRegister(ShowLogin);
         }
 
-        private void LoggedInAction(System.Threading.Tasks.Task task)
+        private void ShowLogin(System.Threading.Tasks.Task task)
         {
             MainShell.ShowLogin();
         }
@@ -135,8 +135,8 @@ namespace App.Subscriptions
 
         void ExecuteRegisterClickCommandSafe()
         {
-            var api = ServiceLocator.Current.ResolveRequired<IAccountService>();
-            UserProfile userData = api.Register(Username, Password);
+            var accountService = ServiceLocator.Current.ResolveRequired<IAccountService>();
+            UserProfile userData = accountService.Register(Username, Password);
 
             var settingService = ServiceLocator.Current.ResolveRequired<ISettingService>();
             WorkContext.LocalData.User = userData;
