@@ -27,7 +27,7 @@ namespace Elsaria.Services
             builder.RegisterMappedInstance<IBookService, BookService>(AppActions.PerLifetimeScope());
             builder.RegisterMappedInstance<ICategoryProvider, CategoryProvider>(AppActions.PerLifetimeScope());
             builder.RegisterMappedInstance<IAccountService, UserService>(AppActions.PerLifetimeScope());
-            builder.RegisterMappedInstance<ICartService, BookListProvider>(AppActions.PerLifetimeScope());
+            builder.RegisterMappedInstance<ICartService, CartService>(AppActions.PerLifetimeScope());
 
             var eventTypes = typeFinder.FindTypes(typeof(IEventSubscriber<>), true).ToList();
             foreach (var type in eventTypes)

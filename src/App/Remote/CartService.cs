@@ -6,11 +6,11 @@ using Paths;
 
 namespace App.Remote
 {
-    internal sealed class BookListProvider : ICartService
+    internal sealed class CartService : ICartService
     {
         private readonly IApiClient _api;
         private readonly IWorkContext _workContext;
-        public BookListProvider(IApiClient api, IWorkContext workContext)
+        public CartService(IApiClient api, IWorkContext workContext)
         {
             _api = api;
             _workContext = workContext;
