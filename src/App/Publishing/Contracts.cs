@@ -125,19 +125,19 @@ namespace AppServices
 
 		void RegisterMapping<T, U>() where U: T;
 
-		void RegisterInstance(Type from, Type to, object key);
+		void RegisterInstance(Type from, Type to, object lifetime);
 
-		void RegisterMappedInstance<T, U>(object key) where U: T;
+		void RegisterMappedInstance<T, U>(object lifetime) where U: T;
 
 		void RegisterNamedType(Type from, Type to, string name);
 
 		void RegisterNamedMapping<T, U>(string name) where U: T;
 
-		void RegisterNamedInstance(Type from, Type to, string name, object key);
+		void RegisterNamedInstance(Type from, Type to, string name, object lifetime);
 
-		void RegisterNamedMappedInstance<T, U>(string name, object key) where U: T;
+		void RegisterNamedMappedInstance<T, U>(string name, object lifetime) where U: T;
 
-		void RegisterObject(Type type, object key);
+		void RegisterObject(Type type, object instance);
 
 		/// <summary>
 		/// Takes a ready instance instead of a type to construct; the Named variant below adds a
@@ -145,7 +145,7 @@ namespace AppServices
 		/// </summary>
 		void RegisterValue<T>(T instance);
 
-		void RegisterNamedObject(Type type, object key, string name);
+		void RegisterNamedObject(Type type, object instance, string name);
 
 		void RegisterNamedValue<T>(T instance, string name);
 
@@ -153,15 +153,15 @@ namespace AppServices
 
 		void Unregister<T>();
 
-		void UnregisterObject(Type type, object key);
+		void UnregisterObject(Type type, object lifetime);
 
-		void UnregisterInstance<T>(object key);
+		void UnregisterInstance<T>(object lifetime);
 
 		T Resolve<T>(string name = "") where T: class;
 
 		object ResolveType(Type type);
 
-		T[] ResolveAll<T>(string key = "");
+		T[] ResolveAll<T>(string name = "");
 
 		T ResolveOptional<T>() where T: class;
 
