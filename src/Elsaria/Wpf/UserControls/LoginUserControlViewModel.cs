@@ -220,9 +220,8 @@ namespace Elsaria.Wpf.UserControls
         internal void PerformLogin()
         {
             InProcess = true;
-            OperationResult a;
-            a = AppActions.RunPreventingException(Authenticate, true, "ورود انجام نشد.");
-            if (a.Result)
+            OperationResult result = AppActions.RunPreventingException(Authenticate, true, "ورود انجام نشد.");
+            if (result.Result)
             {                              
                 MainShell.HideLogin(null);               
                 Task.Factory.StartNew(delegate { ServiceLocator.Current.ResolveRequired<IBookSyncService>().StartSyncCredit(true); });
@@ -247,8 +246,7 @@ namespace Elsaria.Wpf.UserControls
             closure.viewModel = this;
             MainShell.HideLogin(null);
             closure.account = null;
-            OperationResult result;
-            result = AppActions.RunPreventingException(closure.method_0, true, "ورود انجام نشد.");            
+            OperationResult result = AppActions.RunPreventingException(closure.SignInWithGoogle, true, "ورود انجام نشد.");            
             if (result.Result && closure.account != null)
             {
                 Username = closure.account.UserName;
@@ -265,7 +263,7 @@ namespace Elsaria.Wpf.UserControls
             public UserProfile account;
             public LoginUserControlViewModel viewModel;
 
-            internal void method_0()
+            internal void SignInWithGoogle()
             {
                 var portFinder = new TcpListener(IPAddress.Loopback, 0);
                 portFinder.Start();
