@@ -246,11 +246,7 @@ namespace Elsaria.Wpf.UserControls
             }, true, "تایید کد انجام نشد");
             if (result.Result && account != null)
             {
-                var userName = account.UserName;
-                var password = account.Password;
-                var deviceToken = account.UserDeviceToken;
-
-                new LoginContext { deviceToken = deviceToken, mobileNumber = userName, owner = this, loginActivationCode = password }.ExecuteLogin();
+                new LoginContext { deviceToken = account.UserDeviceToken, userName = account.UserName, owner = this, password = account.Password }.ExecuteLogin();
             }
 
             InProcess = false;
@@ -258,8 +254,8 @@ namespace Elsaria.Wpf.UserControls
 
         internal sealed class LoginContext
         {
-            public string mobileNumber;
-            public string loginActivationCode;
+            public string userName;
+            public string password;
             public string deviceToken;
             public MobileLoginUserControlViewModel owner;
 
@@ -279,7 +275,7 @@ namespace Elsaria.Wpf.UserControls
             internal void SaveLoggedInUser()
             {
                 IAccountService accountService = ServiceLocator.Current.ResolveRequired<IAccountService>();
-                UserProfile user = accountService.Login(mobileNumber, loginActivationCode);
+                UserProfile user = accountService.Login(userName, password);
                 if (user != null && !string.IsNullOrEmpty(deviceToken))
                     user.UserDeviceToken = deviceToken;
                 ISettingService settingService = ServiceLocator.Current.ResolveRequired<ISettingService>();
