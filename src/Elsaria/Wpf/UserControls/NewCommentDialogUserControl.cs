@@ -232,8 +232,8 @@ namespace Commanding
 
         private void OnRateSubmit(object parameter)
         {
-            int Rate = Convert.ToInt32(parameter);
-            this.CommentValueObject.Rate = Rate;
+            int newRate = Convert.ToInt32(parameter);
+            this.CommentValueObject.Rate = newRate;
             this.OnResetRate(null);
         }
 
@@ -273,7 +273,7 @@ namespace Commanding
         private void DeleteComment()
         {
            InProcess = true;
-            OperationResult result = AppActions.RunPreventingException(DeleteCommentCore, true, "نظر حذف نشد.");
+            AppActions.RunPreventingException(DeleteCommentCore, true, "نظر حذف نشد.");
               InProcess = false;
         }
 
@@ -296,21 +296,20 @@ namespace Commanding
 
         private void SaveCommentCore()
         {
-            Elsaria.Services.IBookService ibookService = bookService;
-            bool Result;
+            bool saved;
             if (CommentValueObject.Comment.Id != 0)
-                Result = ibookService.EditComment((CommentValueObject.Comment.Id), Body);
+                saved = bookService.EditComment(CommentValueObject.Comment.Id, Body);
             else
-                Result = ibookService.AddComment(CommentValueObject.Comment.BookId, Body);
-            if (!Result)
+                saved = bookService.AddComment(CommentValueObject.Comment.BookId, Body);
+            if (!saved)
                 throw new InvalidOperationException("نظر ثبت نشد.");
             CommentValueObject.Comment.Body = Body;
-            int Rate = CommentValueObject.Rate;
+            int commentRate = CommentValueObject.Rate;
             Task.Factory.StartNew(delegate
             {
                 AppActions.RunPreventingException(delegate
                 {
-                    bookService.SetBookRate(CommentValueObject.Comment.BookId, Rate);
+                    bookService.SetBookRate(CommentValueObject.Comment.BookId, commentRate);
                 }, true, "امتیاز شما ثبت نشد.");
             });
              MainShell.HideNewComment();
