@@ -27,7 +27,7 @@ namespace Elsaria.Wpf.UserControls
             _bookSyncService = ServiceLocator.Current.ResolveRequired<IBookSyncService>();
 
 
-            _bookReader.BookOpened += MyClient_BookOpened;
+            _bookReader.BookOpened += BookReader_BookOpened;
             _bookSyncService.BooksSynced += RefreshBooks;
             RefreshBooks();
         }
@@ -49,7 +49,7 @@ namespace Elsaria.Wpf.UserControls
         }
         private ObservableCollection<BookBriefTileUserControl> _bookTiles;
 
-        private void MyClient_BookOpened(LocalBook localBook)
+        private void BookReader_BookOpened(LocalBook localBook)
         {
             RefreshBooks();
         }

@@ -15,7 +15,7 @@ namespace Elsaria.Wpf.UserControls
         public RightPanelDownloadingUserControlViewModel()
         {
             BookDownloadService = ServiceLocator.Current.ResolveRequired<IContentProvider>();
-            BookDownloadService.DownloadingListChanged += _downloadService_DownloadingListChanged;
+            BookDownloadService.DownloadingListChanged += BookDownloadService_DownloadingListChanged;
 
             AppActions.Subscribe(this);
             GoToDownloadedCommand = new RelayCommand(GoToDownloadedCommandExecute);
@@ -68,7 +68,7 @@ namespace Elsaria.Wpf.UserControls
             }
         }
 
-        private void _downloadService_DownloadingListChanged(
+        private void BookDownloadService_DownloadingListChanged(
             System.Collections.Generic.IList<BookDownloadItem> downloadables)
         {
             if (BookDownloadService.Downloads.Any())

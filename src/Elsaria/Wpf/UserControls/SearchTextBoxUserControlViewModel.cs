@@ -12,8 +12,8 @@ namespace Elsaria.Wpf.UserControls
     {
         #region Fields
 
-        private bool _showsearchInLibraryIcon = false;
-        private bool _showsearchlIcon = true;
+        private bool _showSearchInLibraryIcon = false;
+        private bool _showSearchIcon = true;
         private bool _switchSearchIconColor = false;
         private PropertyChangedEventHandler _propertyChanged;
 
@@ -49,19 +49,19 @@ namespace Elsaria.Wpf.UserControls
 
         public bool ShowSearchIcon
         {
-            get => _showsearchlIcon;
+            get => _showSearchIcon;
             set
             {
-                _showsearchlIcon = value;
+                _showSearchIcon = value;
                 RaisePropertyChanged("ShowSearchIcon");
             }
         }
         public bool ShowSearchInLibraryIcon
         {
-            get => _showsearchInLibraryIcon;
+            get => _showSearchInLibraryIcon;
             set
             {
-                _showsearchInLibraryIcon = value;
+                _showSearchInLibraryIcon = value;
                 RaisePropertyChanged("ShowSearchInLibraryIcon");
             }
         }

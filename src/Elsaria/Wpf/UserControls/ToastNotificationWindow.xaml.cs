@@ -8,7 +8,7 @@ using System.Windows.Threading;
 using App.Messaging;
 using Elsaria.Wpf.Infrastructure;
 using MahApps.Metro.Controls;
-using SType = System.Windows.Media.Color;
+using MediaColor = System.Windows.Media.Color;
 using static AppServices.AppActions;
 // ReSharper disable InconsistentNaming
 
@@ -70,13 +70,13 @@ namespace Elsaria.Wpf.UserControls
             switch (type)
             {
                 case ToastType.Error:
-                    ToastRoot.Background = new SolidColorBrush(SType.FromRgb(251, 72, 75));
+                    ToastRoot.Background = new SolidColorBrush(MediaColor.FromRgb(251, 72, 75));
                     break;
                 case ToastType.Message:
-                    ToastRoot.Background = new SolidColorBrush(SType.FromRgb(58, 178, 171));
+                    ToastRoot.Background = new SolidColorBrush(MediaColor.FromRgb(58, 178, 171));
                     break;
                 case ToastType.Success:
-                    ToastRoot.Background = new SolidColorBrush(SType.FromRgb(16, 204, 204));
+                    ToastRoot.Background = new SolidColorBrush(MediaColor.FromRgb(16, 204, 204));
                     break;
             }
         }
