@@ -35,11 +35,11 @@ namespace Elsaria.Wpf.UserControls
         {
             ParametersAssigned += (param) =>
             {
-                var ListInfo = param as BookSection;
-                if (ListInfo != null)
+                var listInfo = param as BookSection;
+                if (listInfo != null)
                 {
-                    this.ListInfo = ListInfo;
-                    var books = ListInfo.Books.Select(bookBrief => new BookBriefTileUserControl(new List<object> { bookBrief, BookListKind.List })).ToList();
+                    this.ListInfo = listInfo;
+                    var books = listInfo.Books.Select(bookBrief => new BookBriefTileUserControl(new List<object> { bookBrief, BookListKind.List })).ToList();
                     BookTiles = new ObservableCollection<BookBriefTileUserControl>(books);
                 }
             };

@@ -30,9 +30,9 @@ namespace Elsaria.Wpf.UserControls
         bool CheckInput(object sender, int length, int max)
         {
             var textInput = ((TextBox) sender).Text;
-            var day = 0;
-            int.TryParse(textInput, out day);
-            return textInput.Length <= length && day < max && day > 0;
+            var number = 0;
+            int.TryParse(textInput, out number);
+            return textInput.Length <= length && number < max && number > 0;
         }
         private void BirthdayDayTextBox_OnPasting(object sender, DataObjectPastingEventArgs e)
         {
