@@ -49,7 +49,7 @@ namespace Elsaria.Wpf.UserControls
         private void GoToCommentsTextBlock_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             e.Handled = true;
-            (App.MainWindow).ScrollToEnd();
+            App.MainWindow.ScrollToEnd();
         }
 
         private void BookOverviewUserControl_OnSizeChanged(object sender, SizeChangedEventArgs e)
