@@ -40,7 +40,7 @@ namespace BannerPresentation
     {
         public BannerViewModel()
         {
-            ParametersAssigned += VitrinBannerUserControlViewModelParametersAssigned;
+            ParametersAssigned += OnParametersAssigned;
             ClickedCommand = new RelayCommand(BannerClicked, null);
         }
 
@@ -53,9 +53,9 @@ namespace BannerPresentation
 
         #region PropertiesAndMethods
 
-        private void VitrinBannerUserControlViewModelParametersAssigned(object sender)
+        private void OnParametersAssigned(object parameter)
         {
-            var banner = sender as NavigationItem;
+            var banner = parameter as NavigationItem;
             if (banner != null)
             {
                 var bannerImage = new RetriablePictureUserControl(new[] { BannerImagePath, banner.ImagePath });
