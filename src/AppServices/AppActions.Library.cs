@@ -20,7 +20,7 @@ namespace AppServices
         /// <summary>
         /// Rebuilds the downloads panel's tiles from the running downloads, on the UI thread.
         /// </summary>
-        internal static void Subscribe(RightPanelDownloadingUserControlViewModel viewModel)
+        internal static void RebuildDownloadTiles(RightPanelDownloadingUserControlViewModel viewModel)
         {
             DispatchInvoke(() => viewModel.BookTiles = new ObservableCollection<BookBriefTileUserControl>(
                 viewModel.BookDownloadService.Downloads.Select(item => new BookBriefTileUserControl(new List<object> { item.Book, BookListKind.MyLibrary }))));

@@ -312,7 +312,7 @@ namespace AppServices
         /// <summary>
         /// Closes the confirm windows the sharer opened.
         /// </summary>
-        internal static void SetPostBookModernDialogMenu(MainWindowViewModel viewModel)
+        internal static void CloseConfirmWindows(MainWindowViewModel viewModel)
         {
             foreach (ConfirmWindow window in Application.Current.Windows.OfType<ConfirmWindow>().ToList())
                 window.Close();
@@ -344,7 +344,7 @@ namespace AppServices
         /// <summary>
         /// Loads the analytics client id kept in the app folder, creating it on the first run.
         /// </summary>
-        public static void GetData()
+        public static void LoadClientId()
         {
             string path = Path.Combine(StoragePaths.MasterFolder, "client.id");
             if (!File.Exists(path))

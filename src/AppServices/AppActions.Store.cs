@@ -48,7 +48,7 @@ namespace AppServices
         /// <summary>
         /// Fetches the image of Parameters {folder, url} into the folder once and shows it from there.
         /// </summary>
-        internal static void CheckRetry(RetriableImageViewModel viewModel)
+        internal static void FetchImage(RetriableImageViewModel viewModel)
         {
             var folderAndUrl = (string[])viewModel.Parameters;
             string url = folderAndUrl[1];
@@ -97,7 +97,7 @@ namespace AppServices
         /// <summary>
         /// Sets the book page's buy, download and read buttons from the book's purchase, file and download state.
         /// </summary>
-        internal static void UpdateTileState(BookDetailViewModel page)
+        internal static void UpdateBookPageButtons(BookDetailViewModel page)
         {
             var book = page.Book;
             bool owned = book.Bought || book.Free;

@@ -750,7 +750,7 @@ namespace App.BookDetail
 				commentControls = comments.Select(CreateCommentControl).ToList();
 			}, false, DispatcherPriority.Background);
 			Comments = commentControls;
-			AppActions.UpdateTileState(this);
+			AppActions.UpdateBookPageButtons(this);
 			InProcess = false;
 		}
 
@@ -776,7 +776,7 @@ namespace App.BookDetail
 			DownloadItem = ContentProvider.QueueDownload(Book, fullVersion);
 			DownloadItem.DownloadFinished += OnDownloadFinished;
 			Task.Factory.StartNew(CancelDownloadItem);
-			AppActions.UpdateTileState(this);
+			AppActions.UpdateBookPageButtons(this);
 		}
 
 		private void method_12(object parameter)
@@ -818,7 +818,7 @@ namespace App.BookDetail
 		private void OnDownloadFinished(BookDownloadItem downloadItem, DownloadStatus status)
 		{
 			DownloadItem = null;
-			AppActions.UpdateTileState(this);
+			AppActions.UpdateBookPageButtons(this);
 		}
 
 		private void CancelDownloadItem()

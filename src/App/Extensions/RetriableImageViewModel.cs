@@ -27,12 +27,12 @@ namespace App.Extensions
 
         public override void LoadData()
         {
-            CheckRetry(this);
+            FetchImage(this);
         }
 
         public override void ReloadData()
         {
-            CheckRetry(this);
+            FetchImage(this);
         }
 
         protected void RaiseImageLoaded(string filePath)

@@ -74,7 +74,7 @@ namespace Elsaria.Wpf
                 TrackingService.AppVersion = "2.0.2";
                 TrackingService.ApplicationName = StoreProvider.CurrentStore.GoogleAnalyticsAppName;
 
-                AppActions.GetData();
+                AppActions.LoadClientId();
                 Task.Factory.StartNew(TrackingService.TimingTracker.TimingStartedHandler ?? (TrackingService.TimingTracker.TimingStartedHandler = TrackingService.TimingTracker.Instance.SendTimingStart));
 
                 Thread.CurrentThread.CurrentCulture = new PersianCultureInfo();

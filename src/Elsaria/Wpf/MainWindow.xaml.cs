@@ -374,7 +374,7 @@ namespace Elsaria.Wpf
 
         public void CloseSharer(object prm)
         {
-            AppActions.SetPostBookModernDialogMenu(this);
+            AppActions.CloseConfirmWindows(this);
         }
 
         internal sealed class RightPanelSwitch

@@ -17,7 +17,7 @@ namespace Elsaria.Wpf.UserControls
             BookDownloadService = ServiceLocator.Current.ResolveRequired<IContentProvider>();
             BookDownloadService.DownloadingListChanged += _downloadService_DownloadingListChanged;
 
-            AppActions.Subscribe(this);
+            AppActions.RebuildDownloadTiles(this);
             GoToDownloadedCommand = new RelayCommand(GoToDownloadedCommandExecute);
         }
 
@@ -72,7 +72,7 @@ namespace Elsaria.Wpf.UserControls
             System.Collections.Generic.IList<BookDownloadItem> downloadables)
         {
             if (BookDownloadService.Downloads.Any())
-                AppActions.Subscribe(this);
+                AppActions.RebuildDownloadTiles(this);
             else
             {
                 AppActions.CollapseSidebar(SidebarType.Download);
