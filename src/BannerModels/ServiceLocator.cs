@@ -9,7 +9,6 @@ namespace BannerModels
 	using Commanding;
 	using Paths;
 	using LightInject;
-	using ILifetimeManager = LightInject.ILifetime;
 
 	/// <summary>
 	/// Service locator backed by the shared container.
@@ -51,12 +50,12 @@ namespace BannerModels
 
 		public void RegisterInstance(Type serviceType, Type implementationType, object lifetime)
 		{
-			Container.Register(serviceType, implementationType, (ILifetimeManager)lifetime);
+			Container.Register(serviceType, implementationType, (ILifetime)lifetime);
 		}
 
 		public void RegisterMappedInstance<T, U>(object lifetime) where U : T
 		{
-			Container.Register<T, U>((ILifetimeManager)lifetime);
+			Container.Register<T, U>((ILifetime)lifetime);
 		}
 
 		public void RegisterNamedType(Type serviceType, Type implementationType, string name)
@@ -71,12 +70,12 @@ namespace BannerModels
 
 		public void RegisterNamedInstance(Type serviceType, Type implementationType, string name, object lifetime)
 		{
-			Container.Register(serviceType, implementationType, name, (ILifetimeManager)lifetime);
+			Container.Register(serviceType, implementationType, name, (ILifetime)lifetime);
 		}
 
 		public void RegisterNamedMappedInstance<T, U>(string name, object lifetime) where U : T
 		{
-			Container.Register<T, U>(name, (ILifetimeManager)lifetime);
+			Container.Register<T, U>(name, (ILifetime)lifetime);
 		}
 
 		public void RegisterObject(Type serviceType, object instance)
@@ -106,7 +105,7 @@ namespace BannerModels
 
 		public void UnregisterInstance<T>(object lifetime)
 		{
-			Container.Register<T>((ILifetimeManager)lifetime);
+			Container.Register<T>((ILifetime)lifetime);
 		}
 		public void UnregisterType(Type serviceType)
 		{
@@ -115,7 +114,7 @@ namespace BannerModels
 
 		public void UnregisterObject(Type serviceType, object lifetime)
 		{
-			Container.Register(serviceType, (ILifetimeManager)lifetime);
+			Container.Register(serviceType, (ILifetime)lifetime);
 		}
 
 		public T Resolve<T>(string name = "") where T : class
@@ -132,8 +131,8 @@ namespace BannerModels
 
 		public T[] ResolveAll<T>(string name = "")
 		{
-			System.Collections.Generic.IEnumerable<object> types = string.IsNullOrEmpty(name) ? Container.GetAllInstances(typeof(T)) : new[] { Container.TryGetInstance(typeof(T), name) }.Where(instance => instance != null);
-			return types.Cast<T>().ToArray();
+			System.Collections.Generic.IEnumerable<object> instances = string.IsNullOrEmpty(name) ? Container.GetAllInstances(typeof(T)) : new[] { Container.TryGetInstance(typeof(T), name) }.Where(instance => instance != null);
+			return instances.Cast<T>().ToArray();
 		}
 
 		public T ResolveOptional<T>() where T : class
@@ -174,7 +173,7 @@ namespace BannerModels
 			if (service != null)
 				return service.Value ?? this.Container.GetInstance(serviceType);
 
-			return null; ;
+			return null;
 		}
 	}
 }

@@ -161,7 +161,7 @@ namespace Navigation
             var propertyChangedEventHandler = this.propertyChangedHandler;
             if (propertyChangedEventHandler == null)
                 return;
-            propertyChangedEventHandler((object)this, new PropertyChangedEventArgs(propertyName));
+            propertyChangedEventHandler(this, new PropertyChangedEventArgs(propertyName));
         }
         #endregion
 
@@ -220,7 +220,7 @@ namespace Navigation
         {
             get
             {
-                return Enumerable.Any<UserControl>((IEnumerable<UserControl>)PageStack);
+                return PageStack.Any();
             }
         }
 
@@ -283,7 +283,7 @@ namespace Navigation
                 do
                 {
                     comparand = changedEventHandler;
-                    PropertyChangedEventHandler handler = (PropertyChangedEventHandler)(object)Delegate.Combine((Delegate)comparand, (Delegate)value);
+                    PropertyChangedEventHandler handler = (PropertyChangedEventHandler)Delegate.Combine(comparand, value);
                     changedEventHandler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedHandler, handler, comparand);
                 }
                 while ((object)changedEventHandler != (object)comparand);
@@ -296,7 +296,7 @@ namespace Navigation
                 do
                 {
                     comparand = changedEventHandler;
-                    PropertyChangedEventHandler handler = (PropertyChangedEventHandler)(object)Delegate.Remove((Delegate)comparand, (Delegate)value);
+                    PropertyChangedEventHandler handler = (PropertyChangedEventHandler)Delegate.Remove(comparand, value);
                     changedEventHandler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedHandler, handler, comparand);
                 }
                 while ((object)changedEventHandler != (object)comparand);
