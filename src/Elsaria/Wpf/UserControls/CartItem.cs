@@ -135,7 +135,7 @@ namespace Elsaria.Wpf.UserControls
             if (!this._contentLoaded)
             {
                 this._contentLoaded = true;
-                Uri resourceLocator = new Uri("/Elsaria;component/usercontrols/cartitem.xaml", UriKind.Relative);
+                Uri resourceLocator = new Uri("/Elsaria;component/elsaria/wpf/usercontrols/cartitem.xaml", UriKind.Relative);
                 Application.LoadComponent(this, resourceLocator);
             }
         }

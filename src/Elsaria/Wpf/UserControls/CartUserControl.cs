@@ -62,7 +62,7 @@ namespace Elsaria.Wpf.UserControls
             if (!this._contentLoaded)
             {
                 this._contentLoaded = true;
-                Uri resourceLocator = new Uri("/Elsaria;component/usercontrols/cartusercontrol.xaml", UriKind.Relative);
+                Uri resourceLocator = new Uri("/Elsaria;component/elsaria/wpf/usercontrols/cartusercontrol.xaml", UriKind.Relative);
                 Application.LoadComponent(this, resourceLocator);
             }
         }
