@@ -248,7 +248,7 @@ namespace StoreApi
                     return Result(true);
                 case "userBooks":
                     Required(user);
-                    return BookPage(user, user.Library.Select(BookById).ToList(), 1, int.MaxValue, null);
+                    return BookPage(user, user.Library.Select(BookById).ToList(), 1, int.MaxValue);
                 case "bookSearch":
                     string keyword = ((string)r["keyword"] ?? "").Trim();
                     return BookPage(user, seed.Books.Where(b => new[] { b.Title, b.Author, b.Translator, b.Publisher, b.Keywords }.Any(t => t != null && t.Contains(keyword))), r);
@@ -604,10 +604,10 @@ namespace StoreApi
                 case "Sales": list = list.OrderByDescending(b => b.Sales).ToList(); break;
                 case "Recent": list = list.OrderByDescending(b => b.Id).ToList(); break;
             }
-            return BookPage(user, list, Math.Max(1, Int(r, "pageNumber")), Math.Max(1, Int(r, "pageSize")), null);
+            return BookPage(user, list, Math.Max(1, Int(r, "pageNumber")), Math.Max(1, Int(r, "pageSize")));
         }
 
-        private JObject BookPage(SeedUser user, List<SeedBook> books, int page, int size, object unused)
+        private JObject BookPage(SeedUser user, List<SeedBook> books, int page, int size)
         {
             return new JObject
             {
