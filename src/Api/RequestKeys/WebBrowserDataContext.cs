@@ -11,11 +11,11 @@ namespace Api.RequestKeys
 
 		private void OnParametersAssigned(object parameters)
 		{
-			string[] array = parameters as string[];
-			if (array != null)
+			string[] idAndTitle = parameters as string[];
+			if (idAndTitle != null)
 			{
-				PageSettings.Id = array[0];
-				PageSettings.Title = array[1];
+				PageSettings.Id = idAndTitle[0];
+				PageSettings.Title = idAndTitle[1];
 				PageSettings.MainScrollEnabled = false;
 			}
 		}
