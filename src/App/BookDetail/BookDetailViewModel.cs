@@ -749,7 +749,7 @@ namespace App.BookDetail
 				commentControls = comments.Select(CreateCommentControl).ToList();
 			}, false, DispatcherPriority.Background);
 			Comments = commentControls;
-			AppActions.UpdateTileState(this);
+			AppActions.UpdateBookPageButtons(this);
 			InProcess = false;
 		}
 
@@ -775,7 +775,7 @@ namespace App.BookDetail
 			DownloadItem = ContentProvider.QueueDownload(Book, fullVersion);
 			DownloadItem.DownloadFinished += OnDownloadFinished;
 			Task.Factory.StartNew(StartQueuedDownload);
-			AppActions.UpdateTileState(this);
+			AppActions.UpdateBookPageButtons(this);
 		}
 
 		private void ReadSampleBook(object parameter)
@@ -817,7 +817,7 @@ namespace App.BookDetail
 		private void OnDownloadFinished(BookDownloadItem downloadItem, DownloadStatus status)
 		{
 			DownloadItem = null;
-			AppActions.UpdateTileState(this);
+			AppActions.UpdateBookPageButtons(this);
 		}
 
 		private void StartQueuedDownload()
