@@ -1,12 +1,9 @@
 using System;
-using System.CodeDom.Compiler;
 using System.ComponentModel;
-using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Markup;
 using Commanding;
 using Paths;
 using AppServices;
@@ -17,7 +14,7 @@ using Elsaria.Wpf.Infrastructure;
 
 namespace Elsaria.Wpf.UserControls
 {
-    public sealed class CartItem : UserControl, IComponentConnector, INotifyPropertyChanged
+    public sealed partial class CartItem : UserControl, INotifyPropertyChanged
     {
         public delegate void RemoveItemClickedEvent(int cartItemId);
         private BasketItem _basketItem;
@@ -25,9 +22,6 @@ namespace Elsaria.Wpf.UserControls
         private IRetriable _bookCover;
         private string _price;
 
-        internal Grid CartItemSeparator;
-        internal Button RemoveButton;
-        private bool _contentLoaded;
 
         public ICommand ClickedCommand { get; set; }
 
@@ -125,45 +119,6 @@ namespace Elsaria.Wpf.UserControls
             PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
             if (propertyChanged == null) return;
             propertyChanged(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-
-        [DebuggerNonUserCode]
-        [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent()
-        {
-            if (!this._contentLoaded)
-            {
-                this._contentLoaded = true;
-                Uri resourceLocator = new Uri("/Elsaria;component/elsaria/wpf/usercontrols/cartitem.xaml", UriKind.Relative);
-                Application.LoadComponent(this, resourceLocator);
-            }
-        }
-
-        [DebuggerNonUserCode]
-        [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        [EditorBrowsable(EditorBrowsableState.Never)]
-        internal Delegate _CreateDelegate(Type delegateType, string handler)
-        {
-            return Delegate.CreateDelegate(delegateType, this, handler);
-        }
-
-        [DebuggerNonUserCode]
-        [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        [EditorBrowsable(EditorBrowsableState.Never)]
-        void IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    this.CartItemSeparator = (System.Windows.Controls.Grid)target;
-                    return;
-                case 2:
-                    this.RemoveButton = (System.Windows.Controls.Button)target;
-                    this.RemoveButton.Click += new System.Windows.RoutedEventHandler(this.RemoveButton_OnClick);
-                    return;
-            }
-            this._contentLoaded = true;
         }
     }
 }
