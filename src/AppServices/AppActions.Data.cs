@@ -67,7 +67,7 @@ namespace AppServices
 
         public static Dictionary<string, object> SetSortParams(ListOrderTypes sortOrder, Dictionary<string, object> properties, ApiRepository api)
         {
-            properties[RequestKeys2.Sort] = sortOrder.ToString();
+            properties[ApiRequestKeys.Sort] = sortOrder.ToString();
             return properties;
         }
 

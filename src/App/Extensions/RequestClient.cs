@@ -36,8 +36,8 @@ namespace App.Extensions
         public ApiResponse<string> SendDataAsync(IDictionary<string, object> properties)
         {
             var user = localData.User;
-            if (user != null && !properties.ContainsKey(RequestKeys2.Token))
-                properties.Add(RequestKeys2.Token, user.UserDeviceToken);
+            if (user != null && !properties.ContainsKey(ApiRequestKeys.Token))
+                properties.Add(ApiRequestKeys.Token, user.UserDeviceToken);
             var data = twoKeyEncryptor.Encrypt(JsonConvert.SerializeObject(properties), twoKeyEncryptor.SecondKey);
             using (var response = httpClient.GetAsync(requestUrl + Uri.EscapeDataString(data)).GetAwaiter().GetResult())
             {

@@ -49,7 +49,7 @@ namespace Elsaria.Data.Api
         }
         private ApiResponse<T> PostDataResultBookBrief<T>(IDictionary<string, object> properties) where T : class, IEnumerable<BookBrief>
         {
-            properties.Add(RequestKeys2.Selects, new string[] { "bought", "favorite" });
+            properties.Add(ApiRequestKeys.Selects, new string[] { "bought", "favorite" });
             var task = _networkService.SendDataAsync(properties);
             var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Books].Children();
             var count = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Count].ToString();
@@ -65,7 +65,7 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.AllBooksCount}
+                    {ApiRequestKeys.Method, ApiMethods.AllBooksCount}
                 };
             return PostDataResultInt<T>(properties);
         }
@@ -74,10 +74,10 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.BookRequest},
-                    {RequestKeys2.BookName, bookName},
-                    {RequestKeys2.AuthorName, authorName},
-                    {RequestKeys2.PublisherName, publisherName}
+                    {ApiRequestKeys.Method, ApiMethods.BookRequest},
+                    {ApiRequestKeys.BookName, bookName},
+                    {ApiRequestKeys.AuthorName, authorName},
+                    {ApiRequestKeys.PublisherName, publisherName}
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -88,7 +88,7 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.UserBooks}
+                    {ApiRequestKeys.Method, ApiMethods.UserBooks}
                 };
             return PostDataResultBookBrief<T>(properties);
         }
@@ -97,10 +97,10 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, ApiMethods.BookSearch},
-                    {RequestKeys2.Keyword, term},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.BookSearch},
+                    {ApiRequestKeys.Keyword, term},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             properties = AppActions.SetSortParams(sortOrder, properties, this);
 
@@ -111,10 +111,10 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, ApiMethods.AlsoBought},
-                    {RequestKeys2.BookId, bookId.ToString()},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.AlsoBought},
+                    {ApiRequestKeys.BookId, bookId.ToString()},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             properties = AppActions.SetSortParams(sortOrder, properties, this);
             return PostDataResultBookBrief<T>(properties);
@@ -124,10 +124,10 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, ApiMethods.CategoryBooks},
-                    {RequestKeys2.CategoryId, categoryId.ToString()},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.CategoryBooks},
+                    {ApiRequestKeys.CategoryId, categoryId.ToString()},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             properties = AppActions.SetSortParams(sortOrder, properties, this);
             return PostDataResultBookBrief<T>(properties);
@@ -137,10 +137,10 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, ApiMethods.PublisherBooks},
-                    {RequestKeys2.PublisherId, publisherId.ToString()},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.PublisherBooks},
+                    {ApiRequestKeys.PublisherId, publisherId.ToString()},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             properties = AppActions.SetSortParams(sortOrder, properties, this);
             return PostDataResultBookBrief<T>(properties);
@@ -150,10 +150,10 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, ApiMethods.AuthorBooks},
-                    {RequestKeys2.AuthorId, authorId.ToString()},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.AuthorBooks},
+                    {ApiRequestKeys.AuthorId, authorId.ToString()},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             properties = AppActions.SetSortParams(sortOrder, properties, this);
             return PostDataResultBookBrief<T>(properties);
@@ -163,9 +163,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, bungleMethodName},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, bungleMethodName},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             properties = AppActions.SetSortParams(sortOrder, properties, this);
             return PostDataResultBookBrief<T>(properties);
@@ -175,9 +175,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, ApiMethods.GetFavorite},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.GetFavorite},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             properties = AppActions.SetSortParams(sortOrder, properties, this);
             return PostDataResultBookBrief<T>(properties);
@@ -187,9 +187,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.SetFavorite},
-                    {RequestKeys2.BookId, bookId.ToString()},
-                    {RequestKeys2.FavoriteValue, value.ToString().ToLower()},
+                    {ApiRequestKeys.Method, ApiMethods.SetFavorite},
+                    {ApiRequestKeys.BookId, bookId.ToString()},
+                    {ApiRequestKeys.FavoriteValue, value.ToString().ToLower()},
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -198,8 +198,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.TableOfContent},
-                    {RequestKeys2.BookId, bookId.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.TableOfContent},
+                    {ApiRequestKeys.BookId, bookId.ToString()}
                 };
             var task = _networkService.SendDataAsync(properties);
             var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.TableOfContent];
@@ -215,8 +215,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.AddToBasket},
-                    {RequestKeys2.BookId, bookId.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.AddToBasket},
+                    {ApiRequestKeys.BookId, bookId.ToString()}
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -225,7 +225,7 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GetCategoryTree}
+                    {ApiRequestKeys.Method, ApiMethods.GetCategoryTree}
                 };
             var task = _networkService.SendDataAsync(properties);
             var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.CategoriesTree].Children();
@@ -243,10 +243,10 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GetComments},
-                    {RequestKeys2.BookId, bookId.ToString()},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.GetComments},
+                    {ApiRequestKeys.BookId, bookId.ToString()},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             var task = _networkService.SendDataAsync(properties);
             var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Comments].Children();
@@ -264,9 +264,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.AddComment},
-                    {RequestKeys2.BookId, bookId.ToString()},
-                    {RequestKeys2.CommentBody, message}
+                    {ApiRequestKeys.Method, ApiMethods.AddComment},
+                    {ApiRequestKeys.BookId, bookId.ToString()},
+                    {ApiRequestKeys.CommentBody, message}
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -275,9 +275,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.EditComment},
-                    {RequestKeys2.CommentId, commentId.ToString()},
-                    {RequestKeys2.CommentBody, message}
+                    {ApiRequestKeys.Method, ApiMethods.EditComment},
+                    {ApiRequestKeys.CommentId, commentId.ToString()},
+                    {ApiRequestKeys.CommentBody, message}
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -286,8 +286,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.DeleteComment},
-                    {RequestKeys2.CommentId, commentId.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.DeleteComment},
+                    {ApiRequestKeys.CommentId, commentId.ToString()}
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -296,9 +296,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.SetBookRate},
-                    {RequestKeys2.BookId, bookId.ToString()},
-                    {RequestKeys2.Rate, rate.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.SetBookRate},
+                    {ApiRequestKeys.BookId, bookId.ToString()},
+                    {ApiRequestKeys.Rate, rate.ToString()}
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -310,11 +310,11 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.SetBookStatus},
-                    {RequestKeys2.BookId, bookId.ToString()},
-                    {RequestKeys2.Reading, (reading ? 1 : 0).ToString()},
-                    {RequestKeys2.Read, (read ? 1 : 0).ToString()},
-                    {RequestKeys2.LastPosition, lastPosition}
+                    {ApiRequestKeys.Method, ApiMethods.SetBookStatus},
+                    {ApiRequestKeys.BookId, bookId.ToString()},
+                    {ApiRequestKeys.Reading, (reading ? 1 : 0).ToString()},
+                    {ApiRequestKeys.Read, (read ? 1 : 0).ToString()},
+                    {ApiRequestKeys.LastPosition, lastPosition}
                 };
             var task = _networkService.SendDataAsync(properties);
             var result = bool.Parse(JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Status].ToString());
@@ -331,8 +331,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.DeleteBook},
-                    {RequestKeys2.BookId, bookId.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.DeleteBook},
+                    {ApiRequestKeys.BookId, bookId.ToString()}
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -343,7 +343,7 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GetCreditsList}
+                    {ApiRequestKeys.Method, ApiMethods.GetCreditsList}
                 };
             var task = _networkService.SendDataAsync(properties);
             var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.List].Children();
@@ -358,7 +358,7 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GetUserCredit}
+                    {ApiRequestKeys.Method, ApiMethods.GetUserCredit}
                 };
             var task = _networkService.SendDataAsync(properties);
             var result = int.Parse(JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Credit].ToString());
@@ -373,8 +373,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.SendMobileActivationCode},
-                    {RequestKeys2.Mobile, mobile}
+                    {ApiRequestKeys.Method, ApiMethods.SendMobileActivationCode},
+                    {ApiRequestKeys.Mobile, mobile}
                 };
             var task = _networkService.SendDataAsync(properties);
             var mobilePhone = JObject.Parse(task.Result)[ApiResponseKeys.Output].SelectToken(ApiResponseKeys.Mobile)?.ToString();
@@ -388,10 +388,10 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GetVitrin},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()},
-                    {RequestKeys2.Selects, new string[] { "bought", "favorite" }}
+                    {ApiRequestKeys.Method, ApiMethods.GetVitrin},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()},
+                    {ApiRequestKeys.Selects, new string[] { "bought", "favorite" }}
                 };
             var task = _networkService.SendDataAsync(properties);
             var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Vitrin][ApiResponseKeys.Result].Children();
@@ -409,8 +409,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, ApiMethods.BookDownload},
-                    {RequestKeys2.BookId, bookId.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.BookDownload},
+                    {ApiRequestKeys.BookId, bookId.ToString()}
                 };
             var task = _networkService.SendDataAsync(properties);
             return new ApiResponse<T>()
@@ -435,9 +435,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.Login},
-                    {RequestKeys2.UserName, username},
-                    {RequestKeys2.Password, password}
+                    {ApiRequestKeys.Method, ApiMethods.Login},
+                    {ApiRequestKeys.UserName, username},
+                    {ApiRequestKeys.Password, password}
                 };
             return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
         }
@@ -446,9 +446,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.CheckMobileCode},
-                    {RequestKeys2.Mobile, mobile},
-                    {RequestKeys2.Code, code}
+                    {ApiRequestKeys.Method, ApiMethods.CheckMobileCode},
+                    {ApiRequestKeys.Mobile, mobile},
+                    {ApiRequestKeys.Code, code}
                 };
             return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
         }
@@ -457,9 +457,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.Register},
-                    {RequestKeys2.UserName, username},
-                    {RequestKeys2.Password, password}
+                    {ApiRequestKeys.Method, ApiMethods.Register},
+                    {ApiRequestKeys.UserName, username},
+                    {ApiRequestKeys.Password, password}
                 };
             return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
         }
@@ -468,8 +468,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GoogleLogin},
-                    {RequestKeys2.Code, authCode}
+                    {ApiRequestKeys.Method, ApiMethods.GoogleLogin},
+                    {ApiRequestKeys.Code, authCode}
                 };
             return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
         }
@@ -478,7 +478,7 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GetProfile}
+                    {ApiRequestKeys.Method, ApiMethods.GetProfile}
                 };
             return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
         }
@@ -487,13 +487,13 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.UpdateProfile},
-                    {RequestKeys2.FirstName, user.FirstName},
-                    {RequestKeys2.LastName, user.LastName},
-                    {RequestKeys2.Phone, user.Phone},
-                    {RequestKeys2.Gender, user.Gender},
-                    {RequestKeys2.Borndate, user.Borndate},
-                    {RequestKeys2.ReceivesNews, user.ReceivesNews.ToString().ToLower()}
+                    {ApiRequestKeys.Method, ApiMethods.UpdateProfile},
+                    {ApiRequestKeys.FirstName, user.FirstName},
+                    {ApiRequestKeys.LastName, user.LastName},
+                    {ApiRequestKeys.Phone, user.Phone},
+                    {ApiRequestKeys.Gender, user.Gender},
+                    {ApiRequestKeys.Borndate, user.Borndate},
+                    {ApiRequestKeys.ReceivesNews, user.ReceivesNews.ToString().ToLower()}
                 };
             return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
         }
@@ -502,7 +502,7 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.StartSession}
+                    {ApiRequestKeys.Method, ApiMethods.StartSession}
                 };
             return PostDataResultObject<T, SessionState>(properties, ApiResponseKeys.Session);
         }
@@ -512,9 +512,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.BookDetails},
-                    {RequestKeys2.BookId, bookId.ToString()},
-                    {RequestKeys2.Selects, new string[] { "bought", "favorite" }}
+                    {ApiRequestKeys.Method, ApiMethods.BookDetails},
+                    {ApiRequestKeys.BookId, bookId.ToString()},
+                    {ApiRequestKeys.Selects, new string[] { "bought", "favorite" }}
                 };
             return PostDataResultObject<T, BookDetail2>(properties, ApiResponseKeys.Book);
         }
@@ -536,7 +536,7 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GetBasket}
+                    {ApiRequestKeys.Method, ApiMethods.GetBasket}
                 };
             return PostDataResultBasket<T>(properties);
         }
@@ -545,8 +545,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.RemoveFromBasket},
-                    {RequestKeys2.ItemId, itemId.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.RemoveFromBasket},
+                    {ApiRequestKeys.ItemId, itemId.ToString()}
                 };
             return PostDataResultBasket<T>(properties);
         }
@@ -555,8 +555,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.UseCredit},
-                    {RequestKeys2.UseCredit, useCredit.ToString().ToLower()}
+                    {ApiRequestKeys.Method, ApiMethods.UseCredit},
+                    {ApiRequestKeys.UseCredit, useCredit.ToString().ToLower()}
                 };
             return PostDataResultBasket<T>(properties);
         }
@@ -565,8 +565,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.SetBasketCurrency},
-                    {RequestKeys2.Currency, currency}
+                    {ApiRequestKeys.Method, ApiMethods.SetBasketCurrency},
+                    {ApiRequestKeys.Currency, currency}
                 };
             return PostDataResultBasket<T>(properties);
         }
@@ -575,8 +575,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.ApplyDiscount},
-                    {RequestKeys2.DiscountCode, code}
+                    {ApiRequestKeys.Method, ApiMethods.ApplyDiscount},
+                    {ApiRequestKeys.DiscountCode, code}
                 };
             return PostDataResultBasket<T>(properties);
         }
@@ -585,7 +585,7 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.RemoveDiscount}
+                    {ApiRequestKeys.Method, ApiMethods.RemoveDiscount}
                 };
             return PostDataResultBasket<T>(properties);
         }

@@ -3,7 +3,7 @@ namespace Elsaria.Data.Api
     /// <summary>
     /// Keys of the request data the client sends.
     /// </summary>
-    public static class RequestKeys2
+    public static class ApiRequestKeys
     {
         public const string Method = "method";
         public const string Token = "token";
