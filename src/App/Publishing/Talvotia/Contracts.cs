@@ -971,7 +971,7 @@ namespace App.BookDetail
         Api.RequestKeys.ApiResponse<T> GetAuthorBooks<T>(int authorId, int offset, int count,
             Elsaria.Core.Domain.Catalog.ListOrderTypes sortOrder = Elsaria.Core.Domain.Catalog.ListOrderTypes.Recent)
             where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
-        Api.RequestKeys.ApiResponse<T> GetBooksByMethod<T>(string bungleMethodName, int offset, int count,
+        Api.RequestKeys.ApiResponse<T> GetBooksByMethod<T>(string methodName, int offset, int count,
             Elsaria.Core.Domain.Catalog.ListOrderTypes sortOrder = Elsaria.Core.Domain.Catalog.ListOrderTypes.Recent)
             where T : class, IEnumerable<Elsaria.Core.Domain.Catalog.BookBrief>;
         Api.RequestKeys.ApiResponse<T> GetFavoriteBooks<T>(int offset, int count,

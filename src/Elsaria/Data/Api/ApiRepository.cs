@@ -28,37 +28,37 @@ namespace Elsaria.Data.Api
         }
         private ApiResponse<T> PostDataResultBool<T>(IDictionary<string, object> properties)
         {
-            var task = _networkService.SendDataAsync(properties);
-            var result = bool.Parse(JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Result].ToString());
+            var response = _networkService.SendDataAsync(properties);
+            var result = bool.Parse(JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Result].ToString());
             return new ApiResponse<T>()
             {
                 Result = (T)Convert.ChangeType(result, typeof(T)),
-                Message = task.Message
+                Message = response.Message
             };
         }
 
         private ApiResponse<T> PostDataResultInt<T>(IDictionary<string, object> properties)
         {
-            var task = _networkService.SendDataAsync(properties);
-            var result = int.Parse(JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.BookCount].ToString());
+            var response = _networkService.SendDataAsync(properties);
+            var result = int.Parse(JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.BookCount].ToString());
             return new ApiResponse<T>()
             {
                 Result = (T)Convert.ChangeType(result, typeof(T)),
-                Message = task.Message
+                Message = response.Message
             };
         }
         private ApiResponse<T> PostDataResultBookBrief<T>(IDictionary<string, object> properties) where T : class, IEnumerable<BookBrief>
         {
             properties.Add(ApiRequestKeys.Selects, new string[] { "bought", "favorite" });
-            var task = _networkService.SendDataAsync(properties);
-            var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Books].Children();
-            var count = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Count].ToString();
+            var response = _networkService.SendDataAsync(properties);
+            var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Books].Children();
+            var count = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Count].ToString();
             var bookBriefs = AppActions.ParseJArrayToBookBrief(this, jTokens).ToList();
             return new ApiResponse<T>()
             {
                 Result = bookBriefs as T,
                 ResultsCount = Convert.ToInt32(count),
-                Message = task.Message
+                Message = response.Message
             };
         }
         public ApiResponse<T> GetAllBooksCount<T>()
@@ -159,11 +159,11 @@ namespace Elsaria.Data.Api
             return PostDataResultBookBrief<T>(properties);
         }
 
-        public ApiResponse<T> GetBooksByMethod<T>(string bungleMethodName, int offset, int count, ListOrderTypes sortOrder = ListOrderTypes.Recent) where T : class, IEnumerable<BookBrief>
+        public ApiResponse<T> GetBooksByMethod<T>(string methodName, int offset, int count, ListOrderTypes sortOrder = ListOrderTypes.Recent) where T : class, IEnumerable<BookBrief>
         {
             var properties = new Dictionary<string, object>
                 {
-                    {ApiRequestKeys.Method, bungleMethodName},
+                    {ApiRequestKeys.Method, methodName},
                     {ApiRequestKeys.PageNumber, offset.ToString()},
                     {ApiRequestKeys.PageSize, count.ToString()}
                 };
@@ -201,13 +201,13 @@ namespace Elsaria.Data.Api
                     {ApiRequestKeys.Method, ApiMethods.TableOfContent},
                     {ApiRequestKeys.BookId, bookId.ToString()}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.TableOfContent];
+            var response = _networkService.SendDataAsync(properties);
+            var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.TableOfContent];
             var tableOfContents = AppActions.ParseJArrayToTableOfContent(this, jTokens).ToList();
             return new ApiResponse<T>()
             {
                 Result = tableOfContents as T,
-                Message = task.Message
+                Message = response.Message
             };
         }
 
@@ -227,15 +227,14 @@ namespace Elsaria.Data.Api
                 {
                     {ApiRequestKeys.Method, ApiMethods.GetCategoryTree}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.CategoriesTree].Children();
+            var response = _networkService.SendDataAsync(properties);
+            var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.CategoriesTree].Children();
             var categoryBriefs = AppActions.ParseJArrayToCategory(null, this, jTokens);
-            var result = new ApiResponse<T>()
+            return new ApiResponse<T>()
             {
                 Result = (T)(object)categoryBriefs,
-                Message = task.Message
+                Message = response.Message
             };
-            return result;
         }
 
         #region Comment
@@ -248,15 +247,15 @@ namespace Elsaria.Data.Api
                     {ApiRequestKeys.PageNumber, offset.ToString()},
                     {ApiRequestKeys.PageSize, count.ToString()}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Comments].Children();
-            var count2 = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Count].ToString();
+            var response = _networkService.SendDataAsync(properties);
+            var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Comments].Children();
+            var commentsCount = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Count].ToString();
             var commentBriefs = AppActions.ParseJArrayToComments(bookId, jTokens, this).ToList();
             return new ApiResponse<T>()
             {
                 Result = commentBriefs as T,
-                ResultsCount = Convert.ToInt32(count2),
-                Message = task.Message
+                ResultsCount = Convert.ToInt32(commentsCount),
+                Message = response.Message
             };
         }
 
@@ -316,12 +315,12 @@ namespace Elsaria.Data.Api
                     {ApiRequestKeys.Read, (read ? 1 : 0).ToString()},
                     {ApiRequestKeys.LastPosition, lastPosition}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var result = bool.Parse(JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Status].ToString());
+            var response = _networkService.SendDataAsync(properties);
+            var result = bool.Parse(JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Status].ToString());
             return new ApiResponse<T>()
             {
                 Result = (T)Convert.ChangeType(result, typeof(T)),
-                Message = task.Message
+                Message = response.Message
             };
         }
 
@@ -345,13 +344,13 @@ namespace Elsaria.Data.Api
                 {
                     {ApiRequestKeys.Method, ApiMethods.GetCreditsList}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.List].Children();
+            var response = _networkService.SendDataAsync(properties);
+            var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.List].Children();
             var creditInfos = AppActions.ParseJArrayToCredit(jTokens, this).ToList();
             return new ApiResponse<T>()
             {
                 Result = creditInfos as T,
-                Message = task.Message
+                Message = response.Message
             };
         }
         public ApiResponse<T> GetUserCredit<T>()
@@ -360,12 +359,12 @@ namespace Elsaria.Data.Api
                 {
                     {ApiRequestKeys.Method, ApiMethods.GetUserCredit}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var result = int.Parse(JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Credit].ToString());
+            var response = _networkService.SendDataAsync(properties);
+            var result = int.Parse(JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Credit].ToString());
             return new ApiResponse<T>()
             {
                 Result = (T)Convert.ChangeType(result, typeof(T)),
-                Message = task.Message
+                Message = response.Message
             };
         }
         #endregion
@@ -376,12 +375,12 @@ namespace Elsaria.Data.Api
                     {ApiRequestKeys.Method, ApiMethods.SendMobileActivationCode},
                     {ApiRequestKeys.Mobile, mobile}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var mobilePhone = JObject.Parse(task.Result)[ApiResponseKeys.Output].SelectToken(ApiResponseKeys.Mobile)?.ToString();
+            var response = _networkService.SendDataAsync(properties);
+            var mobilePhone = JObject.Parse(response.Result)[ApiResponseKeys.Output].SelectToken(ApiResponseKeys.Mobile)?.ToString();
             return new ApiResponse<T>()
             {
                 Result = (T)Convert.ChangeType(mobilePhone, typeof(T)),
-                Message = task.Message
+                Message = response.Message
             };
         }
         public ApiResponse<T> GetVitrin<T>(int offset, int count) where T : class, IEnumerable<CategoryShelf>
@@ -393,15 +392,15 @@ namespace Elsaria.Data.Api
                     {ApiRequestKeys.PageSize, count.ToString()},
                     {ApiRequestKeys.Selects, new string[] { "bought", "favorite" }}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Vitrin][ApiResponseKeys.Result].Children();
-            var jShelvesCount = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Vitrin][ApiResponseKeys.ShelvesCount].ToString();
+            var response = _networkService.SendDataAsync(properties);
+            var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Vitrin][ApiResponseKeys.Result].Children();
+            var jShelvesCount = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Vitrin][ApiResponseKeys.ShelvesCount].ToString();
             var shelvesInfos = AppActions.ParseJArrayToShelf(jTokens, this).ToList();
             return new ApiResponse<T>()
             {
                 Result = shelvesInfos as T,
                 ResultsCount = Convert.ToInt32(jShelvesCount),
-                Message = task.Message
+                Message = response.Message
             };
         }
 
@@ -412,22 +411,22 @@ namespace Elsaria.Data.Api
                     {ApiRequestKeys.Method, ApiMethods.BookDownload},
                     {ApiRequestKeys.BookId, bookId.ToString()}
                 };
-            var task = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendDataAsync(properties);
             return new ApiResponse<T>()
             {
-                Result = (T)Convert.ChangeType(task.Result, typeof(T))
+                Result = (T)Convert.ChangeType(response.Result, typeof(T))
             };
         }
 
         #region Account
         private ApiResponse<T> PostDataResultObject<T, TObject>(IDictionary<string, object> properties, string key)
         {
-            var task = _networkService.SendDataAsync(properties);
-            var result = JObject.Parse(task.Result)[ApiResponseKeys.Output][key].ToObject<TObject>();
+            var response = _networkService.SendDataAsync(properties);
+            var result = JObject.Parse(response.Result)[ApiResponseKeys.Output][key].ToObject<TObject>();
             return new ApiResponse<T>()
             {
                 Result = (T)(object)result,
-                Message = task.Message
+                Message = response.Message
             };
         }
 
@@ -522,13 +521,13 @@ namespace Elsaria.Data.Api
         #region Basket
         private ApiResponse<T> PostDataResultBasket<T>(IDictionary<string, object> properties)
         {
-            var task = _networkService.SendDataAsync(properties);
-            var basket = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Basket].ToObject<BasketSummary>();
+            var response = _networkService.SendDataAsync(properties);
+            var basket = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Basket].ToObject<BasketSummary>();
             return new ApiResponse<T>()
             {
                 Result = (T)(object)basket,
                 ResultsCount = basket.Items.Count,
-                Message = task.Message
+                Message = response.Message
             };
         }
 
