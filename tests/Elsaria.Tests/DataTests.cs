@@ -187,7 +187,7 @@ namespace Elsaria.Tests
 
             LogIn("reza@example.com", "secret3");
             int shown = TestHost.Messenger.Shown.Count;
-            OperationResult result = AppActions.RunPreventingException(() => Get<IBookService>().AddToBookShelf(999, false), true, "از علاقه مندی ها حذف نشد.");
+            OperationResult result = AppActions.RunPreventingException(() => Get<IBookService>().SetFavorite(999, false), true, "از علاقه مندی ها حذف نشد.");
 
             Assert.False(result.Result);
             Assert.Equal("کتاب پیدا نشد.", result.Message);

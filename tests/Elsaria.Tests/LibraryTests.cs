@@ -150,9 +150,9 @@ namespace Elsaria.Tests
             var books = Get<IBookService>();
 
             Assert.Equal(new[] { 103, 104 }, Ids(books.GetFavoriteBooks(1, 10, ListOrderTypes.TitleAscending)).OrderBy(id => id));
-            Assert.True(books.AddToBookShelf(104, false));
+            Assert.True(books.SetFavorite(104, false));
             Assert.Equal(new[] { 103 }, Ids(books.GetFavoriteBooks(1, 10)));
-            Assert.True(books.AddToBookShelf(104, true));
+            Assert.True(books.SetFavorite(104, true));
         }
 
         private static DownloadStatus Download(int id, bool cancel, out BookDownloadItem item)

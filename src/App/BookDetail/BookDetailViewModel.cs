@@ -807,7 +807,7 @@ namespace App.BookDetail
 		private void ToggleFavorite()
 		{
 			Book.Favorite = !Book.Favorite;
-			BookService.AddToBookShelf(Book.Id, Book.Favorite);
+			BookService.SetFavorite(Book.Id, Book.Favorite);
 		}
 
 		private void CheckNoComments()

@@ -33,7 +33,7 @@ namespace Elsaria.Services
             return _api.GetAllBooksCount<int>().Result;
         }
 
-        public string GetBookSummary(int id)
+        public string GetDownloadUrl(int id)
         {
             return _api.DownloadBook<string>(id).Result;
         }
@@ -139,7 +139,7 @@ namespace Elsaria.Services
             return _api.GetAuthorBooks<IEnumerable<BookBrief>>(authorId, page, pageSize, sort);
         }
 
-        public bool SaveBookNote(string bookName, string authorName, string publisherName)
+        public bool RequestBook(string bookName, string authorName, string publisherName)
         {
             return _api.RequestBook<bool>(bookName, authorName, publisherName).Result;
         }
@@ -149,7 +149,7 @@ namespace Elsaria.Services
             return _api.SetBookStatus<bool>(book.Id, book.Reading, book.Read, book.ReadPosition).Result;
         }
 
-        public bool AddToBookShelf(int id, bool favorite)
+        public bool SetFavorite(int id, bool favorite)
         {
             return _api.SetFavorite<bool>(id, favorite).Result;
         }

@@ -12,7 +12,7 @@ namespace Elsaria.Services
     public interface IBookService
     {
         int GetBookCount();
-        string GetBookSummary(int id);
+        string GetDownloadUrl(int id);
         string GetOriginalBookPath(int id, bool isSample = false);
         string GetSampleBookPath(int id, bool isSample = false);
         BookDetail2 GetBookDetails(int id);
@@ -26,9 +26,9 @@ namespace Elsaria.Services
         ApiResponse<IEnumerable<BookBrief>> GetLocalBooksByType(LibraryType libraryType, int page, int pageSize);
         ApiResponse<IEnumerable<BookBrief>> GetFavoriteBooks(int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price);
         ApiResponse<IEnumerable<BookBrief>> GetAuthorBooks(int authorId, int page, int pageSize, ListOrderTypes sort = ListOrderTypes.Price);
-        bool SaveBookNote(string bookName, string authorName, string publisherName);
+        bool RequestBook(string bookName, string authorName, string publisherName);
         bool SyncBookProgress(LocalBook book);
-        bool AddToBookShelf(int id, bool favorite);
+        bool SetFavorite(int id, bool favorite);
         bool SetBookRate(int id, int rate);
         bool AddComment(int bookId, string body);
         bool EditComment(int commentId, string body);

@@ -518,7 +518,7 @@ namespace App.Publishing.Evdavel
         private void RemoveFromFavorites()
         {
             var pleaseWaitNotification =
-                AppActions.RunPreventingException(() => this._bookService.AddToBookShelf(this.Book.Id, false),
+                AppActions.RunPreventingException(() => this._bookService.SetFavorite(this.Book.Id, false),
                     true, String.Format("کتاب {0} از علاقه مندی ها حذف نشد.", StringExtensions.Truncate(this.Book.Title, 35)));
             if (pleaseWaitNotification.Result)
             {

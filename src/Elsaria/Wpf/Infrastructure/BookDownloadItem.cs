@@ -69,7 +69,7 @@ namespace Elsaria.Wpf.Infrastructure
                     // the Popularity status and DownloadFinished.
                     ResumableDownloader.StoppedBeforeStart += OnDownloadCanceled;
 
-                    string url = bookService.GetBookSummary(Book.Id);
+                    string url = bookService.GetDownloadUrl(Book.Id);
                     // The local file name is the book id plus .ff; for example, id 123 gives
                     // 123.ff.
                     string fileName = string.Format("{0}.ff", Book.Id);

@@ -157,7 +157,7 @@ namespace Api.RequestKeys
 
         private void SendOrderBookRequestCore()
         {
-            this.bookService.SaveBookNote(this.BookName, this.BookAuthor, this.BookPublisher);
+            this.bookService.RequestBook(this.BookName, this.BookAuthor, this.BookPublisher);
         }
 
     }
