@@ -121,8 +121,8 @@ namespace Elsaria.Core.Infrastructure
         /// </summary>
         public IEnumerable<Type> FindTypes(Type assignTypeFrom, bool onlyConcreteClasses = true)
         {
-            IList<Assembly> list = this.GetLoadedAssemblies();
-            return this.FindTypesIn(assignTypeFrom, list, onlyConcreteClasses);
+            IList<Assembly> assemblies = this.GetLoadedAssemblies();
+            return this.FindTypesIn(assignTypeFrom, assemblies, onlyConcreteClasses);
         }
         /// <summary>
         /// Classes assignable to the given type, or implementing it when it is an open generic interface.
@@ -172,12 +172,12 @@ namespace Elsaria.Core.Infrastructure
         /// </summary>
         public virtual IList<Assembly> GetLoadedAssemblies()
         {
-            List<string> list = new List<string>();
-            List<Assembly> list2 = new List<Assembly>();
+            List<string> addedAssemblyNames = new List<string>();
+            List<Assembly> assemblies = new List<Assembly>();
             if (this.LoadAppDomainAssemblies)
-                AppServices.AppActions.AddAppDomainAssemblies(list, this, list2);
-            this.AddConfiguredAssemblies(list, list2);
-            return list2;
+                AppServices.AppActions.AddAppDomainAssemblies(addedAssemblyNames, this, assemblies);
+            this.AddConfiguredAssemblies(addedAssemblyNames, assemblies);
+            return assemblies;
         }
         /// <summary>
         /// Assembly.Load throws when a name cannot be resolved, so one bad entry aborts the whole

@@ -176,37 +176,37 @@ namespace Elsaria.Wpf.Infrastructure
         {
             add
             {
-                PropertyChangedEventHandler propertyChangedEventHandler = propertyChangedHandler;
+                PropertyChangedEventHandler current = propertyChangedHandler;
 
-                PropertyChangedEventHandler propertyChangedEventHandler2;
+                PropertyChangedEventHandler expected;
 
                 do
                 {
-                    propertyChangedEventHandler2 = propertyChangedEventHandler;
+                    expected = current;
 
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(propertyChangedEventHandler2, value);
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Combine(expected, value);
 
-                    propertyChangedEventHandler = Interlocked.CompareExchange(ref propertyChangedHandler, value2, propertyChangedEventHandler2);
+                    current = Interlocked.CompareExchange(ref propertyChangedHandler, updated, expected);
                 }
-                while (propertyChangedEventHandler != propertyChangedEventHandler2);
+                while (current != expected);
             }
             // Same retry loop using Delegate.Remove; removing a handler that was never added
             // leaves the list unchanged.
             remove
             {
-                PropertyChangedEventHandler propertyChangedEventHandler = propertyChangedHandler;
+                PropertyChangedEventHandler current = propertyChangedHandler;
 
-                PropertyChangedEventHandler propertyChangedEventHandler2;
+                PropertyChangedEventHandler expected;
 
                 do
                 {
-                    propertyChangedEventHandler2 = propertyChangedEventHandler;
+                    expected = current;
 
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(propertyChangedEventHandler2, value);
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Remove(expected, value);
 
-                    propertyChangedEventHandler = Interlocked.CompareExchange(ref propertyChangedHandler, value2, propertyChangedEventHandler2);
+                    current = Interlocked.CompareExchange(ref propertyChangedHandler, updated, expected);
                 }
-                while (propertyChangedEventHandler != propertyChangedEventHandler2);
+                while (current != expected);
             }
         }
 

@@ -38,13 +38,13 @@ namespace Elsaria.Wpf.Infrastructure
         {
             add
             {
-                BookOpenedHandler obj = this.bookOpened;
+                BookOpenedHandler current = this.bookOpened;
                 while (true)
                 {
-                    BookOpenedHandler obj2 = obj;
-                    BookOpenedHandler obj3 = (BookOpenedHandler)System.Delegate.Combine(obj2, value);
-                    obj = System.Threading.Interlocked.CompareExchange<BookOpenedHandler>(ref this.bookOpened, obj3, obj2);
-                    if (obj == obj2)
+                    BookOpenedHandler expected = current;
+                    BookOpenedHandler updated = (BookOpenedHandler)System.Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<BookOpenedHandler>(ref this.bookOpened, updated, expected);
+                    if (current == expected)
                     {
                         break;
                     }
@@ -52,13 +52,13 @@ namespace Elsaria.Wpf.Infrastructure
             }
             remove
             {
-                BookOpenedHandler obj = this.bookOpened;
+                BookOpenedHandler current = this.bookOpened;
                 while (true)
                 {
-                    BookOpenedHandler obj2 = obj;
-                    BookOpenedHandler obj3 = (BookOpenedHandler)System.Delegate.Remove(obj2, value);
-                    obj = System.Threading.Interlocked.CompareExchange<BookOpenedHandler>(ref this.bookOpened, obj3, obj2);
-                    if (obj == obj2)
+                    BookOpenedHandler expected = current;
+                    BookOpenedHandler updated = (BookOpenedHandler)System.Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<BookOpenedHandler>(ref this.bookOpened, updated, expected);
+                    if (current == expected)
                     {
                         break;
                     }

@@ -32,8 +32,7 @@ namespace Elsaria.Wpf.ListInfos
 		/// <returns>The application's physical path.</returns>
 		public string GetBinFolderPath()
 		{
-			string path = AppDomain.CurrentDomain.BaseDirectory;
-			return path;
+			return AppDomain.CurrentDomain.BaseDirectory;
 		}
 		/// <summary>
 		/// Gets a list of all assemblies based on the specified criteria and load them into current app domain.

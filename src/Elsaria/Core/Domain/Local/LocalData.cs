@@ -61,8 +61,8 @@ namespace Elsaria.Core.Domain.Local
                     Enumerable.FirstOrDefault(settingRepository.Table, s => s.Key == SettingType.Categories);
                 if (setting?.Value != null)
                 {
-                    List<Category> list = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Category>>(setting.Value);
-                    if (list != null) return categories = list;
+                    List<Category> storedCategories = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Category>>(setting.Value);
+                    if (storedCategories != null) return categories = storedCategories;
                 }
                 return categories = new List<Category>();
             }
