@@ -15,14 +15,14 @@ namespace Elsaria.Wpf.Shapes
 		{
 			get
 			{
-				return (Brush)base.GetValue(CartIconUserControl.CartIconColorProperty);
+				return (Brush)base.GetValue(CartIconUserControl.IconColorProperty);
 			}
 			set
 			{
-				base.SetValue(CartIconUserControl.CartIconColorProperty, value);
+				base.SetValue(CartIconUserControl.IconColorProperty, value);
 			}
 		}
 
-		public static readonly DependencyProperty CartIconColorProperty = DependencyProperty.Register("IconColor", typeof(Brush), typeof(CartIconUserControl));
+		public static readonly DependencyProperty IconColorProperty = DependencyProperty.Register("IconColor", typeof(Brush), typeof(CartIconUserControl));
 	}
 }

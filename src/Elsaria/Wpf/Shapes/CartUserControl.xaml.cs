@@ -16,14 +16,14 @@ namespace Elsaria.Wpf.Shapes
 		{
 			get
 			{
-				return (Brush)base.GetValue(CartUserControl.MyTextProperty);
+				return (Brush)base.GetValue(CartUserControl.IconColorProperty);
 			}
 			set
 			{
-				base.SetValue(CartUserControl.MyTextProperty, value);
+				base.SetValue(CartUserControl.IconColorProperty, value);
 			}
 		}
 
-		public static readonly DependencyProperty MyTextProperty = DependencyProperty.Register("IconColor", typeof(Brush), typeof(CartUserControl));
+		public static readonly DependencyProperty IconColorProperty = DependencyProperty.Register("IconColor", typeof(Brush), typeof(CartUserControl));
 	}
 }

@@ -16,14 +16,14 @@ namespace Elsaria.Wpf.Shapes
 		{
 			get
 			{
-				return (Brush)base.GetValue(CrossUserControl.CrossIconColorProperty);
+				return (Brush)base.GetValue(CrossUserControl.IconColorProperty);
 			}
 			set
 			{
-				base.SetValue(CrossUserControl.CrossIconColorProperty, value);
+				base.SetValue(CrossUserControl.IconColorProperty, value);
 			}
 		}
 
-		public static readonly DependencyProperty CrossIconColorProperty = DependencyProperty.Register("IconColor", typeof(Brush), typeof(CrossUserControl));
+		public static readonly DependencyProperty IconColorProperty = DependencyProperty.Register("IconColor", typeof(Brush), typeof(CrossUserControl));
 	}
 }

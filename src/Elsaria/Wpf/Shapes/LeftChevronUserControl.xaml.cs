@@ -16,14 +16,14 @@ namespace Elsaria.Wpf.Shapes
 		{
 			get
 			{
-				return (Brush)base.GetValue(LeftChevronUserControl.LeftChevronIconColorProperty);
+				return (Brush)base.GetValue(LeftChevronUserControl.IconColorProperty);
 			}
 			set
 			{
-				base.SetValue(LeftChevronUserControl.LeftChevronIconColorProperty, value);
+				base.SetValue(LeftChevronUserControl.IconColorProperty, value);
 			}
 		}
 
-		public static readonly DependencyProperty LeftChevronIconColorProperty = DependencyProperty.Register("IconColor", typeof(Brush), typeof(LeftChevronUserControl));
+		public static readonly DependencyProperty IconColorProperty = DependencyProperty.Register("IconColor", typeof(Brush), typeof(LeftChevronUserControl));
 	}
 }
