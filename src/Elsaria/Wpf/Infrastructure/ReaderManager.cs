@@ -17,13 +17,12 @@ namespace Elsaria.Wpf.Infrastructure
 {
     using System.Linq;
     using System.Windows;
-    using elsaria = Elsaria;
 
     public sealed class ReaderManager: IBookReader
     {
         private static readonly IDictionary<int, Window> readers = new Dictionary<int, Window>();
 
-        private readonly elsaria.Core.IWorkContext workContext;
+        private readonly IWorkContext workContext;
 
         private readonly IMessenger messenger;
 
@@ -66,7 +65,7 @@ namespace Elsaria.Wpf.Infrastructure
             }
         }
 
-        public ReaderManager(elsaria.Core.IWorkContext workContext, IMessenger messenger, IBookService bookService, ITwoKeyEncryptor twoKeyEncrypt)
+        public ReaderManager(IWorkContext workContext, IMessenger messenger, IBookService bookService, ITwoKeyEncryptor twoKeyEncrypt)
         {
             this.workContext = workContext;
             this.messenger = messenger;

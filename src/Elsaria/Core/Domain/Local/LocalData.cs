@@ -116,14 +116,12 @@ namespace Elsaria.Core.Domain.Local
         [NotifyChanged]
         protected void OnPropertyChanged(string propertyName)
         {
-            PropertyChangedEventHandler propertyChangedEventHandler = propertyChanged;
-            propertyChangedEventHandler?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            propertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         protected void OnLoginChanged(UserProfile changedUser)
         {
-            LoginChangedEvent loginChangedEvent = LoginChanged;
-            loginChangedEvent?.Invoke(changedUser);
+            LoginChanged?.Invoke(changedUser);
         }
     }
 }
