@@ -63,7 +63,7 @@ namespace Elsaria.Wpf
 
             ShutdownMode = ShutdownMode.OnMainWindowClose;
 
-            if (WarmUp(e))
+            if (StartAsSingleInstance(e))
             {
                 var screen = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
                 var size = screen.Size;
@@ -93,7 +93,7 @@ namespace Elsaria.Wpf
         /// Keeps one running instance: a second start hands its arguments to the first through the
         /// store's pipe and ends; the first listens on that pipe and comes to the front.
         /// </summary>
-        private bool WarmUp(StartupEventArgs e)
+        private bool StartAsSingleInstance(StartupEventArgs e)
         {
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
             _mutex = new Mutex(true, $"{StoreProvider.CurrentStore.StoreName}mutex", out bool createdNew);

@@ -59,11 +59,11 @@ namespace Elsaria.Core.Infrastructure
             this.containerBuilder.RegisterObject(typeof(ContainerBinding), startupConfig);
             this.containerBuilder.RegisterObject(typeof(IResolver), this);
             this.containerBuilder.RegisterObject(typeof(ITypeFinder), typeFinder);
-           IEnumerable<Type> typeFinderEnumerable = typeFinder.FindTypesOf<IDependencyRegistrar>(true);
+           IEnumerable<Type> registrarTypes = typeFinder.FindTypesOf<IDependencyRegistrar>(true);
             // ToList creates every registrar before any of them runs. The ascending sort means
             // DependencyRegistrar, with Order 0, registers after any registrar with a negative
             // Order.
-            List<IDependencyRegistrar> dependencyRegistrars = Enumerable.ToList<IDependencyRegistrar>(Enumerable.Select<Type, IDependencyRegistrar>(typeFinderEnumerable, (st => (IDependencyRegistrar)Activator.CreateInstance(st))));
+            List<IDependencyRegistrar> dependencyRegistrars = Enumerable.ToList<IDependencyRegistrar>(Enumerable.Select<Type, IDependencyRegistrar>(registrarTypes, (st => (IDependencyRegistrar)Activator.CreateInstance(st))));
             dependencyRegistrars = Enumerable.ToList<IDependencyRegistrar>(dependencyRegistrars.AsQueryable().OrderBy(t => t.Order));
             foreach (var item in dependencyRegistrars)
                 item.RegisterServices(this.containerBuilder, typeFinder);

@@ -32,7 +32,7 @@ namespace Elsaria.Wpf.Infrastructure
             _settingService = settingService;
             _bookService = bookService;
         }
-        private void OnDownloadStatusChanged(BookDownloadItem downloadItem, DownloadStatus status)
+        private void OnDownloadFinished(BookDownloadItem downloadItem, DownloadStatus status)
         {
 
             if (downloadItem.Status == DownloadStatus.Completed)
@@ -56,7 +56,7 @@ namespace Elsaria.Wpf.Infrastructure
         public BookDownloadItem QueueDownload(Elsaria.Core.Domain.Catalog.BookBrief book, bool fullVersion)
         {
             BookDownloadItem downloadItem = new BookDownloadItem(book, fullVersion);
-            downloadItem.DownloadFinished += OnDownloadStatusChanged;
+            downloadItem.DownloadFinished += OnDownloadFinished;
             downloadItems[book.Id] = downloadItem;
             this.OnDownloadsChanged(this.Downloads);
             return downloadItem;

@@ -16,7 +16,7 @@ namespace Elsaria.Wpf.Infrastructure
 				mainWindow.WindowState = WindowState.Maximized;
 			}
 		}
-		public static void OpenSettings()
+		public static void SyncAll()
 		{
 			ServiceLocator.Current.ResolveRequired<IBookSyncService>().StartSyncAll(true);
 		}

@@ -48,7 +48,7 @@ namespace Elsaria.Wpf.Infrastructure
             if (session.Popup != null)
                 ServiceLocator.Current.ResolveRequired<Api.Device.IMessenger>().ShowDismissablePopup(session.Popup);
             if (workContext.UserLoggedIn)
-                (SessionHandlers.RefreshStateAction ?? (SessionHandlers.RefreshStateAction = new Action(SessionHandlers.Instance.RefreshUserState)))();
+                (SessionHandlers.SyncCreditAction ?? (SessionHandlers.SyncCreditAction = new Action(SessionHandlers.Instance.SyncCredit)))();
         }
         #endregion
         #region Nested Types
@@ -73,7 +73,7 @@ namespace Elsaria.Wpf.Infrastructure
             public static readonly SessionHandlers Instance = new SessionHandlers();
             public static Action UpdateTotalBooksAction;
             public static Action CartRefreshAction;
-            public static Action RefreshStateAction;
+            public static Action SyncCreditAction;
             #endregion
 
             #region Methods
@@ -92,7 +92,7 @@ namespace Elsaria.Wpf.Infrastructure
                 ServiceLocator.Current.ResolveRequired<IWorkContext>().TotalBooks = ServiceLocator.Current.ResolveRequired<Elsaria.Services.IBookService>().GetBookCount();
             }
 
-            internal void RefreshUserState()
+            internal void SyncCredit()
             {
                 ServiceLocator.Current.ResolveRequired<IBookSyncService>().StartSyncCredit(true);
             }

@@ -63,7 +63,7 @@ namespace Elsaria.Wpf.Reader.PdfViewer
             UpdateZoomMenuItems();
             UpdateViewTypeItems();
 
-            Loaded += MainWindow_Loaded;
+            Loaded += PdfMainWindow_Loaded;
             PreviewKeyDown += OnPreviewKeyDown;
             Icon = new BitmapImage(new Uri($"pack://application:,,,/Images/Icons/{ StoreProvider.CurrentStore.StoreName }.png"));
         }
@@ -168,7 +168,7 @@ namespace Elsaria.Wpf.Reader.PdfViewer
             e.Password = this._password;
         }
 
-        private void MainWindow_Loaded(object sender, RoutedEventArgs e)
+        private void PdfMainWindow_Loaded(object sender, RoutedEventArgs e)
         {
             if (this._filePath.Length > 1 && File.Exists(this._filePath))
             {
