@@ -221,7 +221,7 @@ namespace AppServices
         {
             string query = string.Format(TrackingService.TrackingPayloadFormat, TrackingService.AnalyticsPropertyId, hitType, TrackingService.ApplicationName.UrlEncode())
                 + "&cid=" + TrackingService.ClientId.UrlEncode()
-                + "&sr=" + TrackingService.PageSize.Width + "x" + TrackingService.PageSize.Height
+                + "&sr=" + TrackingService.ScreenResolution.Width + "x" + TrackingService.ScreenResolution.Height
                 + "&ul=" + (TrackingService.Language ?? "").UrlEncode()
                 + "&av=" + (TrackingService.AppVersion ?? "").UrlEncode()
                 + "&cd1=" + (TrackingService.Manufacturer ?? "").UrlEncode();

@@ -68,7 +68,7 @@ namespace Elsaria.Wpf
                 var screen = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
                 var size = screen.Size;
 
-                TrackingService.PageSize = new Size(size.Width, size.Height);
+                TrackingService.ScreenResolution = new Size(size.Width, size.Height);
                 TrackingService.Manufacturer = AppActions.GetManufacturer();
                 TrackingService.Language = System.Globalization.CultureInfo.CurrentCulture.EnglishName;
                 TrackingService.AppVersion = "2.0.2";

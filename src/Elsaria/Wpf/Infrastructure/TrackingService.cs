@@ -1,6 +1,6 @@
 /*
  * Holds the shared state and helpers for sending usage analytics hits. The static fields keep the
- * client id, page size, screen, user, session and application name for later hits to read. The
+ * client id, screen resolution, screen name, user, session and application name for later hits to read. The
  * constants give the analytics endpoint, a query template and a property id. TimingTracker sends
  * start and end timing hits: it extends a query built by AppActions.BuildTrackingHitUrl and hands it to
  * AppActions.SendTrackingHit, discarding any failure so tracking never interrupts the caller. The
@@ -21,7 +21,7 @@ namespace Elsaria.Wpf.Infrastructure
        /// the last writer wins for all later hits.
        /// </summary>
        public static string ClientId=string.Empty;
-       public static Size PageSize=Size.Empty;
+       public static Size ScreenResolution=Size.Empty;
        public static string ScreenName=string.Empty;
        public static string UserName=string.Empty;
        public static string SessionName=string.Empty;
