@@ -24,7 +24,7 @@ namespace AppServices
         {
             var engine = new ElsariaEngine();
             SingletonHolder<IResolver>.Instance = engine;
-            engine.Inject(new ContainerBinding { IgnoreStartupTasks = ignoreStartupTasks, DynamicDiscovery = true });
+            engine.Inject(new EngineStartupConfig { IgnoreStartupTasks = ignoreStartupTasks, DynamicDiscovery = true });
         }
 
         /// <summary>

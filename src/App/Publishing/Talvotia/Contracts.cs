@@ -40,7 +40,7 @@ namespace App.Publishing.Talvotia
 	}
 
 	/// <summary>
-	/// Container exposes the builder behind this resolver, while Inject accepts a ContainerBinding
+	/// Container exposes the builder behind this resolver, while Inject accepts an EngineStartupConfig
 	/// directly instead of going through the builder's Bind methods.
 	/// </summary>
 	internal interface IResolver
@@ -50,7 +50,7 @@ namespace App.Publishing.Talvotia
 			get;
 		}
 
-		void Inject(ContainerBinding binding);
+		void Inject(EngineStartupConfig startupConfig);
 
 		T ResolveRequired<T>() where T: class;
 

@@ -53,10 +53,10 @@ namespace Elsaria.Core.Infrastructure
                 task.Execute();
 
         }
-        protected void RegisterDependencies(ContainerBinding startupConfig)
+        protected void RegisterDependencies(EngineStartupConfig startupConfig)
         {
             var typeFinder = new BinFolderTypeFinder(startupConfig);
-            this.containerBuilder.RegisterObject(typeof(ContainerBinding), startupConfig);
+            this.containerBuilder.RegisterObject(typeof(EngineStartupConfig), startupConfig);
             this.containerBuilder.RegisterObject(typeof(IResolver), this);
             this.containerBuilder.RegisterObject(typeof(ITypeFinder), typeFinder);
            IEnumerable<Type> registrarTypes = typeFinder.FindTypesOf<IDependencyRegistrar>(true);
@@ -68,7 +68,7 @@ namespace Elsaria.Core.Infrastructure
             foreach (var item in dependencyRegistrars)
                 item.RegisterServices(this.containerBuilder, typeFinder);
         }
-        public void Inject(ContainerBinding startupConfig)
+        public void Inject(EngineStartupConfig startupConfig)
         {
             this.RegisterDependencies(startupConfig);
             // Registration always happens; only the startup tasks are optional.

@@ -11,7 +11,7 @@ namespace Elsaria.Wpf.ListInfos
     /// <summary>
     /// The engine's start settings; the same object configures the type finder.
     /// </summary>
-    internal sealed class ContainerBinding : TypeFinderConfig
+    internal sealed class EngineStartupConfig : TypeFinderConfig
     {
         public bool IgnoreStartupTasks { get; set; }
     }
