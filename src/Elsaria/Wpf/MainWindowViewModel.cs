@@ -363,7 +363,7 @@ namespace Elsaria.Wpf
 
         private void IWorkContext_TotalBooksChanged(int newTotal)
         {
-            BooksTillNow = string.Format($"{newTotal} اثر تا این لحظه");
+            BooksTillNow = $"{newTotal} اثر تا این لحظه";
         }
         #endregion
 
