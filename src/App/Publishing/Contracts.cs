@@ -37,7 +37,7 @@ namespace App.Publishing
 	}
 
 	/// <summary>
-	/// Container exposes the builder behind this resolver, while Inject accepts a ContainerBinding
+	/// Container exposes the builder behind this resolver, while Inject accepts an EngineStartupConfig
 	/// directly instead of going through the builder's Bind methods.
 	/// </summary>
 	internal interface IResolver
@@ -47,7 +47,7 @@ namespace App.Publishing
 			get;
 		}
 
-		void Inject(ContainerBinding binding);
+		void Inject(EngineStartupConfig startupConfig);
 
 		T ResolveRequired<T>() where T: class;
 

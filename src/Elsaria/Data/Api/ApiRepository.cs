@@ -27,44 +27,44 @@ namespace Elsaria.Data.Api
         }
         private ApiResponse<T> PostDataResultBool<T>(IDictionary<string, object> properties)
         {
-            var task = _networkService.SendDataAsync(properties);
-            var result = bool.Parse(JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Result].ToString());
+            var response = _networkService.SendDataAsync(properties);
+            var result = bool.Parse(JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Result].ToString());
             return new ApiResponse<T>()
             {
                 Result = (T)Convert.ChangeType(result, typeof(T)),
-                Message = task.Message
+                Message = response.Message
             };
         }
 
         private ApiResponse<T> PostDataResultInt<T>(IDictionary<string, object> properties)
         {
-            var task = _networkService.SendDataAsync(properties);
-            var result = int.Parse(JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.BookCount].ToString());
+            var response = _networkService.SendDataAsync(properties);
+            var result = int.Parse(JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.BookCount].ToString());
             return new ApiResponse<T>()
             {
                 Result = (T)Convert.ChangeType(result, typeof(T)),
-                Message = task.Message
+                Message = response.Message
             };
         }
         private ApiResponse<T> PostDataResultBookBrief<T>(IDictionary<string, object> properties) where T : class, IEnumerable<BookBrief>
         {
-            properties.Add(RequestKeys2.Selects, new string[] { "bought", "favorite" });
-            var task = _networkService.SendDataAsync(properties);
-            var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Books].Children();
-            var count = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Count].ToString();
+            properties.Add(ApiRequestKeys.Selects, new string[] { "bought", "favorite" });
+            var response = _networkService.SendDataAsync(properties);
+            var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Books].Children();
+            var count = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Count].ToString();
             var bookBriefs = AppActions.ParseJArrayToBookBrief(this, jTokens).ToList();
             return new ApiResponse<T>()
             {
                 Result = bookBriefs as T,
                 ResultsCount = Convert.ToInt32(count),
-                Message = task.Message
+                Message = response.Message
             };
         }
         public ApiResponse<T> GetAllBooksCount<T>()
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.AllBooksCount}
+                    {ApiRequestKeys.Method, ApiMethods.AllBooksCount}
                 };
             return PostDataResultInt<T>(properties);
         }
@@ -73,10 +73,10 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.BookRequest},
-                    {RequestKeys2.BookName, bookName},
-                    {RequestKeys2.AuthorName, authorName},
-                    {RequestKeys2.PublisherName, publisherName}
+                    {ApiRequestKeys.Method, ApiMethods.BookRequest},
+                    {ApiRequestKeys.BookName, bookName},
+                    {ApiRequestKeys.AuthorName, authorName},
+                    {ApiRequestKeys.PublisherName, publisherName}
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -87,7 +87,7 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.UserBooks}
+                    {ApiRequestKeys.Method, ApiMethods.UserBooks}
                 };
             return PostDataResultBookBrief<T>(properties);
         }
@@ -96,10 +96,10 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, ApiMethods.BookSearch},
-                    {RequestKeys2.Keyword, term},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.BookSearch},
+                    {ApiRequestKeys.Keyword, term},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             properties = AppActions.SetSortParams(sortOrder, properties, this);
 
@@ -110,10 +110,10 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, ApiMethods.AlsoBought},
-                    {RequestKeys2.BookId, bookId.ToString()},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.AlsoBought},
+                    {ApiRequestKeys.BookId, bookId.ToString()},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             properties = AppActions.SetSortParams(sortOrder, properties, this);
             return PostDataResultBookBrief<T>(properties);
@@ -123,10 +123,10 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, ApiMethods.CategoryBooks},
-                    {RequestKeys2.CategoryId, categoryId.ToString()},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.CategoryBooks},
+                    {ApiRequestKeys.CategoryId, categoryId.ToString()},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             properties = AppActions.SetSortParams(sortOrder, properties, this);
             return PostDataResultBookBrief<T>(properties);
@@ -136,10 +136,10 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, ApiMethods.PublisherBooks},
-                    {RequestKeys2.PublisherId, publisherId.ToString()},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.PublisherBooks},
+                    {ApiRequestKeys.PublisherId, publisherId.ToString()},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             properties = AppActions.SetSortParams(sortOrder, properties, this);
             return PostDataResultBookBrief<T>(properties);
@@ -149,10 +149,10 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, ApiMethods.AuthorBooks},
-                    {RequestKeys2.AuthorId, authorId.ToString()},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.AuthorBooks},
+                    {ApiRequestKeys.AuthorId, authorId.ToString()},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             properties = AppActions.SetSortParams(sortOrder, properties, this);
             return PostDataResultBookBrief<T>(properties);
@@ -162,9 +162,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, methodName},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, methodName},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             properties = AppActions.SetSortParams(sortOrder, properties, this);
             return PostDataResultBookBrief<T>(properties);
@@ -174,9 +174,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, ApiMethods.GetFavorite},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.GetFavorite},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
             properties = AppActions.SetSortParams(sortOrder, properties, this);
             return PostDataResultBookBrief<T>(properties);
@@ -186,9 +186,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.SetFavorite},
-                    {RequestKeys2.BookId, bookId.ToString()},
-                    {RequestKeys2.FavoriteValue, value.ToString().ToLower()},
+                    {ApiRequestKeys.Method, ApiMethods.SetFavorite},
+                    {ApiRequestKeys.BookId, bookId.ToString()},
+                    {ApiRequestKeys.FavoriteValue, value.ToString().ToLower()},
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -197,16 +197,16 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.TableOfContent},
-                    {RequestKeys2.BookId, bookId.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.TableOfContent},
+                    {ApiRequestKeys.BookId, bookId.ToString()}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.TableOfContent];
+            var response = _networkService.SendDataAsync(properties);
+            var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.TableOfContent];
             var tableOfContents = AppActions.ParseJArrayToTableOfContent(this, jTokens).ToList();
             return new ApiResponse<T>()
             {
                 Result = tableOfContents as T,
-                Message = task.Message
+                Message = response.Message
             };
         }
 
@@ -214,8 +214,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.AddToBasket},
-                    {RequestKeys2.BookId, bookId.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.AddToBasket},
+                    {ApiRequestKeys.BookId, bookId.ToString()}
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -224,17 +224,16 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GetCategoryTree}
+                    {ApiRequestKeys.Method, ApiMethods.GetCategoryTree}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.CategoriesTree].Children();
+            var response = _networkService.SendDataAsync(properties);
+            var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.CategoriesTree].Children();
             var categoryBriefs = AppActions.ParseJArrayToCategory(null, this, jTokens);
-            var result = new ApiResponse<T>()
+            return new ApiResponse<T>()
             {
                 Result = (T)(object)categoryBriefs,
-                Message = task.Message
+                Message = response.Message
             };
-            return result;
         }
 
         #region Comment
@@ -242,20 +241,20 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GetComments},
-                    {RequestKeys2.BookId, bookId.ToString()},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.GetComments},
+                    {ApiRequestKeys.BookId, bookId.ToString()},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Comments].Children();
-            var count2 = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Count].ToString();
+            var response = _networkService.SendDataAsync(properties);
+            var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Comments].Children();
+            var commentsCount = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Count].ToString();
             var commentBriefs = AppActions.ParseJArrayToComments(bookId, jTokens, this).ToList();
             return new ApiResponse<T>()
             {
                 Result = commentBriefs as T,
-                ResultsCount = Convert.ToInt32(count2),
-                Message = task.Message
+                ResultsCount = Convert.ToInt32(commentsCount),
+                Message = response.Message
             };
         }
 
@@ -263,9 +262,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.AddComment},
-                    {RequestKeys2.BookId, bookId.ToString()},
-                    {RequestKeys2.CommentBody, message}
+                    {ApiRequestKeys.Method, ApiMethods.AddComment},
+                    {ApiRequestKeys.BookId, bookId.ToString()},
+                    {ApiRequestKeys.CommentBody, message}
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -274,9 +273,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.EditComment},
-                    {RequestKeys2.CommentId, commentId.ToString()},
-                    {RequestKeys2.CommentBody, message}
+                    {ApiRequestKeys.Method, ApiMethods.EditComment},
+                    {ApiRequestKeys.CommentId, commentId.ToString()},
+                    {ApiRequestKeys.CommentBody, message}
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -285,8 +284,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.DeleteComment},
-                    {RequestKeys2.CommentId, commentId.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.DeleteComment},
+                    {ApiRequestKeys.CommentId, commentId.ToString()}
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -295,9 +294,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.SetBookRate},
-                    {RequestKeys2.BookId, bookId.ToString()},
-                    {RequestKeys2.Rate, rate.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.SetBookRate},
+                    {ApiRequestKeys.BookId, bookId.ToString()},
+                    {ApiRequestKeys.Rate, rate.ToString()}
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -309,18 +308,18 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.SetBookStatus},
-                    {RequestKeys2.BookId, bookId.ToString()},
-                    {RequestKeys2.Reading, (reading ? 1 : 0).ToString()},
-                    {RequestKeys2.Read, (read ? 1 : 0).ToString()},
-                    {RequestKeys2.LastPosition, lastPosition}
+                    {ApiRequestKeys.Method, ApiMethods.SetBookStatus},
+                    {ApiRequestKeys.BookId, bookId.ToString()},
+                    {ApiRequestKeys.Reading, (reading ? 1 : 0).ToString()},
+                    {ApiRequestKeys.Read, (read ? 1 : 0).ToString()},
+                    {ApiRequestKeys.LastPosition, lastPosition}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var result = bool.Parse(JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Status].ToString());
+            var response = _networkService.SendDataAsync(properties);
+            var result = bool.Parse(JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Status].ToString());
             return new ApiResponse<T>()
             {
                 Result = (T)Convert.ChangeType(result, typeof(T)),
-                Message = task.Message
+                Message = response.Message
             };
         }
 
@@ -330,8 +329,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.DeleteBook},
-                    {RequestKeys2.BookId, bookId.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.DeleteBook},
+                    {ApiRequestKeys.BookId, bookId.ToString()}
                 };
             return PostDataResultBool<T>(properties);
         }
@@ -342,29 +341,29 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GetCreditsList}
+                    {ApiRequestKeys.Method, ApiMethods.GetCreditsList}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.List].Children();
+            var response = _networkService.SendDataAsync(properties);
+            var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.List].Children();
             var creditInfos = AppActions.ParseJArrayToCredit(jTokens, this).ToList();
             return new ApiResponse<T>()
             {
                 Result = creditInfos as T,
-                Message = task.Message
+                Message = response.Message
             };
         }
         public ApiResponse<T> GetUserCredit<T>()
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GetUserCredit}
+                    {ApiRequestKeys.Method, ApiMethods.GetUserCredit}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var result = int.Parse(JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Credit].ToString());
+            var response = _networkService.SendDataAsync(properties);
+            var result = int.Parse(JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Credit].ToString());
             return new ApiResponse<T>()
             {
                 Result = (T)Convert.ChangeType(result, typeof(T)),
-                Message = task.Message
+                Message = response.Message
             };
         }
         #endregion
@@ -372,35 +371,35 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.SendMobileActivationCode},
-                    {RequestKeys2.Mobile, mobile}
+                    {ApiRequestKeys.Method, ApiMethods.SendMobileActivationCode},
+                    {ApiRequestKeys.Mobile, mobile}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var mobilePhone = JObject.Parse(task.Result)[ApiResponseKeys.Output].SelectToken(ApiResponseKeys.Mobile)?.ToString();
+            var response = _networkService.SendDataAsync(properties);
+            var mobilePhone = JObject.Parse(response.Result)[ApiResponseKeys.Output].SelectToken(ApiResponseKeys.Mobile)?.ToString();
             return new ApiResponse<T>()
             {
                 Result = (T)Convert.ChangeType(mobilePhone, typeof(T)),
-                Message = task.Message
+                Message = response.Message
             };
         }
         public ApiResponse<T> GetVitrin<T>(int offset, int count) where T : class, IEnumerable<CategoryShelf>
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GetVitrin},
-                    {RequestKeys2.PageNumber, offset.ToString()},
-                    {RequestKeys2.PageSize, count.ToString()},
-                    {RequestKeys2.Selects, new string[] { "bought", "favorite" }}
+                    {ApiRequestKeys.Method, ApiMethods.GetVitrin},
+                    {ApiRequestKeys.PageNumber, offset.ToString()},
+                    {ApiRequestKeys.PageSize, count.ToString()},
+                    {ApiRequestKeys.Selects, new string[] { "bought", "favorite" }}
                 };
-            var task = _networkService.SendDataAsync(properties);
-            var jTokens = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Vitrin][ApiResponseKeys.Result].Children();
-            var jShelvesCount = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Vitrin][ApiResponseKeys.ShelvesCount].ToString();
+            var response = _networkService.SendDataAsync(properties);
+            var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Vitrin][ApiResponseKeys.Result].Children();
+            var jShelvesCount = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Vitrin][ApiResponseKeys.ShelvesCount].ToString();
             var shelvesInfos = AppActions.ParseJArrayToShelf(jTokens, this).ToList();
             return new ApiResponse<T>()
             {
                 Result = shelvesInfos as T,
                 ResultsCount = Convert.ToInt32(jShelvesCount),
-                Message = task.Message
+                Message = response.Message
             };
         }
 
@@ -408,25 +407,25 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>
                 {
-                    {RequestKeys2.Method, ApiMethods.BookDownload},
-                    {RequestKeys2.BookId, bookId.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.BookDownload},
+                    {ApiRequestKeys.BookId, bookId.ToString()}
                 };
-            var task = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendDataAsync(properties);
             return new ApiResponse<T>()
             {
-                Result = (T)Convert.ChangeType(task.Result, typeof(T))
+                Result = (T)Convert.ChangeType(response.Result, typeof(T))
             };
         }
 
         #region Account
         private ApiResponse<T> PostDataResultObject<T, TObject>(IDictionary<string, object> properties, string key)
         {
-            var task = _networkService.SendDataAsync(properties);
-            var result = JObject.Parse(task.Result)[ApiResponseKeys.Output][key].ToObject<TObject>();
+            var response = _networkService.SendDataAsync(properties);
+            var result = JObject.Parse(response.Result)[ApiResponseKeys.Output][key].ToObject<TObject>();
             return new ApiResponse<T>()
             {
                 Result = (T)(object)result,
-                Message = task.Message
+                Message = response.Message
             };
         }
 
@@ -434,9 +433,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.Login},
-                    {RequestKeys2.UserName, username},
-                    {RequestKeys2.Password, password}
+                    {ApiRequestKeys.Method, ApiMethods.Login},
+                    {ApiRequestKeys.UserName, username},
+                    {ApiRequestKeys.Password, password}
                 };
             return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
         }
@@ -445,9 +444,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.CheckMobileCode},
-                    {RequestKeys2.Mobile, mobile},
-                    {RequestKeys2.Code, code}
+                    {ApiRequestKeys.Method, ApiMethods.CheckMobileCode},
+                    {ApiRequestKeys.Mobile, mobile},
+                    {ApiRequestKeys.Code, code}
                 };
             return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
         }
@@ -456,9 +455,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.Register},
-                    {RequestKeys2.UserName, username},
-                    {RequestKeys2.Password, password}
+                    {ApiRequestKeys.Method, ApiMethods.Register},
+                    {ApiRequestKeys.UserName, username},
+                    {ApiRequestKeys.Password, password}
                 };
             return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
         }
@@ -467,8 +466,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GoogleLogin},
-                    {RequestKeys2.Code, authCode}
+                    {ApiRequestKeys.Method, ApiMethods.GoogleLogin},
+                    {ApiRequestKeys.Code, authCode}
                 };
             return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
         }
@@ -477,7 +476,7 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GetProfile}
+                    {ApiRequestKeys.Method, ApiMethods.GetProfile}
                 };
             return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
         }
@@ -486,13 +485,13 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.UpdateProfile},
-                    {RequestKeys2.FirstName, user.FirstName},
-                    {RequestKeys2.LastName, user.LastName},
-                    {RequestKeys2.Phone, user.Phone},
-                    {RequestKeys2.Gender, user.Gender},
-                    {RequestKeys2.Borndate, user.Borndate},
-                    {RequestKeys2.ReceivesNews, user.ReceivesNews.ToString().ToLower()}
+                    {ApiRequestKeys.Method, ApiMethods.UpdateProfile},
+                    {ApiRequestKeys.FirstName, user.FirstName},
+                    {ApiRequestKeys.LastName, user.LastName},
+                    {ApiRequestKeys.Phone, user.Phone},
+                    {ApiRequestKeys.Gender, user.Gender},
+                    {ApiRequestKeys.Borndate, user.Borndate},
+                    {ApiRequestKeys.ReceivesNews, user.ReceivesNews.ToString().ToLower()}
                 };
             return PostDataResultObject<T, UserProfile>(properties, ApiResponseKeys.User);
         }
@@ -501,7 +500,7 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.StartSession}
+                    {ApiRequestKeys.Method, ApiMethods.StartSession}
                 };
             return PostDataResultObject<T, SessionState>(properties, ApiResponseKeys.Session);
         }
@@ -511,9 +510,9 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.BookDetails},
-                    {RequestKeys2.BookId, bookId.ToString()},
-                    {RequestKeys2.Selects, new string[] { "bought", "favorite" }}
+                    {ApiRequestKeys.Method, ApiMethods.BookDetails},
+                    {ApiRequestKeys.BookId, bookId.ToString()},
+                    {ApiRequestKeys.Selects, new string[] { "bought", "favorite" }}
                 };
             return PostDataResultObject<T, BookDetails>(properties, ApiResponseKeys.Book);
         }
@@ -521,13 +520,13 @@ namespace Elsaria.Data.Api
         #region Basket
         private ApiResponse<T> PostDataResultBasket<T>(IDictionary<string, object> properties)
         {
-            var task = _networkService.SendDataAsync(properties);
-            var basket = JObject.Parse(task.Result)[ApiResponseKeys.Output][ApiResponseKeys.Basket].ToObject<BasketSummary>();
+            var response = _networkService.SendDataAsync(properties);
+            var basket = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Basket].ToObject<BasketSummary>();
             return new ApiResponse<T>()
             {
                 Result = (T)(object)basket,
                 ResultsCount = basket.Items.Count,
-                Message = task.Message
+                Message = response.Message
             };
         }
 
@@ -535,7 +534,7 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.GetBasket}
+                    {ApiRequestKeys.Method, ApiMethods.GetBasket}
                 };
             return PostDataResultBasket<T>(properties);
         }
@@ -544,8 +543,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.RemoveFromBasket},
-                    {RequestKeys2.ItemId, itemId.ToString()}
+                    {ApiRequestKeys.Method, ApiMethods.RemoveFromBasket},
+                    {ApiRequestKeys.ItemId, itemId.ToString()}
                 };
             return PostDataResultBasket<T>(properties);
         }
@@ -554,8 +553,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.UseCredit},
-                    {RequestKeys2.UseCredit, useCredit.ToString().ToLower()}
+                    {ApiRequestKeys.Method, ApiMethods.UseCredit},
+                    {ApiRequestKeys.UseCredit, useCredit.ToString().ToLower()}
                 };
             return PostDataResultBasket<T>(properties);
         }
@@ -564,8 +563,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.SetBasketCurrency},
-                    {RequestKeys2.Currency, currency}
+                    {ApiRequestKeys.Method, ApiMethods.SetBasketCurrency},
+                    {ApiRequestKeys.Currency, currency}
                 };
             return PostDataResultBasket<T>(properties);
         }
@@ -574,8 +573,8 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.ApplyDiscount},
-                    {RequestKeys2.DiscountCode, code}
+                    {ApiRequestKeys.Method, ApiMethods.ApplyDiscount},
+                    {ApiRequestKeys.DiscountCode, code}
                 };
             return PostDataResultBasket<T>(properties);
         }
@@ -584,7 +583,7 @@ namespace Elsaria.Data.Api
         {
             var properties = new Dictionary<string, object>()
                 {
-                    {RequestKeys2.Method, ApiMethods.RemoveDiscount}
+                    {ApiRequestKeys.Method, ApiMethods.RemoveDiscount}
                 };
             return PostDataResultBasket<T>(properties);
         }

@@ -17,13 +17,12 @@ namespace Elsaria.Wpf.Infrastructure
 {
     using System.Linq;
     using System.Windows;
-    using elsaria = Elsaria;
 
     public sealed class ReaderManager: IBookReader
     {
         private static readonly IDictionary<int, Window> readers = new Dictionary<int, Window>();
 
-        private readonly elsaria.Core.IWorkContext workContext;
+        private readonly IWorkContext workContext;
 
         private readonly IMessenger messenger;
 
@@ -38,13 +37,13 @@ namespace Elsaria.Wpf.Infrastructure
         {
             add
             {
-                BookOpenedHandler obj = this.bookOpened;
+                BookOpenedHandler current = this.bookOpened;
                 while (true)
                 {
-                    BookOpenedHandler obj2 = obj;
-                    BookOpenedHandler obj3 = (BookOpenedHandler)System.Delegate.Combine(obj2, value);
-                    obj = System.Threading.Interlocked.CompareExchange<BookOpenedHandler>(ref this.bookOpened, obj3, obj2);
-                    if (obj == obj2)
+                    BookOpenedHandler expected = current;
+                    BookOpenedHandler updated = (BookOpenedHandler)System.Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<BookOpenedHandler>(ref this.bookOpened, updated, expected);
+                    if (current == expected)
                     {
                         break;
                     }
@@ -52,13 +51,13 @@ namespace Elsaria.Wpf.Infrastructure
             }
             remove
             {
-                BookOpenedHandler obj = this.bookOpened;
+                BookOpenedHandler current = this.bookOpened;
                 while (true)
                 {
-                    BookOpenedHandler obj2 = obj;
-                    BookOpenedHandler obj3 = (BookOpenedHandler)System.Delegate.Remove(obj2, value);
-                    obj = System.Threading.Interlocked.CompareExchange<BookOpenedHandler>(ref this.bookOpened, obj3, obj2);
-                    if (obj == obj2)
+                    BookOpenedHandler expected = current;
+                    BookOpenedHandler updated = (BookOpenedHandler)System.Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<BookOpenedHandler>(ref this.bookOpened, updated, expected);
+                    if (current == expected)
                     {
                         break;
                     }
@@ -66,7 +65,7 @@ namespace Elsaria.Wpf.Infrastructure
             }
         }
 
-        public ReaderManager(elsaria.Core.IWorkContext workContext, IMessenger messenger, IBookService bookService, ITwoKeyEncryptor twoKeyEncrypt)
+        public ReaderManager(IWorkContext workContext, IMessenger messenger, IBookService bookService, ITwoKeyEncryptor twoKeyEncrypt)
         {
             this.workContext = workContext;
             this.messenger = messenger;

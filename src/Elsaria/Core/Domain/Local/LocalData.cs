@@ -61,8 +61,8 @@ namespace Elsaria.Core.Domain.Local
                     Enumerable.FirstOrDefault(settingRepository.Table, s => s.Key == SettingType.Categories);
                 if (setting?.Value != null)
                 {
-                    List<Category> list = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Category>>(setting.Value);
-                    if (list != null) return categories = list;
+                    List<Category> storedCategories = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Category>>(setting.Value);
+                    if (storedCategories != null) return categories = storedCategories;
                 }
                 return categories = new List<Category>();
             }
@@ -116,14 +116,12 @@ namespace Elsaria.Core.Domain.Local
         [NotifyChanged]
         protected void OnPropertyChanged(string propertyName)
         {
-            PropertyChangedEventHandler propertyChangedEventHandler = propertyChanged;
-            propertyChangedEventHandler?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            propertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         protected void OnLoginChanged(UserProfile changedUser)
         {
-            LoginChangedEvent loginChangedEvent = LoginChanged;
-            loginChangedEvent?.Invoke(changedUser);
+            LoginChanged?.Invoke(changedUser);
         }
     }
 }

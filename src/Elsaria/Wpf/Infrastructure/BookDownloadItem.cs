@@ -68,7 +68,7 @@ namespace Elsaria.Wpf.Infrastructure
                     // the Popularity status and DownloadFinished.
                     ResumableDownloader.StoppedBeforeStart += OnDownloadCanceled;
 
-                    string url = bookService.GetBookSummary(Book.Id);
+                    string url = bookService.GetDownloadUrl(Book.Id);
                     // The local file name is the book id plus .ff; for example, id 123 gives
                     // 123.ff.
                     string fileName = string.Format("{0}.ff", Book.Id);
@@ -175,37 +175,37 @@ namespace Elsaria.Wpf.Infrastructure
         {
             add
             {
-                PropertyChangedEventHandler propertyChangedEventHandler = propertyChangedHandler;
+                PropertyChangedEventHandler current = propertyChangedHandler;
 
-                PropertyChangedEventHandler propertyChangedEventHandler2;
+                PropertyChangedEventHandler expected;
 
                 do
                 {
-                    propertyChangedEventHandler2 = propertyChangedEventHandler;
+                    expected = current;
 
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(propertyChangedEventHandler2, value);
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Combine(expected, value);
 
-                    propertyChangedEventHandler = Interlocked.CompareExchange(ref propertyChangedHandler, value2, propertyChangedEventHandler2);
+                    current = Interlocked.CompareExchange(ref propertyChangedHandler, updated, expected);
                 }
-                while (propertyChangedEventHandler != propertyChangedEventHandler2);
+                while (current != expected);
             }
             // Same retry loop using Delegate.Remove; removing a handler that was never added
             // leaves the list unchanged.
             remove
             {
-                PropertyChangedEventHandler propertyChangedEventHandler = propertyChangedHandler;
+                PropertyChangedEventHandler current = propertyChangedHandler;
 
-                PropertyChangedEventHandler propertyChangedEventHandler2;
+                PropertyChangedEventHandler expected;
 
                 do
                 {
-                    propertyChangedEventHandler2 = propertyChangedEventHandler;
+                    expected = current;
 
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(propertyChangedEventHandler2, value);
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Remove(expected, value);
 
-                    propertyChangedEventHandler = Interlocked.CompareExchange(ref propertyChangedHandler, value2, propertyChangedEventHandler2);
+                    current = Interlocked.CompareExchange(ref propertyChangedHandler, updated, expected);
                 }
-                while (propertyChangedEventHandler != propertyChangedEventHandler2);
+                while (current != expected);
             }
         }
 
