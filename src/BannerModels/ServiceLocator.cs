@@ -98,21 +98,21 @@ namespace BannerModels
 			Container.RegisterInstance<T>(instance, name);
 		}
 
-		public void Unregister<T>()
+		public void RegisterConcrete<T>()
 		{
 			Container.Register<T>();
 		}
 
-		public void UnregisterInstance<T>(object lifetime)
+		public void RegisterConcreteInstance<T>(object lifetime)
 		{
 			Container.Register<T>((ILifetime)lifetime);
 		}
-		public void UnregisterType(Type serviceType)
+		public void RegisterConcreteType(Type serviceType)
 		{
 			Container.Register(serviceType);
 		}
 
-		public void UnregisterObject(Type serviceType, object lifetime)
+		public void RegisterConcreteInstance(Type serviceType, object lifetime)
 		{
 			Container.Register(serviceType, (ILifetime)lifetime);
 		}

@@ -149,13 +149,13 @@ namespace AppServices
 
 		void RegisterNamedValue<T>(T instance, string name);
 
-		void UnregisterType(Type type);
+		void RegisterConcreteType(Type type);
 
-		void Unregister<T>();
+		void RegisterConcrete<T>();
 
-		void UnregisterObject(Type type, object lifetime);
+		void RegisterConcreteInstance(Type type, object lifetime);
 
-		void UnregisterInstance<T>(object lifetime);
+		void RegisterConcreteInstance<T>(object lifetime);
 
 		T Resolve<T>(string name = "") where T: class;
 
