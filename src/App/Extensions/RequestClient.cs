@@ -33,7 +33,7 @@ namespace App.Extensions
         /// Sends the properties, with the user's token, encrypted with the second key; a failed call throws
         /// a StoreException carrying the server's message.
         /// </summary>
-        public ApiResponse<string> SendDataAsync(IDictionary<string, object> properties)
+        public ApiResponse<string> SendData(IDictionary<string, object> properties)
         {
             var user = localData.User;
             if (user != null && !properties.ContainsKey(ApiRequestKeys.Token))

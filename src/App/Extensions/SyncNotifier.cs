@@ -3,7 +3,7 @@
  * matching private On method as an Action and passes it to AppActions.DispatchInvoke with false and
  * DispatcherPriority.Background. When that Action runs, it invokes whatever handlers are attached
  * at that moment. The Raise methods are protected in a sealed partial class, so only this class's
- * own code can call them. The Start methods and SyncDataAsync run a sync with the account service and raise the events.
+ * own code can call them. The Start methods and SyncData run a sync with the account service and raise the events.
  */
 using System;
 using System.Windows.Threading;
@@ -58,7 +58,7 @@ namespace App.Extensions
         /// The user's own sync of credit and library: it runs even while another sync does and, when
         /// asked, tells the user with a toast that it finished.
         /// </summary>
-        public void SyncDataAsync(bool showSyncFinishMessage = false)
+        public void SyncData(bool showSyncFinishMessage = false)
         {
             RunSync(true, () =>
             {

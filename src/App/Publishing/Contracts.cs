@@ -886,7 +886,7 @@ namespace BannerPresentation
     /// </summary>
     public interface INetworkService
     {
-        Api.RequestKeys.ApiResponse<string> SendDataAsync(
+        Api.RequestKeys.ApiResponse<string> SendData(
             IDictionary<string, object> parameters);
     }
 
@@ -904,7 +904,7 @@ namespace BannerPresentation
         event App.Remote.SyncStartedHandler SyncStarted;
 
         void StartSyncAll(bool force = false);
-        void SyncDataAsync(bool showSyncFinishMessage = false);
+        void SyncData(bool showSyncFinishMessage = false);
         void StartSyncBooks(bool force = false);
         void StartSyncCredit(bool force = false);
     }

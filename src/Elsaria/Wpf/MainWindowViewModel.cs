@@ -228,7 +228,7 @@ namespace Elsaria.Wpf
         {
             if (_workContext.UserLoggedIn)
             {
-                Task.Factory.StartNew(() => _syncManager.SyncDataAsync(showSyncFinishMessage: true));
+                Task.Factory.StartNew(() => _syncManager.SyncData(showSyncFinishMessage: true));
                 AppActions.PublishEvent(TrackingEvents.TabNames.Library, TrackingEvents.TabNames.Sync, "Sync");
             }
         }

@@ -27,7 +27,7 @@ namespace Elsaria.Data.Api
         }
         private ApiResponse<T> PostDataResultBool<T>(IDictionary<string, object> properties)
         {
-            var response = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendData(properties);
             var result = bool.Parse(JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Result].ToString());
             return new ApiResponse<T>()
             {
@@ -38,7 +38,7 @@ namespace Elsaria.Data.Api
 
         private ApiResponse<T> PostDataResultInt<T>(IDictionary<string, object> properties)
         {
-            var response = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendData(properties);
             var result = int.Parse(JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.BookCount].ToString());
             return new ApiResponse<T>()
             {
@@ -49,7 +49,7 @@ namespace Elsaria.Data.Api
         private ApiResponse<T> PostDataResultBookBrief<T>(IDictionary<string, object> properties) where T : class, IEnumerable<BookBrief>
         {
             properties.Add(ApiRequestKeys.Selects, new string[] { "bought", "favorite" });
-            var response = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendData(properties);
             var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Books].Children();
             var count = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Count].ToString();
             var bookBriefs = AppActions.ParseJArrayToBookBrief(this, jTokens).ToList();
@@ -200,7 +200,7 @@ namespace Elsaria.Data.Api
                     {ApiRequestKeys.Method, ApiMethods.TableOfContent},
                     {ApiRequestKeys.BookId, bookId.ToString()}
                 };
-            var response = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendData(properties);
             var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.TableOfContent];
             var tableOfContents = AppActions.ParseJArrayToTableOfContent(this, jTokens).ToList();
             return new ApiResponse<T>()
@@ -226,7 +226,7 @@ namespace Elsaria.Data.Api
                 {
                     {ApiRequestKeys.Method, ApiMethods.GetCategoryTree}
                 };
-            var response = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendData(properties);
             var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.CategoriesTree].Children();
             var categoryBriefs = AppActions.ParseJArrayToCategory(null, this, jTokens);
             return new ApiResponse<T>()
@@ -246,7 +246,7 @@ namespace Elsaria.Data.Api
                     {ApiRequestKeys.PageNumber, offset.ToString()},
                     {ApiRequestKeys.PageSize, count.ToString()}
                 };
-            var response = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendData(properties);
             var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Comments].Children();
             var commentsCount = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Count].ToString();
             var commentBriefs = AppActions.ParseJArrayToComments(bookId, jTokens, this).ToList();
@@ -314,7 +314,7 @@ namespace Elsaria.Data.Api
                     {ApiRequestKeys.Read, (read ? 1 : 0).ToString()},
                     {ApiRequestKeys.LastPosition, lastPosition}
                 };
-            var response = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendData(properties);
             var result = bool.Parse(JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Status].ToString());
             return new ApiResponse<T>()
             {
@@ -343,7 +343,7 @@ namespace Elsaria.Data.Api
                 {
                     {ApiRequestKeys.Method, ApiMethods.GetCreditsList}
                 };
-            var response = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendData(properties);
             var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.List].Children();
             var creditInfos = AppActions.ParseJArrayToCredit(jTokens, this).ToList();
             return new ApiResponse<T>()
@@ -358,7 +358,7 @@ namespace Elsaria.Data.Api
                 {
                     {ApiRequestKeys.Method, ApiMethods.GetUserCredit}
                 };
-            var response = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendData(properties);
             var result = int.Parse(JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Credit].ToString());
             return new ApiResponse<T>()
             {
@@ -374,7 +374,7 @@ namespace Elsaria.Data.Api
                     {ApiRequestKeys.Method, ApiMethods.SendMobileActivationCode},
                     {ApiRequestKeys.Mobile, mobile}
                 };
-            var response = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendData(properties);
             var mobilePhone = JObject.Parse(response.Result)[ApiResponseKeys.Output].SelectToken(ApiResponseKeys.Mobile)?.ToString();
             return new ApiResponse<T>()
             {
@@ -391,7 +391,7 @@ namespace Elsaria.Data.Api
                     {ApiRequestKeys.PageSize, count.ToString()},
                     {ApiRequestKeys.Selects, new string[] { "bought", "favorite" }}
                 };
-            var response = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendData(properties);
             var jTokens = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Vitrin][ApiResponseKeys.Result].Children();
             var jShelvesCount = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Vitrin][ApiResponseKeys.ShelvesCount].ToString();
             var shelvesInfos = AppActions.ParseJArrayToShelf(jTokens, this).ToList();
@@ -410,7 +410,7 @@ namespace Elsaria.Data.Api
                     {ApiRequestKeys.Method, ApiMethods.BookDownload},
                     {ApiRequestKeys.BookId, bookId.ToString()}
                 };
-            var response = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendData(properties);
             return new ApiResponse<T>()
             {
                 Result = (T)Convert.ChangeType(response.Result, typeof(T))
@@ -420,7 +420,7 @@ namespace Elsaria.Data.Api
         #region Account
         private ApiResponse<T> PostDataResultObject<T, TObject>(IDictionary<string, object> properties, string key)
         {
-            var response = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendData(properties);
             var result = JObject.Parse(response.Result)[ApiResponseKeys.Output][key].ToObject<TObject>();
             return new ApiResponse<T>()
             {
@@ -520,7 +520,7 @@ namespace Elsaria.Data.Api
         #region Basket
         private ApiResponse<T> PostDataResultBasket<T>(IDictionary<string, object> properties)
         {
-            var response = _networkService.SendDataAsync(properties);
+            var response = _networkService.SendData(properties);
             var basket = JObject.Parse(response.Result)[ApiResponseKeys.Output][ApiResponseKeys.Basket].ToObject<BasketSummary>();
             return new ApiResponse<T>()
             {
