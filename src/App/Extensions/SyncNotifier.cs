@@ -38,7 +38,7 @@ namespace App.Extensions
 
         public event SessionSyncedHandler AllSynced;
 
-        public event BooksSyncedEventArgs BooksSynced;
+        public event BooksSyncedEventHandler BooksSynced;
 
         public event CreditSyncedHandler CreditSynced;
 
@@ -147,7 +147,7 @@ namespace App.Extensions
         {
             // The delegate is copied to a local first, so a handler removed between the null check
             // and the call cannot leave a null to invoke; with no subscribers nothing happens.
-            BooksSyncedEventArgs handler = BooksSynced;
+            BooksSyncedEventHandler handler = BooksSynced;
 
             if (handler != null)
             {

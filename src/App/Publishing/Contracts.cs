@@ -897,7 +897,7 @@ namespace BannerPresentation
     internal interface IBookSyncService
     {
         event App.Messaging.SessionSyncedHandler AllSynced;
-        event Elsaria.Wpf.Infrastructure.BooksSyncedEventArgs BooksSynced;
+        event Elsaria.Wpf.Infrastructure.BooksSyncedEventHandler BooksSynced;
 
         event App.Publishing.CreditSyncedHandler CreditSynced;
         event App.Publishing.SyncFailedHandler SyncFailed;

@@ -40,7 +40,7 @@ namespace Elsaria.Wpf.Infrastructure
         None
     }
 
-    public delegate void BooksSyncedEventArgs();
+    public delegate void BooksSyncedEventHandler();
 
     /// <summary>
     /// The page on screen and the back-stack of the main window.
